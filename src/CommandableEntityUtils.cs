@@ -4,13 +4,13 @@ using System ;
 
 public static class CommandableEntityUtils
 {
-	public static bool IsCommandable( Squad squad )
+	public static bool IsCommandable( this Squad squad )
 	{
 		// A squad is commandable only when a non-empty tag can be built for it.
 		return !string.IsNullOrEmpty( GetCommandableTag( squad ) ) ;
 	}
 
-	public static string GetCommandableTag( Squad squad )
+	public static string GetCommandableTag( this Squad squad )
 	{
 		TroopTemplate squadTroopTemplate = squad.SampleTroop;
 

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// HUD of the home village (canvas): shows the contexts of the selected building, spawns notification
+/// toasts and runs the canvas callback queue while no dialog is open.
+/// </summary>
+public class CanvasHud : BaseHudUi
+{
+	public ToastStacker Toaster;
+	public GameObject DebugPanel;
+
+	private readonly List<CanvasContextBase> contexts = new List<CanvasContextBase>();
+	private WorldEditor editor;
+
+	public static Object LoadPrefab()
+	{
+		return RootUI.LoadUIPrefab<CanvasHud>();
+	}
+
+	public static CanvasHud Show()
+	{
+		return RootUI.AddPrefab<CanvasHud>(LoadPrefab());
+	}
+
+	protected override void Start()
+	{
+		base.Start();
+		contexts.AddRange(GetComponentsInChildren<CanvasContextBase>(true));
+		if (TileWorld.Primary != null && TileWorld.Primary.Editor != null)
+		{
+			editor = TileWorld.Primary.Editor;
+			editor.SelectionsChanged += HandleSelectionsChanged;
+		}
+		HandleSelectionsChanged();
+		RefreshDebugHUD();
+	}
+
+	private void OnDestroy()
+	{
+		if (editor != null)
+		{
+			editor.SelectionsChanged -= HandleSelectionsChanged;
+		}
+	}
+
+	private void Update()
+	{
+		if (Session.Exists)
+		{
+			Session.Instance.Queues.PopCanvasQueue(this);
+		}
+	}
+
+	/// <summary>Shows the contexts that apply to a single selected building, hides the rest.</summary>
+	private void HandleSelectionsChanged()
+	{
+		TileEntity selected = editor != null && editor.Selections.Count == 1 ? editor.Selections[0].Entity : null;
+		foreach (CanvasContextBase context in contexts)
+		{
+			bool show = context != null && context.AppliesTo(selected);
+			if (context != null)
+			{
+				context.gameObject.SetActive(show);
+				if (show)
+				{
+					context.Populate(selected);
+				}
+			}
+		}
+	}
+
+	/// <summary>A new notification toast, or null when the HUD has no toaster.</summary>
+	public Toast SpawnNotification()
+	{
+		return Toaster != null ? Toaster.Spawn() : null;
+	}
+
+	public void RefreshDebugHUD()
+	{
+		if (DebugPanel != null)
+		{
+			DebugPanel.SetActive(!DeviceSettings.HideDebugHUD && Debug.isDebugBuild);
+		}
+	}
+}

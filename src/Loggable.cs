@@ -1,0 +1,15 @@
+/// <summary>A log destination that SAUnity.Logger passes every call to; errorCode -1 means none given.</summary>
+public interface Loggable
+{
+    void Init();
+    void Log(params object[] objects);
+    void Debug(params object[] objects);
+    void Warn(params object[] objects);
+    void Info(params object[] objects);
+    void Error(int errorCode, params object[] objects);
+    void LogCh(string channel, params object[] objects);
+    void DebugCh(string channel, params object[] objects);
+    void InfoCh(string channel, params object[] objects);
+    void WarnCh(string channel, params object[] objects);
+    void ErrorCh(string channel, int errorCode, params object[] objects);
+}

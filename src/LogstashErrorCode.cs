@@ -1,0 +1,5 @@
+/// <summary>Error codes sent with log events.</summary>
+public enum LogstashErrorCode
+{
+    CONTACT_US_POKED = 1
+}

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// UI overlay that sits over a map node (campaign, alliance or world map) and shows its state. The
+/// node view hands itself over with Setup; Populate refills the overlay from it, and a tap on the
+/// overlay is passed on to the node.
+/// </summary>
+public class MapNodeOverlayUI : MonoBehaviour
+{
+	[SerializeField] protected UILabel nameLabel;
+	[SerializeField] protected UILabel subtitleLabel;
+
+	public BaseMapNodeView NodeView { get; private set; }
+
+	public BaseMapNodeView GetNodeView()
+	{
+		return NodeView;
+	}
+
+	public void Setup(BaseMapNodeView nodeView)
+	{
+		NodeView = nodeView;
+		Populate();
+	}
+
+	protected virtual void Awake()
+	{
+	}
+
+	protected virtual void Update()
+	{
+		if (NodeView == null && (object)NodeView != null)
+		{
+			// The node went away; its overlay goes with it.
+			Destroy(gameObject);
+		}
+	}
+
+	/// <summary>Fills the overlay from NodeView.</summary>
+	protected virtual void Populate()
+	{
+		if (nameLabel != null && NodeView != null)
+		{
+			nameLabel.text = NodeView.name;
+		}
+	}
+
+	private void OnClick()
+	{
+		OnColliderClicked();
+	}
+
+	protected virtual void OnColliderClicked()
+	{
+		if (NodeView != null)
+		{
+			NodeView.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using ClientSimulation;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+/// <summary>
+/// The player's titans: level (0 = not owned), experience, mastery stars, rarity and when each was
+/// last used, by titan id; kept in the profile's titan levels record.
+/// </summary>
+public class PlayerTitans : PlayerComponent
+{
+    private class Titan
+    {
+        public int level, xp, stars;
+        public string rarity;
+        public long lastUsed;
+    }
+
+    private readonly Dictionary<string, Titan> titans = new Dictionary<string, Titan>();
+
+    private Titan Find(string id) { Titan t; return id != null && titans.TryGetValue(id, out t) ? t : null; }
+
+    private Titan Get(string id)
+    {
+        var t = Find(id);
+        if (t == null) titans[id] = t = new Titan();
+        return t;
+    }
+
+    public override void PopulateFromTO(PlayerTO to)
+    {
+        titans.Clear();
+        var l = profileExtraTo.titanLevels;
+        if (l == null || l.titanIds == null) return;
+        for (int i = 0; i < l.titanIds.Length; i++)
+        {
+            titans[l.titanIds[i]] = new Titan
+            {
+                level = At(l.levels, i), xp = At(l.xp, i), stars = At(l.stars, i),
+                rarity = l.rarities != null && i < l.rarities.Length ? l.rarities[i] : null,
+                lastUsed = l.lastUsedTimes != null && i < l.lastUsedTimes.Length ? l.lastUsedTimes[i] : 0
+            };
+        }
+    }
+
+    private static int At(int[] values, int i) { return values != null && i < values.Length ? values[i] : 0; }
+
+    public override void PopulateToTO(PlayerTO to)
+    {
+        var l = new TitanLevelsTO();
+        var ids = new List<string>(titans.Keys);
+        l.titanIds = ids.ToArray();
+        l.levels = ids.ConvertAll(id => titans[id].level).ToArray();
+        l.xp = ids.ConvertAll(id => titans[id].xp).ToArray();
+        l.stars = ids.ConvertAll(id => titans[id].stars).ToArray();
+        l.rarities = ids.ConvertAll(id => titans[id].rarity ?? string.Empty).ToArray();
+        l.lastUsedTimes = ids.ConvertAll(id => titans[id].lastUsed).ToArray();
+        profileExtraTo.titanLevels = l;
+    }
+
+    public int GetTitanLevel(string id) { var t = Find(id); return t != null ? t.level : 0; }
+    public int GetTitanLevel(TitanTemplate titan) { return titan != null ? GetTitanLevel(titan.id) : 0; }
+    public void SetTitanLevel(string id, int level) { Get(id).level = level; }
+    public void IncrementTitanLevel(string id) { Get(id).level++; }
+    public int GetTitanStars(string id) { var t = Find(id); return t != null ? t.stars : 0; }
+    public void IncrementTitanStars(string id) { Get(id).stars++; }
+    public int GetTitanXp(TitanTemplate titan) { var t = Find(titan.id); return t != null ? t.xp : 0; }
+    public int GetTitanXp(string id) { var t = Find(id); return t != null ? t.xp : 0; }
+    public void SetLastUsedTime(string id, long time) { Get(id).lastUsed = time; }
+
+    /// <summary>Experience needed to reach the next level; 0 at the last level.</summary>
+    public int GetTitanXpCap(string id) { return GetTitanXpCap(Config.Shared.GetTitanById(id)); }
+
+    public int GetTitanXpCap(TitanTemplate titan)
+    {
+        if (titan == null || titan.upgradePath == null) return 0;
+        int next = GetTitanLevel(titan) + 1;
+        var levels = titan.upgradePath.levels;
+        return next < levels.Length ? (int)levels[next].experience : 0;
+    }
+
+    /// <summary>Adds experience, raising the level while the experience reaches its cap.</summary>
+    public void AddTitanXp(TitanTemplate titan, int xp)
+    {
+        var t = Get(titan.id);
+        t.xp += xp;
+        int cap;
+        while ((cap = GetTitanXpCap(titan)) > 0 && t.xp >= cap && t.level < TitanLevelCap)
+        {
+            t.xp -= cap;
+            t.level++;
+        }
+    }
+
+    public Rarity GetTitanRarity(TitanTemplate titan)
+    {
+        var t = titan != null ? Find(titan.id) : null;
+        var rarity = t != null && !string.IsNullOrEmpty(t.rarity) ? Config.Shared.GetRarityById(t.rarity) : null;
+        return rarity ?? (titan != null ? titan.baseRarity : null);
+    }
+
+    public void SetTitanRarity(TitanTemplate titan, Rarity rarity) { Get(titan.id).rarity = rarity != null ? rarity.id : null; }
+
+    /// <summary>The rarity after the titan's current one (by order), null at the top.</summary>
+    public Rarity GetNextTitanRarity(TitanTemplate titan)
+    {
+        var current = GetTitanRarity(titan);
+        Rarity next = null;
+        foreach (var r in Config.Shared.rarities)
+        {
+            if ((current == null || r.order > current.order) && (next == null || r.order < next.order)) next = r;
+        }
+        return next;
+    }
+
+    public bool CanUpgradeTitanRarity(TitanTemplate titan, EvolutionMaterialTemplate material)
+    {
+        return titan != null && material != null && GetTitanLevel(titan) > 0 && GetNextTitanRarity(titan) != null;
+    }
+
+    /// <summary>Gives the titan at level 1 when not owned yet; false when unknown or already owned.</summary>
+    public bool ClaimTitanReward(string titanId)
+    {
+        if (Config.Shared.GetTitanById(titanId) == null || GetTitanLevel(titanId) > 0) return false;
+        SetTitanLevel(titanId, 1);
+        return true;
+    }
+
+    /// <summary>Owned titans (level above 0), those that filter accepts, most recently used first when sorted.</summary>
+    public List<TitanTemplate> FindTitansAvailable(Predicate<TitanTemplate> filter, bool sortByLastUsed = true)
+    {
+        var list = new List<TitanTemplate>();
+        foreach (var titan in Config.Shared.titans)
+        {
+            if (GetTitanLevel(titan) > 0 && (filter == null || filter(titan))) list.Add(titan);
+        }
+        if (sortByLastUsed) list.Sort((a, b) => Get(b.id).lastUsed.CompareTo(Get(a.id).lastUsed));
+        return list;
+    }
+
+    public TitanTemplate GetSelectedTitan()
+    {
+        var titans = FindTitansAvailable(null);
+        return titans.Count > 0 ? titans[0] : null;
+    }
+
+    public bool GetHighestLevelTitanFromList(List<TitanTemplate> list, out TitanTemplate titan, out int level)
+    {
+        titan = null;
+        level = 0;
+        foreach (var t in list)
+        {
+            int l = GetTitanLevel(t);
+            if (l > level) { titan = t; level = l; }
+        }
+        return titan != null;
+    }
+
+    public int GetNumTitans(TitanElementType element)
+    {
+        return FindTitansAvailable(t => t.elementType == element, false).Count;
+    }
+
+    /// <summary>The level of the player's titan shrine, 0 without one.</summary>
+    public int TitanShrineLevel
+    {
+        get { var shrine = FindShrine(); return shrine != null ? shrine.level : 0; }
+    }
+
+    /// <summary>The highest titan level the shrine allows.</summary>
+    public int TitanLevelCap
+    {
+        get { var shrine = FindShrine(); return shrine != null ? shrine.maxTitanLevel : 1; }
+    }
+
+    private BuildingTemplate FindShrine()
+    {
+        var owner = Profile.EntitiesOwner;
+        BuildingTemplate best = null;
+        if (owner == null) return null;
+        foreach (var e in owner.Entities)
+        {
+            var b = e as EntityBuilding;
+            var template = b != null ? b.TemplateAsBuilding : null;
+            if (template != null && template.maxTitanLevel > 0 && (best == null || template.level > best.level)) best = template;
+        }
+        return best;
+    }
+}

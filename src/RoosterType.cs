@@ -1,0 +1,7 @@
+/// <summary>Keys of the per-player counters and timestamps (roosters) stored on the server.</summary>
+public enum RoosterType
+{
+    InventoryViewTime,
+    TitanDefenceSetup,
+    TitanWarSetup
+}

@@ -1,0 +1,5 @@
+// UIConfig imports com.torvinex.ui; this declaration keeps that import valid while the namespace
+// holds no types of its own.
+namespace com.torvinex.ui
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.torvinex.winter.collection
+{
+	public class TitanCategoryButton : MonoBehaviour
+	{
+	}
+}

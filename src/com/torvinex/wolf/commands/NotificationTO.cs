@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>A server notification; the field of its type carries the payload.</summary>
+	public class NotificationTO : RakshaItem
+	{
+		public string id;
+		public NotificationType type;
+		public long timestamp;
+		public RewardTO reward;
+		public SystemMessageTO systemMessage;
+		public ShieldChangeTO shieldChanged;
+		public AllianceProjectDonationNotifcationTO projectDonation;
+		public AllianceProjectStatusTO projectStatus;
+		public RelicBiddingChangedTO relicBiddingChanged;
+		public RelicBiddingLostTO relicBiddingLost;
+		public RelicChangedTO relicChanged;
+		public ContestTO warProgress;
+		public WarPlayerProgressUpdateTO warProgressUpdate;
+
+		public NotificationTO() {}
+		public NotificationTO(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: id = _input.ReadString(); break;
+				case 2: type = (NotificationType)_input.ReadUint(); break;
+				case 3: timestamp = _input.ReadLongZ(); break;
+				case 4: reward = (RewardTO)_input.ReadObject(typeof(RewardTO)); break;
+				case 5: systemMessage = (SystemMessageTO)_input.ReadObject(typeof(SystemMessageTO)); break;
+				case 6: shieldChanged = (ShieldChangeTO)_input.ReadObject(typeof(ShieldChangeTO)); break;
+				case 7: projectDonation = (AllianceProjectDonationNotifcationTO)_input.ReadObject(typeof(AllianceProjectDonationNotifcationTO)); break;
+				case 8: projectStatus = (AllianceProjectStatusTO)_input.ReadObject(typeof(AllianceProjectStatusTO)); break;
+				case 9: relicBiddingChanged = (RelicBiddingChangedTO)_input.ReadObject(typeof(RelicBiddingChangedTO)); break;
+				case 10: relicBiddingLost = (RelicBiddingLostTO)_input.ReadObject(typeof(RelicBiddingLostTO)); break;
+				case 11: relicChanged = (RelicChangedTO)_input.ReadObject(typeof(RelicChangedTO)); break;
+				case 12: warProgress = (ContestTO)_input.ReadObject(typeof(ContestTO)); break;
+				case 13: warProgressUpdate = (WarPlayerProgressUpdateTO)_input.ReadObject(typeof(WarPlayerProgressUpdateTO)); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(id)) _output.Write(1, id);
+			if (type != 0) _output.Write(2, (uint)type);
+			if (timestamp != 0) _output.WriteZ(3, timestamp);
+			_output.Write(4, reward);
+			_output.Write(5, systemMessage);
+			_output.Write(6, shieldChanged);
+			_output.Write(7, projectDonation);
+			_output.Write(8, projectStatus);
+			_output.Write(9, relicBiddingChanged);
+			_output.Write(10, relicBiddingLost);
+			_output.Write(11, relicChanged);
+			_output.Write(12, warProgress);
+			_output.Write(13, warProgressUpdate);
+		}
+	}
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Charges a building once more.</summary>
+	public class ReqChargeBuilding : RakshaItem
+	{
+		public uint buildingId;
+		public int newCharge;
+		public long startTime;
+
+		public ReqChargeBuilding() {}
+		public ReqChargeBuilding(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: buildingId = _input.ReadUint(); break;
+				case 2: newCharge = _input.ReadIntZ(); break;
+				case 3: startTime = _input.ReadLongZ(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (buildingId != 0) _output.Write(1, buildingId);
+			if (newCharge != 0) _output.WriteZ(2, newCharge);
+			if (startTime != 0) _output.WriteZ(3, startTime);
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Evolves a titan with an evolution material.</summary>
+	public class ReqEvolveTitan : RakshaItem
+	{
+		public string titanId;
+		public EvolutionMaterialReward reward;
+
+		public ReqEvolveTitan() {}
+		public ReqEvolveTitan(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: titanId = _input.ReadString(); break;
+				case 2: reward = (EvolutionMaterialReward)_input.ReadObject(typeof(EvolutionMaterialReward)); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(titanId)) _output.Write(1, titanId);
+			_output.Write(2, reward);
+		}
+	}
+}

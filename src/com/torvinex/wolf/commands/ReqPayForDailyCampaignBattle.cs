@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Pays the cost of a daily campaign battle.</summary>
+	public class ReqPayForDailyCampaignBattle : RakshaItem
+	{
+		public string battleId;
+		public Resource[] spendResource = new Resource[0];
+		public long stoneHarvestTime;
+
+		public ReqPayForDailyCampaignBattle() {}
+		public ReqPayForDailyCampaignBattle(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: battleId = _input.ReadString(); break;
+				case 2: spendResource = (Resource[])_input.ReadObjects(typeof(Resource)); break;
+				case 3: stoneHarvestTime = _input.ReadLongZ(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(battleId)) _output.Write(1, battleId);
+			if (spendResource != null && spendResource.Length > 0) _output.Write(2, spendResource);
+			if (stoneHarvestTime != 0) _output.WriteZ(3, stoneHarvestTime);
+		}
+	}
+}

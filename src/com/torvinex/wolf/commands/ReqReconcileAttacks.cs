@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Marks defences as applied to the local resources.</summary>
+	public class ReqReconcileAttacks : RakshaItem
+	{
+		public string[] battleIds = new string[0];
+
+		public ReqReconcileAttacks() {}
+		public ReqReconcileAttacks(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: battleIds = _input.ReadStrings(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (battleIds != null && battleIds.Length > 0) _output.Write(1, battleIds);
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Sends a chat message, with the actions it offers.</summary>
+	public class ReqSendChat : RakshaItem
+	{
+		public string message;
+		public BaseAction[] actions = new BaseAction[0];
+
+		public ReqSendChat() {}
+		public ReqSendChat(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: message = _input.ReadString(); break;
+				case 2: actions = (BaseAction[])_input.ReadObjects(typeof(BaseAction), BaseAction.ReadAndCreate); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(message)) _output.Write(1, message);
+			if (actions != null && actions.Length > 0) _output.Write(2, actions);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Starts a personal tournament.</summary>
+	public class ReqStartPersonalTournament : RakshaItem
+	{
+		public string contestTemplateId;
+
+		public ReqStartPersonalTournament() {}
+		public ReqStartPersonalTournament(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: contestTemplateId = _input.ReadString(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(contestTemplateId)) _output.Write(1, contestTemplateId);
+		}
+	}
+}

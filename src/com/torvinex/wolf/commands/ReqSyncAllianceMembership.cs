@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+
+namespace com.torvinex.wolf.commands
+{
+	/// <summary>Asks for the player's alliance role.</summary>
+	public class ReqSyncAllianceMembership : RakshaItem
+	{
+
+		public ReqSyncAllianceMembership() {}
+		public ReqSyncAllianceMembership(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.commands;
+
+namespace com.torvinex.wolf.model
+{
+	/// <summary>The state of an alliance project.</summary>
+	public class AllianceProjectStatusTO : RakshaItem
+	{
+		public string projectTemplateId;
+		public string relicId;
+		public bool completed;
+		public string[] currentPerkIds = new string[0];
+		public AllianceProjectDonationTO[] donations = new AllianceProjectDonationTO[0];
+
+		public AllianceProjectStatusTO() {}
+		public AllianceProjectStatusTO(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: projectTemplateId = _input.ReadString(); break;
+				case 2: relicId = _input.ReadString(); break;
+				case 3: completed = _input.ReadBool(); break;
+				case 4: currentPerkIds = _input.ReadStrings(); break;
+				case 5: donations = (AllianceProjectDonationTO[])_input.ReadObjects(typeof(AllianceProjectDonationTO)); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(projectTemplateId)) _output.Write(1, projectTemplateId);
+			if (!string.IsNullOrEmpty(relicId)) _output.Write(2, relicId);
+			if (completed) _output.Write(3, completed);
+			if (currentPerkIds != null && currentPerkIds.Length > 0) _output.Write(4, currentPerkIds);
+			if (donations != null && donations.Length > 0) _output.Write(5, donations);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.commands;
+
+namespace com.torvinex.wolf.model
+{
+	/// <summary>The items in the player's inventory.</summary>
+	public class InventoryTO : RakshaItem
+	{
+		public InventoryItemTO[] items = new InventoryItemTO[0];
+
+		public InventoryTO() {}
+		public InventoryTO(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: items = (InventoryItemTO[])_input.ReadObjects(typeof(InventoryItemTO)); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (items != null && items.Length > 0) _output.Write(1, items);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.commands;
+
+namespace com.torvinex.wolf.model
+{
+	/// <summary>A troop donated by an alliance member.</summary>
+	public class TroopDonationTO : RakshaItem
+	{
+		public string troopId;
+
+		public TroopDonationTO() {}
+		public TroopDonationTO(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: troopId = _input.ReadString(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(troopId)) _output.Write(1, troopId);
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using raksha;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.commands;
+
+namespace com.torvinex.wolf.model
+{
+	/// <summary>An update to a player's war progress.</summary>
+	public class WarPlayerProgressUpdateTO : RakshaItem
+	{
+		public string contestId;
+
+		public WarPlayerProgressUpdateTO() {}
+		public WarPlayerProgressUpdateTO(RakshaRoot root) : base(root) {}
+
+		protected override void ReadKey(int _key, ProtoInput _input)
+		{
+			switch (_key)
+			{
+				case 1: contestId = _input.ReadString(); break;
+				default: _input.Skip(); break;
+			}
+		}
+
+		public override void Write(ProtoOutput _output)
+		{
+			if (!string.IsNullOrEmpty(contestId)) _output.Write(1, contestId);
+		}
+	}
+}
