@@ -1,5 +1,8 @@
-using UnityEngine;
-
+/// <summary>Tooltip whose title and text are set from code.</summary>
 public class CustomTextTooltipAnchor : TooltipAnchor
 {
+	public void Set(string title, string text)
+	{
+		SetTexts(title, text, null);
+	}
 }

@@ -60,7 +60,7 @@ public class DefenceResultDialog : BaseDialog
 		
 		if (DefenceAge != null)
 		{
-			var date = DateUtils.UnixTimeStampToDateTime(battleResult.timestamp);
+			var date = DateUtils.UnixTimeStampToDateTime((long)battleResult.timestamp);
 			PopulateUtil.Populate(DefenceAge, Lang.Tran("battle-log-time-ago", "Time", DateUtils.CreateFriendlyTimeSpanString(ServerTime.Instance.GetCurrentTime() - date, string.Empty, false), "[Time] ago"));
 		}
 

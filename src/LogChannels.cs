@@ -6,6 +6,7 @@ public class LogChannels
 {
 	public const string Config = "config";
 	public const string UI = "UI";
+	public const string Ui = UI;
 	public const string Comms = "comms";
   public const string CommsQueue = "commQ";
   public const string TileWorld = "tileworld";

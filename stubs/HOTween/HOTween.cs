@@ -150,14 +150,17 @@ namespace Holoville.HOTween
 
         private void Capture()
         {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             foreach (var p in parms.props)
             {
-                Type type = target.GetType();
-                MemberInfo m = (MemberInfo)type.GetProperty(p.name, flags) ?? type.GetField(p.name, flags);
+                MemberInfo m = null;
+                for (Type t = target.GetType(); t != null && m == null; t = t.BaseType)
+                {
+                    m = (MemberInfo)t.GetProperty(p.name, flags) ?? t.GetField(p.name, flags);
+                }
                 if (m == null)
                 {
-                    Debug.LogWarning("HOTween: " + type.Name + " has no property " + p.name);
+                    Debug.LogWarning("HOTween: " + target.GetType().Name + " has no property " + p.name);
                     continue;
                 }
                 Type mt = m is PropertyInfo pi ? pi.PropertyType : ((FieldInfo)m).FieldType;

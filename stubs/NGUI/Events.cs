@@ -474,14 +474,14 @@ public class UIToggle : UIWidgetContainer
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] private bool mIsActive;
-    private bool started;
+    private bool mStarted;
 
     public bool value
     {
-        get { return started ? mIsActive : startsActive; }
+        get { return mStarted ? mIsActive : startsActive; }
         set
         {
-            if (!started) startsActive = value;
+            if (!mStarted) startsActive = value;
             else if (group == 0 || value || optionCanBeNone || !mIsActive) Set(value);
         }
     }
@@ -495,7 +495,7 @@ public class UIToggle : UIWidgetContainer
 
     public void Set(bool state)
     {
-        if (!started)
+        if (!mStarted)
         {
             startsActive = state;
             return;
@@ -518,7 +518,7 @@ public class UIToggle : UIWidgetContainer
 
     private void Start()
     {
-        started = true;
+        mStarted = true;
         mIsActive = !startsActive;
         Set(startsActive);
     }

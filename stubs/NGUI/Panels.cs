@@ -94,7 +94,7 @@ public class UIPanel : UIRect
         return w.isVisible && a.Intersects(b);
     }
 
-    public void Refresh() { }
+    public new void Refresh() { }
 
     protected override void SetRectInParent(float x, float y, float w, float h)
     {

@@ -46,8 +46,9 @@ public static class NGUITools
 
     public static T AddWidget<T>(GameObject go, int depth = int.MaxValue) where T : UIWidget
     {
+        int d = depth == int.MaxValue ? CalculateNextDepth(go) : depth;
         T w = AddChild<T>(go);
-        w.depth = depth == int.MaxValue ? CalculateNextDepth(go) : depth;
+        w.depth = d;
         return w;
     }
 

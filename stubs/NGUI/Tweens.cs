@@ -22,7 +22,7 @@ public abstract class UITweener : MonoBehaviour
     public GameObject eventReceiver;
     public string callWhenFinished;
 
-    private bool started;
+    private bool mStarted;
     private float startTime;
     private float factor;
     private float amountPerDelta = 1000f;
@@ -40,9 +40,9 @@ public abstract class UITweener : MonoBehaviour
     {
         float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
         float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
-        if (!started)
+        if (!mStarted)
         {
-            started = true;
+            mStarted = true;
             startTime = time + delay;
             delta = 0;
         }
@@ -157,7 +157,7 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning()
     {
-        started = false;
+        mStarted = false;
         factor = amountPerDelta < 0f ? 1f : 0f;
         Sample(factor, false);
     }
@@ -180,7 +180,7 @@ public abstract class UITweener : MonoBehaviour
             }
         }
         if (comp == null) comp = go.AddComponent<T>();
-        comp.started = false;
+        comp.mStarted = false;
         comp.duration = duration;
         comp.factor = 0f;
         comp.amountPerDelta = Mathf.Abs(comp.Step);

@@ -131,6 +131,7 @@ namespace UnityEngine
         public static int processorCount => Environment.ProcessorCount;
         public static string graphicsDeviceName => "Stand-in renderer";
         public static int graphicsMemorySize => 512;
+        public static int maxTextureSize => 8192;
         public static int graphicsShaderLevel => 30;
         public static bool supportsRenderTextures => true;
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format) => true;

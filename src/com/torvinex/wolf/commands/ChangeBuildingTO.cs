@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>A building whose statue or titan changes.</summary>
 	public class ChangeBuildingTO : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public string statueId;
 		public string titanId;
 
@@ -20,7 +16,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: statueId = _input.ReadString(); break;
 				case 3: titanId = _input.ReadString(); break;
 				default: _input.Skip(); break;
@@ -29,7 +25,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (!string.IsNullOrEmpty(statueId)) _output.Write(2, statueId);
 			if (!string.IsNullOrEmpty(titanId)) _output.Write(3, titanId);
 		}

@@ -1,7 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
@@ -12,6 +9,7 @@ namespace com.torvinex.wolf.commands
 		public string id;
 		public NotificationType type;
 		public long timestamp;
+		public ChatTO chat;
 		public RewardTO reward;
 		public SystemMessageTO systemMessage;
 		public ShieldChangeTO shieldChanged;
@@ -33,16 +31,17 @@ namespace com.torvinex.wolf.commands
 				case 1: id = _input.ReadString(); break;
 				case 2: type = (NotificationType)_input.ReadUint(); break;
 				case 3: timestamp = _input.ReadLongZ(); break;
-				case 4: reward = (RewardTO)_input.ReadObject(typeof(RewardTO)); break;
-				case 5: systemMessage = (SystemMessageTO)_input.ReadObject(typeof(SystemMessageTO)); break;
-				case 6: shieldChanged = (ShieldChangeTO)_input.ReadObject(typeof(ShieldChangeTO)); break;
-				case 7: projectDonation = (AllianceProjectDonationNotifcationTO)_input.ReadObject(typeof(AllianceProjectDonationNotifcationTO)); break;
-				case 8: projectStatus = (AllianceProjectStatusTO)_input.ReadObject(typeof(AllianceProjectStatusTO)); break;
-				case 9: relicBiddingChanged = (RelicBiddingChangedTO)_input.ReadObject(typeof(RelicBiddingChangedTO)); break;
-				case 10: relicBiddingLost = (RelicBiddingLostTO)_input.ReadObject(typeof(RelicBiddingLostTO)); break;
-				case 11: relicChanged = (RelicChangedTO)_input.ReadObject(typeof(RelicChangedTO)); break;
-				case 12: warProgress = (ContestTO)_input.ReadObject(typeof(ContestTO)); break;
-				case 13: warProgressUpdate = (WarPlayerProgressUpdateTO)_input.ReadObject(typeof(WarPlayerProgressUpdateTO)); break;
+				case 4: chat = (ChatTO)_input.ReadObject(typeof(ChatTO)); break;
+				case 5: reward = (RewardTO)_input.ReadObject(typeof(RewardTO)); break;
+				case 6: systemMessage = (SystemMessageTO)_input.ReadObject(typeof(SystemMessageTO)); break;
+				case 7: shieldChanged = (ShieldChangeTO)_input.ReadObject(typeof(ShieldChangeTO)); break;
+				case 8: projectDonation = (AllianceProjectDonationNotifcationTO)_input.ReadObject(typeof(AllianceProjectDonationNotifcationTO)); break;
+				case 9: projectStatus = (AllianceProjectStatusTO)_input.ReadObject(typeof(AllianceProjectStatusTO)); break;
+				case 10: relicBiddingChanged = (RelicBiddingChangedTO)_input.ReadObject(typeof(RelicBiddingChangedTO)); break;
+				case 11: relicBiddingLost = (RelicBiddingLostTO)_input.ReadObject(typeof(RelicBiddingLostTO)); break;
+				case 12: relicChanged = (RelicChangedTO)_input.ReadObject(typeof(RelicChangedTO)); break;
+				case 13: warProgress = (ContestTO)_input.ReadObject(typeof(ContestTO)); break;
+				case 14: warProgressUpdate = (WarPlayerProgressUpdateTO)_input.ReadObject(typeof(WarPlayerProgressUpdateTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -52,16 +51,17 @@ namespace com.torvinex.wolf.commands
 			if (!string.IsNullOrEmpty(id)) _output.Write(1, id);
 			if (type != 0) _output.Write(2, (uint)type);
 			if (timestamp != 0) _output.WriteZ(3, timestamp);
-			_output.Write(4, reward);
-			_output.Write(5, systemMessage);
-			_output.Write(6, shieldChanged);
-			_output.Write(7, projectDonation);
-			_output.Write(8, projectStatus);
-			_output.Write(9, relicBiddingChanged);
-			_output.Write(10, relicBiddingLost);
-			_output.Write(11, relicChanged);
-			_output.Write(12, warProgress);
-			_output.Write(13, warProgressUpdate);
+			_output.Write(4, chat);
+			_output.Write(5, reward);
+			_output.Write(6, systemMessage);
+			_output.Write(7, shieldChanged);
+			_output.Write(8, projectDonation);
+			_output.Write(9, projectStatus);
+			_output.Write(10, relicBiddingChanged);
+			_output.Write(11, relicBiddingLost);
+			_output.Write(12, relicChanged);
+			_output.Write(13, warProgress);
+			_output.Write(14, warProgressUpdate);
 		}
 	}
 }

@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>The relic the alliance now bids for.</summary>
 	public class RelicBiddingChangedTO : RakshaItem
 	{
+		public string biddingRelicId;
 
 		public RelicBiddingChangedTO() {}
 		public RelicBiddingChangedTO(RakshaRoot root) : base(root) {}
@@ -17,12 +14,14 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: biddingRelicId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(biddingRelicId)) _output.Write(1, biddingRelicId);
 		}
 	}
 }

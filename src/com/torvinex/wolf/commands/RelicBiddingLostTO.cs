@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>A relic the alliance lost the bidding for.</summary>
 	public class RelicBiddingLostTO : RakshaItem
 	{
+		public string relicId;
 
 		public RelicBiddingLostTO() {}
 		public RelicBiddingLostTO(RakshaRoot root) : base(root) {}
@@ -17,12 +14,14 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: relicId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(relicId)) _output.Write(1, relicId);
 		}
 	}
 }

@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>The relic the alliance now owns.</summary>
 	public class RelicChangedTO : RakshaItem
 	{
+		public string ownedRelicId;
 
 		public RelicChangedTO() {}
 		public RelicChangedTO(RakshaRoot root) : base(root) {}
@@ -17,12 +14,14 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: ownedRelicId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(ownedRelicId)) _output.Write(1, ownedRelicId);
 		}
 	}
 }

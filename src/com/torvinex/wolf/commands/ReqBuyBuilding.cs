@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Places a new building and starts its construction.</summary>
 	public class ReqBuyBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public int x;
 		public int y;
 		public long startTime;
@@ -22,7 +18,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: x = _input.ReadIntZ(); break;
 				case 3: y = _input.ReadIntZ(); break;
 				case 4: startTime = _input.ReadLongZ(); break;
@@ -33,7 +29,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (x != 0) _output.WriteZ(2, x);
 			if (y != 0) _output.WriteZ(3, y);
 			if (startTime != 0) _output.WriteZ(4, startTime);

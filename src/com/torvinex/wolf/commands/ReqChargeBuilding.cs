@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Charges a building once more.</summary>
 	public class ReqChargeBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public int newCharge;
 		public long startTime;
 
@@ -20,7 +16,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: newCharge = _input.ReadIntZ(); break;
 				case 3: startTime = _input.ReadLongZ(); break;
 				default: _input.Skip(); break;
@@ -29,7 +25,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (newCharge != 0) _output.WriteZ(2, newCharge);
 			if (startTime != 0) _output.WriteZ(3, startTime);
 		}

@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Finishes a building's construction or removal.</summary>
 	public class ReqFinishBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public string upgradeTargetTemplateId;
 
 		public ReqFinishBuilding() {}
@@ -19,7 +15,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: upgradeTargetTemplateId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
@@ -27,7 +23,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (!string.IsNullOrEmpty(upgradeTargetTemplateId)) _output.Write(2, upgradeTargetTemplateId);
 		}
 	}

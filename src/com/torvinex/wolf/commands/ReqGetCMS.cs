@@ -1,8 +1,7 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
+using com.torvinex.wolf.langconfig;
+using com.torvinex.wolf.newsconfig;
 
 namespace com.torvinex.wolf.commands
 {

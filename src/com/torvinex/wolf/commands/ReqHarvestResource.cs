@@ -1,15 +1,12 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Collects a resource building's production.</summary>
 	public class ReqHarvestResource : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public long harvestTime;
 		public Resource harvested;
 
@@ -20,7 +17,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: harvestTime = _input.ReadLongZ(); break;
 				case 3: harvested = (Resource)_input.ReadObject(typeof(Resource)); break;
 				default: _input.Skip(); break;
@@ -29,7 +26,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (harvestTime != 0) _output.WriteZ(2, harvestTime);
 			_output.Write(3, harvested);
 		}

@@ -1,15 +1,12 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Pays to finish a building's work at once.</summary>
 	public class ReqPayToSkipBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public string upgradeTargetTemplateId;
 		public Resource spent;
 
@@ -20,7 +17,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: upgradeTargetTemplateId = _input.ReadString(); break;
 				case 3: spent = (Resource)_input.ReadObject(typeof(Resource)); break;
 				default: _input.Skip(); break;
@@ -29,7 +26,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (!string.IsNullOrEmpty(upgradeTargetTemplateId)) _output.Write(2, upgradeTargetTemplateId);
 			_output.Write(3, spent);
 		}

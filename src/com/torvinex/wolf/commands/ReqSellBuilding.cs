@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Sells a building.</summary>
 	public class ReqSellBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 
 		public ReqSellBuilding() {}
 		public ReqSellBuilding(RakshaRoot root) : base(root) {}
@@ -18,14 +14,14 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 		}
 	}
 }

@@ -1,14 +1,13 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary>Sends a chat message, with the actions it offers.</summary>
+	/// <summary>Sends a chat message to a scope, with the actions it offers.</summary>
 	public class ReqSendChat : RakshaItem
 	{
+		public ChatTO.Scope scope;
 		public string message;
 		public BaseAction[] actions = new BaseAction[0];
 
@@ -19,16 +18,18 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: message = _input.ReadString(); break;
-				case 2: actions = (BaseAction[])_input.ReadObjects(typeof(BaseAction), BaseAction.ReadAndCreate); break;
+				case 1: scope = (ChatTO.Scope)_input.ReadUint(); break;
+				case 2: message = _input.ReadString(); break;
+				case 3: actions = (BaseAction[])_input.ReadObjects(typeof(BaseAction), BaseAction.ReadAndCreate); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (!string.IsNullOrEmpty(message)) _output.Write(1, message);
-			if (actions != null && actions.Length > 0) _output.Write(2, actions);
+			if (scope != 0) _output.Write(1, (uint)scope);
+			if (!string.IsNullOrEmpty(message)) _output.Write(2, message);
+			if (actions != null && actions.Length > 0) _output.Write(3, actions);
 		}
 	}
 }

@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Sets a building's mithril upgrade.</summary>
 	public class ReqSetBuildingMithril : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public string mithrilDataId;
 		public int mithrilLevel;
 
@@ -20,7 +16,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: mithrilDataId = _input.ReadString(); break;
 				case 3: mithrilLevel = _input.ReadIntZ(); break;
 				default: _input.Skip(); break;
@@ -29,7 +25,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (!string.IsNullOrEmpty(mithrilDataId)) _output.Write(2, mithrilDataId);
 			if (mithrilLevel != 0) _output.WriteZ(3, mithrilLevel);
 		}

@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
 	/// <summary>Starts a building upgrade.</summary>
 	public class ReqUpgradeBuilding : RakshaItem
 	{
-		public uint buildingId;
+		public int buildingId;
 		public long startTime;
 		public string upgradeTargetTemplateId;
 
@@ -20,7 +16,7 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
-				case 1: buildingId = _input.ReadUint(); break;
+				case 1: buildingId = _input.ReadIntZ(); break;
 				case 2: startTime = _input.ReadLongZ(); break;
 				case 3: upgradeTargetTemplateId = _input.ReadString(); break;
 				default: _input.Skip(); break;
@@ -29,7 +25,7 @@ namespace com.torvinex.wolf.commands
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (buildingId != 0) _output.Write(1, buildingId);
+			if (buildingId != 0) _output.WriteZ(1, buildingId);
 			if (startTime != 0) _output.WriteZ(2, startTime);
 			if (!string.IsNullOrEmpty(upgradeTargetTemplateId)) _output.Write(3, upgradeTargetTemplateId);
 		}

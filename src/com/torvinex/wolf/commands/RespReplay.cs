@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;

@@ -1,14 +1,15 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>A reward given to the player, claimed or waiting.</summary>
 	public class RewardTO : RakshaItem
 	{
+		public string id;
+		public BaseReward rewardTemplate;
+		public bool claimed;
+		public BaseReward[] possibleRewards = new BaseReward[0];
 
 		public RewardTO() {}
 		public RewardTO(RakshaRoot root) : base(root) {}
@@ -17,12 +18,20 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: id = _input.ReadString(); break;
+				case 2: rewardTemplate = BaseReward.ReadAndCreate(_input); break;
+				case 3: claimed = _input.ReadBool(); break;
+				case 4: possibleRewards = (BaseReward[])_input.ReadObjects(typeof(BaseReward), BaseReward.ReadAndCreate); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(id)) _output.Write(1, id);
+			_output.Write(2, rewardTemplate);
+			if (claimed) _output.Write(3, claimed);
+			if (possibleRewards != null && possibleRewards.Length > 0) _output.Write(4, possibleRewards);
 		}
 	}
 }

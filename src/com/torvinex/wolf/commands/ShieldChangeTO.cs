@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>The player's new shield expiry.</summary>
 	public class ShieldChangeTO : RakshaItem
 	{
+		public long shieldExpiry;
 
 		public ShieldChangeTO() {}
 		public ShieldChangeTO(RakshaRoot root) : base(root) {}
@@ -17,12 +14,14 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: shieldExpiry = _input.ReadLongZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (shieldExpiry != 0) _output.WriteZ(1, shieldExpiry);
 		}
 	}
 }

@@ -1,14 +1,15 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
 
 namespace com.torvinex.wolf.commands
 {
-	/// <summary></summary>
+	/// <summary>A message from the game team, shown as a popup or toast.</summary>
 	public class SystemMessageTO : RakshaItem
 	{
+		public enum Scope { Unknown, Popup, Toast }
+		public Scope scope;
+		public string langKey;
+		public string fallbackText;
+		public long expiry;
 
 		public SystemMessageTO() {}
 		public SystemMessageTO(RakshaRoot root) : base(root) {}
@@ -17,12 +18,20 @@ namespace com.torvinex.wolf.commands
 		{
 			switch (_key)
 			{
+				case 1: scope = (Scope)_input.ReadUint(); break;
+				case 2: langKey = _input.ReadString(); break;
+				case 3: fallbackText = _input.ReadString(); break;
+				case 4: expiry = _input.ReadLongZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (scope != 0) _output.Write(1, (uint)scope);
+			if (!string.IsNullOrEmpty(langKey)) _output.Write(2, langKey);
+			if (!string.IsNullOrEmpty(fallbackText)) _output.Write(3, fallbackText);
+			if (expiry != 0) _output.WriteZ(4, expiry);
 		}
 	}
 }

@@ -1,17 +1,16 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary>An alliance member: the profile and the role.</summary>
+	/// <summary>An alliance member as the server lists them.</summary>
 	public class AllianceMemberTO : RakshaItem
 	{
 		public string clide;
-		public string role;
-		public ProfileTO profile;
+		public string name;
+		public string role_id;
+		public int honor;
+		public PersonalFlag flag;
 
 		public AllianceMemberTO() {}
 		public AllianceMemberTO(RakshaRoot root) : base(root) {}
@@ -21,8 +20,10 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: clide = _input.ReadString(); break;
-				case 2: role = _input.ReadString(); break;
-				case 3: profile = (ProfileTO)_input.ReadObject(typeof(ProfileTO)); break;
+				case 2: name = _input.ReadString(); break;
+				case 3: role_id = _input.ReadString(); break;
+				case 4: honor = _input.ReadIntZ(); break;
+				case 5: flag = (PersonalFlag)_input.ReadObject(typeof(PersonalFlag)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -30,8 +31,10 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(clide)) _output.Write(1, clide);
-			if (!string.IsNullOrEmpty(role)) _output.Write(2, role);
-			_output.Write(3, profile);
+			if (!string.IsNullOrEmpty(name)) _output.Write(2, name);
+			if (!string.IsNullOrEmpty(role_id)) _output.Write(3, role_id);
+			if (honor != 0) _output.WriteZ(4, honor);
+			_output.Write(5, flag);
 		}
 	}
 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -12,6 +8,8 @@ namespace com.torvinex.wolf.model
 		public string projectTemplateId;
 		public string relicId;
 		public bool completed;
+		public bool inProgress;
+		public long cooldownEndTime;
 		public string[] currentPerkIds = new string[0];
 		public AllianceProjectDonationTO[] donations = new AllianceProjectDonationTO[0];
 
@@ -25,8 +23,10 @@ namespace com.torvinex.wolf.model
 				case 1: projectTemplateId = _input.ReadString(); break;
 				case 2: relicId = _input.ReadString(); break;
 				case 3: completed = _input.ReadBool(); break;
-				case 4: currentPerkIds = _input.ReadStrings(); break;
-				case 5: donations = (AllianceProjectDonationTO[])_input.ReadObjects(typeof(AllianceProjectDonationTO)); break;
+				case 4: inProgress = _input.ReadBool(); break;
+				case 5: cooldownEndTime = _input.ReadLongZ(); break;
+				case 6: currentPerkIds = _input.ReadStrings(); break;
+				case 7: donations = (AllianceProjectDonationTO[])_input.ReadObjects(typeof(AllianceProjectDonationTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -36,8 +36,10 @@ namespace com.torvinex.wolf.model
 			if (!string.IsNullOrEmpty(projectTemplateId)) _output.Write(1, projectTemplateId);
 			if (!string.IsNullOrEmpty(relicId)) _output.Write(2, relicId);
 			if (completed) _output.Write(3, completed);
-			if (currentPerkIds != null && currentPerkIds.Length > 0) _output.Write(4, currentPerkIds);
-			if (donations != null && donations.Length > 0) _output.Write(5, donations);
+			if (inProgress) _output.Write(4, inProgress);
+			if (cooldownEndTime != 0) _output.WriteZ(5, cooldownEndTime);
+			if (currentPerkIds != null && currentPerkIds.Length > 0) _output.Write(6, currentPerkIds);
+			if (donations != null && donations.Length > 0) _output.Write(7, donations);
 		}
 	}
 }

@@ -1,15 +1,19 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary></summary>
+	/// <summary>A contest's state: which contest, from which template, at which stage.</summary>
 	public class ContestTO : RakshaItem
 	{
+		public string id;
+		public string contestTemplateId;
+		public string stageId;
 
+		public long stageEndTime;
+		public WarNodeTO[] nodes = new WarNodeTO[0];
+		public WarPlayerProgressTO[] players = new WarPlayerProgressTO[0];
+		public WarNodeProgressTO[] nodeProgress = new WarNodeProgressTO[0];
+		public PTProgressItemTO[] tournamentProgress = new PTProgressItemTO[0];
 		public ContestTO() {}
 		public ContestTO(RakshaRoot root) : base(root) {}
 
@@ -17,12 +21,28 @@ namespace com.torvinex.wolf.model
 		{
 			switch (_key)
 			{
+				case 1: id = _input.ReadString(); break;
+				case 2: contestTemplateId = _input.ReadString(); break;
+				case 3: stageId = _input.ReadString(); break;
+				case 20: stageEndTime = _input.ReadLong(); break;
+				case 21: nodes = (WarNodeTO[])_input.ReadObjects(typeof(WarNodeTO)); break;
+				case 22: players = (WarPlayerProgressTO[])_input.ReadObjects(typeof(WarPlayerProgressTO)); break;
+				case 23: nodeProgress = (WarNodeProgressTO[])_input.ReadObjects(typeof(WarNodeProgressTO)); break;
+				case 24: tournamentProgress = (PTProgressItemTO[])_input.ReadObjects(typeof(PTProgressItemTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(id)) _output.Write(1, id);
+			if (!string.IsNullOrEmpty(contestTemplateId)) _output.Write(2, contestTemplateId);
+			if (!string.IsNullOrEmpty(stageId)) _output.Write(3, stageId);
+			if (stageEndTime != 0) _output.Write(20, stageEndTime);
+			if (nodes != null && nodes.Length > 0) _output.Write(21, nodes);
+			if (players != null && players.Length > 0) _output.Write(22, players);
+			if (nodeProgress != null && nodeProgress.Length > 0) _output.Write(23, nodeProgress);
+			if (tournamentProgress != null && tournamentProgress.Length > 0) _output.Write(24, tournamentProgress);
 		}
 	}
 }

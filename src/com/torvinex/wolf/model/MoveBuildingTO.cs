@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -10,10 +6,10 @@ namespace com.torvinex.wolf.model
 	public class MoveBuildingTO : RakshaItem
 	{
 		public uint id;
-		public int previousX;
-		public int previousY;
-		public int newX;
-		public int newY;
+		public float previousX;
+		public float previousY;
+		public float newX;
+		public float newY;
 
 		public MoveBuildingTO() {}
 		public MoveBuildingTO(RakshaRoot root) : base(root) {}
@@ -23,10 +19,10 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: id = _input.ReadUint(); break;
-				case 2: previousX = _input.ReadIntZ(); break;
-				case 3: previousY = _input.ReadIntZ(); break;
-				case 4: newX = _input.ReadIntZ(); break;
-				case 5: newY = _input.ReadIntZ(); break;
+				case 2: previousX = _input.ReadFloat(); break;
+				case 3: previousY = _input.ReadFloat(); break;
+				case 4: newX = _input.ReadFloat(); break;
+				case 5: newY = _input.ReadFloat(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -34,10 +30,10 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (id != 0) _output.Write(1, id);
-			if (previousX != 0) _output.WriteZ(2, previousX);
-			if (previousY != 0) _output.WriteZ(3, previousY);
-			if (newX != 0) _output.WriteZ(4, newX);
-			if (newY != 0) _output.WriteZ(5, newY);
+			if (previousX != 0) _output.Write(2, previousX);
+			if (previousY != 0) _output.Write(3, previousY);
+			if (newX != 0) _output.Write(4, newX);
+			if (newY != 0) _output.Write(5, newY);
 		}
 	}
 }

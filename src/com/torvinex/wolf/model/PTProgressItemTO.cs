@@ -1,14 +1,13 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary></summary>
+	/// <summary>A player's progress in a personal tournament.</summary>
 	public class PTProgressItemTO : RakshaItem
 	{
+		public string clide;
+		public int points;
+		public int fightsRemaining;
 
 		public PTProgressItemTO() {}
 		public PTProgressItemTO(RakshaRoot root) : base(root) {}
@@ -17,12 +16,18 @@ namespace com.torvinex.wolf.model
 		{
 			switch (_key)
 			{
+				case 1: clide = _input.ReadString(); break;
+				case 2: points = _input.ReadIntZ(); break;
+				case 3: fightsRemaining = _input.ReadIntZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(clide)) _output.Write(1, clide);
+			if (points != 0) _output.WriteZ(2, points);
+			if (fightsRemaining != 0) _output.WriteZ(3, fightsRemaining);
 		}
 	}
 }

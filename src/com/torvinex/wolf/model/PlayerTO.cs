@@ -1,12 +1,9 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary>A player's full state: profile, village, inventory and alliance.</summary>
+	/// <summary>A player's full state: profile, village, inventory, troops, stats and alliance.</summary>
 	public class PlayerTO : RakshaItem
 	{
 		public ProfileTO profile;
@@ -14,6 +11,24 @@ namespace com.torvinex.wolf.model
 		public VillageLayout villageLayout;
 		public InventoryTO inventory;
 		public AllianceTO alliance;
+		public Resource[] resources = new Resource[0];
+		public string[] statIds = new string[0];
+		public int[] statValues = new int[0];
+		public TroopLevelTO[] troopLevels = new TroopLevelTO[0];
+		public string upgradingTroopPath;
+		public long upgradingTroopFinishTime;
+		public BattleSetupTO battleSetup;
+		public DailyCampaignInfoTO dailyCampaign;
+		public string[] completedCampaignNodes = new string[0];
+
+		public RoosterDataTO[] roosters = new RoosterDataTO[0];
+		public TroopDonationTO[] receivedTroops = new TroopDonationTO[0];
+		public long lastTroopRequestTime;
+		public bool guardianModeActive;
+		public CompletedQuestTO[] completedQuests = new CompletedQuestTO[0];
+		public string[] titanTrialIds = new string[0];
+		public float[] titanTrialThresholds = new float[0];
+		public ContestTO[] contests = new ContestTO[0];
 
 		public PlayerTO() {}
 		public PlayerTO(RakshaRoot root) : base(root) {}
@@ -27,6 +42,23 @@ namespace com.torvinex.wolf.model
 				case 3: villageLayout = (VillageLayout)_input.ReadObject(typeof(VillageLayout)); break;
 				case 4: inventory = (InventoryTO)_input.ReadObject(typeof(InventoryTO)); break;
 				case 5: alliance = (AllianceTO)_input.ReadObject(typeof(AllianceTO)); break;
+				case 6: resources = (Resource[])_input.ReadObjects(typeof(Resource)); break;
+				case 7: statIds = _input.ReadStrings(); break;
+				case 8: statValues = _input.ReadIntsZ(); break;
+				case 9: troopLevels = (TroopLevelTO[])_input.ReadObjects(typeof(TroopLevelTO)); break;
+				case 10: upgradingTroopPath = _input.ReadString(); break;
+				case 11: upgradingTroopFinishTime = _input.ReadLongZ(); break;
+				case 12: battleSetup = (BattleSetupTO)_input.ReadObject(typeof(BattleSetupTO)); break;
+				case 13: dailyCampaign = (DailyCampaignInfoTO)_input.ReadObject(typeof(DailyCampaignInfoTO)); break;
+				case 14: completedCampaignNodes = _input.ReadStrings(); break;
+				case 40: roosters = (RoosterDataTO[])_input.ReadObjects(typeof(RoosterDataTO)); break;
+				case 41: receivedTroops = (TroopDonationTO[])_input.ReadObjects(typeof(TroopDonationTO)); break;
+				case 42: lastTroopRequestTime = _input.ReadLong(); break;
+				case 43: guardianModeActive = _input.ReadBool(); break;
+				case 44: completedQuests = (CompletedQuestTO[])_input.ReadObjects(typeof(CompletedQuestTO)); break;
+				case 45: titanTrialIds = _input.ReadStrings(); break;
+				case 46: titanTrialThresholds = _input.ReadFloats(); break;
+				case 47: contests = (ContestTO[])_input.ReadObjects(typeof(ContestTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -38,6 +70,23 @@ namespace com.torvinex.wolf.model
 			_output.Write(3, villageLayout);
 			_output.Write(4, inventory);
 			_output.Write(5, alliance);
+			if (resources != null && resources.Length > 0) _output.Write(6, resources);
+			if (statIds != null && statIds.Length > 0) _output.Write(7, statIds);
+			if (statValues != null && statValues.Length > 0) _output.WriteZ(8, statValues);
+			if (troopLevels != null && troopLevels.Length > 0) _output.Write(9, troopLevels);
+			if (!string.IsNullOrEmpty(upgradingTroopPath)) _output.Write(10, upgradingTroopPath);
+			if (upgradingTroopFinishTime != 0) _output.WriteZ(11, upgradingTroopFinishTime);
+			_output.Write(12, battleSetup);
+			_output.Write(13, dailyCampaign);
+			if (completedCampaignNodes != null && completedCampaignNodes.Length > 0) _output.Write(14, completedCampaignNodes);
+			if (roosters != null && roosters.Length > 0) _output.Write(40, roosters);
+			if (receivedTroops != null && receivedTroops.Length > 0) _output.Write(41, receivedTroops);
+			if (lastTroopRequestTime != 0) _output.Write(42, lastTroopRequestTime);
+			if (guardianModeActive) _output.Write(43, guardianModeActive);
+			if (completedQuests != null && completedQuests.Length > 0) _output.Write(44, completedQuests);
+			if (titanTrialIds != null && titanTrialIds.Length > 0) _output.Write(45, titanTrialIds);
+			if (titanTrialThresholds != null && titanTrialThresholds.Length > 0) _output.Write(46, titanTrialThresholds);
+			if (contests != null && contests.Length > 0) _output.Write(47, contests);
 		}
 	}
 }

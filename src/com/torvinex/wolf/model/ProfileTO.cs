@@ -1,8 +1,5 @@
-using System;
-using System.Collections.Generic;
 using raksha;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -13,6 +10,10 @@ namespace com.torvinex.wolf.model
 		public string name;
 		public string nameId;
 		public PersonalFlag flag;
+		public bool female;
+		public int leagueLevel;
+		public int ownedMithril;
+		public int nameChangesAvailable;
 		public long registrationTimestamp;
 		public long lastPollTime;
 		public long previousOnlineTime;
@@ -29,10 +30,14 @@ namespace com.torvinex.wolf.model
 				case 2: name = _input.ReadString(); break;
 				case 3: nameId = _input.ReadString(); break;
 				case 4: flag = (PersonalFlag)_input.ReadObject(typeof(PersonalFlag)); break;
-				case 5: registrationTimestamp = _input.ReadLongZ(); break;
-				case 6: lastPollTime = _input.ReadLongZ(); break;
-				case 7: previousOnlineTime = _input.ReadLongZ(); break;
-				case 8: debug = _input.ReadBool(); break;
+				case 5: female = _input.ReadBool(); break;
+				case 6: leagueLevel = _input.ReadIntZ(); break;
+				case 7: ownedMithril = _input.ReadIntZ(); break;
+				case 8: nameChangesAvailable = _input.ReadIntZ(); break;
+				case 9: registrationTimestamp = _input.ReadLongZ(); break;
+				case 10: lastPollTime = _input.ReadLongZ(); break;
+				case 11: previousOnlineTime = _input.ReadLongZ(); break;
+				case 12: debug = _input.ReadBool(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -43,10 +48,14 @@ namespace com.torvinex.wolf.model
 			if (!string.IsNullOrEmpty(name)) _output.Write(2, name);
 			if (!string.IsNullOrEmpty(nameId)) _output.Write(3, nameId);
 			_output.Write(4, flag);
-			if (registrationTimestamp != 0) _output.WriteZ(5, registrationTimestamp);
-			if (lastPollTime != 0) _output.WriteZ(6, lastPollTime);
-			if (previousOnlineTime != 0) _output.WriteZ(7, previousOnlineTime);
-			if (debug) _output.Write(8, debug);
+			if (female) _output.Write(5, female);
+			if (leagueLevel != 0) _output.WriteZ(6, leagueLevel);
+			if (ownedMithril != 0) _output.WriteZ(7, ownedMithril);
+			if (nameChangesAvailable != 0) _output.WriteZ(8, nameChangesAvailable);
+			if (registrationTimestamp != 0) _output.WriteZ(9, registrationTimestamp);
+			if (lastPollTime != 0) _output.WriteZ(10, lastPollTime);
+			if (previousOnlineTime != 0) _output.WriteZ(11, previousOnlineTime);
+			if (debug) _output.Write(12, debug);
 		}
 	}
 }

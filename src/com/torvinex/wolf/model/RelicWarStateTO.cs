@@ -1,14 +1,12 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary></summary>
+	/// <summary>The state of a relic war: the relic and the alliance holding it.</summary>
 	public class RelicWarStateTO : RakshaItem
 	{
+		public string relicId;
+		public AllianceTO currentHolder;
 
 		public RelicWarStateTO() {}
 		public RelicWarStateTO(RakshaRoot root) : base(root) {}
@@ -17,12 +15,16 @@ namespace com.torvinex.wolf.model
 		{
 			switch (_key)
 			{
+				case 1: relicId = _input.ReadString(); break;
+				case 2: currentHolder = (AllianceTO)_input.ReadObject(typeof(AllianceTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
 
 		public override void Write(ProtoOutput _output)
 		{
+			if (!string.IsNullOrEmpty(relicId)) _output.Write(1, relicId);
+			_output.Write(2, currentHolder);
 		}
 	}
 }

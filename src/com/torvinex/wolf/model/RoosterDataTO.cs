@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
 	/// <summary>A rooster's value.</summary>
 	public class RoosterDataTO : RakshaItem
 	{
-		public RoosterType roosterId;
+		public string roosterId;
 		public int roosterValue;
 
 		public RoosterDataTO() {}
@@ -19,7 +15,7 @@ namespace com.torvinex.wolf.model
 		{
 			switch (_key)
 			{
-				case 1: roosterId = (RoosterType)_input.ReadUint(); break;
+				case 1: roosterId = _input.ReadString(); break;
 				case 2: roosterValue = _input.ReadIntZ(); break;
 				default: _input.Skip(); break;
 			}
@@ -27,7 +23,7 @@ namespace com.torvinex.wolf.model
 
 		public override void Write(ProtoOutput _output)
 		{
-			if (roosterId != 0) _output.Write(1, (uint)roosterId);
+			if (!string.IsNullOrEmpty(roosterId)) _output.Write(1, roosterId);
 			if (roosterValue != 0) _output.WriteZ(2, roosterValue);
 		}
 	}

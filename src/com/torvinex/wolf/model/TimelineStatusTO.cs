@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -12,6 +8,7 @@ namespace com.torvinex.wolf.model
 		public enum Status { Unknown, Countdown, InProgress, Cooldown }
 		public string timelineId;
 		public string timelineStepId;
+		public long stepStartTime;
 
 		public TimelineStatusTO() {}
 		public TimelineStatusTO(RakshaRoot root) : base(root) {}
@@ -22,6 +19,7 @@ namespace com.torvinex.wolf.model
 			{
 				case 1: timelineId = _input.ReadString(); break;
 				case 2: timelineStepId = _input.ReadString(); break;
+				case 3: stepStartTime = _input.ReadLong(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -30,6 +28,7 @@ namespace com.torvinex.wolf.model
 		{
 			if (!string.IsNullOrEmpty(timelineId)) _output.Write(1, timelineId);
 			if (!string.IsNullOrEmpty(timelineStepId)) _output.Write(2, timelineStepId);
+			if (stepStartTime != 0) _output.Write(3, stepStartTime);
 		}
 	}
 }

@@ -1,12 +1,8 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
-	/// <summary>Titan levels, e.g. a defender's.</summary>
+	/// <summary>Titan levels, one entry per titan (WorldSetup finds a titan's entry by titanId).</summary>
 	public class TitanLevelsTO : RakshaItem
 	{
 		public TitanLevelTO[] levels = new TitanLevelTO[0];

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -13,6 +9,8 @@ namespace com.torvinex.wolf.model
 		public int attempts;
 		public string[] usedTitanIds = new string[0];
 
+		public string nodeId;
+		public string clide;
 		public WarNodeProgressTO() {}
 		public WarNodeProgressTO(RakshaRoot root) : base(root) {}
 
@@ -23,6 +21,8 @@ namespace com.torvinex.wolf.model
 				case 1: state = (WarNodeState)_input.ReadUint(); break;
 				case 2: attempts = _input.ReadIntZ(); break;
 				case 3: usedTitanIds = _input.ReadStrings(); break;
+				case 20: nodeId = _input.ReadString(); break;
+				case 21: clide = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -32,6 +32,8 @@ namespace com.torvinex.wolf.model
 			if (state != 0) _output.Write(1, (uint)state);
 			if (attempts != 0) _output.WriteZ(2, attempts);
 			if (usedTitanIds != null && usedTitanIds.Length > 0) _output.Write(3, usedTitanIds);
+			if (!string.IsNullOrEmpty(nodeId)) _output.Write(20, nodeId);
+			if (!string.IsNullOrEmpty(clide)) _output.Write(21, clide);
 		}
 	}
 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -11,6 +7,8 @@ namespace com.torvinex.wolf.model
 	{
 		public string nodeId;
 
+		public string clide;
+		public string allianceId;
 		public WarNodeTO() {}
 		public WarNodeTO(RakshaRoot root) : base(root) {}
 
@@ -19,6 +17,8 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: nodeId = _input.ReadString(); break;
+				case 20: clide = _input.ReadString(); break;
+				case 21: allianceId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -26,6 +26,8 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(nodeId)) _output.Write(1, nodeId);
+			if (!string.IsNullOrEmpty(clide)) _output.Write(20, clide);
+			if (!string.IsNullOrEmpty(allianceId)) _output.Write(21, allianceId);
 		}
 	}
 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -16,6 +12,7 @@ namespace com.torvinex.wolf.model
 		public int morale;
 		public int points;
 
+		public string allianceId;
 		public WarPlayerProgressTO() {}
 		public WarPlayerProgressTO(RakshaRoot root) : base(root) {}
 
@@ -29,6 +26,7 @@ namespace com.torvinex.wolf.model
 				case 4: losses = _input.ReadIntZ(); break;
 				case 5: morale = _input.ReadIntZ(); break;
 				case 6: points = _input.ReadIntZ(); break;
+				case 20: allianceId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -41,6 +39,7 @@ namespace com.torvinex.wolf.model
 			if (losses != 0) _output.WriteZ(4, losses);
 			if (morale != 0) _output.WriteZ(5, morale);
 			if (points != 0) _output.WriteZ(6, points);
+			if (!string.IsNullOrEmpty(allianceId)) _output.Write(20, allianceId);
 		}
 	}
 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
 using raksha;
-using com.torvinex.wolf.config;
-using com.torvinex.wolf.commands;
 
 namespace com.torvinex.wolf.model
 {
@@ -11,6 +7,7 @@ namespace com.torvinex.wolf.model
 	{
 		public string contestId;
 
+		public WarPlayerProgressTO progress;
 		public WarPlayerProgressUpdateTO() {}
 		public WarPlayerProgressUpdateTO(RakshaRoot root) : base(root) {}
 
@@ -19,6 +16,7 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: contestId = _input.ReadString(); break;
+				case 20: progress = (WarPlayerProgressTO)_input.ReadObject(typeof(WarPlayerProgressTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -26,6 +24,7 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(contestId)) _output.Write(1, contestId);
+			if (progress != null) _output.Write(20, progress);
 		}
 	}
 }

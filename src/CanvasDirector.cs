@@ -1,0 +1,38 @@
+/// <summary>
+/// Runs the home village: finishes building work whose time is up and restores the buildings'
+/// health when the world is made.
+/// </summary>
+public class CanvasDirector : TileWorldComponent
+{
+    private const float CHECK_SECONDS = 1f;
+
+    private float checkLeft;
+    private readonly System.Collections.Generic.HashSet<EntityBuilding> finishing = new System.Collections.Generic.HashSet<EntityBuilding>();
+
+    public override void InitialEntitiesPopulated()
+    {
+        World.Entities.ForEachBuilding(building =>
+        {
+            building.Status.SetHealth(building.Status.MaxHealth);
+            return true;
+        });
+    }
+
+    public override void Tick(float deltaTime)
+    {
+        checkLeft -= deltaTime;
+        if (checkLeft > 0f || !Session.Exists || Session.Instance.Profile == null || Session.Instance.Profile.World != World)
+        {
+            return;
+        }
+        checkLeft = CHECK_SECONDS;
+        foreach (EntityBuilding building in World.Entities.IterateBuildings())
+        {
+            if (building.CanFinishWork() && !building.Entity.IsRemoved && finishing.Add(building))
+            {
+                comms.FinishBuildingWorkCommand.StartSequence(building);
+                break;
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+/// <summary>Error codes for logging categories.</summary>
+public static class LogCategory
+{
+    public const int IO = 130;
+}

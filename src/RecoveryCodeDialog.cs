@@ -1,0 +1,40 @@
+using UnityEngine;
+using com.torvinex.rpc.userservice;
+using com.torvinex.wolf.config;
+
+/// <summary>
+/// Entry of an account recovery code: Submit sends the recover-login request and restarts into the
+/// recovered account once the server accepts it.
+/// </summary>
+public class RecoveryCodeDialog : BaseDialog
+{
+	public UIInput CodeInput;
+	public UILabel ErrorLabel;
+
+	public static RecoveryCodeDialog Show()
+	{
+		var migration = Config.Shared.uiDialogMigration;
+		return RootUI.ShowDialog<RecoveryCodeDialog>(migration != null ? migration.RecoveryCodeDialog : null);
+	}
+
+	public void SubmitClicked()
+	{
+		string code = CodeInput != null ? CodeInput.value.Trim() : string.Empty;
+		if (code.Length == 0)
+		{
+			return;
+		}
+		StartCoroutine(new RecoverLogin(code).ExecuteTask(resp =>
+		{
+			if (resp != null && resp.status == ResponseStatus.OK)
+			{
+				Close();
+				App.Instance.Restart();
+			}
+			else
+			{
+				PopulateUtil.Populate(ErrorLabel, Lang.Tran("recovery-code-invalid", "That code was not recognised."));
+			}
+		}));
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using com.torvinex.wolf.config;
+
+/// <summary>One titan trial: its description and rewards.</summary>
+public class TitanTrialsDetailDialog : BaseDialog
+{
+	public SAPooledUITable Table;
+	public TitanTrialProgressItem RewardPrefab;
+
+	public TitanTrial Trial { get; private set; }
+
+	public static TitanTrialsDetailDialog Show(TitanTrial trial)
+	{
+		TitanTrialsDetailDialog dialog = RootUI.ShowDialog<TitanTrialsDetailDialog>();
+		if (dialog != null)
+		{
+			dialog.Trial = trial;
+			if (dialog.Dialog != null)
+			{
+				dialog.Dialog.Title = Lang.Tran(trial.name);
+				dialog.Dialog.Desc = Lang.Tran(trial.description);
+			}
+			if (dialog.Table != null && dialog.RewardPrefab != null)
+			{
+				dialog.Table.Populate<TitanTrialProgressItem, TitanTrialReward>(dialog.RewardPrefab, trial.rewardThresholds, (item, reward) => item.Setup(reward));
+			}
+		}
+		return dialog;
+	}
+}

@@ -1,0 +1,5 @@
+/// <summary>The app's version string.</summary>
+public static class WolfVersion
+{
+    public const string FULL_VERSION = AppConfig.APP_VERSION;
+}

@@ -1,0 +1,430 @@
+// Stand-in for the game's servers (gateway, user service and game service): a small local program
+// that answers the game's framed requests on 127.0.0.1 at the "local" environment's port. It reads
+// and writes them with the game's own message classes (SANetwork framing, raksha records). State
+// lives in memory for the run: accounts and their players, alliances and chat. Purchases are never paid.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using com.torvinex.main.userservice;
+using com.torvinex.network;
+using com.torvinex.network.proto;
+using com.torvinex.rpc.userservice;
+using com.torvinex.wolf.commands;
+using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
+using raksha;
+using Raksha.Extensions;
+using UserReqType = com.torvinex.rpc.userservice.ReqRepType;
+
+namespace GameServerStub
+{
+    internal class Account
+    {
+        public string cinta, clide, facebookId;
+        public PlayerTO player;
+        /// <summary>Notifications for this player, handed out with its next batch.</summary>
+        public readonly List<NotificationTO> pending = new List<NotificationTO>();
+    }
+
+    internal static class Program
+    {
+        private static readonly object sync = new object();
+        private static readonly List<Account> accounts = new List<Account>();
+        /// <summary>Every ticket handed out stays valid, so a batch racing a second login still finds its player.</summary>
+        private static readonly Dictionary<string, Account> tickets = new Dictionary<string, Account>();
+        private static readonly List<AllianceTO> alliances = new List<AllianceTO>();
+        /// <summary>Every chat sent, with the alliance it went to (null for global chat).</summary>
+        private static readonly List<KeyValuePair<string, NotificationTO>> chats = new List<KeyValuePair<string, NotificationTO>>();
+
+        private static int Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : LocalPort();
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Console.WriteLine("Game server stand-in listening on 127.0.0.1:" + port);
+            while (true)
+            {
+                var client = listener.AcceptTcpClient();
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+            }
+        }
+
+        /// <summary>The port of AppConfig's "local" environment (8000 there) if its config can be built here.</summary>
+        private static int LocalPort()
+        {
+            try
+            {
+                return AppConfig.envConfigs["local"].networkConfig.port;
+            }
+            catch (Exception)
+            {
+                return 8000;
+            }
+        }
+
+        private static long Now()
+        {
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
+
+        private static void Serve(TcpClient client)
+        {
+            using (client)
+            {
+                var stream = client.GetStream();
+                try
+                {
+                    while (true)
+                    {
+                        var headerBytes = SANetwork.ReadBlock(stream);
+                        var payload = headerBytes == null ? null : SANetwork.ReadBlock(stream);
+                        if (payload == null) return;
+                        var header = ProtoInput.FromBytes<ClientServerMessageHeader>(headerBytes, null);
+                        var reply = new ClientServerMessageHeader { tokenid = header.tokenid, service = header.service, version = header.version };
+                        byte[] answer = new byte[0];
+                        lock (sync)
+                        {
+                            if (header.service == WolfBatchCommand.SERVICE) answer = Batch(payload);
+                            else if (header.service == "userservice") answer = User(payload);
+                            else reply.status = HeaderStatus.UNKNOWN_SERVICE;
+                        }
+                        var frame = SANetwork.Frame(reply.ToBytes(), answer);
+                        stream.Write(frame, 0, frame.Length);
+                    }
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("Connection ended: " + e.Message);
+                }
+            }
+        }
+
+        // ---- user service ----
+
+        private static byte[] User(byte[] payload)
+        {
+            var req = ProtoInput.FromBytes<BaseReq>(payload, Config.Root);
+            var resp = new BaseResp { id = req.id, type = req.type };
+            Console.WriteLine("userservice " + req.type);
+            switch (req.type)
+            {
+                case UserReqType.Login:
+                {
+                    var login = req.reqLogin ?? new ReqLogin();
+                    var acc = string.IsNullOrEmpty(login.key) ? null : accounts.Find(a => a.cinta == login.key || a.player.profile.name == login.key);
+                    bool fresh = acc == null;
+                    if (fresh) acc = NewAccount();
+                    string ticket = Guid.NewGuid().ToString("N");
+                    tickets[ticket] = acc;
+                    if (!string.IsNullOrEmpty(login.facebookId)) acc.facebookId = login.facebookId;
+                    resp.respLogin = new RespLogin
+                    {
+                        authTicket = new AuthTicket { Hash = ticket, clide = acc.clide },
+                        cinta = acc.cinta,
+                        clide = acc.clide,
+                        loginBy = login.loginBy,
+                        newPlayer = fresh
+                    };
+                    break;
+                }
+                case UserReqType.RecoverLogin:
+                {
+                    string code = req.reqRecoverLogin != null ? req.reqRecoverLogin.recoveryCode : null;
+                    var acc = accounts.Find(a => a.cinta == code || a.clide == code);
+                    if (acc == null) resp.status = ResponseStatus.NOT_FOUND;
+                    else resp.respRecoverLogin = new RespRecoverLogin { cinta = acc.cinta, clide = acc.clide };
+                    break;
+                }
+                case UserReqType.ValidateAuthToken:
+                    // Platform sign-in is not checked here, so the verdict stays UNKNOWN.
+                    resp.respValidateAuthToken = new RespValidateAuthToken();
+                    break;
+                case UserReqType.GetClidesByFacebookId:
+                {
+                    var ids = req.reqGetClidesByFacebookId != null ? req.reqGetClidesByFacebookId.facebookIds : new string[0];
+                    resp.respGetClidesByFacebookId = new RespGetClidesByFacebookId
+                    {
+                        clides = accounts.Where(a => a.facebookId != null && ids.Contains(a.facebookId))
+                            .Select(a => new FacebookClideTO { facebookId = a.facebookId, clide = a.clide }).ToArray()
+                    };
+                    break;
+                }
+                default:
+                    resp.status = ResponseStatus.ERROR;
+                    resp.errorMessage = "unsupported request " + req.type;
+                    break;
+            }
+            return resp.ToBytes();
+        }
+
+        private static Account NewAccount()
+        {
+            var acc = new Account { cinta = Guid.NewGuid().ToString("N"), clide = Guid.NewGuid().ToString() };
+            acc.player = new PlayerTO
+            {
+                profile = new ProfileTO { clide = acc.clide, name = string.Empty, registrationTimestamp = Now() },
+                profileExtra = new ProfileExtraTO(),
+                inventory = new InventoryTO(),
+                battleSetup = new BattleSetupTO(),
+                dailyCampaign = new DailyCampaignInfoTO(),
+                villageLayout = StartingLayout(),
+                resources = StartingResources()
+            };
+            accounts.Add(acc);
+            Console.WriteLine("New player " + acc.clide);
+            return acc;
+        }
+
+        /// <summary>The default starting village of the game config, or an empty layout without one.</summary>
+        private static VillageLayout StartingLayout()
+        {
+            try
+            {
+                var level = Config.Shared.GetCampaignLevelById(Config.GetDefaultVillageId());
+                if (level != null && level.layout != null) return level.layout.DeepCopy();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("No game config for the starting village: " + e.Message);
+            }
+            return new VillageLayout(Config.Root);
+        }
+
+        private static Resource[] StartingResources()
+        {
+            try
+            {
+                var g = Config.Shared.globals;
+                return new[]
+                {
+                    new Resource { type = ResourceType.Gold, amount = (int)g.seededGold },
+                    new Resource { type = ResourceType.Platinum, amount = (int)g.seededPlatinum },
+                    new Resource { type = ResourceType.Premium, amount = (int)g.seededPremium },
+                    new Resource { type = ResourceType.Stones, amount = (int)g.seededStones },
+                    new Resource { type = ResourceType.Honour, amount = (int)g.seededHonour }
+                };
+            }
+            catch (Exception)
+            {
+                return new Resource[0];
+            }
+        }
+
+        // ---- game service ----
+
+        private static byte[] Batch(byte[] payload)
+        {
+            var batch = ProtoInput.FromBytes<WolfServiceBatchReq>(payload, Config.Root);
+            var result = new WolfServiceBatchResp { serverTime = Now() };
+            Account acc;
+            if (!tickets.TryGetValue(batch.authenticationTicket ?? string.Empty, out acc))
+            {
+                result.status = RespStatus.INVALID_TICKET;
+                result.errorMessage = "unknown ticket";
+                return result.ToBytes();
+            }
+            result.responses = batch.requests.Select(req => Answer(acc, req)).ToArray();
+            result.onlineNotifications = acc.pending.ToArray();
+            acc.pending.Clear();
+            return result.ToBytes();
+        }
+
+        /// <summary>An OK response of the request's type, its body (Req* to Resp*) made and filled in.</summary>
+        private static WolfServiceResp Answer(Account acc, WolfServiceReq req)
+        {
+            var resp = new WolfServiceResp { id = req.id, type = req.type };
+            var reqField = typeof(WolfServiceReq).GetFields().FirstOrDefault(f => typeof(RakshaItem).IsAssignableFrom(f.FieldType) && f.GetValue(req) != null);
+            object body = reqField != null ? reqField.GetValue(req) : null;
+            object respBody = null;
+            if (reqField != null)
+            {
+                string respName = "Resp" + reqField.FieldType.Name.Substring(3);
+                var respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
+                    ?? typeof(WolfServiceResp).GetField(reqField.Name);
+                if (respField != null && typeof(RakshaItem).IsAssignableFrom(respField.FieldType))
+                {
+                    respBody = Activator.CreateInstance(respField.FieldType);
+                    SetOk(respBody);
+                    respField.SetValue(resp, respBody);
+                }
+            }
+            if (req.type != com.torvinex.wolf.commands.ReqRepType.Poll) Console.WriteLine("wolfservice " + req.type);
+            Apply(acc, body, respBody);
+            return resp;
+        }
+
+        /// <summary>Sets a "status" enum field of a response body to its Ok value, when it has one.</summary>
+        private static void SetOk(object respBody)
+        {
+            var status = respBody.GetType().GetField("status");
+            if (status != null && status.FieldType.IsEnum)
+            {
+                var ok = Enum.GetNames(status.FieldType).FirstOrDefault(n => n.Equals("ok", StringComparison.OrdinalIgnoreCase));
+                if (ok != null) status.SetValue(respBody, Enum.Parse(status.FieldType, ok));
+            }
+        }
+
+        /// <summary>Fills every array field of the body whose elements are T.</summary>
+        private static void FillArrays<T>(object respBody, T[] items)
+        {
+            if (respBody == null) return;
+            foreach (var f in respBody.GetType().GetFields().Where(f => f.FieldType == typeof(T[])))
+            {
+                f.SetValue(respBody, items);
+            }
+        }
+
+        private static void Apply(Account acc, object body, object respBody)
+        {
+            var player = acc.player;
+            var layout = player.villageLayout;
+            switch (body)
+            {
+                case ReqSync _:
+                    var s = (RespSync)respBody;
+                    s.player = player;
+                    s.eventScore = new EventScoreTO();
+                    break;
+                case ReqVisitPlayer v:
+                    var visited = accounts.Find(a => a.clide == v.clide);
+                    ((RespVisitPlayer)respBody).player = visited != null ? visited.player : null;
+                    break;
+                case ReqNameVillage n:
+                    player.profile.name = n.villageName;
+                    break;
+                case ReqSetPersonalFlag f:
+                    player.profile.flag = f.flag;
+                    break;
+                case ReqEditVillage e:
+                    foreach (var move in e.moveBuildings)
+                    {
+                        var entity = layout.entities.FirstOrDefault(x => x.id == move.id);
+                        if (entity != null) { entity.x = move.newX; entity.y = move.newY; }
+                    }
+                    break;
+                case ReqBuyBuilding b:
+                    layout.entities = layout.entities.Concat(new[] { new LayoutEntity(Config.Root)
+                    {
+                        type = LayoutEntityType.Building, entityId = b.targetTemplateId, x = b.x, y = b.y, id = (uint)b.buildingId
+                    } }).ToArray();
+                    break;
+                case ReqSellBuilding sell:
+                    layout.entities = layout.entities.Where(x => x.id != (uint)sell.buildingId).ToArray();
+                    break;
+                case ReqHarvestStones h:
+                    AddResource(player, ResourceType.Stones, h.harvested);
+                    break;
+                case ReqSendChat c:
+                    SendChat(acc, c);
+                    break;
+                case ReqGetChat _:
+                    string allianceId = player.alliance != null ? player.alliance.id : null;
+                    var visible = chats.Where(x => x.Key == null || x.Key == allianceId).Select(x => x.Value).ToArray();
+                    FillArrays(respBody, visible);
+                    FillArrays(respBody, visible.Select(x => x.chat).ToArray());
+                    break;
+                case ReqCreateAlliance ca:
+                    var alliance = new AllianceTO { id = Guid.NewGuid().ToString(), name = ca.name, level = 1, totalLevel = 1 };
+                    alliances.Add(alliance);
+                    player.alliance = alliance;
+                    ((RespCreateAlliance)respBody).allianceId = alliance.id;
+                    ((RespCreateAlliance)respBody).alliance = alliance;
+                    break;
+                case ReqFindAlliance find:
+                    string term = (find.searchTerm ?? string.Empty).ToLowerInvariant();
+                    var found = alliances.Where(a => (a.name ?? string.Empty).ToLowerInvariant().Contains(term)).ToArray();
+                    FillArrays(respBody, found);
+                    FillArrays(respBody, found.Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray());
+                    break;
+                case ReqRequestMembership m:
+                    var target = alliances.Find(a => a.id == m.allianceId);
+                    if (target != null) player.alliance = target;
+                    ((RespRequestMembership)respBody).status = target != null
+                        ? RespRequestMembership.RequestMembershipStatus.Ok : RespRequestMembership.RequestMembershipStatus.Closed;
+                    break;
+                case ReqGetAllianceMembers gm:
+                    ((RespGetAllianceMembers)respBody).members = accounts
+                        .Where(a => a.player.alliance != null && a.player.alliance.id == gm.allianceId)
+                        .Select(a => new AllianceMemberTO { clide = a.clide, name = a.player.profile.name, flag = a.player.profile.flag, honor = Honour(a.player) })
+                        .ToArray();
+                    break;
+                case ReqLeaveAlliance _:
+                    player.alliance = null;
+                    break;
+                case ReqLeaderboard l:
+                    ((RespLeaderboard)respBody).leaderboard = Leaderboard(acc, l);
+                    break;
+                case ReqStartPurchase _:
+                    ((RespStartPurchase)respBody).status = RespStartPurchase.StartPurchaseStatus.Failed;
+                    break;
+                case ReqConsumePurchase _:
+                    var consumed = (RespConsumePurchase)respBody;
+                    consumed.result = PurchaseResult.REJECTED;
+                    consumed.retry = false;
+                    consumed.showError = true;
+                    break;
+            }
+        }
+
+        private static void SendChat(Account acc, ReqSendChat c)
+        {
+            string allianceId = c.scope == ChatTO.Scope.Alliance && acc.player.alliance != null ? acc.player.alliance.id : null;
+            var note = new NotificationTO
+            {
+                id = Guid.NewGuid().ToString(),
+                type = NotificationType.Chat,
+                timestamp = Now(),
+                chat = new ChatTO { scope = c.scope, clide = acc.clide, name = acc.player.profile.name, flag = acc.player.profile.flag, message = c.message, actions = c.actions }
+            };
+            chats.Add(new KeyValuePair<string, NotificationTO>(allianceId, note));
+            // The sender already shows its own message, so only the others are told.
+            foreach (var other in accounts)
+            {
+                if (other != acc && (allianceId == null || (other.player.alliance != null && other.player.alliance.id == allianceId)))
+                {
+                    other.pending.Add(note);
+                }
+            }
+        }
+
+        private static LeaderboardDataTO Leaderboard(Account acc, ReqLeaderboard l)
+        {
+            var ranked = accounts.OrderByDescending(a => Honour(a.player)).ToList();
+            var items = ranked.Select((a, i) => new PlayerLeaderBoardItemTO { player = a.player, position = i + 1, rewardPosition = i + 1, score = Honour(a.player) }).ToArray();
+            var allianceItems = alliances.OrderByDescending(a => a.honor).Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray();
+            int count = l.count > 0 ? l.count : items.Length;
+            int offset = Math.Max(0, l.offset);
+            var data = new LeaderboardDataTO
+            {
+                type = l.type,
+                items = items.Skip(offset).Take(count).ToArray(),
+                allianceItems = allianceItems.Skip(offset).Take(count).ToArray(),
+                myItem = items[ranked.IndexOf(acc)],
+                myPosition = ranked.IndexOf(acc) + 1
+            };
+            if (acc.player.alliance != null) data.myAllianceItem = allianceItems.FirstOrDefault(a => a.alliance.id == acc.player.alliance.id);
+            return data;
+        }
+
+        private static int Honour(PlayerTO player)
+        {
+            var r = player.resources.FirstOrDefault(x => x.type == ResourceType.Honour);
+            return r != null ? r.amount : 0;
+        }
+
+        private static void AddResource(PlayerTO player, ResourceType type, int amount)
+        {
+            var r = player.resources.FirstOrDefault(x => x.type == type);
+            if (r == null)
+            {
+                r = new Resource { type = type };
+                player.resources = player.resources.Concat(new[] { r }).ToArray();
+            }
+            r.amount += amount;
+        }
+    }
+}
