@@ -1,12 +1,13 @@
 using System.Collections.Generic;
+using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 
-/// <summary>An alliance's projects: the server's status of each, by project template id.</summary>
+/// <summary>An alliance's projects: the server's status of each, one entry per project template.</summary>
 public class AllianceProjects
 {
     private readonly Alliance alliance;
-    public readonly Dictionary<string, AllianceProjectStatusTO> States = new Dictionary<string, AllianceProjectStatusTO>();
+    public readonly List<AllianceProjectStatus> States = new List<AllianceProjectStatus>();
     public bool Loaded { get; private set; }
 
     public AllianceProjects(Alliance alliance)
@@ -17,45 +18,61 @@ public class AllianceProjects
     public void PopulateFromTO(AllianceProjectStatusTO[] projects)
     {
         States.Clear();
-        foreach (var p in projects ?? new AllianceProjectStatusTO[0]) States[p.projectId] = p;
+        foreach (var p in projects ?? new AllianceProjectStatusTO[0])
+        {
+            UpdateFromTO(p, NotificationPeriod.AtSync);
+        }
         Loaded = true;
     }
 
-    /// <summary>Replaces one project's status; returns the previous one.</summary>
-    public AllianceProjectStatusTO UpdateFromTO(string projectId, AllianceProjectStatusTO status)
+    public AllianceProjectStatus FindByTemplateId(string templateId)
     {
-        AllianceProjectStatusTO old;
-        States.TryGetValue(projectId, out old);
-        States[projectId] = status;
-        return old;
+        return States.Find(s => s.TemplateId == templateId);
     }
 
-    public AllianceProjectStatusTO FindOrCreateStateByTemplateId(string templateId)
+    /// <summary>Applies one project's new status, keeping the existing entry (and its listeners) when there is one.</summary>
+    public AllianceProjectStatus UpdateFromTO(AllianceProjectStatusTO status, NotificationPeriod period)
     {
-        AllianceProjectStatusTO state;
-        if (!States.TryGetValue(templateId, out state)) States[templateId] = state = new AllianceProjectStatusTO { projectId = templateId };
+        var state = FindByTemplateId(status.projectTemplateId);
+        if (state == null)
+        {
+            state = new AllianceProjectStatus(status);
+            States.Add(state);
+        }
+        else
+        {
+            state.UpdateFromTO(status);
+        }
         return state;
     }
 
-    public AllianceProjectStatusTO GetCurrentStatusByUpgradePath(string upgradePathId)
+    public AllianceProjectStatus FindOrCreateStateByTemplateId(string templateId)
     {
-        foreach (var state in States.Values)
-        {
-            var template = Config.Shared.GetAllianceProjectById(state.projectId);
-            if (template != null && template.upgradePath_id == upgradePathId) return state;
-        }
-        return null;
+        return FindByTemplateId(templateId) ?? UpdateFromTO(new AllianceProjectStatusTO { projectTemplateId = templateId }, NotificationPeriod.Live);
     }
 
-    public AllianceProjectStatusTO GetInProgressProjectStatus(AllianceProjectTemplate template)
+    public AllianceProjectStatus GetCurrentStatusByUpgradePath(string upgradePathId)
+    {
+        return States.Find(s => s.Template != null && s.Template.upgradePath_id == upgradePathId);
+    }
+
+    public AllianceProjectStatus GetInProgressProjectStatus(AllianceProjectTemplate template)
     {
         var state = template != null ? GetCurrentStatusByUpgradePath(template.upgradePath_id) : null;
-        return state != null && state.inProgress ? state : null;
+        return state != null && state.InProgress ? state : null;
     }
 
+    /// <summary>Ready once the project runs and the player's own donation cooldown is over.</summary>
     public bool IsReadyForDonation(AllianceProjectTemplate template)
     {
         var state = GetInProgressProjectStatus(template);
-        return state != null && state.cooldownEndTime <= ServerTime.Instance.GetCurrentTimeLong();
+        if (state == null)
+        {
+            return false;
+        }
+        long now = ServerTime.Instance.GetCurrentTimeLong();
+        string clide = Session.HasProfile ? Session.Instance.Profile.Clide : null;
+        var mine = state.Donations.Find(d => d.clide == clide);
+        return state.To.cooldownEndTime <= now && (mine == null || mine.cooldownTimestamp <= now);
     }
 }

@@ -21,7 +21,7 @@ public static class AllianceUtils
     }
 
     /// <summary>A missing role stands for the default role.</summary>
-    public static string GetRoleId(AllianceRole role)
+    public static string GetRoleId(this AllianceRole role)
     {
         if (role == null)
         {
@@ -58,5 +58,11 @@ public static class AllianceUtils
             return string.Empty;
         }
         return count == 1 ? Lang.Tran(GetNameIdSingular(role, false)) : Lang.Tran(GetNameIdPlural(role));
+    }
+
+    /// <summary>The project one level up on the same upgrade path; null at the top.</summary>
+    public static AllianceProjectTemplate GetNextLevel(this AllianceProjectTemplate template)
+    {
+        return System.Array.Find(Config.Shared.allianceProjects, p => p.upgradePath_id == template.upgradePath_id && p.level == template.level + 1);
     }
 }

@@ -9,6 +9,7 @@ using com.torvinex.logging;
 public static class AppConfig
 {
     public const string APP_VERSION = "1.29.0.2082";
+    public static string Version { get { return APP_VERSION; } }
 
     public const string DEFAULT_ENVIRONMENT = "alpha";
 

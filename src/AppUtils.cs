@@ -15,6 +15,9 @@ public static class AppUtils
         if (go == null)
         {
             go = new GameObject(name);
+        }
+        if (go.transform.parent == null)
+        {
             Object.DontDestroyOnLoad(go);
         }
         T component = go.GetComponent<T>();

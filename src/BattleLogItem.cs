@@ -18,5 +18,9 @@ public class BattleLogItem : MonoBehaviour
 		bool won = mineAttack == result.attackerWon;
 		PopulateUtil.Populate(ResultLabel, won ? Lang.Tran("battle-victory", "Victory") : Lang.Tran("battle-defeat", "Defeat"));
 		PopulateUtil.Populate(TimeLabel, DateUtils.UnixTimeStampToDateTime((long)result.timestamp).ToString("g"));
+		foreach (BaseBattleLogInfo info in GetComponentsInChildren<BaseBattleLogInfo>(true))
+		{
+			info.Populate(result, mineAttack);
+		}
 	}
 }

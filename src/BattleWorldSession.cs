@@ -1,4 +1,5 @@
 using System.Collections;
+using com.torvinex.wolf.config;
 
 /// <summary>
 /// Session of a battle: the intro before the view loads, the battle HUD after it, and the
@@ -6,10 +7,10 @@ using System.Collections;
 /// </summary>
 public class BattleWorldSession : WorldSession
 {
-    public override void SetWorld(TileWorld world)
+    public override void InitialEntitiesPopulated()
     {
-        base.SetWorld(world);
-        BattleDirector director = world.FindComponent<BattleDirector>();
+        base.InitialEntitiesPopulated();
+        BattleDirector director = World.FindComponent<BattleDirector>();
         if (director != null)
         {
             director.StageChanged += HandleStageChanged;

@@ -101,6 +101,12 @@ public class EntityBuilding : EntityComponent
         StartWork(TemplateAsBuilding, true, false, Now);
     }
 
+    /// <summary>A building given as a reward: under construction with its time already passed.</summary>
+    public void SetBuildingReadyForCompletion(BuildingTemplate template)
+    {
+        StartWork(template, true, false, Now.AddSeconds(-template.upgradeSecs));
+    }
+
     public void StartUpgrade(BuildingTemplate target)
     {
         StartWork(target, false, false, Now);

@@ -138,6 +138,10 @@ public class EntityFactory : TileWorldComponent
             {
                 entity.AddComponent(new EntityBuildingCharges());
             }
+            if (building.productionResourcePerSec > 0f)
+            {
+                entity.AddComponent(new ResourceHarvestEntity());
+            }
             if (EntityConfigUtils.IsWall(building))
             {
                 entity.AddComponent(new EntityLargeWall());

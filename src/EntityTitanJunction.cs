@@ -55,6 +55,19 @@ public class EntityTitanJunction : EntityComponent
         }
     }
 
+    /// <summary>Re-applies what the held titan gives the building, e.g. after the titan levelled up.</summary>
+    public void UpdatePassiveEffects()
+    {
+        if (entity != null && !World.Setup.IsPeaceful)
+        {
+            ApplyDefensiveAbility();
+        }
+        if (TitanChanged != null)
+        {
+            TitanChanged(this);
+        }
+    }
+
     private void ApplyDefensiveAbility()
     {
         if (Type == BuildingType.TitanDefence && Titan != null && Titan.defensiveAbility != null && Titan.defensiveAbility.ability != null)

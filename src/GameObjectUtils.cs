@@ -20,7 +20,7 @@ public static class GameObjectUtils
     }
 
     /// <summary>Activates or deactivates the object (or the component's object) when it exists.</summary>
-    public static void SetActiveIfExists(Object obj, bool active)
+    public static void SetActiveIfExists(this Object obj, bool active)
     {
         GameObject go = ToGameObject(obj);
         if (go != null && go.activeSelf != active)

@@ -1,6 +1,7 @@
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using UnityEngine;
+using Bounds = UnityEngine.Bounds;
 
 /**
  * An "arrow" that points to a map node whos screen position lies outside the camera's frustrum

@@ -9,7 +9,7 @@ using UnityEngine;
 public class PVPWorldSetup : BattleWorldSetup
 {
     public string battleId;
-    public PVPWorldSetup(string battleId, VillageLayout layout, List<WorldPlayerInfo> players, MatchMakingPickStats matchMakingPickStats)
+    public PVPWorldSetup(string battleId, VillageLayout layout, List<WorldPlayerInfo> players, MatchMakingPickStats matchMakingPickStats = null)
         : base(layout, players)
     {
         this.battleId = battleId;

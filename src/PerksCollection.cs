@@ -13,6 +13,8 @@ public class PerksCollection
 
     public string[] Ids { get { return ids.ToArray(); } }
 
+    public void Clear() { ids.Clear(); }
+
     public void Add(IEnumerable<string> perkIds)
     {
         if (perkIds == null) return;

@@ -87,7 +87,7 @@ public class PersonalTournamentStage : ContestStageBase
         var prefab = ResourceLoader.Instance.Load(template.mainDialogPrefab, false) as UnityEngine.GameObject;
         if (prefab != null)
         {
-            RootUI.Instance.AddDialogPrefab(prefab);
+            RootUI.AddDialogPrefab(prefab);
         }
         if (onClosed != null)
         {

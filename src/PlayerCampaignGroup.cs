@@ -25,4 +25,10 @@ public class PlayerCampaignGroup
     {
         return Nodes.FindAll(n => n.Completed).Count;
     }
+
+    /// <summary>The first node not yet completed, in map order; null once every node is done.</summary>
+    public PlayerCampaignNode GetCurrentNode()
+    {
+        return Nodes.Find(n => !n.Completed);
+    }
 }

@@ -72,4 +72,15 @@ public class PlayerInfo : PlayerComponent
         to.profile.nameChangesAvailable = NameChangesAvailable;
         to.dailyCampaign = DailyCampaign;
     }
+
+    /// <summary>A name is valid when, trimmed, its length lies within the configured bounds.</summary>
+    public static bool IsNameValid(string name)
+    {
+        if (string.IsNullOrEmpty(name))
+        {
+            return false;
+        }
+        int length = name.Trim().Length;
+        return length >= Config.Globals.minPlayerName && length <= Config.Globals.maxPlayerName;
+    }
 }

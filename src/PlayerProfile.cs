@@ -132,7 +132,7 @@ public class PlayerProfile
         to.resources = Resources.GetList().ToArray();
         if (World != null)
         {
-            to.villageLayout = World.Entities.PopulateToLayout();
+            to.villageLayout = World.Factory.PopulateLayoutTO(null);
         }
         if (Alliance != null)
         {

@@ -15,4 +15,15 @@ public class PlayerStatues : PlayerComponent
         if (reward == null) return;
         owned[reward.statue_id] = GetCount(reward.statue_id) + 1;
     }
+
+    /// <summary>Language key of a statue level's rarity name, from the UI config's rarity list.</summary>
+    public static string GetStatueRarityKey(long level)
+    {
+        var infos = Config.UIConfig != null ? Config.UIConfig.statueRarityInfos : null;
+        if (infos != null && level >= 0 && level < infos.Length && !string.IsNullOrEmpty(infos[level].name))
+        {
+            return infos[level].name;
+        }
+        return "statue-rarity-" + level;
+    }
 }

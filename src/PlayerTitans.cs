@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ClientSimulation;
+using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 
@@ -32,31 +33,36 @@ public class PlayerTitans : PlayerComponent
     {
         titans.Clear();
         var l = profileExtraTo.titanLevels;
-        if (l == null || l.titanIds == null) return;
-        for (int i = 0; i < l.titanIds.Length; i++)
+        if (l == null || l.levels == null) return;
+        foreach (var t in l.levels)
         {
-            titans[l.titanIds[i]] = new Titan
+            if (t != null && !string.IsNullOrEmpty(t.titanId))
             {
-                level = At(l.levels, i), xp = At(l.xp, i), stars = At(l.stars, i),
-                rarity = l.rarities != null && i < l.rarities.Length ? l.rarities[i] : null,
-                lastUsed = l.lastUsedTimes != null && i < l.lastUsedTimes.Length ? l.lastUsedTimes[i] : 0
-            };
+                titans[t.titanId] = new Titan { level = t.level, xp = t.xp, stars = t.stars, rarity = t.rarity, lastUsed = t.lastUsedTime };
+            }
         }
     }
-
-    private static int At(int[] values, int i) { return values != null && i < values.Length ? values[i] : 0; }
 
     public override void PopulateToTO(PlayerTO to)
     {
         var l = new TitanLevelsTO();
-        var ids = new List<string>(titans.Keys);
-        l.titanIds = ids.ToArray();
-        l.levels = ids.ConvertAll(id => titans[id].level).ToArray();
-        l.xp = ids.ConvertAll(id => titans[id].xp).ToArray();
-        l.stars = ids.ConvertAll(id => titans[id].stars).ToArray();
-        l.rarities = ids.ConvertAll(id => titans[id].rarity ?? string.Empty).ToArray();
-        l.lastUsedTimes = ids.ConvertAll(id => titans[id].lastUsed).ToArray();
+        var list = new List<TitanLevelTO>();
+        foreach (var pair in titans)
+        {
+            list.Add(new TitanLevelTO { titanId = pair.Key, level = pair.Value.level, xp = pair.Value.xp, stars = pair.Value.stars, rarity = pair.Value.rarity ?? string.Empty, lastUsedTime = pair.Value.lastUsed });
+        }
+        l.levels = list.ToArray();
         profileExtraTo.titanLevels = l;
+    }
+
+    /// <summary>Takes the titan's level and experience from the server's answer to an enhancement.</summary>
+    public void UpdateTitanXpAndLevel(RespEnhanceTitan resp, TitanTemplate titan)
+    {
+        var to = resp != null ? resp.titan : null;
+        if (to == null || titan == null) return;
+        var t = Get(titan.id);
+        t.level = to.level;
+        t.xp = to.xp;
     }
 
     public int GetTitanLevel(string id) { var t = Find(id); return t != null ? t.level : 0; }
@@ -181,8 +187,7 @@ public class PlayerTitans : PlayerComponent
         if (owner == null) return null;
         foreach (var e in owner.Entities)
         {
-            var b = e as EntityBuilding;
-            var template = b != null ? b.TemplateAsBuilding : null;
+            var template = e.IsRemoved ? null : e.TemplateAsBuilding;
             if (template != null && template.maxTitanLevel > 0 && (best == null || template.level > best.level)) best = template;
         }
         return best;

@@ -115,7 +115,7 @@ public class PlayerTroops : PlayerComponent
     public void ValidateSquads()
     {
         if (BattleSetup.squads == null) return;
-        BattleSetup.squads = Array.FindAll(BattleSetup.squads, s => s != null && Config.Shared.GetTroopById(s.troop_id) != null);
+        BattleSetup.squads = Array.FindAll(BattleSetup.squads, s => s != null && Config.Shared.GetTroopById(s.troopConfigId) != null);
     }
 
     public void SaveBattleSetup(BattleSetupTO setup)
@@ -138,6 +138,12 @@ public class PlayerTroops : PlayerComponent
 
     public int DefensivePower
     {
-        get { return Profile.World != null ? PowerLevel.GetDefensivePower(Profile.World) : 0; }
+        get
+        {
+            var owner = Profile.EntitiesOwner;
+            float power = 0f;
+            if (owner != null) foreach (var e in owner.Entities) if (!e.IsRemoved && e.TemplateAsBuilding != null) power += e.TemplateAsBuilding.defensivePower;
+            return (int)power;
+        }
     }
 }

@@ -32,6 +32,12 @@ public class SAPooledUITable : MonoBehaviour
 		get { return cells.Count; }
 	}
 
+	/// <summary>The live cells (the table keeps every cell, so all of them).</summary>
+	public List<GameObject> VisibleCells
+	{
+		get { return cells.FindAll(c => c != null && c.activeSelf); }
+	}
+
 	private void Awake()
 	{
 		if (ScrollView == null)

@@ -26,7 +26,7 @@ public class UserQuests : PlayerComponent
             completed.AddRange(to.completedQuests);
         }
         trialThresholds.Clear();
-        for (int i = 0; to.titanTrialIds != null && i < to.titanTrialIds.Length && i < to.titanTrialThresholds.Length; i++)
+        for (int i = 0; to.titanTrialIds != null && to.titanTrialThresholds != null && i < to.titanTrialIds.Length && i < to.titanTrialThresholds.Length; i++)
         {
             trialThresholds[to.titanTrialIds[i]] = to.titanTrialThresholds[i];
         }

@@ -20,6 +20,14 @@ namespace com.torvinex.wolf.commands
 		public RelicChangedTO relicChanged;
 		public ContestTO warProgress;
 		public WarPlayerProgressUpdateTO warProgressUpdate;
+		public AllianceMembershipRequestTO membership;
+		public TroopDonationRequestTO troopDonationRequest;
+		public TroopDonationTO troopDonation;
+		public ContestTO contestState;
+		public bool guardianModeActive;
+		public EventScoreTO eventScore;
+		public AllianceTO alliance;
+		public BattleResultTO battleResult;
 
 		public NotificationTO() {}
 		public NotificationTO(RakshaRoot root) : base(root) {}
@@ -42,6 +50,14 @@ namespace com.torvinex.wolf.commands
 				case 12: relicChanged = (RelicChangedTO)_input.ReadObject(typeof(RelicChangedTO)); break;
 				case 13: warProgress = (ContestTO)_input.ReadObject(typeof(ContestTO)); break;
 				case 14: warProgressUpdate = (WarPlayerProgressUpdateTO)_input.ReadObject(typeof(WarPlayerProgressUpdateTO)); break;
+				case 15: membership = (AllianceMembershipRequestTO)_input.ReadObject(typeof(AllianceMembershipRequestTO)); break;
+				case 16: troopDonationRequest = (TroopDonationRequestTO)_input.ReadObject(typeof(TroopDonationRequestTO)); break;
+				case 17: troopDonation = (TroopDonationTO)_input.ReadObject(typeof(TroopDonationTO)); break;
+				case 18: contestState = (ContestTO)_input.ReadObject(typeof(ContestTO)); break;
+				case 19: guardianModeActive = _input.ReadBool(); break;
+				case 20: eventScore = (EventScoreTO)_input.ReadObject(typeof(EventScoreTO)); break;
+				case 21: alliance = (AllianceTO)_input.ReadObject(typeof(AllianceTO)); break;
+				case 22: battleResult = (BattleResultTO)_input.ReadObject(typeof(BattleResultTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -62,6 +78,14 @@ namespace com.torvinex.wolf.commands
 			_output.Write(12, relicChanged);
 			_output.Write(13, warProgress);
 			_output.Write(14, warProgressUpdate);
+			_output.Write(15, membership);
+			_output.Write(16, troopDonationRequest);
+			_output.Write(17, troopDonation);
+			_output.Write(18, contestState);
+			if (guardianModeActive) _output.Write(19, guardianModeActive);
+			_output.Write(20, eventScore);
+			_output.Write(21, alliance);
+			_output.Write(22, battleResult);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using raksha;
+using com.torvinex.wolf.config;
 
 namespace com.torvinex.wolf.model
 {
@@ -10,6 +11,8 @@ namespace com.torvinex.wolf.model
 		public string allianceName;
 		public string clide;
 		public AllianceMembershipStatus status;
+		public string playerName;
+		public PersonalFlag playerFlag;
 
 		public AllianceMembershipRequestTO() {}
 		public AllianceMembershipRequestTO(RakshaRoot root) : base(root) {}
@@ -22,6 +25,8 @@ namespace com.torvinex.wolf.model
 				case 2: allianceName = _input.ReadString(); break;
 				case 3: clide = _input.ReadString(); break;
 				case 4: status = (AllianceMembershipStatus)_input.ReadUint(); break;
+				case 5: playerName = _input.ReadString(); break;
+				case 6: playerFlag = (PersonalFlag)_input.ReadObject(typeof(PersonalFlag)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -32,6 +37,8 @@ namespace com.torvinex.wolf.model
 			if (!string.IsNullOrEmpty(allianceName)) _output.Write(2, allianceName);
 			if (!string.IsNullOrEmpty(clide)) _output.Write(3, clide);
 			if (status != 0) _output.Write(4, (uint)status);
+			if (!string.IsNullOrEmpty(playerName)) _output.Write(5, playerName);
+			_output.Write(6, playerFlag);
 		}
 	}
 }

@@ -12,6 +12,8 @@ namespace com.torvinex.wolf.model
 		public long cooldownEndTime;
 		public string[] currentPerkIds = new string[0];
 		public AllianceProjectDonationTO[] donations = new AllianceProjectDonationTO[0];
+		public long expiryTime;
+		public int totalDonated;
 
 		public AllianceProjectStatusTO() {}
 		public AllianceProjectStatusTO(RakshaRoot root) : base(root) {}
@@ -27,6 +29,8 @@ namespace com.torvinex.wolf.model
 				case 5: cooldownEndTime = _input.ReadLongZ(); break;
 				case 6: currentPerkIds = _input.ReadStrings(); break;
 				case 7: donations = (AllianceProjectDonationTO[])_input.ReadObjects(typeof(AllianceProjectDonationTO)); break;
+				case 8: expiryTime = _input.ReadLongZ(); break;
+				case 9: totalDonated = _input.ReadIntZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -40,6 +44,8 @@ namespace com.torvinex.wolf.model
 			if (cooldownEndTime != 0) _output.WriteZ(5, cooldownEndTime);
 			if (currentPerkIds != null && currentPerkIds.Length > 0) _output.Write(6, currentPerkIds);
 			if (donations != null && donations.Length > 0) _output.Write(7, donations);
+			if (expiryTime != 0) _output.WriteZ(8, expiryTime);
+			if (totalDonated != 0) _output.WriteZ(9, totalDonated);
 		}
 	}
 }

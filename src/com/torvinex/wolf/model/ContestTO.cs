@@ -8,12 +8,12 @@ namespace com.torvinex.wolf.model
 		public string id;
 		public string contestTemplateId;
 		public string stageId;
-
 		public long stageEndTime;
 		public WarNodeTO[] nodes = new WarNodeTO[0];
 		public WarPlayerProgressTO[] players = new WarPlayerProgressTO[0];
 		public WarNodeProgressTO[] nodeProgress = new WarNodeProgressTO[0];
 		public PTProgressItemTO[] tournamentProgress = new PTProgressItemTO[0];
+
 		public ContestTO() {}
 		public ContestTO(RakshaRoot root) : base(root) {}
 
@@ -24,11 +24,11 @@ namespace com.torvinex.wolf.model
 				case 1: id = _input.ReadString(); break;
 				case 2: contestTemplateId = _input.ReadString(); break;
 				case 3: stageId = _input.ReadString(); break;
-				case 20: stageEndTime = _input.ReadLong(); break;
-				case 21: nodes = (WarNodeTO[])_input.ReadObjects(typeof(WarNodeTO)); break;
-				case 22: players = (WarPlayerProgressTO[])_input.ReadObjects(typeof(WarPlayerProgressTO)); break;
-				case 23: nodeProgress = (WarNodeProgressTO[])_input.ReadObjects(typeof(WarNodeProgressTO)); break;
-				case 24: tournamentProgress = (PTProgressItemTO[])_input.ReadObjects(typeof(PTProgressItemTO)); break;
+				case 4: stageEndTime = _input.ReadLongZ(); break;
+				case 5: nodes = (WarNodeTO[])_input.ReadObjects(typeof(WarNodeTO)); break;
+				case 6: players = (WarPlayerProgressTO[])_input.ReadObjects(typeof(WarPlayerProgressTO)); break;
+				case 7: nodeProgress = (WarNodeProgressTO[])_input.ReadObjects(typeof(WarNodeProgressTO)); break;
+				case 8: tournamentProgress = (PTProgressItemTO[])_input.ReadObjects(typeof(PTProgressItemTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -38,11 +38,11 @@ namespace com.torvinex.wolf.model
 			if (!string.IsNullOrEmpty(id)) _output.Write(1, id);
 			if (!string.IsNullOrEmpty(contestTemplateId)) _output.Write(2, contestTemplateId);
 			if (!string.IsNullOrEmpty(stageId)) _output.Write(3, stageId);
-			if (stageEndTime != 0) _output.Write(20, stageEndTime);
-			if (nodes != null && nodes.Length > 0) _output.Write(21, nodes);
-			if (players != null && players.Length > 0) _output.Write(22, players);
-			if (nodeProgress != null && nodeProgress.Length > 0) _output.Write(23, nodeProgress);
-			if (tournamentProgress != null && tournamentProgress.Length > 0) _output.Write(24, tournamentProgress);
+			if (stageEndTime != 0) _output.WriteZ(4, stageEndTime);
+			if (nodes != null && nodes.Length > 0) _output.Write(5, nodes);
+			if (players != null && players.Length > 0) _output.Write(6, players);
+			if (nodeProgress != null && nodeProgress.Length > 0) _output.Write(7, nodeProgress);
+			if (tournamentProgress != null && tournamentProgress.Length > 0) _output.Write(8, tournamentProgress);
 		}
 	}
 }

@@ -20,7 +20,6 @@ namespace com.torvinex.wolf.model
 		public BattleSetupTO battleSetup;
 		public DailyCampaignInfoTO dailyCampaign;
 		public string[] completedCampaignNodes = new string[0];
-
 		public RoosterDataTO[] roosters = new RoosterDataTO[0];
 		public TroopDonationTO[] receivedTroops = new TroopDonationTO[0];
 		public long lastTroopRequestTime;
@@ -51,14 +50,14 @@ namespace com.torvinex.wolf.model
 				case 12: battleSetup = (BattleSetupTO)_input.ReadObject(typeof(BattleSetupTO)); break;
 				case 13: dailyCampaign = (DailyCampaignInfoTO)_input.ReadObject(typeof(DailyCampaignInfoTO)); break;
 				case 14: completedCampaignNodes = _input.ReadStrings(); break;
-				case 40: roosters = (RoosterDataTO[])_input.ReadObjects(typeof(RoosterDataTO)); break;
-				case 41: receivedTroops = (TroopDonationTO[])_input.ReadObjects(typeof(TroopDonationTO)); break;
-				case 42: lastTroopRequestTime = _input.ReadLong(); break;
-				case 43: guardianModeActive = _input.ReadBool(); break;
-				case 44: completedQuests = (CompletedQuestTO[])_input.ReadObjects(typeof(CompletedQuestTO)); break;
-				case 45: titanTrialIds = _input.ReadStrings(); break;
-				case 46: titanTrialThresholds = _input.ReadFloats(); break;
-				case 47: contests = (ContestTO[])_input.ReadObjects(typeof(ContestTO)); break;
+				case 15: roosters = (RoosterDataTO[])_input.ReadObjects(typeof(RoosterDataTO)); break;
+				case 16: receivedTroops = (TroopDonationTO[])_input.ReadObjects(typeof(TroopDonationTO)); break;
+				case 17: lastTroopRequestTime = _input.ReadLongZ(); break;
+				case 18: guardianModeActive = _input.ReadBool(); break;
+				case 19: completedQuests = (CompletedQuestTO[])_input.ReadObjects(typeof(CompletedQuestTO)); break;
+				case 20: titanTrialIds = _input.ReadStrings(); break;
+				case 21: titanTrialThresholds = _input.ReadFloats(); break;
+				case 22: contests = (ContestTO[])_input.ReadObjects(typeof(ContestTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -79,14 +78,14 @@ namespace com.torvinex.wolf.model
 			_output.Write(12, battleSetup);
 			_output.Write(13, dailyCampaign);
 			if (completedCampaignNodes != null && completedCampaignNodes.Length > 0) _output.Write(14, completedCampaignNodes);
-			if (roosters != null && roosters.Length > 0) _output.Write(40, roosters);
-			if (receivedTroops != null && receivedTroops.Length > 0) _output.Write(41, receivedTroops);
-			if (lastTroopRequestTime != 0) _output.Write(42, lastTroopRequestTime);
-			if (guardianModeActive) _output.Write(43, guardianModeActive);
-			if (completedQuests != null && completedQuests.Length > 0) _output.Write(44, completedQuests);
-			if (titanTrialIds != null && titanTrialIds.Length > 0) _output.Write(45, titanTrialIds);
-			if (titanTrialThresholds != null && titanTrialThresholds.Length > 0) _output.Write(46, titanTrialThresholds);
-			if (contests != null && contests.Length > 0) _output.Write(47, contests);
+			if (roosters != null && roosters.Length > 0) _output.Write(15, roosters);
+			if (receivedTroops != null && receivedTroops.Length > 0) _output.Write(16, receivedTroops);
+			if (lastTroopRequestTime != 0) _output.WriteZ(17, lastTroopRequestTime);
+			if (guardianModeActive) _output.Write(18, guardianModeActive);
+			if (completedQuests != null && completedQuests.Length > 0) _output.Write(19, completedQuests);
+			if (titanTrialIds != null && titanTrialIds.Length > 0) _output.Write(20, titanTrialIds);
+			if (titanTrialThresholds != null && titanTrialThresholds.Length > 0) _output.Write(21, titanTrialThresholds);
+			if (contests != null && contests.Length > 0) _output.Write(22, contests);
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace com.torvinex.wolf.model
 			{
 				case 1: timelineId = _input.ReadString(); break;
 				case 2: timelineStepId = _input.ReadString(); break;
-				case 3: stepStartTime = _input.ReadLong(); break;
+				case 3: stepStartTime = _input.ReadLongZ(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -28,7 +28,7 @@ namespace com.torvinex.wolf.model
 		{
 			if (!string.IsNullOrEmpty(timelineId)) _output.Write(1, timelineId);
 			if (!string.IsNullOrEmpty(timelineStepId)) _output.Write(2, timelineStepId);
-			if (stepStartTime != 0) _output.Write(3, stepStartTime);
+			if (stepStartTime != 0) _output.WriteZ(3, stepStartTime);
 		}
 	}
 }

@@ -6,6 +6,8 @@ namespace com.torvinex.wolf.model
 	public class TroopDonationTO : RakshaItem
 	{
 		public string troopId;
+		public string donorClide;
+		public string targetClide;
 
 		public TroopDonationTO() {}
 		public TroopDonationTO(RakshaRoot root) : base(root) {}
@@ -15,6 +17,8 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: troopId = _input.ReadString(); break;
+				case 2: donorClide = _input.ReadString(); break;
+				case 3: targetClide = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -22,6 +26,8 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(troopId)) _output.Write(1, troopId);
+			if (!string.IsNullOrEmpty(donorClide)) _output.Write(2, donorClide);
+			if (!string.IsNullOrEmpty(targetClide)) _output.Write(3, targetClide);
 		}
 	}
 }

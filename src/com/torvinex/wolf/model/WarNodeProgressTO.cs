@@ -8,9 +8,9 @@ namespace com.torvinex.wolf.model
 		public WarNodeState state;
 		public int attempts;
 		public string[] usedTitanIds = new string[0];
-
 		public string nodeId;
 		public string clide;
+
 		public WarNodeProgressTO() {}
 		public WarNodeProgressTO(RakshaRoot root) : base(root) {}
 
@@ -21,8 +21,8 @@ namespace com.torvinex.wolf.model
 				case 1: state = (WarNodeState)_input.ReadUint(); break;
 				case 2: attempts = _input.ReadIntZ(); break;
 				case 3: usedTitanIds = _input.ReadStrings(); break;
-				case 20: nodeId = _input.ReadString(); break;
-				case 21: clide = _input.ReadString(); break;
+				case 4: nodeId = _input.ReadString(); break;
+				case 5: clide = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -32,8 +32,8 @@ namespace com.torvinex.wolf.model
 			if (state != 0) _output.Write(1, (uint)state);
 			if (attempts != 0) _output.WriteZ(2, attempts);
 			if (usedTitanIds != null && usedTitanIds.Length > 0) _output.Write(3, usedTitanIds);
-			if (!string.IsNullOrEmpty(nodeId)) _output.Write(20, nodeId);
-			if (!string.IsNullOrEmpty(clide)) _output.Write(21, clide);
+			if (!string.IsNullOrEmpty(nodeId)) _output.Write(4, nodeId);
+			if (!string.IsNullOrEmpty(clide)) _output.Write(5, clide);
 		}
 	}
 }

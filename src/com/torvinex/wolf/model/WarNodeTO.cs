@@ -6,9 +6,9 @@ namespace com.torvinex.wolf.model
 	public class WarNodeTO : RakshaItem
 	{
 		public string nodeId;
-
 		public string clide;
 		public string allianceId;
+
 		public WarNodeTO() {}
 		public WarNodeTO(RakshaRoot root) : base(root) {}
 
@@ -17,8 +17,8 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: nodeId = _input.ReadString(); break;
-				case 20: clide = _input.ReadString(); break;
-				case 21: allianceId = _input.ReadString(); break;
+				case 2: clide = _input.ReadString(); break;
+				case 3: allianceId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -26,8 +26,8 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(nodeId)) _output.Write(1, nodeId);
-			if (!string.IsNullOrEmpty(clide)) _output.Write(20, clide);
-			if (!string.IsNullOrEmpty(allianceId)) _output.Write(21, allianceId);
+			if (!string.IsNullOrEmpty(clide)) _output.Write(2, clide);
+			if (!string.IsNullOrEmpty(allianceId)) _output.Write(3, allianceId);
 		}
 	}
 }

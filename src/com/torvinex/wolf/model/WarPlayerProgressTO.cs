@@ -11,8 +11,8 @@ namespace com.torvinex.wolf.model
 		public int losses;
 		public int morale;
 		public int points;
-
 		public string allianceId;
+
 		public WarPlayerProgressTO() {}
 		public WarPlayerProgressTO(RakshaRoot root) : base(root) {}
 
@@ -26,7 +26,7 @@ namespace com.torvinex.wolf.model
 				case 4: losses = _input.ReadIntZ(); break;
 				case 5: morale = _input.ReadIntZ(); break;
 				case 6: points = _input.ReadIntZ(); break;
-				case 20: allianceId = _input.ReadString(); break;
+				case 7: allianceId = _input.ReadString(); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -39,7 +39,7 @@ namespace com.torvinex.wolf.model
 			if (losses != 0) _output.WriteZ(4, losses);
 			if (morale != 0) _output.WriteZ(5, morale);
 			if (points != 0) _output.WriteZ(6, points);
-			if (!string.IsNullOrEmpty(allianceId)) _output.Write(20, allianceId);
+			if (!string.IsNullOrEmpty(allianceId)) _output.Write(7, allianceId);
 		}
 	}
 }

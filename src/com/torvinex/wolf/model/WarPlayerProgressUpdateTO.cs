@@ -6,8 +6,8 @@ namespace com.torvinex.wolf.model
 	public class WarPlayerProgressUpdateTO : RakshaItem
 	{
 		public string contestId;
-
 		public WarPlayerProgressTO progress;
+
 		public WarPlayerProgressUpdateTO() {}
 		public WarPlayerProgressUpdateTO(RakshaRoot root) : base(root) {}
 
@@ -16,7 +16,7 @@ namespace com.torvinex.wolf.model
 			switch (_key)
 			{
 				case 1: contestId = _input.ReadString(); break;
-				case 20: progress = (WarPlayerProgressTO)_input.ReadObject(typeof(WarPlayerProgressTO)); break;
+				case 2: progress = (WarPlayerProgressTO)_input.ReadObject(typeof(WarPlayerProgressTO)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -24,7 +24,7 @@ namespace com.torvinex.wolf.model
 		public override void Write(ProtoOutput _output)
 		{
 			if (!string.IsNullOrEmpty(contestId)) _output.Write(1, contestId);
-			if (progress != null) _output.Write(20, progress);
+			_output.Write(2, progress);
 		}
 	}
 }

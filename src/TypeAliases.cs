@@ -1,0 +1,5 @@
+// Types that some scripts use without importing their namespace (config types, the comms command
+// the battle deployer calls); these aliases make them visible everywhere.
+global using EffectTemplate = com.torvinex.wolf.config.EffectTemplate;
+global using AbilityTemplate = com.torvinex.wolf.config.AbilityTemplate;
+global using ChangeBuildingCommand = comms.ChangeBuildingCommand;
