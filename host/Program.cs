@@ -1,5 +1,5 @@
 // The host example: it plays Unity's part and no more. It sets the data folder, registers the
-// scenes that the game loads by name, loads the boot scene "Main" (a GameObject carrying Main) and
+// one scene that the game loads by name (every other view is made at run time), loads the boot scene "Main" (a GameObject carrying Main) and
 // runs frames on the engine stand-in until Application.Quit. Input comes from standard input, a
 // command a line: click <path>, type <path> <text>, frames <n>, show, quit.
 using System;
@@ -13,10 +13,6 @@ static class Program
     {
         EngineHost.DataPath = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data");
         EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-        foreach (var scene in new[] { "World", "WorldMap", "AllianceMap" })
-        {
-            EngineHost.RegisterScene(scene, () => { });
-        }
         EngineHost.LoadScene("Main");
         EngineHost.Run(30);
 

@@ -23,4 +23,17 @@ public class ActionPromptOverlay : MonoBehaviour
 			Destroy(gameObject);
 		}
 	}
+
+	/// <summary>Leaves the prompt list and lets a world it paused run again.</summary>
+	private void OnDestroy()
+	{
+		if (Session.Exists && Session.Instance.Prompts != null)
+		{
+			Session.Instance.Prompts.Remove(this);
+		}
+		if (PromptAction != null && PromptAction.pause && TileWorld.Primary != null)
+		{
+			TileWorld.Primary.Paused = false;
+		}
+	}
 }

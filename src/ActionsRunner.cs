@@ -143,8 +143,17 @@ public class ActionsRunner
         {
             var a = (PromptAction)action;
             var prefab = a.prefab != null ? ResourceLoader.Instance.Load(a.prefab, false) : null;
-            if (prefab != null && view) addedPrefabs["prompt:" + a.prefab_id] = view.AddOverlayUiPrefab(prefab);
-            if (Session.HasInstance) Session.Instance.Prompts.Add(a);
+            if (prefab != null && view)
+            {
+                GameObject go = view.AddOverlayUiPrefab(prefab);
+                addedPrefabs["prompt:" + a.prefab_id] = go;
+                ActionPromptOverlay overlay = go != null ? go.GetComponent<ActionPromptOverlay>() : null;
+                if (overlay != null)
+                {
+                    overlay.Setup(a);
+                    if (Session.HasInstance) Session.Instance.Prompts.Add(overlay);
+                }
+            }
             if (a.pause && world != null) world.Paused = true;
         }
         else

@@ -36,7 +36,7 @@ public class Alliance
         Info.Motto = to.motto;
         Info.MotD = to.motd;
         Info.MotdDate = to.motdDate;
-        Info.Type = (int)to.type;
+        Info.Type = to.type;
         Info.TotalLevel = to.totalLevel;
         Info.Honor = to.honor;
         Info.WarsWon = to.warsWon;
@@ -50,7 +50,7 @@ public class Alliance
         return new AllianceTO
         {
             id = Id, name = Info.Name, nameId = Info.UniqueName, flag = Info.Flag, motto = Info.Motto, motd = Info.MotD,
-            motdDate = Info.MotdDate, type = (AllianceMembershipType)Info.Type, totalLevel = Info.TotalLevel, honor = Info.Honor, warsWon = Info.WarsWon,
+            motdDate = Info.MotdDate, type = Info.Type, totalLevel = Info.TotalLevel, honor = Info.Honor, warsWon = Info.WarsWon,
             ownedRelicId = Info.RelicId, biddingRelicId = Info.CurrentBiddingRelicId, perkIds = Perks.Ids
         };
     }

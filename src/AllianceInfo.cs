@@ -10,7 +10,7 @@ public class AllianceInfo
     public string Motto = string.Empty;
     public string MotD = string.Empty;
     public long MotdDate;
-    public int Type;
+    public AllianceMembershipType Type;
     public int TotalLevel;
     public int Honor;
     public int WarsWon;

@@ -51,11 +51,33 @@ public class AllianceMembers
         return member;
     }
 
+    public bool Remove(AllianceMember member)
+    {
+        if (!AllMembers.Remove(member)) return false;
+        NotifyChanged();
+        return true;
+    }
+
     public int GetRoleCount(AllianceRole role) { return AllMembers.FindAll(m => m.Role == role).Count; }
 
-    public int GetMaxRoleCount(AllianceRole role) { return role != null && role.maxLimit > 0 ? (int)role.maxLimit : int.MaxValue; }
+    /// <summary>The role's configured limit plus what the alliance's perks for it add; 0 means the role is not unlocked yet.</summary>
+    public uint GetMaxRoleCount(AllianceRole role)
+    {
+        if (role == null) return 0;
+        return role.maxLimit + (role.perkModifierType != PerkModifierType.Unassigned ? PerkBonus(role.perkModifierType) : 0u);
+    }
 
-    public int GetMaxMemberCount() { return Config.Globals != null && Config.Globals.allianceMaxMembers > 0 ? (int)Config.Globals.allianceMaxMembers : 50; }
+    public uint GetMaxMemberCount()
+    {
+        uint cap = Config.Globals != null && Config.Globals.allianceMaxMembers > 0 ? Config.Globals.allianceMaxMembers : 50u;
+        return cap + PerkBonus(PerkModifierType.AllianceMemberCapAdd);
+    }
+
+    uint PerkBonus(PerkModifierType type)
+    {
+        float v = alliance != null && alliance.Perks != null ? alliance.Perks.GetModifierValue(type, 0f) : 0f;
+        return v > 0f ? (uint)v : 0u;
+    }
 
     /// <summary>Loads the members (once, unless forced) and calls loaded, or offline when there is no connection.</summary>
     public void Load(Action loaded, Action offline, int maxAgeSecs)

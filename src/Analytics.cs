@@ -8,7 +8,7 @@ using raksha;
 using SA.Android.App;
 using com.adjust.sdk;
 
-public class Analytics : MonoBehaviour {
+public partial class Analytics : MonoBehaviour {
 
 	public class Events
 	{

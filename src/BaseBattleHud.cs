@@ -38,6 +38,30 @@ public class BaseBattleHud : BaseHudUi
         VisiblityAnimation = Mathf.MoveTowards(VisiblityAnimation, Visible ? 1f : 0f, Time.deltaTime / SlideTime);
     }
 
+    /// <summary>Shows the defender's name ("Unknown" if it has none) and alliance in the labels.</summary>
+    protected void SetupNameAndAllianceFromDefender()
+    {
+        TileWorld world = World;
+        if (world == null)
+        {
+            return;
+        }
+        WorldPlayerInfo defender = world.DefensiveOwner != null ? world.DefensiveOwner.PlayerInfo : null;
+        if (defender == null || defender.Profile == null)
+        {
+            defender = world.Setup != null ? world.Setup.Defender : null;
+        }
+        string name = defender != null ? defender.Name : null;
+        if (nameLbl != null)
+        {
+            nameLbl.text = string.IsNullOrEmpty(name) ? "Unknown" : name;
+        }
+        if (allianceLbl != null)
+        {
+            allianceLbl.text = defender != null && defender.Profile != null && defender.Alliance != null ? defender.Alliance.Name : string.Empty;
+        }
+    }
+
     public virtual string GetExitText()
     {
         return Lang.Tran("question-exit", "Leave?");

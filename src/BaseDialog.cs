@@ -8,6 +8,20 @@ using UnityEngine;
 public class BaseDialog : SABaseDialog
 {
 	private bool closeTracked;
+	private DialogSymbol dialogSymbol;
+
+	/// <summary>The dialog's frame (title, description, close and back buttons), or null.</summary>
+	public DialogSymbol Dialog
+	{
+		get
+		{
+			if (dialogSymbol == null)
+			{
+				dialogSymbol = GetComponentInChildren<DialogSymbol>(true);
+			}
+			return dialogSymbol;
+		}
+	}
 
 	/// <summary>When true the view is tracked on Start and the close on Close.</summary>
 	protected virtual bool TrackEventsAutomatically
@@ -18,6 +32,10 @@ public class BaseDialog : SABaseDialog
 	protected override void Start()
 	{
 		base.Start();
+		if (Dialog != null && Dialog.CloseClicked == null)
+		{
+			Dialog.CloseClicked = Close;
+		}
 		if (TrackEventsAutomatically)
 		{
 			TrackEvent("app.view");
@@ -32,6 +50,26 @@ public class BaseDialog : SABaseDialog
 		{
 			TrackCloseEvent();
 		}
+	}
+
+	/// <summary>
+	/// Opens a dialog on top of this one: its back button returns here, its close button closes
+	/// both.
+	/// </summary>
+	public T OpenSubDialog<T>(UnityEngine.Object prefab) where T : BaseDialog
+	{
+		T sub = RootUI.AddDialogPrefab<T>(prefab);
+		if (sub != null && sub.Dialog != null)
+		{
+			sub.Dialog.SetBackButtonVisible(true);
+			sub.Dialog.BackClicked = sub.Close;
+			sub.Dialog.CloseClicked = () =>
+			{
+				sub.Close();
+				Close();
+			};
+		}
+		return sub;
 	}
 
 	/// <summary>Page name used in the tracked events.</summary>

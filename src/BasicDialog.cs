@@ -38,6 +38,7 @@ public class BasicDialog : BaseDialog
 	[SerializeField] private UIGrid buttonGrid;
 
 	private readonly List<ButtonSymbol> buttons = new List<ButtonSymbol>();
+	private bool defaultButton;
 
 	public DialogData Data { get; private set; }
 
@@ -75,27 +76,64 @@ public class BasicDialog : BaseDialog
 			}
 		}
 		buttons.Clear();
+		defaultButton = false;
 		if (buttonPrefab == null)
 		{
 			return;
 		}
 		buttonPrefab.gameObject.SetActive(false);
-		var choices = data.Buttons != null && data.Buttons.Count > 0
-			? data.Buttons
-			: new Dictionary<string, Action> { { Lang.Tran("ok", "OK"), null } };
-		GameObject parent = buttonGrid ? buttonGrid.gameObject : buttonPrefab.transform.parent.gameObject;
-		foreach (KeyValuePair<string, Action> choice in choices)
+		if (data.Buttons != null && data.Buttons.Count > 0)
 		{
-			ButtonSymbol button = NGUITools.AddChild(parent, buttonPrefab.gameObject).GetComponent<ButtonSymbol>();
-			button.gameObject.SetActive(true);
-			button.SetText(choice.Key);
-			Action action = choice.Value;
-			button.OnClick += b => Choose(action);
-			buttons.Add(button);
+			foreach (KeyValuePair<string, Action> choice in data.Buttons)
+			{
+				AddButton(choice.Key, choice.Value);
+			}
 		}
+		else
+		{
+			AddButton(Lang.Tran("ok", "OK"));
+			defaultButton = true;
+		}
+	}
+
+	/// <summary>Adds a button that closes the dialog, then runs action; the first added replaces the default OK.</summary>
+	public ButtonSymbol AddButton(string text, Action action = null)
+	{
+		if (buttonPrefab == null)
+		{
+			return null;
+		}
+		if (defaultButton)
+		{
+			defaultButton = false;
+			foreach (ButtonSymbol old in buttons)
+			{
+				if (old)
+				{
+					Destroy(old.gameObject);
+				}
+			}
+			buttons.Clear();
+		}
+		GameObject parent = buttonGrid ? buttonGrid.gameObject : buttonPrefab.transform.parent.gameObject;
+		ButtonSymbol button = NGUITools.AddChild(parent, buttonPrefab.gameObject).GetComponent<ButtonSymbol>();
+		button.gameObject.SetActive(true);
+		button.SetText(text);
+		button.OnClick += b => Choose(action);
+		buttons.Add(button);
 		if (buttonGrid)
 		{
 			buttonGrid.Reposition();
+		}
+		return button;
+	}
+
+	/// <summary>Shows the frame's close button.</summary>
+	public void ShowCloseButton()
+	{
+		if (Dialog != null)
+		{
+			GameObjectUtils.SetActiveIfExists(Dialog.CloseButton, true);
 		}
 	}
 

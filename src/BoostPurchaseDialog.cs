@@ -134,7 +134,7 @@ public class BoostPurchaseDialog : BaseDialog {
 				countdownClock.OnFinished += OnCountdownDone;
 				// An end time already in the past disables the buy button straight away instead of
 				// waiting for the clock event.
-				bool hasFinished = countdownClock.SetTargetTime(DateUtils.UnixTimeStampToDateTime(config.endTime));
+				bool hasFinished = countdownClock.SetTargetTime(DateUtils.UnixTimeStampToDateTime((long)config.endTime));
 				if (hasFinished) {
 					OnCountdownDone();
 				}

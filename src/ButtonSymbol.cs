@@ -120,7 +120,8 @@ public class ButtonSymbol : MonoBehaviour, Symbolic
 		Normal,
 		Over,
 		Pressed,
-		Disabled
+		Disabled,
+		Inactive = Disabled
 	}
 	
 	// -----------------------------------------------

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using com.torvinex.wolf.config;
-using com.torvinex.wolf.model;
+using com.torvinex.wolf.commands;
 using UnityEngine;
 
 /// <summary>The chest shown in the chest dialog: opening plays its open animation, then reports it is open.</summary>

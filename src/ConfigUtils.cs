@@ -332,9 +332,10 @@ public static class ConfigUtils
 
     // ---- Colours and flags ----
 
-    public static Color GetRoleColor(AllianceRole role)
+    /// <summary>The role's colour, or null when it has none.</summary>
+    public static Color? GetRoleColor(AllianceRole role)
     {
-        return role != null ? StringUtils.GetColorFromHexString(role.color) : Color.white;
+        return role != null && !string.IsNullOrEmpty(role.color) ? StringUtils.GetColorFromHexString(role.color) : (Color?)null;
     }
 
     public static void SetRaritySpriteColour(UIWidget sprite, Rarity rarity)

@@ -299,7 +299,7 @@ public static class DateUtils
     /// <summary>
     /// Clock-style text such as "01:05:09". Negative spans show as all zeros whatever the fallback.
     /// </summary>
-    public static string CreateDigitsTimeSpanString(TimeSpan timespan, bool convertDaysToHours, bool includeDaysDescriptor, bool showSeconds, bool forceDays = false, bool forceHours = false)
+    public static string CreateDigitsTimeSpanString(TimeSpan timespan, bool convertDaysToHours, bool includeDaysDescriptor = false, bool showSeconds = true, bool forceDays = false, bool forceHours = false)
     {
         var days = timespan.Days;
         var hours = timespan.Hours;

@@ -6,7 +6,11 @@ using UnityEngine;
 /// </summary>
 public class ErrorIncident
 {
-    public static int ErrorStatus = -1;
+    /// <summary>Error codes for incidents raised by the commands themselves.</summary>
+    public static class ErrorStatus
+    {
+        public const int FailedToAssignAllianceRole = 122;
+    }
 
     public readonly int ErrorCode;
     public readonly string FriendlyMessage;

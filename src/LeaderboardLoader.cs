@@ -5,6 +5,7 @@ using UnityEngine;
 
 using com.torvinex.wolf.model;
 using com.torvinex.wolf.config;
+using Bounds = UnityEngine.Bounds;
 
 /// <summary>
 /// Base class to display a leaderboard inside an SAPooledUITable

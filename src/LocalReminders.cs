@@ -25,6 +25,17 @@ public class LocalReminders : ISessionManaged
         Logger.DebugCh(LogChannels.Notification, "Reminders scheduled for", profile.Name);
     }
 
+    /// <summary>Reminders scheduled one by one (e.g. from the debug console), soonest first.</summary>
+    public readonly System.Collections.Generic.List<LocalReminderData> Scheduled = new System.Collections.Generic.List<LocalReminderData>();
+
+    public void Schedule(LocalReminderData data)
+    {
+        if (data == null) return;
+        Scheduled.Add(data);
+        Scheduled.Sort((a, b) => a.time.CompareTo(b.time));
+        Logger.DebugCh(LogChannels.Notification, "Reminder scheduled", data.title, data.time);
+    }
+
     public void Update() { Validate(); }
     public void Dispose() { }
 }

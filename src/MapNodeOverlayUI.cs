@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// UI overlay that sits over a map node (campaign, alliance or world map) and shows its state. The
-/// node view hands itself over with Setup; Populate refills the overlay from it, and a tap on the
+/// node view hands itself over with SetView; Populate refills the overlay from it, and a tap on the
 /// overlay is passed on to the node.
 /// </summary>
 public class MapNodeOverlayUI : MonoBehaviour
@@ -17,7 +17,7 @@ public class MapNodeOverlayUI : MonoBehaviour
 		return NodeView;
 	}
 
-	public void Setup(BaseMapNodeView nodeView)
+	public void SetView(BaseMapNodeView nodeView)
 	{
 		NodeView = nodeView;
 		Populate();

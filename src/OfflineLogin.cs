@@ -25,7 +25,7 @@ public class OfflineLogin : MonoBehaviour
         {
             UserProfile profile = Session.Instance.InitUserProfile();
 
-            BattleWorldSetup attack = AttackPlayerCommand.CreateDebugBattleSetup(profile, useTemples: false);
+            BattleWorldSetup attack = AttackPlayerCommand.CreateDebugBattleSetup(profile, pvp: false);
             attack.PopulateRewardsForBattleStreak(profile.Records.BattleStreak);
             attack.BattleIntro = false;
 

@@ -22,6 +22,13 @@ public class PerksCollection
             if (!string.IsNullOrEmpty(id) && !ids.Contains(id)) ids.Add(id);
     }
 
+    public void Add(IEnumerable<PerkTemplate> perks)
+    {
+        if (perks == null) return;
+        foreach (var perk in perks)
+            if (perk != null && !string.IsNullOrEmpty(perk.id) && !ids.Contains(perk.id)) ids.Add(perk.id);
+    }
+
     private IEnumerable<PerkTemplate> Active()
     {
         if (Config.Shared == null) yield break;

@@ -70,6 +70,7 @@ public class PlayerTitans : PlayerComponent
     public void SetTitanLevel(string id, int level) { Get(id).level = level; }
     public void IncrementTitanLevel(string id) { Get(id).level++; }
     public int GetTitanStars(string id) { var t = Find(id); return t != null ? t.stars : 0; }
+    public int GetTitanStars(TitanTemplate titan) { return titan != null ? GetTitanStars(titan.id) : 0; }
     public void IncrementTitanStars(string id) { Get(id).stars++; }
     public int GetTitanXp(TitanTemplate titan) { var t = Find(titan.id); return t != null ? t.xp : 0; }
     public int GetTitanXp(string id) { var t = Find(id); return t != null ? t.xp : 0; }
@@ -105,6 +106,8 @@ public class PlayerTitans : PlayerComponent
         var rarity = t != null && !string.IsNullOrEmpty(t.rarity) ? Config.Shared.GetRarityById(t.rarity) : null;
         return rarity ?? (titan != null ? titan.baseRarity : null);
     }
+
+    public Rarity GetTitanRarity(string id) { return GetTitanRarity(Config.Shared.GetTitanById(id)); }
 
     public void SetTitanRarity(TitanTemplate titan, Rarity rarity) { Get(titan.id).rarity = rarity != null ? rarity.id : null; }
 

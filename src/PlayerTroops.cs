@@ -75,11 +75,11 @@ public class PlayerTroops : PlayerComponent
         return list;
     }
 
-    public void StartTroopUpgrade(UpgradePath path, long timeNow)
+    public void StartTroopUpgrade(UpgradePath path, DateTime timeNow)
     {
         var next = TroopAt(path, GetOwnedTroopLevel(path) + 1);
         upgradingPath = path.id;
-        upgradeFinishTime = timeNow + (next != null ? (long)next.upgradeSecs * 1000 : 0);
+        upgradeFinishTime = DateUtils.DateTimeToUnixMSTimestamp(timeNow) + (next != null ? (long)next.upgradeSecs * 1000 : 0);
     }
 
     public TroopTemplate FindUpgradingTroop()

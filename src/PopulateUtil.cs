@@ -2,11 +2,20 @@
 public static class PopulateUtil
 {
     /// <summary>Sets the label's text when the label exists.</summary>
-    public static void Populate(UILabel label, string text)
+    public static void Populate(this UILabel label, string text)
     {
         if (label)
         {
             label.text = text ?? string.Empty;
+        }
+    }
+
+    /// <summary>Sets the label's text from getText, which is only called when the label exists.</summary>
+    public static void Populate(UILabel label, System.Func<string> getText)
+    {
+        if (label)
+        {
+            label.text = getText() ?? string.Empty;
         }
     }
 

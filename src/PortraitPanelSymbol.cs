@@ -59,7 +59,10 @@ public class PortraitPanelSymbol : MonoBehaviour, Symbolic {
         AsGuest,
         AsUnlocked,
         AlreadyUsedWin,
-        AlreadyUsedLost
+        AlreadyUsedLost,
+        AsHidden = AsLocked,
+        AsSelected = AlreadyUsedWin,
+        AsLost = AlreadyUsedLost
     }
 
     public TroopTemplate TroopTemplate

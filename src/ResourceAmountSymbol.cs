@@ -105,7 +105,7 @@ public class ResourceAmountSymbol : MonoBehaviour, Symbolic {
 			AutoUpdateFromProfile(Session.Instance.Profile);
 	}
 	
-	public void Set(ResourceType type, int amount, bool animated = false)
+	public void Set(ResourceType type, int amount, bool animate = false)
 	{
 		SetType(type);
         // Stones with zero or less show an empty label instead of a zero.
@@ -116,7 +116,7 @@ public class ResourceAmountSymbol : MonoBehaviour, Symbolic {
         }
         else
         {
-            SetAmount(amount, animated);
+            SetAmount(amount, animate);
         }
 	}
 	

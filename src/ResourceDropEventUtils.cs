@@ -149,7 +149,7 @@ public static class ResourceDropEventUtils {
     /// Permanent chests skip the time window; the others need the time within start and end, both
     /// inclusive. Staging chests count only when allowStaging is set.
     /// </summary>
-    public static bool IsLiveChestEnabled(ShopChestConfig item, ulong timeStamp, bool allowStaging)
+    public static bool IsLiveChestEnabled(ShopChestConfig item, ulong timeStamp, bool allowStaging = false)
     {
         if (!item.permanent)
         {

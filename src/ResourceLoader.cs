@@ -27,7 +27,7 @@ using com.torvinex.wolf.config;
 //    when it reloads content.      
 [ExecuteInEditMode]
 [RequireComponent(typeof(BundleLoader))]
-public sealed class ResourceLoader : MonoBehaviour
+public sealed partial class ResourceLoader : MonoBehaviour
 {    
 	//Capture Custom assets like splashscreens and sounds
 	public static event Action<string> OnLoaded;
@@ -393,7 +393,7 @@ public sealed class ResourceLoader : MonoBehaviour
 	/// <returns>The new game object generated from the asset.</returns>
 	/// <param name="parent">Parent game object to load it into. Can be null to load into the root of the current scene.</param>
 	/// <param name="asset">Asset, should contain a game object</param>
-	public GameObject LoadInto(Transform parent, UnityAsset asset, Vector3 offset)
+	public GameObject LoadInto(Transform parent, UnityAsset asset, Vector3 offset = default(Vector3))
 	{
 		GameObject gameObject = null;
 		if (asset != null)

@@ -59,6 +59,9 @@ public class RewardDialog : BaseDialog
 	public RewardInfo RewardPrefab;
 	public UIGrid RewardGrid;
 
+	/// <summary>The dialog's buttons, first the main one.</summary>
+	public List<ButtonSymbol> Buttons = new List<ButtonSymbol>();
+
 	/// <summary>When set the rewards are shown but not claimed on close.</summary>
 	public bool DontClaim;
 

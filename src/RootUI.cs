@@ -174,7 +174,12 @@ public class RootUI : MonoBehaviour
 		{
 			return false;
 		}
-		if (!instance.touchControlsEnabled || UICamera.hoveredObject != null)
+		if (!instance.touchControlsEnabled)
+		{
+			return true;
+		}
+		GameObject hovered = UICamera.hoveredObject;
+		if (hovered != null && hovered.GetComponent<SAUITouchHitPassThough>() == null)
 		{
 			return true;
 		}

@@ -32,6 +32,20 @@ public class SAPooledUITable : MonoBehaviour
 		get { return cells.Count; }
 	}
 
+	/// <summary>Width of the table's view in UI units (the scroll view's panel, else the nearest panel).</summary>
+	public int width
+	{
+		get
+		{
+			UIPanel panel = ScrollView != null ? ScrollView.panel : null;
+			if (panel == null)
+			{
+				panel = GetComponentInParent<UIPanel>();
+			}
+			return panel != null ? Mathf.RoundToInt(panel.width) : 0;
+		}
+	}
+
 	/// <summary>The live cells (the table keeps every cell, so all of them).</summary>
 	public List<GameObject> VisibleCells
 	{

@@ -44,7 +44,8 @@ public class StoredResources
         }
     }
 
-    public void Add(ResourceType type, int amount) { Set(type, Get(type) + amount); }
+    /// <summary>Adds amount (kept within the cap) and returns how much was really added.</summary>
+    public int Add(ResourceType type, int amount) { int old = Get(type); Set(type, old + amount); return Get(type) - old; }
     public void Add(Resource resource) { if (resource != null) Add(resource.type, resource.amount); }
     public void Add(IEnumerable<Resource> resources) { if (resources != null) foreach (var r in resources) Add(r); }
     public void Add(StoredResources other) { foreach (var r in other.GetList()) Add(r); }

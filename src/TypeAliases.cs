@@ -3,3 +3,6 @@
 global using EffectTemplate = com.torvinex.wolf.config.EffectTemplate;
 global using AbilityTemplate = com.torvinex.wolf.config.AbilityTemplate;
 global using ChangeBuildingCommand = comms.ChangeBuildingCommand;
+global using ResourceType = com.torvinex.wolf.config.ResourceType;
+global using ConfigFriends = com.torvinex.wolf.config.FriendConfig;
+global using PlayerSwitchConfig = com.torvinex.wolf.config.PlayerSwitch;

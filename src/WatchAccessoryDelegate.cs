@@ -3,6 +3,7 @@ public class WatchAccessoryDelegate : ISessionManaged
 {
     private readonly Session session;
     private string token;
+    private long tokenExpiryMs;
     private bool invalid;
 
     public WatchAccessoryDelegate(Session session)
@@ -10,11 +11,13 @@ public class WatchAccessoryDelegate : ISessionManaged
         this.session = session;
     }
 
-    public bool IsInitialised { get { return token != null; } }
+    public bool IsInitialised { get { return token != null && DateUtils.DateTimeToUnixMSTimestamp(System.DateTime.UtcNow) < tokenExpiryMs; } }
 
-    public void InitWatch(string authToken, string deviceId)
+    /// <summary>Takes the watch token and its expiry (Unix ms, device clock).</summary>
+    public void InitWatch(string authToken, long expiryMs)
     {
         token = authToken;
+        tokenExpiryMs = expiryMs;
         invalid = true;
     }
 

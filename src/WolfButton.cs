@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using com.torvinex.wolf.config;
+using Bounds = UnityEngine.Bounds;
 
 public class WolfButton : ActionHighlightUi, Symbolic
 {

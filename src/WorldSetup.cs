@@ -298,7 +298,7 @@ public abstract class WorldSetup {
 		return total;
 	}
 	
-	public virtual List<Resource> GetAttackerRewardResourcesForDisplay (bool won, bool bonus)
+	public virtual List<Resource> GetAttackerRewardResourcesForDisplay (bool won = true, bool bonus = false)
 	{
 		if (Rewards == null) {
 			return new List<Resource> ();

@@ -90,11 +90,17 @@ namespace Holoville.HOTween
         public TweenParms Delay(float p_delay) { delay = p_delay; return this; }
 
         public TweenParms OnStart(TweenDelegate.TweenCallback f) { onStart = t => f(); return this; }
-        public TweenParms OnStart(TweenDelegate.TweenCallbackWParms f, params object[] p) { onStart = t => f(new TweenEvent(t, p)); return this; }
         public TweenParms OnUpdate(TweenDelegate.TweenCallback f) { onUpdate = t => f(); return this; }
-        public TweenParms OnUpdate(TweenDelegate.TweenCallbackWParms f, params object[] p) { onUpdate = t => f(new TweenEvent(t, p)); return this; }
         public TweenParms OnComplete(TweenDelegate.TweenCallback f) { onComplete = t => f(); return this; }
-        public TweenParms OnComplete(TweenDelegate.TweenCallbackWParms f, params object[] p) { onComplete = t => f(new TweenEvent(t, p)); return this; }
+    }
+
+    /// <summary>The callbacks taking a TweenEvent. As extensions they are only tried when the plain
+    /// callback does not fit, so "delegate { }" picks the plain one instead of being ambiguous.</summary>
+    public static class TweenParmsCallbacks
+    {
+        public static TweenParms OnStart(this TweenParms parms, TweenDelegate.TweenCallbackWParms f, params object[] p) { parms.onStart = t => f(new TweenEvent(t, p)); return parms; }
+        public static TweenParms OnUpdate(this TweenParms parms, TweenDelegate.TweenCallbackWParms f, params object[] p) { parms.onUpdate = t => f(new TweenEvent(t, p)); return parms; }
+        public static TweenParms OnComplete(this TweenParms parms, TweenDelegate.TweenCallbackWParms f, params object[] p) { parms.onComplete = t => f(new TweenEvent(t, p)); return parms; }
     }
 
     /// <summary>One tween of one target.</summary>

@@ -17,6 +17,7 @@ namespace com.torvinex.wolf.liveconfig
         public ShopChestConfig[] shopChests = new ShopChestConfig[0];
         public TimeLimitedBundle[] timeLimitedBundles = new TimeLimitedBundle[0];
         public TemporaryAllianceProject[] temporaryAllianceProjects = new TemporaryAllianceProject[0];
+        public TimedTheme[] timedThemes = new TimedTheme[0];
 
         public LiveConfig() { }
         public LiveConfig(RakshaRoot root) : base(root) { }
@@ -37,6 +38,7 @@ namespace com.torvinex.wolf.liveconfig
                 case 2: shopChests = (ShopChestConfig[])_input.ReadObjects(typeof(ShopChestConfig)); break;
                 case 3: timeLimitedBundles = (TimeLimitedBundle[])_input.ReadObjects(typeof(TimeLimitedBundle)); break;
                 case 4: temporaryAllianceProjects = (TemporaryAllianceProject[])_input.ReadObjects(typeof(TemporaryAllianceProject)); break;
+                case 5: timedThemes = (TimedTheme[])_input.ReadObjects(typeof(TimedTheme)); break;
                 case 97: revision = _input.ReadUlong(); break;
                 case 98: publishTimestamp = _input.ReadUlong(); break;
                 case 99: maxSecondsToApplyConfig = _input.ReadUlong(); break;
@@ -51,6 +53,7 @@ namespace com.torvinex.wolf.liveconfig
             if (shopChests != null) _output.Write(2, shopChests);
             if (timeLimitedBundles != null) _output.Write(3, timeLimitedBundles);
             if (temporaryAllianceProjects != null) _output.Write(4, temporaryAllianceProjects);
+            if (timedThemes != null) _output.Write(5, timedThemes);
             _output.Write(97, revision);
             _output.Write(98, publishTimestamp);
             _output.Write(99, maxSecondsToApplyConfig);

@@ -17,25 +17,11 @@ namespace com.torvinex.wolf.liveconfig
         public ulong startTime;
         public ulong endTime;
         public LiveStatus liveStatus;
-        public string uiImage_id = string.Empty;
-        private ScalingSprite _uiImage;
+        /// <summary>Id of the shop image (a scaling sprite, possibly a live one); empty uses the chest's own image.</summary>
+        public string uiImage = string.Empty;
 
         public ShopChestConfig() { }
         public ShopChestConfig(RakshaRoot root) : base(root) { }
-
-        [JsonFx.Json.JsonIgnore]
-        public ScalingSprite uiImage
-        {
-            get
-            {
-                if (_uiImage == null && !string.IsNullOrEmpty(uiImage_id))
-                {
-                    var db = GetDb<GameConfig>();
-                    if (db != null) _uiImage = db.GetScalingSpriteById(uiImage_id);
-                }
-                return _uiImage;
-            }
-        }
 
         protected override void ReadKey(int _key, ProtoInput _input)
         {
@@ -52,7 +38,7 @@ namespace com.torvinex.wolf.liveconfig
                 case 9: startTime = _input.ReadUlong(); break;
                 case 10: endTime = _input.ReadUlong(); break;
                 case 11: liveStatus = (LiveStatus)_input.ReadInt(); break;
-                case 12: uiImage_id = _input.ReadString(); break;
+                case 12: uiImage = _input.ReadString(); break;
                 default: _input.Skip(); break;
             }
         }
@@ -70,7 +56,7 @@ namespace com.torvinex.wolf.liveconfig
             _output.Write(9, startTime);
             _output.Write(10, endTime);
             _output.Write(11, (int)liveStatus);
-            _output.Write(12, uiImage_id);
+            _output.Write(12, uiImage);
         }
     }
 }

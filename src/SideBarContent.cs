@@ -1,0 +1,109 @@
+using com.torvinex.wolf.model;
+using UnityEngine;
+
+/// <summary>
+/// The side panel's pages, one per chat channel: lists the channel's messages (muted players left
+/// out), each with the cell for its kind, and follows new messages as they arrive.
+/// </summary>
+public class SideBarContent : MonoBehaviour
+{
+	public SAPooledUITable Table;
+	public LabelSymbol MessagePrefab;
+	public ChatAllianceRequestItem MembershipRequestPrefab;
+	public ChatAlliTroopRequestItem TroopRequestPrefab;
+	public ChatTO.Scope Scope = ChatTO.Scope.Global;
+
+	private ChatChannel channel;
+
+	private void OnEnable()
+	{
+		ShowPage(Scope);
+	}
+
+	private void OnDisable()
+	{
+		Listen(null);
+	}
+
+	/// <summary>Shows the page of a channel.</summary>
+	public void ShowPage(ChatTO.Scope scope)
+	{
+		Scope = scope;
+		Listen(Session.Exists ? Session.Instance.Chat.FindScopeChannel(scope, true) : null);
+		RefreshCurrentPage();
+	}
+
+	public void ShowGlobal()
+	{
+		ShowPage(ChatTO.Scope.Global);
+	}
+
+	public void ShowAlliance()
+	{
+		ShowPage(ChatTO.Scope.Alliance);
+	}
+
+	/// <summary>Rebuilds the current page from its channel.</summary>
+	public void RefreshCurrentPage()
+	{
+		if (Table == null || channel == null)
+		{
+			return;
+		}
+		ChatsManager chats = Session.Instance.Chat;
+		var messages = channel.Messages.FindAll(m => !(m is ChatNotification) || !chats.IsMuted(((ChatNotification)m).Clide));
+		Table.Populate<NotificationBase>((table, message, index) => MakeCell(table, message), messages);
+	}
+
+	private GameObject MakeCell(SAPooledUITable table, NotificationBase message)
+	{
+		var membership = message as AllianceMembershipNotification;
+		if (membership != null && MembershipRequestPrefab != null)
+		{
+			ChatAllianceRequestItem item = table.GetPooledInstance(MembershipRequestPrefab);
+			item.Set(membership);
+			return item.gameObject;
+		}
+		var troops = message as AllianceTroopDonationRequestNotification;
+		if (troops != null && TroopRequestPrefab != null)
+		{
+			ChatAlliTroopRequestItem item = table.GetPooledInstance(TroopRequestPrefab);
+			item.Populate(troops);
+			return item.gameObject;
+		}
+		var chat = message as ChatNotification;
+		if (MessagePrefab == null)
+		{
+			return null;
+		}
+		LabelSymbol label = table.GetPooledInstance(MessagePrefab);
+		label.SetText(chat != null ? (string.IsNullOrEmpty(chat.Title) ? chat.Name : chat.Title) : string.Empty);
+		label.SetText2(chat != null ? chat.Message : string.Empty);
+		return label.gameObject;
+	}
+
+	private void Listen(ChatChannel next)
+	{
+		if (channel != null)
+		{
+			channel.Added -= HandleAdded;
+			channel.Cleared -= HandleCleared;
+		}
+		channel = next;
+		if (channel != null)
+		{
+			channel.Added += HandleAdded;
+			channel.Cleared += HandleCleared;
+		}
+	}
+
+	private void HandleAdded(ChatChannel c, NotificationBase message)
+	{
+		RefreshCurrentPage();
+	}
+
+	private void HandleCleared(ChatChannel c)
+	{
+		RefreshCurrentPage();
+	}
+}
