@@ -73,12 +73,12 @@ static class Program
         foreach (var go in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.activeInHierarchy))
         {
             var label = go.GetComponent<UILabel>();
-            Console.WriteLine(Path(go.transform) + (label != null ? " \"" + label.text + "\"" : ""));
+            Console.WriteLine(PathOf(go.transform) + (label != null ? " \"" + label.text + "\"" : ""));
         }
     }
 
-    static string Path(Transform t)
+    static string PathOf(Transform t)
     {
-        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 }
