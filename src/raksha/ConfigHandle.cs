@@ -6,7 +6,8 @@ namespace raksha
 {
     /// <summary>
     /// Holds one config database of type T: the current data (from the cache under
-    /// Application.persistentDataPath, else the baked copy the game ships as the TextAsset Resources/Name),
+    /// Application.persistentDataPath, else the baked copy the game ships as the TextAsset Resources/Name,
+    /// raksha bytes or JSON),
     /// registered in Root so records can resolve ids through it.
     /// </summary>
     public abstract class ConfigHandle<T> where T : RakshaDatabase, new()
@@ -52,20 +53,20 @@ namespace raksha
             get { return _data != null; }
         }
 
-        /// <summary>The copy built into the game, read once; null when the game ships none.</summary>
+        /// <summary>The copy built into the game, read once found; null while the game ships none.</summary>
         public T BakedConfig
         {
             get
             {
                 if (!bakedRead)
                 {
-                    bakedRead = true;
                     var asset = Resources.Load<TextAsset>(Name);
                     if (asset != null && asset.bytes != null && asset.bytes.Length > 0)
                     {
+                        bakedRead = true;
                         try
                         {
-                            baked = ProtoInput.FromBytes<T>(asset.bytes, Root);
+                            baked = ReadBaked(asset);
                         }
                         catch (Exception e)
                         {
@@ -75,6 +76,18 @@ namespace raksha
                 }
                 return baked;
             }
+        }
+
+        /// <summary>Reads the baked copy: raksha bytes, or JSON (text starting with '{') passed through raksha once so every record gets its Root.</summary>
+        private T ReadBaked(TextAsset asset)
+        {
+            // No raksha record starts with '{' (field 15, wire type 3 is never written).
+            var text = asset.text;
+            if (text.StartsWith("{"))
+            {
+                return ProtoInput.FromBytes<T>(JsonFx.Json.JsonReader.Deserialize<T>(text).ToBytes(), Root);
+            }
+            return ProtoInput.FromBytes<T>(asset.bytes, Root);
         }
 
         /// <summary>True when the cached copy must not be used (e.g. after an app update).</summary>

@@ -2,12 +2,15 @@
 // that answers the game's framed requests on 127.0.0.1 at the "local" environment's port. It reads
 // and writes them with the game's own message classes (SANetwork framing, raksha records). State
 // lives in memory for the run: accounts and their players, alliances and chat. Purchases are never paid.
+// New players get the starting village of the game's baked config; each batch's request types are printed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.main.userservice;
 using com.torvinex.network;
@@ -18,6 +21,7 @@ using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using raksha;
 using Raksha.Extensions;
+using UnityEngine;
 using UserReqType = com.torvinex.rpc.userservice.ReqRepType;
 
 namespace GameServerStub
@@ -40,8 +44,12 @@ namespace GameServerStub
         /// <summary>Every chat sent, with the alliance it went to (null for global chat).</summary>
         private static readonly List<KeyValuePair<string, NotificationTO>> chats = new List<KeyValuePair<string, NotificationTO>>();
 
+        /// <summary>Arguments: [port] [Resources folder holding the baked gameconfig; the game's src/Resources if left out].</summary>
         private static int Main(string[] args)
         {
+            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-server-standin");
+            EngineHost.ResourcesPath = args.Length > 1 ? args[1] : FindResources();
+            LogstashLogger.Instance.ServerHostname = "127.0.0.1";
             int port = args.Length > 0 ? int.Parse(args[0]) : LocalPort();
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -51,6 +59,20 @@ namespace GameServerStub
                 var client = listener.AcceptTcpClient();
                 new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
+        }
+
+        /// <summary>The game's src/Resources, found upwards from this program's build folder, else from its source folder.</summary>
+        private static string FindResources([CallerFilePath] string source = "")
+        {
+            foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
+            {
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string candidate = Path.Combine(dir.FullName, "src", "Resources");
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            }
+            return EngineHost.ResourcesPath;
         }
 
         /// <summary>The port of AppConfig's "local" environment (8000 there) if its config can be built here.</summary>
@@ -220,6 +242,10 @@ namespace GameServerStub
         {
             var batch = ProtoInput.FromBytes<WolfServiceBatchReq>(payload, Config.Root);
             var result = new WolfServiceBatchResp { serverTime = Now() };
+            if (batch.requests.Any(r => r.type != com.torvinex.wolf.commands.ReqRepType.Poll))
+            {
+                Console.WriteLine("wolfservice batch: " + string.Join(", ", batch.requests.Select(r => r.type)));
+            }
             Account acc;
             if (!tickets.TryGetValue(batch.authenticationTicket ?? string.Empty, out acc))
             {
@@ -252,7 +278,6 @@ namespace GameServerStub
                     respField.SetValue(resp, respBody);
                 }
             }
-            if (req.type != com.torvinex.wolf.commands.ReqRepType.Poll) Console.WriteLine("wolfservice " + req.type);
             Apply(acc, body, respBody);
             return resp;
         }

@@ -25,6 +25,13 @@ namespace UnityEngine
 
         /// <summary>Root of the player's files: persistent/, cache/ and data/ (with Resources/ and StreamingAssets/) lie under it.</summary>
         public static string DataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin");
+        static string resourcesPath;
+        /// <summary>Folder that Resources.Load reads; DataPath/data/Resources unless set.</summary>
+        public static string ResourcesPath
+        {
+            get => resourcesPath ?? Path.Combine(DataPath, "data", "Resources");
+            set => resourcesPath = value;
+        }
         /// <summary>Game time that each frame advances (before timeScale).</summary>
         public static float FrameDeltaTime { get; set; } = 1f / 30f;
         public static bool QuitRequested { get; internal set; }

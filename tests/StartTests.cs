@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The boot scene on the engine stand-in, offline, up to the home village.</summary>
+    [Collection("Engine")]
+    public class StartTests
+    {
+        static string FindResources([CallerFilePath] string source = "")
+        {
+            foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    string candidate = Path.Combine(dir.FullName, "src", "Resources");
+                    if (Directory.Exists(candidate)) return candidate;
+                }
+            throw new DirectoryNotFoundException("src/Resources");
+        }
+
+        [Fact]
+        public void OfflineStartReachesTheHomeVillage()
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+            EngineHost.ResourcesPath = FindResources();
+            AppConfig.ASSET_BUNDLES = false;
+            DeviceSettings.MockedComms = true;
+            // Start from the shipped configs, whatever earlier tests set.
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            try
+            {
+                EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+                EngineHost.LoadScene("Main");
+                EngineHost.Run(300);
+
+                var start = Config.Shared.GetCampaignLevelById(Config.GetDefaultVillageId());
+                Assert.NotNull(start);
+                var world = TileWorld.Primary;
+                Assert.NotNull(world);
+                Assert.Same(Session.Instance.Profile.World, world);
+                var expected = start.layout.entities.Select(e => e.entityId).OrderBy(id => id);
+                var built = world.Entities.Entities.Where(e => e.TemplateAsBuilding != null).Select(e => e.TemplateAsBuilding.id).OrderBy(id => id);
+                Assert.Equal(expected, built);
+                Assert.IsType<CanvasHud>(WorldView.Current.HudUi);
+                Assert.True(WorldView.Current.HudUi.gameObject.activeInHierarchy);
+                Assert.False(Transition.Transitioning);
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                EngineHost.SendApplicationQuit();
+                EngineHost.Reset();
+                Directory.Delete(EngineHost.DataPath, true);
+            }
+        }
+    }
+}
