@@ -265,7 +265,11 @@ public static class ConfigUtils
 
     // ---- Rewards, battles, shop ----
 
-    /// <summary>Two rewards stack in the inventory when they are the same kind of reward for the same item.</summary>
+    /// <summary>
+    /// Two rewards stack in the inventory when they are the same kind of reward for the same item:
+    /// equal ids, and equal values of the reward's own fields (a currency's type and amount, a
+    /// level); a chest's quantity is left out, as the stack counts it.
+    /// </summary>
     public static bool CanAggregateInventory(BaseReward a, BaseReward b)
     {
         if (a == null || b == null || a.GetType() != b.GetType())
@@ -274,12 +278,24 @@ public static class ConfigUtils
         }
         foreach (FieldInfo f in a.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.FieldType == typeof(string) && f.Name.EndsWith("_id") && !Equals(f.GetValue(a), f.GetValue(b)))
+            bool own = f.DeclaringType != typeof(BaseReward) && typeof(BaseReward).IsAssignableFrom(f.DeclaringType) && f.Name != "quantity";
+            if (((f.FieldType == typeof(string) && f.Name.EndsWith("_id")) || own) && !SameValue(f.GetValue(a), f.GetValue(b)))
             {
                 return false;
             }
         }
         return true;
+    }
+
+    static bool SameValue(object a, object b)
+    {
+        var ra = a as Resource;
+        var rb = b as Resource;
+        if (ra != null && rb != null)
+        {
+            return ra.type == rb.type && ra.amount == rb.amount;
+        }
+        return Equals(a, b);
     }
 
     /// <summary>The first PvP battle config for the castle level, past the current streak, that gives a chest.</summary>

@@ -5,6 +5,7 @@ using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.langconfig;
 using com.torvinex.wolf.liveconfig;
+using com.torvinex.wolf.model;
 using comms;
 using raksha;
 using UnityEngine;
@@ -22,7 +23,7 @@ namespace Tests
         public static UserProfile Start(GameConfig config = null, LangConfig lang = null)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
             config = config ?? new GameConfig();
             config.globals = config.globals ?? new Globals();
             config.feature = new FeatureConfig();
@@ -174,6 +175,39 @@ namespace Tests
             Assert.Equal(1, profile.Titans.GetTitanLevel("ares"));
             var item = Assert.Single(profile.Inventory.Items);
             Assert.Equal("ares-shard", Assert.IsType<MaterialReward>(item.reward).material_id);
+        }
+
+        [Theory]
+        [InlineData(3, true)]
+        [InlineData(2, false)]
+        public void SpendingStonesFromAFullStoreRestartsTheirRecharge(int held, bool restarts)
+        {
+            var profile = Fresh.Start();
+            profile.Resources.Set(ResourceType.Stones, held);
+            profile.profileExtraTo.stonesHarvestTime = 5;
+
+            profile.Resources.Spend(ResourceType.Stones, 1);
+
+            Assert.Equal(restarts, profile.Records.stonesHarvestTimeLong > 5);
+        }
+
+        [Fact]
+        public void TheNewestFinishedDefenceIsOfferedForReplayOnce()
+        {
+            var records = Fresh.Start().Records;
+            BattleResultTO Defence(PlayerInputTO.Type input)
+            {
+                return new BattleResultTO { timestamp = (ulong)ServerTime.NowMs, replay = new BattleReplayTO { inputs = new[] { new PlayerInputTO { type = input } } } };
+            }
+            records.lastDefenceCheckTime = 1;
+            records.RecentDefences.Add(Defence(PlayerInputTO.Type.Ended));
+
+            Assert.Same(records.RecentDefences[0], records.TryGetAutoReplayableDefence());
+            Assert.Null(records.TryGetAutoReplayableDefence());
+
+            records.lastDefenceCheckTime = 1;
+            records.RecentDefences.Add(Defence(PlayerInputTO.Type.DeploySquad));
+            Assert.Null(records.TryGetAutoReplayableDefence());
         }
 
         [Fact]

@@ -119,6 +119,7 @@ namespace Tests
         {
             EngineHost.Reset();
             AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(EngineHost.DataPath)) Directory.Delete(EngineHost.DataPath, true);
         }
 
         /// <summary>Connects and logs in the way LoginSequence does: GoOnline, wait out Connecting, Auth.</summary>
