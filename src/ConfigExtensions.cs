@@ -10,25 +10,9 @@ public static class ConfigExtensions
         return EntityConfigUtils.GetBuildingType(template);
     }
 
-    public static int GetExperienceAmount(this MaterialReward reward)
-    {
-        return ConfigUtils.GetExperienceAmount(reward);
-    }
-
-    public static UnityAsset GetUiImage(this MaterialReward reward)
-    {
-        return ConfigUtils.GetUiImage(reward);
-    }
-
     public static List<Spell> GetSpells(this TitanTemplate titan, int level, Rarity rarity)
     {
         return TitanUtils.GetSpells(titan, level, rarity);
-    }
-
-    /// <summary>What buying the bundle costs.</summary>
-    public static Resource GetSpendResource(this ResourceBundle bundle)
-    {
-        return ResourceExt.GetSpendResource(bundle);
     }
 
     /// <summary>

@@ -199,7 +199,7 @@ public static class ConfigUtils
         return reward != null && reward.evolutionMaterial != null ? Lang.Tran(reward.evolutionMaterial.name) : string.Empty;
     }
 
-    public static UnityAsset GetUiImage(MaterialReward reward)
+    public static UnityAsset GetUiImage(this MaterialReward reward)
     {
         return reward != null && reward.material != null ? reward.material.uiImage : null;
     }
@@ -224,7 +224,7 @@ public static class ConfigUtils
         return reward != null && reward.material != null ? reward.material.materialElement : TitanElementType.TitanElementWildcard;
     }
 
-    public static int GetExperienceAmount(MaterialReward reward)
+    public static int GetExperienceAmount(this MaterialReward reward)
     {
         return reward != null && reward.material != null ? (int)reward.material.experienceGiven : 0;
     }

@@ -4,7 +4,7 @@ using com.torvinex.wolf.config;
 public static class ResourceExt
 {
     /// <summary>What buying the bundle costs, null when it has no cost.</summary>
-    public static Resource GetSpendResource(ResourceBundle bundle)
+    public static Resource GetSpendResource(this ResourceBundle bundle)
     {
         return bundle != null ? bundle.cost : null;
     }
