@@ -156,6 +156,11 @@ public class ActionsRunner
             }
             if (a.pause && world != null) world.Paused = true;
         }
+        else if (action is ChooseAdvisorAction)
+        {
+            var titan = ((ChooseAdvisorAction)action).titan;
+            if (titan != null && Session.HasProfile) comms.ChooseAdviserCommand.CreateAndEnqueue(titan);
+        }
         else
         {
             Logger.InfoCh(LogChannels.Actions, "No client effect for " + action.GetType().Name);

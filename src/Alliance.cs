@@ -38,6 +38,7 @@ public class Alliance
         Info.MotdDate = to.motdDate;
         Info.Type = to.type;
         Info.TotalLevel = to.totalLevel;
+        Info.LeagueLevel = to.level;
         Info.Honor = to.honor;
         Info.WarsWon = to.warsWon;
         Info.RelicId = to.ownedRelicId;
@@ -50,7 +51,7 @@ public class Alliance
         return new AllianceTO
         {
             id = Id, name = Info.Name, nameId = Info.UniqueName, flag = Info.Flag, motto = Info.Motto, motd = Info.MotD,
-            motdDate = Info.MotdDate, type = Info.Type, totalLevel = Info.TotalLevel, honor = Info.Honor, warsWon = Info.WarsWon,
+            motdDate = Info.MotdDate, type = Info.Type, totalLevel = Info.TotalLevel, level = Info.LeagueLevel, honor = Info.Honor, warsWon = Info.WarsWon,
             ownedRelicId = Info.RelicId, biddingRelicId = Info.CurrentBiddingRelicId, perkIds = Perks.Ids
         };
     }

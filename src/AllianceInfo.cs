@@ -12,6 +12,7 @@ public class AllianceInfo
     public long MotdDate;
     public AllianceMembershipType Type;
     public int TotalLevel;
+    public int LeagueLevel;
     public int Honor;
     public int WarsWon;
     public string RelicId = string.Empty;

@@ -38,6 +38,13 @@ public class AllianceMembershipNotification : NotificationBase
     protected override void OnAddedNonHistoric(NotificationPeriod period)
     {
         base.OnAddedNonHistoric(period);
+        // The user's own request was approved: claim the place, which joins and loads the alliance.
+        if (Profile != null && membership != null && membership.clide == Profile.Clide && !Profile.InAlliance
+            && membership.status == AllianceMembershipRequestTO.AllianceMembershipStatus.Approved)
+        {
+            Profile.MembershipRequest = null;
+            comms.ClaimMembershipCommand.CreateAndEnqueue(membership.allianceId);
+        }
         AddToChannel();
     }
 

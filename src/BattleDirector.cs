@@ -36,7 +36,7 @@ public class BattleDirector : TileWorldComponent
         this.startDelay = startDelay;
     }
 
-    public BattleDirectorStage Stage { get; private set; }
+    public BattleDirectorStage Stage { get; private set; } = BattleDirectorStage.none;
 
     public float TimeSinceStart { get; private set; }
 

@@ -1,6 +1,6 @@
 /// <summary>
-/// Runs the home village: finishes building work whose time is up and restores the buildings'
-/// health when the world is made.
+/// Runs the home village: finishes building work and troop upgrades whose time is up and restores
+/// the buildings' health when the world is made.
 /// </summary>
 public class CanvasDirector : TileWorldComponent
 {
@@ -26,6 +26,12 @@ public class CanvasDirector : TileWorldComponent
             return;
         }
         checkLeft = CHECK_SECONDS;
+        PlayerTroops troops = Session.Instance.Profile.Troops;
+        com.torvinex.wolf.config.TroopTemplate upgraded = troops.FindUpgradingTroop();
+        if (upgraded != null && troops.FindUpgradeFinishTimeLeft() <= System.TimeSpan.Zero)
+        {
+            comms.FinishUpgradeTroopCommand.StartSequence(upgraded);
+        }
         foreach (EntityBuilding building in World.Entities.IterateBuildings())
         {
             if (building.CanFinishWork() && !building.Entity.IsRemoved && finishing.Add(building))

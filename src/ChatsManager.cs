@@ -8,6 +8,7 @@ public class ChatsManager
 
     private readonly Dictionary<ChatTO.Scope, ChatChannel> channels = new Dictionary<ChatTO.Scope, ChatChannel>();
     private HashSet<string> muted;
+    private bool historyRequested;
 
     public IEnumerable<ChatChannel> Channels
     {
@@ -26,8 +27,19 @@ public class ChatsManager
         return channel;
     }
 
+    /// <summary>Asks the server for the chat history once (again after the alliance chat was cleared); it arrives as chat notifications.</summary>
+    public void RequestHistory()
+    {
+        if (!historyRequested)
+        {
+            historyRequested = true;
+            Session.Instance.Network.Enqueue(new comms.GetChatCommand());
+        }
+    }
+
     public void ClearAllianceChats()
     {
+        historyRequested = false;
         var channel = FindScopeChannel(ChatTO.Scope.Alliance);
         if (channel != null)
         {

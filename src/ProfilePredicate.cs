@@ -1,12 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using com.torvinex.wolf.config;
+using com.torvinex.wolf.liveconfig;
+using com.torvinex.wolf.model;
 
 /// <summary>
 /// Checks the requirement kinds that look at the player: castle level, resources, switches,
-/// buildings, stats, titans, statues, alliance, league, time and device. Kinds whose state the
-/// client does not keep (battle set-up picks, perks, contest history) fail.
+/// buildings, stats, titans, statues, materials, perks, quests, contests, alliance (role, projects,
+/// league), the battle set-up's picks, timed themes, time and device. A requirement met only
+/// through itself (e.g. a perk whose requirement asks for that perk's modifier) fails.
 /// </summary>
 public class ProfilePredicate : BasePredicate
 {
@@ -19,7 +23,26 @@ public class ProfilePredicate : BasePredicate
         return Template is ResourceRequirement;
     }
 
+    [ThreadStatic] private static HashSet<RequirementTemplate> evaluating;
+
     public override bool Evaluate(RequirementContext context)
+    {
+        evaluating = evaluating ?? new HashSet<RequirementTemplate>();
+        if (!evaluating.Add(Template))
+        {
+            return false;
+        }
+        try
+        {
+            return EvaluateTemplate(context);
+        }
+        finally
+        {
+            evaluating.Remove(Template);
+        }
+    }
+
+    private bool EvaluateTemplate(RequirementContext context)
     {
         UserProfile p = context != null ? context.Profile : null;
         RequirementTemplate t = Template;
@@ -47,6 +70,18 @@ public class ProfilePredicate : BasePredicate
         if (t is ContextRequirement)
         {
             return ContextMatches(((ContextRequirement)t).context, context != null ? context.ClientContext : null);
+        }
+        if (t is BattleBoostRequirement)
+        {
+            TileWorld world = TileWorld.Primary;
+            return world != null && world.AttackerState != null && world.AttackerState.BoostsUsed.Count > 0;
+        }
+        if (t is TimedThemeRunningRequirement)
+        {
+            TimedThemeType[] types = ((TimedThemeRunningRequirement)t).themeTypes;
+            ulong now = (ulong)ServerTime.Instance.GetCurrentTimeLong();
+            bool debug = p != null && p.IsDebug;
+            return (TimedThemeUtils.GetAllThemes() ?? new TimedTheme[0]).Any(th => TimedThemeUtils.IsThemeActive(th, now, debug) && (types.Length == 0 || types.Contains(th.themeType)));
         }
         if (p == null)
         {
@@ -120,6 +155,60 @@ public class ProfilePredicate : BasePredicate
         {
             return p.InAlliance && p.Alliance.Info.TotalLevel >= ((AllianceLevelRequirement)t).minAllianceLevel;
         }
+        if (t is AllianceLeagueLevelRequirement)
+        {
+            IntRange range = ((AllianceLeagueLevelRequirement)t).levelRange;
+            return p.InAlliance && (range == null || range.InRangeInclusive(p.Alliance.Info.LeagueLevel));
+        }
+        if (t is AllianceRoleRequirement)
+        {
+            var member = p.AllianceMembership;
+            return member != null && member.Role != null && member.Role.id == ((AllianceRoleRequirement)t).role_id;
+        }
+        if (t is AllianceProjectRequirement)
+        {
+            return p.InAlliance && ProjectDone(p.Alliance, ((AllianceProjectRequirement)t).project);
+        }
+        if (t is TitanSelectedRequirement)
+        {
+            TitanTemplate titan = SelectedTitan(p);
+            return titan != null && titan.id == ((TitanSelectedRequirement)t).titan_id;
+        }
+        if (t is TitanElementRequirement)
+        {
+            TitanTemplate titan = SelectedTitan(p);
+            return titan != null && titan.elementType == ((TitanElementRequirement)t).elementType;
+        }
+        if (t is SquadSelectedRequirement)
+        {
+            return EvaluateSquads((SquadSelectedRequirement)t, p);
+        }
+        if (t is MaterialRequirement)
+        {
+            return p.Inventory.OwnsTitanElementType(((MaterialRequirement)t).materialElement);
+        }
+        if (t is PerkModifierRequirement)
+        {
+            var r = (PerkModifierRequirement)t;
+            float value = p.Perks.GetModifierValue(r.perkModifier, 0f) + (p.InAlliance ? p.Alliance.Perks.GetModifierValue(r.perkModifier, 0f) : 0f);
+            return r.valueRange == null ? value != 0f : value >= r.valueRange.min && value <= r.valueRange.max;
+        }
+        if (t is QuestStateRequirement)
+        {
+            var r = (QuestStateRequirement)t;
+            QuestStatus status = r.quest != null ? p.Quests.GetQuestStatus(r.quest) : null;
+            // QuestStates names only Hidden (neither shown nor done); no other state is known to the client.
+            return status != null && r.state == QuestStates.Hidden && !status.Visible && !status.Completed;
+        }
+        if (t is ContestRequirement)
+        {
+            return EvaluateContest((ContestRequirement)t, p);
+        }
+        if (t is StatByTimeRequirement)
+        {
+            // The client keeps only each stat's current value, not its history by day.
+            return false;
+        }
         if (t.GetType() == typeof(RequirementTemplate))
         {
             return true;
@@ -158,6 +247,58 @@ public class ProfilePredicate : BasePredicate
         EntityOwner owner = p.EntitiesOwner;
         int count = owner == null ? 0 : owner.Entities.Count(e => !e.IsRemoved && (r.selector == null || e.Matches(r.selector)));
         return r.quantityRequired == null ? count > 0 : r.quantityRequired.InRangeInclusive(count);
+    }
+
+    /// <summary>The titan of the battle being set up, else the player's selected one.</summary>
+    private static TitanTemplate SelectedTitan(UserProfile p)
+    {
+        BattleWorldSetup setup = TileWorld.Primary != null ? TileWorld.Primary.BattleSetup : null;
+        return setup != null ? setup.TitanGiven : p.Titans.GetSelectedTitan();
+    }
+
+    /// <summary>
+    /// The squads of the battle being set up (else the player's saved ones) of the troop type and
+    /// size asked, counted in range; all filled means a troop in every banner of the home village.
+    /// </summary>
+    private static bool EvaluateSquads(SquadSelectedRequirement r, UserProfile p)
+    {
+        BattleWorldSetup setup = TileWorld.Primary != null ? TileWorld.Primary.BattleSetup : null;
+        List<Squad> squads = setup != null ? setup.SquadsGiven : p.Troops.GetSquads();
+        int count = squads.Count(s => (string.IsNullOrEmpty(r.troopType_id) || (s.SampleTroop != null && s.SampleTroop.upgradePath_id == r.troopType_id))
+            && (r.squadSize == null || r.squadSize.InRangeInclusive(s.GetNumTroops())));
+        if (r.numberOfSquads == null ? count == 0 : !r.numberOfSquads.InRangeInclusive(count))
+        {
+            return false;
+        }
+        int banners = 0;
+        if (r.requireAllSquadsFilled && p.World != null)
+        {
+            p.World.Entities.ForEachBuilding(b => { banners += !b.Entity.IsRemoved && b.ProvidesBanner != null ? 1 : 0; return true; });
+        }
+        return squads.Count(s => s.DeployType == BattleSquadTO.DeployType.TroopPortal && s.PortalTroop != null) >= banners;
+    }
+
+    /// <summary>The alliance finished the project, or a project further along its upgrade path.</summary>
+    private static bool ProjectDone(Alliance alliance, AllianceProjectTemplate project)
+    {
+        return project != null && alliance.Projects.States.Any(s => s.Template != null
+            && (s.TemplateId == project.id || (!string.IsNullOrEmpty(project.upgradePath_id) && s.Template.upgradePath_id == project.upgradePath_id))
+            && (s.Template.level > project.level || (s.Template.level == project.level && s.IsCompleted)));
+    }
+
+    /// <summary>The player is in a contest of the type, at one of the stages asked, having played it fewer times than the cap.</summary>
+    private static bool EvaluateContest(ContestRequirement r, UserProfile p)
+    {
+        ContestStageBase stage = p.Contests.Get(r.contestType) ?? (p.Contests.PersonalTournament.Type == r.contestType ? p.Contests.PersonalTournament : null);
+        if (stage == null || stage.To == null || (r.requiredStages.Length > 0 && (stage.StageTemplate == null || !r.requiredStages.Contains(stage.StageTemplate.type))))
+        {
+            return false;
+        }
+        var war = stage is WarContestStage ? ((WarContestStage)stage).FindPlayerProgress(p.Clide) : null;
+        var tournament = stage as PersonalTournamentStage;
+        var mine = tournament != null && tournament.Confg != null ? tournament.FindPlayerProgress(p.Clide) : null;
+        int played = war != null ? war.wins + war.losses : (mine != null ? tournament.Confg.fightsForScoring - mine.fightsRemaining : 0);
+        return r.maxTimesPlayed == 0 || played < r.maxTimesPlayed;
     }
 
     /// <summary>A field of the game's globals, by name, compared as text (or looked up as one tag of a comma list).</summary>

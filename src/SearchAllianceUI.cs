@@ -43,10 +43,15 @@ public class SearchAllianceUI : MonoBehaviour
 	{
 		pendingTerm = term;
 		PopulateUtil.Populate(StatusLabel, Lang.Tran("alliance-search-searching", "Searching..."));
+		if (term.Length == 0)
+		{
+			new comms.GetAllianceRecommendationsCommand().Execute(resp => OnResponse(term, resp), OnOffline);
+			return;
+		}
 		comms.SearchAllianceCommand.Request(term, resp => OnResponse(term, resp), OnOffline);
 	}
 
-	/// <summary>The found alliances come in a leaderboard body (alliance search items).</summary>
+	/// <summary>The found (or recommended) alliances come in a leaderboard body (alliance search items).</summary>
 	private void OnResponse(string term, WolfServiceResp resp)
 	{
 		if (!this || term != pendingTerm)

@@ -29,6 +29,10 @@ public class SideBarContent : MonoBehaviour
 	public void ShowPage(ChatTO.Scope scope)
 	{
 		Scope = scope;
+		if (Session.Exists)
+		{
+			Session.Instance.Chat.RequestHistory();
+		}
 		Listen(Session.Exists ? Session.Instance.Chat.FindScopeChannel(scope, true) : null);
 		RefreshCurrentPage();
 	}

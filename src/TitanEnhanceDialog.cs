@@ -8,6 +8,10 @@ public class TitanEnhanceDialog : BaseDialog
 {
 	public PortraitPanelSymbol Portrait;
 	public TitanEnhanceMaterialSelect MaterialSelect;
+	/// <summary>Confirms the slotted materials (raises MaterialSelect.OnConfirm).</summary>
+	public ButtonSymbol EnhanceButton;
+
+	private List<MaterialReward> selectedMaterials = new List<MaterialReward>();
 
 	public TitanTemplate Titan { get; private set; }
 	public MaterialReward PreselectedMaterial { get; private set; }
@@ -27,7 +31,44 @@ public class TitanEnhanceDialog : BaseDialog
 			{
 				dialog.Dialog.Title = Lang.Tran(titan.name);
 			}
+			if (dialog.EnhanceButton != null)
+			{
+				dialog.EnhanceButton.ResetOnClick(b => { if (dialog.MaterialSelect != null && dialog.MaterialSelect.OnConfirm != null) dialog.MaterialSelect.OnConfirm(); });
+			}
+			if (dialog.MaterialSelect != null)
+			{
+				dialog.MaterialSelect.OnMaterialChanged = dialog.MaterialsChanged;
+				dialog.MaterialSelect.OnConfirm = dialog.Enhance;
+				dialog.MaterialSelect.SetUp(titan.elementType);
+				if (skipToUpgrade != null)
+				{
+					dialog.MaterialSelect.SelectMaterial(skipToUpgrade);
+				}
+			}
 		}
 		return dialog;
+	}
+
+	private void MaterialsChanged(List<MaterialReward> materials)
+	{
+		selectedMaterials = materials;
+		if (EnhanceButton != null)
+		{
+			EnhanceButton.Enabled = materials.Count > 0;
+		}
+	}
+
+	/// <summary>Enhances the titan with the slotted materials; the command refuses unaffordable or capped enhances.</summary>
+	private void Enhance()
+	{
+		if (selectedMaterials.Count == 0)
+		{
+			return;
+		}
+		comms.EnhanceTitanCommand.TryCreateAndEnqueue(Titan, new List<MaterialReward>(selectedMaterials), null);
+		if (MaterialSelect != null)
+		{
+			MaterialSelect.OnEnhanceComplete();
+		}
 	}
 }

@@ -8,6 +8,8 @@ public class TitanTrialsDetailDialog : BaseDialog
 {
 	public SAPooledUITable Table;
 	public TitanTrialProgressItem RewardPrefab;
+	/// <summary>Claims the next reward threshold the player's progress has reached.</summary>
+	public ButtonSymbol ClaimButton;
 
 	public TitanTrial Trial { get; private set; }
 
@@ -24,9 +26,36 @@ public class TitanTrialsDetailDialog : BaseDialog
 			}
 			if (dialog.Table != null && dialog.RewardPrefab != null)
 			{
-				dialog.Table.Populate<TitanTrialProgressItem, TitanTrialReward>(dialog.RewardPrefab, trial.rewardThresholds, (item, reward) => item.Setup(reward));
+				dialog.Table.Populate<TitanTrialProgressItem, TitanTrialReward>(dialog.RewardPrefab, trial.rewardThresholds, (item, reward) =>
+				{
+					item.Setup(reward);
+					item.SetActive(trial.GetProgress(Session.Instance.Profile.Titans) >= reward.threshold);
+				});
 			}
+			if (dialog.ClaimButton != null)
+			{
+				dialog.ClaimButton.ResetOnClick(b => dialog.Claim());
+			}
+			dialog.RefreshClaim();
 		}
 		return dialog;
+	}
+
+	private void Claim()
+	{
+		TitanTrialReward reward = Trial.GetClaimableReward(Session.Instance.Profile);
+		if (reward != null)
+		{
+			comms.ClaimTitanTrialCommand.CreateAndEnqueue(Trial, reward);
+		}
+		RefreshClaim();
+	}
+
+	private void RefreshClaim()
+	{
+		if (ClaimButton != null)
+		{
+			ClaimButton.Enabled = Trial.GetClaimableReward(Session.Instance.Profile) != null;
+		}
 	}
 }

@@ -5,6 +5,7 @@ public class WatchAccessoryDelegate : ISessionManaged
     private string token;
     private long tokenExpiryMs;
     private bool invalid;
+    private bool tokenRequested;
 
     public WatchAccessoryDelegate(Session session)
     {
@@ -18,16 +19,27 @@ public class WatchAccessoryDelegate : ISessionManaged
     {
         token = authToken;
         tokenExpiryMs = expiryMs;
+        tokenRequested = false;
         invalid = true;
     }
 
-    public void UnInit() { token = null; }
+    public void UnInit() { token = null; tokenRequested = false; }
 
     public void Invalidate(float delaySecs = 0f) { invalid = true; }
 
     public void ValidateIfRequired()
     {
-        if (!invalid || !IsInitialised || session.Profile == null) return;
+        if (!invalid || session.Profile == null) return;
+        if (!IsInitialised)
+        {
+            // Without a live token, one is asked for once (when the watch is offered); InitWatch takes the answer.
+            if (!tokenRequested && Config.WatchConfig.enabled)
+            {
+                tokenRequested = true;
+                comms.GetWatchAccessoryAuthTokenCommand.CreateAndEnqueue();
+            }
+            return;
+        }
         invalid = false;
         Logger.DebugCh(LogChannels.Plugins, "Watch state updated");
     }

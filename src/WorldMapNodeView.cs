@@ -109,7 +109,13 @@ public class WorldMapNodeView : BaseMapNodeView
                 }
                 break;
             case EType.Tournament:
-                Session.Instance.Contests.PersonalTournament.ShowMainDialog(null);
+                // The node joins a tournament its overlay offers ("pt-join"); otherwise it opens the tournament.
+                PersonalTournamentStage tournament = Session.Instance.Contests.PersonalTournament;
+                ContestTemplate joinable = tournament.IsWaitingActiveOrPost() ? null : tournament.FindAvailableContest();
+                if (joinable != null)
+                    comms.StartPersonalTournamentCommand.StartCoroutine(joinable);
+                else
+                    tournament.ShowMainDialog(null);
                 break;
             case EType.Campaign:
                 if (CampaignGroup != null && Requirements.Eval(CampaignGroup.requirements))

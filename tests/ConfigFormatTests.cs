@@ -35,7 +35,7 @@ namespace Tests
             var config = new GameConfig { version = "7" };
             config.buildings = new[] { new BuildingTemplate { id = "castle", width = 4, height = 3 }, new BuildingTemplate { id = "farm", width = 2, height = 2 } };
             config.troops = new[] { new TroopTemplate { id = "archer" }, new TroopTemplate { id = "knight" } };
-            config.abilities = new[] { new AbilityTemplate { id = "fireball", cooldown = 2.5f, maxTargets = 3 } };
+            config.abilities = new[] { new AbilityTemplate { id = "fireball", cooldown = 2.5f, maxTargets = 3, targets = new[] { AbilityTargets.Friendly, AbilityTargets.Enemy, AbilityTargets.Self } } };
             config.effects = new[] { new EffectTemplate { id = "burn", abilityOnDestroyEffect = new AbilityOnDestroyEffect { abilities_id = new[] { "fireball" }, bonusManaOnDestruction = 4, useOriginalCaster = false } } };
             config.eventRewards = new[] { new EventReward { id = "win", reward = new CurrencyReward { resource = new Resource { type = ResourceType.Gold, amount = -50 } } } };
             config.actionGroups = new[] { new ActionGroup { id = "intro", actionItems = new[] { new ActionItem { actions = new BaseAction[] { new ActivateUiAction { uiKey = "shop", show = true } } } } } };
@@ -48,6 +48,8 @@ namespace Tests
             Assert.Equal("knight", back.troops[1].id);
             Assert.Equal(2.5f, back.abilities[0].cooldown);
             Assert.Equal(3u, back.abilities[0].maxTargets);
+            // An enum list written one field per value reads back whole.
+            Assert.Equal(new[] { AbilityTargets.Friendly, AbilityTargets.Enemy, AbilityTargets.Self }, back.abilities[0].targets);
 
             var onDestroy = back.GetEffectById("burn").abilityOnDestroyEffect;
             Assert.Equal(4u, onDestroy.bonusManaOnDestruction);

@@ -22,6 +22,7 @@ namespace raksha
         private int position;
         private int limit;
         private int wireType;
+        private ulong lastHeader;
 
         public RakshaRoot Root;
 
@@ -52,9 +53,9 @@ namespace raksha
             {
                 return 0;
             }
-            ulong header = Varint64();
-            wireType = (int)(header & 7);
-            return (int)(header >> 3);
+            lastHeader = Varint64();
+            wireType = (int)(lastHeader & 7);
+            return (int)(lastHeader >> 3);
         }
 
         /// <summary>Passes over the value of the field whose header was read last.</summary>
@@ -101,10 +102,10 @@ namespace raksha
         }
 
         public string[] ReadStrings() { return ReadPacked(ReadString); }
-        public int[] ReadInts() { return ReadPacked(ReadInt); }
-        public uint[] ReadUints() { return ReadPacked(ReadUint); }
-        public int[] ReadIntsZ() { return ReadPacked(ReadIntZ); }
-        public float[] ReadFloats() { return ReadPacked(ReadFloat); }
+        public int[] ReadInts() { return ReadNumbers(ReadInt); }
+        public uint[] ReadUints() { return ReadNumbers(ReadUint); }
+        public int[] ReadIntsZ() { return ReadNumbers(ReadIntZ); }
+        public float[] ReadFloats() { return ReadNumbers(ReadFloat); }
 
         /// <summary>Reads one nested record into item, which keeps the fields it already has.</summary>
         public void ReadObject(ProtoItem item)
@@ -167,6 +168,31 @@ namespace raksha
         {
             var withRoot = type.GetConstructor(new[] { typeof(RakshaRoot) });
             return (ProtoItem)(withRoot != null ? withRoot.Invoke(new object[] { Root }) : Activator.CreateInstance(type));
+        }
+
+        /// <summary>
+        /// A packed array, or numbers written one field each under the same key (as some records
+        /// write enum lists): then this field and the ones right after it with the same header.
+        /// </summary>
+        private T[] ReadNumbers<T>(Func<T> read)
+        {
+            if (wireType == ProtoOutput.Delimited)
+            {
+                return ReadPacked(read);
+            }
+            var items = new List<T> { read() };
+            ulong header = lastHeader;
+            while (position < limit)
+            {
+                int start = position;
+                if (Varint64() != header)
+                {
+                    position = start;
+                    break;
+                }
+                items.Add(read());
+            }
+            return items.ToArray();
         }
 
         private T[] ReadPacked<T>(Func<T> read)

@@ -269,8 +269,10 @@ namespace GameServerStub
             if (reqField != null)
             {
                 string respName = "Resp" + reqField.FieldType.Name.Substring(3);
+                // Alliance search and recommendations answer with a leaderboard page.
                 var respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
-                    ?? typeof(WolfServiceResp).GetField(reqField.Name);
+                    ?? typeof(WolfServiceResp).GetField(reqField.Name)
+                    ?? (body is ReqFindAlliance || body is ReqGetAllianceRecommendations ? typeof(WolfServiceResp).GetField("leaderboard") : null);
                 if (respField != null && typeof(RakshaItem).IsAssignableFrom(respField.FieldType))
                 {
                     respBody = Activator.CreateInstance(respField.FieldType);
@@ -290,16 +292,6 @@ namespace GameServerStub
             {
                 var ok = Enum.GetNames(status.FieldType).FirstOrDefault(n => n.Equals("ok", StringComparison.OrdinalIgnoreCase));
                 if (ok != null) status.SetValue(respBody, Enum.Parse(status.FieldType, ok));
-            }
-        }
-
-        /// <summary>Fills every array field of the body whose elements are T.</summary>
-        private static void FillArrays<T>(object respBody, T[] items)
-        {
-            if (respBody == null) return;
-            foreach (var f in respBody.GetType().GetFields().Where(f => f.FieldType == typeof(T[])))
-            {
-                f.SetValue(respBody, items);
             }
         }
 
@@ -348,9 +340,8 @@ namespace GameServerStub
                     break;
                 case ReqGetChat _:
                     string allianceId = player.alliance != null ? player.alliance.id : null;
-                    var visible = chats.Where(x => x.Key == null || x.Key == allianceId).Select(x => x.Value).ToArray();
-                    FillArrays(respBody, visible);
-                    FillArrays(respBody, visible.Select(x => x.chat).ToArray());
+                    // The history goes out as this batch's notifications (the client drops ones it has seen).
+                    acc.pending.AddRange(chats.Where(x => (x.Key == null || x.Key == allianceId) && !acc.pending.Contains(x.Value)).Select(x => x.Value));
                     break;
                 case ReqCreateAlliance ca:
                     var alliance = new AllianceTO { id = Guid.NewGuid().ToString(), name = ca.name, level = 1, totalLevel = 1 };
@@ -361,15 +352,28 @@ namespace GameServerStub
                     break;
                 case ReqFindAlliance find:
                     string term = (find.searchTerm ?? string.Empty).ToLowerInvariant();
-                    var found = alliances.Where(a => (a.name ?? string.Empty).ToLowerInvariant().Contains(term)).ToArray();
-                    FillArrays(respBody, found);
-                    FillArrays(respBody, found.Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray());
+                    AllianceList(respBody, alliances.Where(a => (a.name ?? string.Empty).ToLowerInvariant().Contains(term)));
+                    break;
+                case ReqGetAllianceRecommendations _:
+                    AllianceList(respBody, alliances.Where(a => player.alliance == null || a.id != player.alliance.id).OrderByDescending(a => a.honor).Take(20));
                     break;
                 case ReqRequestMembership m:
                     var target = alliances.Find(a => a.id == m.allianceId);
-                    if (target != null) player.alliance = target;
+                    // Every request is approved at once; the player joins when it claims the place.
+                    if (target != null) acc.pending.Add(new NotificationTO
+                    {
+                        id = Guid.NewGuid().ToString(), type = NotificationType.AllianceMembership, timestamp = Now(),
+                        membership = new AllianceMembershipRequestTO { allianceId = target.id, allianceName = target.name, clide = acc.clide,
+                            playerName = player.profile.name, status = AllianceMembershipRequestTO.AllianceMembershipStatus.Approved }
+                    });
                     ((RespRequestMembership)respBody).status = target != null
                         ? RespRequestMembership.RequestMembershipStatus.Ok : RespRequestMembership.RequestMembershipStatus.Closed;
+                    break;
+                case ReqClaimMembership cm:
+                    var claimed = alliances.Find(a => a.id == cm.allianceId);
+                    if (claimed != null) player.alliance = claimed;
+                    ((RespClaimMembership)respBody).alliance = claimed;
+                    ((RespClaimMembership)respBody).eventScore = new EventScoreTO();
                     break;
                 case ReqGetAllianceMembers gm:
                     ((RespGetAllianceMembers)respBody).members = accounts
@@ -393,6 +397,11 @@ namespace GameServerStub
                     consumed.showError = true;
                     break;
             }
+        }
+
+        private static void AllianceList(object respBody, IEnumerable<AllianceTO> found)
+        {
+            ((RespLeaderboard)respBody).leaderboard = new LeaderboardDataTO { allianceItems = found.Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray() };
         }
 
         private static void SendChat(Account acc, ReqSendChat c)
