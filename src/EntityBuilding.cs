@@ -164,17 +164,13 @@ public class EntityBuilding : EntityComponent
                 layout.building.upgradeStartTime = 0;
             }
             layout.entityId = target.id;
-            bool selected = entity.Selectable != null && entity.Selectable.Selected;
             entity.RemoveImmediately();
             TileEntity replacement = World.Factory.Create(target, Owner);
             replacement.PopulateFromLayoutTO(layout);
             replacement.Position.SetTopLeftPosition(tile.x, tile.y);
             World.Entities.Add(replacement);
+            // The editor's next tick hands a selection on to the replacement.
             ReplacedBy = replacement;
-            if (selected && World.Editor != null)
-            {
-                World.Editor.Select(replacement);
-            }
             Owner.OnBuildingFinished(replacement.Building);
         }
         AnnounceWorkChanged();

@@ -122,7 +122,7 @@ public class RootUI : MonoBehaviour
 
 	public bool HasDialog
 	{
-		get { return dialogs.Count > 0; }
+		get { PruneDestroyed(); return dialogs.Count > 0; }
 	}
 
 	public bool HasBlockingDialog()
@@ -140,6 +140,7 @@ public class RootUI : MonoBehaviour
 	/// <summary>The dialog on top of the stack, or null.</summary>
 	public SABaseDialog GetCurrentDialog()
 	{
+		PruneDestroyed();
 		return dialogs.Count > 0 ? dialogs[dialogs.Count - 1] : null;
 	}
 
@@ -282,6 +283,33 @@ public class RootUI : MonoBehaviour
 		if (dialogs.Count == 1 && FirstDialogOpened != null)
 		{
 			FirstDialogOpened();
+		}
+	}
+
+	private void Update()
+	{
+		PruneDestroyed();
+	}
+
+	/// <summary>Drops dialogs destroyed without Close (screens that fade out and destroy themselves), as if they closed.</summary>
+	private void PruneDestroyed()
+	{
+		SABaseDialog top = dialogs.Count > 0 ? dialogs[dialogs.Count - 1] : null;
+		if (dialogs.RemoveAll(d => !d) == 0)
+		{
+			return;
+		}
+		UpdateHiddenElements();
+		if (dialogs.Count == 0)
+		{
+			if (LastDialogClosed != null)
+			{
+				LastDialogClosed();
+			}
+		}
+		else if (dialogs[dialogs.Count - 1] != top)
+		{
+			dialogs[dialogs.Count - 1].MovedDialogToTop();
 		}
 	}
 
