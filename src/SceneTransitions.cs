@@ -171,6 +171,11 @@ public class SceneTransitions : MonoBehaviour
         }
         travelling = true;
         Transition.Lock transitionLock = Transition.Show(TransitionType.Wolf);
+        // The view is left only once the loading screen covers it.
+        while (Transition.State == TranstionState.FadingIn)
+        {
+            yield return null;
+        }
         var plan = new SceneFlightPlan();
         plan.From.View = CurrentView;
         plan.From.World = CurrentView is WorldView ? ((WorldView)CurrentView).World : null;
