@@ -236,19 +236,16 @@ public class BattleDirector : TileWorldComponent
     /// <summary>Casts a spell at a ground point when the attacker has the mana.</summary>
     public void CastSpell(Spell spell, Vector3 position)
     {
+        // Without a caster the spell is refused before its mana is spent.
         WorldAttackerState attacker = World.AttackerState;
-        if (attacker == null || Stage == BattleDirectorStage.Finished || !attacker.SpendSpell(spell))
+        TileEntity caster = attacker != null && Stage != BattleDirectorStage.Finished ? GetSpellCaster() : null;
+        if (caster == null || !attacker.SpendSpell(spell))
         {
             return;
         }
         if (Stage == BattleDirectorStage.NotStarted)
         {
             SetStage(BattleDirectorStage.Started);
-        }
-        TileEntity caster = GetSpellCaster();
-        if (caster == null)
-        {
-            return;
         }
         caster.Position.SetCenterPosition(position);
         CastData castData = new CastData(caster, caster, position);
