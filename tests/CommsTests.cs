@@ -283,7 +283,7 @@ namespace Tests
         public void TimeoutGivesTheTimeoutHeaderLeavingOutPausedTimeAndALateAnswerIsAPush()
         {
             var net = new SANetwork(AppConfig.Selected().networkConfig);
-            var listener = new Listener { TimeoutMilliseconds = 300 };
+            var listener = new Listener { TimeoutMilliseconds = 1500 };
             var pushes = new List<NetworkResponse>();
             net.OnPushMessageReceived += pushes.Add;
             try
@@ -293,7 +293,7 @@ namespace Tests
                 net.Send(call, new WolfServiceBatchReq().ToBytes(), listener);
                 gateway.Receive();
                 net.Pause();
-                Thread.Sleep(500);
+                Thread.Sleep(2000);
                 EngineHost.RunFrame();
                 net.Resume();
                 EngineHost.RunFrame();

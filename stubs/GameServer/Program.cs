@@ -326,8 +326,25 @@ namespace GameServerStub
                 case ReqBuyBuilding b:
                     layout.entities = layout.entities.Concat(new[] { new LayoutEntity(Config.Root)
                     {
-                        type = LayoutEntityType.Building, entityId = b.targetTemplateId, x = b.x, y = b.y, id = (uint)b.buildingId
+                        type = LayoutEntityType.Building, entityId = b.targetTemplateId, x = b.x, y = b.y, id = (uint)b.buildingId,
+                        building = new BuildingState(Config.Root) { upgradeStartTime = b.startTime, upgradeTargetId = b.targetTemplateId }
                     } }).ToArray();
+                    break;
+                case ReqUpgradeBuilding u:
+                    var upgraded = layout.entities.FirstOrDefault(x => x.id == (uint)u.buildingId);
+                    if (upgraded != null)
+                    {
+                        upgraded.building = upgraded.building ?? new BuildingState(Config.Root);
+                        upgraded.building.upgradeStartTime = u.startTime;
+                        upgraded.building.upgradeTargetId = u.upgradeTargetTemplateId ?? string.Empty;
+                    }
+                    break;
+                case ReqFinishBuilding fin:
+                    FinishWork(layout, fin.buildingId);
+                    break;
+                case ReqPayToSkipBuilding skip:
+                    FinishWork(layout, skip.buildingId);
+                    if (skip.spent != null) AddResource(player, skip.spent.type, -skip.spent.amount);
                     break;
                 case ReqSellBuilding sell:
                     layout.entities = layout.entities.Where(x => x.id != (uint)sell.buildingId).ToArray();
@@ -423,6 +440,21 @@ namespace GameServerStub
                     other.pending.Add(note);
                 }
             }
+        }
+
+        /// <summary>Ends a building's work: a removal takes it away, a build or upgrade leaves it as its target.</summary>
+        private static void FinishWork(VillageLayout layout, int buildingId)
+        {
+            var entity = layout.entities.FirstOrDefault(x => x.id == (uint)buildingId);
+            if (entity == null || entity.building == null || entity.building.upgradeStartTime == 0) return;
+            if (string.IsNullOrEmpty(entity.building.upgradeTargetId))
+            {
+                layout.entities = layout.entities.Where(x => x != entity).ToArray();
+                return;
+            }
+            entity.entityId = entity.building.upgradeTargetId;
+            entity.building.upgradeTargetId = string.Empty;
+            entity.building.upgradeStartTime = 0;
         }
 
         private static LeaderboardDataTO Leaderboard(Account acc, ReqLeaderboard l)

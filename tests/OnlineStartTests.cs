@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using comms;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The boot scene on the engine stand-in, online against the game-server stand-in, up to the home village and a building bought there.</summary>
+    [Collection("Engine")]
+    public class OnlineStartTests : IClassFixture<GameServerProcess>, IDisposable
+    {
+        readonly GameServerProcess server;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-start-" + Guid.NewGuid().ToString("N"));
+
+        static string Resources([CallerFilePath] string source = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+        }
+
+        public OnlineStartTests(GameServerProcess server)
+        {
+            this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        /// <summary>Loads Main online with the data folder and runs frames in real time until the home village shows its HUD.</summary>
+        void Boot()
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Resources();
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            DeviceSettings.MockedComms = false;
+            EnvironmentPrefs.environment = "local";
+            var local = AppConfig.envConfigs["local"].networkConfig;
+            local.host = "127.0.0.1";
+            local.port = server.Port;
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            Assert.True(Frames(() => TileWorld.Primary != null && WorldView.Current != null && WorldView.Current.HudUi != null
+                && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
+            Assert.Null(App.Instance.Errors.Incident);
+            var auth = typeof(WolfNetwork).GetProperty("authenticator", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Session.Instance.Network);
+            Assert.NotNull(((Authenticator)auth).AuthTicket);
+            Assert.Equal(WolfNetwork.WolfNetworkStatus.Queueing, Session.Instance.Network.Status);
+        }
+
+        /// <summary>Runs frames as host/Program.cs does online, each taking its frame time, until cond holds.</summary>
+        static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
+        static string[] Buildings()
+        {
+            return TileWorld.Primary.Entities.Entities.Where(e => !e.IsRemoved && e.TemplateAsBuilding != null)
+                .Select(e => e.TemplateAsBuilding.id).OrderBy(id => id).ToArray();
+        }
+
+        static bool QueueEmpty()
+        {
+            var fields = new System.Collections.Generic.Dictionary<string, string>();
+            Session.Instance.Network.AddLogFields(fields);
+            return !fields.ContainsKey("networkQueueLength");
+        }
+
+        [Fact]
+        public void OnlineStartLogsInSyncsTheStartVillageAndABuildingIsBoughtAndKeptOnTheServer()
+        {
+            Boot();
+            string clide = DeviceSettings.AuthClide;
+            Assert.False(string.IsNullOrEmpty(clide));
+            Assert.Contains(server.Lines, l => l.Contains("New player " + clide));
+            var start = Config.Shared.GetCampaignLevelById(Config.GetDefaultVillageId());
+            Assert.Equal(start.layout.entities.Select(e => e.entityId).OrderBy(id => id), Buildings());
+            Assert.Same(Session.Instance.Profile.World, TileWorld.Primary);
+
+            // Placed as host/Program.cs's build command does: a free spot near the view's centre, committed in the editor.
+            var template = Config.Shared.GetBuildingById("gold-mine");
+            var world = TileWorld.Primary;
+            var before = world.Entities.Entities.ToList();
+            var tile = TileWorldUtils.FindFreeSpaceToFit(world, WorldView.Current.GetGroundPointFromScreenCenter(), template, null);
+            world.Editor.StartPlacement(template, tile);
+            world.Editor.CommitEditMode();
+            var mine = world.Entities.Entities.Except(before).SingleOrDefault(e => !e.IsRemoved && e.TemplateAsBuilding == template);
+            Assert.NotNull(mine);
+            Assert.True(mine.Building.BeingBuilt);
+            // The answer has come back OK once the queue is empty and the network is queueing again (not shut down).
+            Assert.True(Frames(() => QueueEmpty() && Session.Instance.Network.Status == WolfNetwork.WolfNetworkStatus.Queueing
+                && server.Lines.Any(l => l.StartsWith("wolfservice batch") && l.Contains("BuyBuilding")), 20));
+            Assert.Null(App.Instance.Errors.Incident);
+            int id = mine.Id;
+            var tilePos = mine.Position.Tile;
+            EngineHost.SendApplicationQuit();
+
+            // A restart on the same data folder logs back in to the same account, whose village now holds the mine, still being built.
+            Boot();
+            Assert.Equal(clide, DeviceSettings.AuthClide);
+            Assert.Single(server.Lines, l => l.Contains("New player " + clide));
+            var again = TileWorld.Primary.Entities.Entities.Single(e => e.Id == id);
+            Assert.Same(template, again.TemplateAsBuilding);
+            Assert.Equal(tilePos, again.Position.Tile);
+            Assert.True(again.Building.BeingBuilt);
+            EngineHost.SendApplicationQuit();
+        }
+    }
+}
