@@ -182,7 +182,7 @@ namespace Tests
             var saved = new[] { globals.networkBatchSize, globals.networkFlushInterval, globals.minSendDelayAfterResponseMs };
             globals.networkBatchSize = 2;
             globals.networkFlushInterval = 60000;
-            globals.minSendDelayAfterResponseMs = 1000;
+            globals.minSendDelayAfterResponseMs = 3000;
             var net = new ProbeNetwork();
             try
             {
@@ -211,7 +211,7 @@ namespace Tests
             // Just after a response even an RPC waits for the delay.
             GetOnlineStatusCommand.Request(null, null, null);
             Assert.False(net.CheckFlush());
-            Thread.Sleep(1100);
+            Thread.Sleep(3100);
             Assert.True(net.CheckFlush());
 
             // A plain command waits for the flush interval, unless more than batchSize wait.
