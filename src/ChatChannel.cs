@@ -10,6 +10,7 @@ public class ChatChannel
 
     public readonly ChatTO.Scope Scope;
     public readonly List<NotificationBase> Messages = new List<NotificationBase>();
+    private readonly List<ChatNotification> predictions = new List<ChatNotification>();
 
     public event Action<ChatChannel, NotificationBase> Added;
     public event Action<ChatChannel> Cleared;
@@ -28,6 +29,10 @@ public class ChatChannel
     public void Add(NotificationBase chat, bool isPrediction)
     {
         Messages.Add(chat);
+        if (isPrediction && chat is ChatNotification)
+        {
+            predictions.Add((ChatNotification)chat);
+        }
         if (Messages.Count > MAX_MESSAGES)
         {
             Messages.RemoveAt(0);
@@ -38,9 +43,22 @@ public class ChatChannel
         }
     }
 
+    /// <summary>True when the server's copy of the user's own message matches a prediction still waiting for it (which it then consumes).</summary>
+    public bool ConfirmPrediction(ChatNotification echo)
+    {
+        int index = predictions.FindIndex(p => p.Clide == echo.Clide && p.Message == echo.Message);
+        if (index < 0)
+        {
+            return false;
+        }
+        predictions.RemoveAt(index);
+        return true;
+    }
+
     public void Clear()
     {
         Messages.Clear();
+        predictions.Clear();
         if (Cleared != null)
         {
             Cleared(this);

@@ -33,11 +33,13 @@ public class ChatNotification : NotificationBase
     protected override void OnAddedNonHistoric(NotificationPeriod period)
     {
         base.OnAddedNonHistoric(period);
-        // The player's own messages were already added as predictions when sent.
-        if (Profile == null || Chat.clide != Profile.Clide)
+        // The player's own messages sent here were already added as predictions; own messages
+        // from earlier (the history arrives live too) still show.
+        if (Profile != null && Chat.clide == Profile.Clide && Session.Instance.Chat.FindScopeChannel(Chat.scope, true).ConfirmPrediction(this))
         {
-            AddToChannel();
+            return;
         }
+        AddToChannel();
     }
 
     void AddToChannel()

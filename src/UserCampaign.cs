@@ -13,7 +13,8 @@ public class UserCampaign : PlayerComponent
     {
         if (template == null) return null;
         PlayerCampaignGroup group;
-        if (!groups.TryGetValue(template.id, out group) && create)
+        // Without create, a group is still found when the saved progress has any of its nodes completed.
+        if (!groups.TryGetValue(template.id, out group) && (create || System.Array.Exists(template.campaignNodes, n => completed.Contains(n.id))))
         {
             groups[template.id] = group = new PlayerCampaignGroup(template);
             foreach (var node in group.Nodes) node.Completed = completed.Contains(node.NodeTemplate.id);

@@ -39,8 +39,8 @@ namespace comms
 			}
 
 			// The next level must be a valid index into the upgrade path, so the cap is
-			// levels.Length - 1; for example 5 levels give a cap of 4.
-			if (titan.upgradePath == null || (TitanUtils.GetNextLevel(titan) >= titan.upgradePath.levels.Length))
+			// levels.Length - 1; for example 5 levels give a cap of 4. GetNextLevel gives -1 there.
+			if (titan.upgradePath == null || TitanUtils.GetNextLevel(titan) < 0)
 			{
 				JBLogger.Error(string.Format("Titan {0} already hit its level cap of {1}", titan.id, titan.upgradePath != null ? titan.upgradePath.levels.Length - 1 : 0));
 				return;
