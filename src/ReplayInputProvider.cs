@@ -19,6 +19,12 @@ public class ReplayInputProvider : InputProvider
     public override void SetWorld(TileWorld world)
     {
         base.SetWorld(world);
+        // The attacker gets the replay's own squads, titan and boosts, so the recorded deploys find them.
+        ReplayWorldSetup setup = world.Setup as ReplayWorldSetup;
+        if (setup != null && world.AttackerState != null)
+        {
+            world.AttackerState.PopulateFromSetupTo(setup.resultTo.replay);
+        }
         foreach (PlayerInputTO input in inputs)
         {
             world.Inputs.Enqueue(input);

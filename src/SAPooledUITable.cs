@@ -7,7 +7,8 @@ using UnityEngine;
 /// Vertical table of cells made from data. Each Populate call returns the previous cells to a pool
 /// per prefab and asks the caller's handler for one cell per item (GetPooledInstance reuses pooled
 /// instances); section variants add a header cell before each section's rows. Refresh rebuilds the
-/// cells from the same data source, so items added to the source since show up.
+/// cells from the same data source, so items added to the source since show up; a flat source that
+/// is a collection is watched, and a change in its count refreshes the table at the end of the frame.
 /// </summary>
 public class SAPooledUITable : MonoBehaviour
 {
@@ -25,6 +26,8 @@ public class SAPooledUITable : MonoBehaviour
 	private readonly List<int> cellRows = new List<int>();
 	private readonly List<float> cellTops = new List<float>();
 	private Action rebuild;
+	private Func<int> sourceCount;
+	private int builtCount;
 	private float scrollOrigin = float.NaN;
 
 	public int NumberOfCells
@@ -60,9 +63,20 @@ public class SAPooledUITable : MonoBehaviour
 		}
 	}
 
+	private void LateUpdate()
+	{
+		// Rows added to the source (a leaderboard's next page) show without the owner refreshing.
+		if (sourceCount != null && sourceCount() != builtCount)
+		{
+			Refresh(false);
+		}
+	}
+
 	/// <summary>One cell per item, made by the handler.</summary>
 	public void Populate<T>(SATablePopulateCellHandle<T> handler, IEnumerable<T> data)
 	{
+		ICollection collection = data as ICollection;
+		sourceCount = collection == null ? (Func<int>)null : () => collection.Count;
 		rebuild = () =>
 		{
 			int index = 0;
@@ -71,6 +85,7 @@ public class SAPooledUITable : MonoBehaviour
 				AddCell(handler(this, item, index), index);
 				index++;
 			}
+			builtCount = index;
 		};
 		Refresh(true);
 	}
@@ -96,6 +111,7 @@ public class SAPooledUITable : MonoBehaviour
 	/// <summary>A header cell per section followed by the cells of its rows.</summary>
 	public void PopulateSections<T>(IEnumerable<IEnumerable<T>> sections, SATablePopulateSectionHandle sectionHandler, SATablePopulateSectionRowHandle<T> rowHandler)
 	{
+		sourceCount = null;
 		rebuild = () =>
 		{
 			int sectionIndex = 0, flat = 0;
