@@ -74,6 +74,7 @@ namespace UnityEngine
                     if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
             if (type == typeof(Transform)) return tr;
             Component c = (Component)Activator.CreateInstance(type, true);
+            Assets.InitSerialized(c);
             AttachRaw(c);
             c.Refresh();
             return c;
