@@ -116,12 +116,7 @@ namespace Tests
             globals.networkFlushInterval = 0;
             globals.networkConnectInterval = 0;
             globals.minSendDelayAfterResponseMs = 0;
-            DeviceSettings.MockedComms = false;
-            EnvironmentPrefs.environment = "local";
-            var local = AppConfig.envConfigs["local"].networkConfig;
-            localPort = local.port;
-            local.host = "127.0.0.1";
-            local.port = gateway.Port;
+            localPort = GameServerProcess.PlayOnlineAt(gateway.Port);
             // A disconnect raises a dialog; here it must not restart the app under the test.
             App.Instance.Errors.RestartOnError = false;
         }

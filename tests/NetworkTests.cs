@@ -58,6 +58,18 @@ namespace Tests
         }
 
         /// <summary>Polls cond (running engine frames when asked) until it holds or the seconds pass.</summary>
+        /// <summary>Online play in the "local" environment, pointed at 127.0.0.1 and port (settings); gives the port it had.</summary>
+        public static int PlayOnlineAt(int port)
+        {
+            DeviceSettings.MockedComms = false;
+            EnvironmentPrefs.environment = "local";
+            var local = AppConfig.envConfigs["local"].networkConfig;
+            int old = local.port;
+            local.host = "127.0.0.1";
+            local.port = port;
+            return old;
+        }
+
         public static bool WaitFor(Func<bool> cond, int seconds, bool frames = false)
         {
             var until = DateTime.UtcNow.AddSeconds(seconds);
@@ -107,12 +119,7 @@ namespace Tests
             // The game's baked config (src/Resources) holds the network globals.
             EngineHost.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources"));
             Assert.NotNull(Config.Shared.globals);
-            DeviceSettings.MockedComms = false;
-            EnvironmentPrefs.environment = "local";
-            var local = AppConfig.envConfigs["local"].networkConfig;
-            localPort = local.port;
-            local.host = "127.0.0.1";
-            local.port = server.Port;
+            localPort = GameServerProcess.PlayOnlineAt(server.Port);
         }
 
         public void Dispose()
@@ -123,7 +130,7 @@ namespace Tests
         }
 
         /// <summary>Connects and logs in the way LoginSequence does: GoOnline, wait out Connecting, Auth.</summary>
-        static void Login(WolfNetwork net)
+        internal static void Login(WolfNetwork net)
         {
             net.GoOnline();
             Assert.True(GameServerProcess.WaitFor(() => net.Status != WolfNetwork.WolfNetworkStatus.Connecting, 10, true));

@@ -46,11 +46,7 @@ namespace Tests
             AppConfig.ASSET_BUNDLES = false;
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-            DeviceSettings.MockedComms = false;
-            EnvironmentPrefs.environment = "local";
-            var local = AppConfig.envConfigs["local"].networkConfig;
-            local.host = "127.0.0.1";
-            local.port = server.Port;
+            GameServerProcess.PlayOnlineAt(server.Port);
             EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
             EngineHost.LoadScene("Main");
             Assert.True(Frames(() => TileWorld.Primary != null && WorldView.Current != null && WorldView.Current.HudUi != null

@@ -50,19 +50,10 @@ namespace Tests
             globals.networkBatchSize = 10;
             globals.networkFlushInterval = 0;
             globals.networkConnectInterval = 0;
-            DeviceSettings.MockedComms = false;
-            EnvironmentPrefs.environment = "local";
-            var local = AppConfig.envConfigs["local"].networkConfig;
-            localPort = local.port;
-            local.host = "127.0.0.1";
-            local.port = server.Port;
+            localPort = GameServerProcess.PlayOnlineAt(server.Port);
             App.Instance.Errors.RestartOnError = false;
             var net = Session.Instance.Network;
-            net.GoOnline();
-            Assert.True(GameServerProcess.WaitFor(() => net.Status != comms.WolfNetwork.WolfNetworkStatus.Connecting, 10, true));
-            net.Auth();
-            Assert.True(GameServerProcess.WaitFor(() => net.Status != comms.WolfNetwork.WolfNetworkStatus.Authenticating, 10, true));
-            Assert.Equal(comms.WolfNetwork.WolfNetworkStatus.Queueing, net.Status);
+            NetworkTests.Login(net);
 
             // The store would take the money; billing comes up with nothing owned.
             OpenIAB.TestApprovePurchases = true;
