@@ -3,8 +3,12 @@
 // stored setting DeviceSettings.MockedComms before the boot scene loads), registers the
 // one scene that the game loads by name (every other view is made at run time), loads the boot scene "Main" (a GameObject carrying Main) and
 // runs frames on the engine stand-in until Application.Quit. Input comes from standard input, a
-// command a line: click <path>, type <path> <text>, frames <n>, build <building id>, show, quit.
+// command a line: click <path>, type <path> <text>, tap <x> <y>, drag <path> <x> <y>, frames <n>,
+// show, quit. A path may hold spaces. Clicking a world object (under the world view, not under a
+// UI root) or tapping is a touch on the engine's Input at a screen point, which the game's own
+// touch code reads.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -38,29 +42,37 @@ static class Program
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
             {
                 continue;
             }
+            string rest = words.Length > 1 ? words[1].Trim() : "";
             switch (words[0])
             {
                 case "click":
-                    var clicked = Find(words, 2);
-                    if (clicked != null) UICamera.Click(clicked);
+                    var clicked = Find(rest);
+                    if (clicked != null && IsWorldObject(clicked)) Tap(ScreenPointOf(clicked));
+                    else if (clicked != null) UICamera.Click(clicked);
                     Run(2);
                     break;
                 case "type":
-                    var input = Find(words, 3);
-                    var field = input != null ? input.GetComponent<UIInput>() : null;
-                    if (field != null) field.Type(words[2]); else if (input != null) Console.WriteLine("no input at " + words[1]);
+                    Type(rest);
                     Run(2);
                     break;
                 case "frames":
                     Run(words.Length > 1 ? int.Parse(words[1]) : 1);
                     break;
-                case "build":
-                    if (words.Length > 1) Build(words[1]); else Console.WriteLine("usage: build <building id>");
+                case "tap":
+                    var at = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                        && float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                        Tap(new Vector3(x, y, 0f));
+                    else Console.WriteLine("usage: tap <x> <y>");
+                    Run(2);
+                    break;
+                case "drag":
+                    Drag(rest);
                     Run(2);
                     break;
                 case "show":
@@ -70,7 +82,7 @@ static class Program
                     EngineHost.SendApplicationQuit();
                     return 0;
                 default:
-                    Console.WriteLine("commands: click <path>, type <path> <text>, frames <n>, build <building id>, show, quit");
+                    Console.WriteLine("commands: click <path>, type <path> <text>, tap <x> <y>, drag <path> <x> <y>, frames <n>, show, quit");
                     break;
             }
         }
@@ -91,19 +103,88 @@ static class Program
         if (EngineHost.QuitRequested) EngineHost.SendApplicationQuit();
     }
 
-    /// <summary>Places a building as the shop does (a free spot near the view's centre) and commits it in the world editor, which buys it (StartBuildingCommand).</summary>
-    static void Build(string id)
+    /// <summary>Seconds a touch is held before dragging, past WorldEditorUI's hold delay (0.5 s) that starts moving a building.</summary>
+    const float HoldSeconds = 0.6f;
+
+    /// <summary>Puts the finger down at the screen point; as Unity's UICamera, the hovered object becomes the widget under it, or none.</summary>
+    static void Press(Vector3 point)
     {
-        var template = Config.Shared.GetBuildingById(id);
-        var world = TileWorld.Primary;
-        if (template == null || world == null || world.Editor == null || !WorldView.Current)
+        UICamera.hoveredObject = UICamera.Raycast(point) ? UICamera.hoveredObject : null;
+        Input.Press(point);
+    }
+
+    /// <summary>A touch at the screen point: press, a few frames, release.</summary>
+    static void Tap(Vector3 point)
+    {
+        Press(point);
+        Run(3);
+        Input.Release();
+    }
+
+    /// <summary>Presses on a world object, holds it until the world editor moves it, moves the finger in steps to the screen point x y and releases.</summary>
+    static void Drag(string rest)
+    {
+        int last = rest.LastIndexOf(' '), middle = last > 0 ? rest.LastIndexOf(' ', last - 1) : -1;
+        if (middle <= 0 || !float.TryParse(rest.Substring(middle + 1, last - middle - 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+            || !float.TryParse(rest.Substring(last + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
         {
-            Console.WriteLine("cannot build " + id + " here");
+            Console.WriteLine("usage: drag <path> <x> <y>");
             return;
         }
-        var tile = TileWorldUtils.FindFreeSpaceToFit(world, WorldView.Current.GetGroundPointFromScreenCenter(), template, null);
-        world.Editor.StartPlacement(template, tile);
-        world.Editor.CommitEditMode();
+        var dragged = Find(rest.Substring(0, middle).Trim());
+        if (dragged == null) return;
+        if (!IsWorldObject(dragged))
+        {
+            Console.WriteLine("not a world object: " + rest.Substring(0, middle).Trim());
+            return;
+        }
+        Vector3 from = ScreenPointOf(dragged), to = new Vector3(x, y, 0f);
+        Press(from);
+        Run((int)Math.Ceiling(HoldSeconds / EngineHost.FrameDeltaTime));
+        const int steps = 10;
+        for (int i = 1; i <= steps; i++)
+        {
+            Input.Move(Vector3.Lerp(from, to, (float)i / steps));
+            Run(1);
+        }
+        Input.Release();
+    }
+
+    /// <summary>Types the text into the input at the longest prefix of the line that names an active object.</summary>
+    static void Type(string rest)
+    {
+        for (int end = rest.LastIndexOf(' '); end > 0; end = rest.LastIndexOf(' ', end - 1))
+        {
+            var input = GameObject.Find(rest.Substring(0, end).TrimEnd());
+            if (input == null) continue;
+            var field = input.GetComponent<UIInput>();
+            if (field != null) field.Type(rest.Substring(end + 1)); else Console.WriteLine("no input at " + rest.Substring(0, end).TrimEnd());
+            return;
+        }
+        Console.WriteLine(rest.Contains(' ') ? "no active object at the start of " + rest : "usage: type <path> <text>");
+    }
+
+    /// <summary>An object of the world view (not of a UI root), touched through the world camera.</summary>
+    static bool IsWorldObject(GameObject go)
+    {
+        return WorldView.Current && go.transform.IsChildOf(WorldView.Current.transform) && go.GetComponentInParent<UIRoot>() == null;
+    }
+
+    /// <summary>
+    /// The object's screen point through the world camera: an entity's view position, or its centre
+    /// tile when that point does not map back into the entity's footprint.
+    /// </summary>
+    static Vector3 ScreenPointOf(GameObject go)
+    {
+        var view = WorldView.Current;
+        var entityView = go.GetComponent<EntityView>();
+        var entity = entityView != null ? entityView.Entity : null;
+        Vector3 point = view.Camera.theCamera.WorldToScreenPoint(entity != null ? entity.ViewPosition : go.transform.position);
+        if (entity == null) return point;
+        Vector3 ground = view.GetGroundPointFromScreen(point);
+        if (entity.Position.IsTileWithinBounds(Mathf.FloorToInt(ground.x), Mathf.FloorToInt(ground.y))) return point;
+        Vector3 center = entity.CenterPosition;
+        return view.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(new Vector3(Mathf.Floor(center.x) + 0.5f, Mathf.Floor(center.y) + 0.5f, 0f)));
     }
 
     /// <summary>The game's src/Resources, found upwards from the host's build folder, else from its source folder.</summary>
@@ -118,15 +199,16 @@ static class Program
         return Path.Combine(EngineHost.DataPath, "data", "Resources");
     }
 
-    static GameObject Find(string[] words, int count)
+    static GameObject Find(string path)
     {
-        if (words.Length < count)
+        if (path.Length == 0)
         {
-            Console.WriteLine("usage: " + words[0] + (count == 2 ? " <path>" : " <path> <text>"));
+            Console.WriteLine("usage: click <path>");
             return null;
         }
-        var found = GameObject.Find(words[1]);
-        if (found == null) Console.WriteLine("no active object at " + words[1]);
+        // A path may also be the start of one (an entity's name ends with its hash: "TileWorld(Clone)/Entities/[gold-mine:3").
+        var found = GameObject.Find(path) ?? UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.activeInHierarchy && PathOf(g.transform).StartsWith(path));
+        if (found == null) Console.WriteLine("no active object at " + path);
         return found;
     }
 
@@ -138,6 +220,9 @@ static class Program
             var label = go.GetComponent<UILabel>();
             Console.WriteLine(PathOf(go.transform) + (label != null ? " \"" + label.text + "\"" : ""));
         }
+        var editor = TileWorld.Primary != null ? TileWorld.Primary.Editor : null;
+        if (editor != null)
+            Console.WriteLine("selected: " + string.Join(", ", editor.Selections.Select(s => s.Entity)) + (editor.EditMode ? " (edit mode)" : ""));
     }
 
     static string PathOf(Transform t)

@@ -4,7 +4,7 @@ using com.torvinex.wolf.config;
 /// <summary>
 /// Panel of the home HUD that shows details of the selected building. CanvasHud shows the contexts
 /// that apply to the selection (the building types listed, or any building when none are) and
-/// calls Populate with the selected entity.
+/// calls Populate with the selected entity. A building's type is the one EntityConfigUtils classifies it by.
 /// </summary>
 public class CanvasContextBase : MonoBehaviour
 {
@@ -22,7 +22,7 @@ public class CanvasContextBase : MonoBehaviour
 		{
 			return true;
 		}
-		return System.Array.IndexOf(buildingTypes, entity.TemplateAsBuilding.type) >= 0;
+		return System.Array.IndexOf(buildingTypes, EntityConfigUtils.GetBuildingType(entity.TemplateAsBuilding)) >= 0;
 	}
 
 	public virtual void Populate(TileEntity entity)

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// HUD of the home village (canvas): shows the contexts of the selected building, spawns notification
-/// toasts and runs the canvas callback queue while no dialog is open.
+/// toasts, runs the canvas and non-battle callback queues, and its buttons open the village's screens
+/// (shop, inventory, titans, chat, world map, settings).
 /// </summary>
 public class CanvasHud : BaseHudUi
 {
@@ -50,6 +51,45 @@ public class CanvasHud : BaseHudUi
 		{
 			Session.Instance.Queues.PopCanvasQueue(this);
 		}
+	}
+
+	/// <summary>Drains the non-battle queue once per frame (chests, rewards, notifications), as the map HUDs do.</summary>
+	protected void LateUpdate()
+	{
+		if (Session.Exists)
+		{
+			Session.Instance.Queues.PopNonBattleQueue();
+		}
+	}
+
+	public void ShopClicked()
+	{
+		ShopDialog.Show();
+	}
+
+	public void InventoryClicked()
+	{
+		InventoryDialog.Show();
+	}
+
+	public void TitansClicked()
+	{
+		TitanCollectionDialog.Show(Session.Instance.Profile.Titans);
+	}
+
+	public void ChatClicked()
+	{
+		SideBar.Show();
+	}
+
+	public void MapClicked()
+	{
+		Session.Instance.Scenes.GoToWorldMap(com.torvinex.wolf.config.BattleType.BTUnknown);
+	}
+
+	public void SettingsClicked()
+	{
+		RootUI.ShowDialog<AccountSettings>(Config.UIConfig.settingsDialog);
 	}
 
 	/// <summary>Shows the contexts that apply to a single selected building, hides the rest.</summary>

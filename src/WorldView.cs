@@ -206,7 +206,7 @@ public class WorldView : BaseSceneView
     public Vector3 GetGroundPointFromScreen(Vector3 screenPoint)
     {
         Vector3 p = TileViewUtils.GetGroundPointFromScreen(Camera.theCamera, screenPoint);
-        return new Vector3(p.x, p.z, 0f);
+        return new Vector3(p.x, p.y, 0f);
     }
 
     public Vector3 GetGroundPointFromScreenCenter()

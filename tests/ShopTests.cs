@@ -53,14 +53,12 @@ namespace Tests
             world.Factory.Add(Config.Shared.GetBuildingById("vault"), world.Owners.UserOwner, world.Factory.GenerateId(), 4, 4);
             profile.Resources.Set(ResourceType.Premium, premium);
 
-            // Placeholder layouts: the tile's portrait is a clickable button, as are the confirmation's buttons.
+            // Placeholder layouts: the tile's portrait is a clickable button.
             var layout = UnityEngine.Resources.Load<ShopCategoryDialog>("UI/ShopCategoryDialog");
             layout.ItemPrefab.Portrait.gameObject.AddComponent<BoxCollider>();
             layout.ItemPrefab.Portrait.gameObject.AddComponent<ButtonSymbol>();
             // Bundle tiles show no clock (the placeholder's clock has no label).
             layout.ItemPrefab.GetComponentInChildren<Countdown>(true).gameObject.SetActive(false);
-            var confirm = UnityEngine.Resources.Load<BasicDialog>("UI/Dialogs/" + BasicDialog.DefaultType);
-            confirm.GetComponentsInChildren<ButtonSymbol>(true).Single().gameObject.AddComponent<WolfButton>();
 
             var dialog = RootUI.ShowDialog<ShopCategoryDialog>();
             dialog.Setup(dialog, Config.Shared.shopCategories.Single());
@@ -97,8 +95,6 @@ namespace Tests
             world.Factory.Add(Config.Shared.GetBuildingById("vault"), world.Owners.UserOwner, world.Factory.GenerateId(), 4, 4);
             profile.Resources.Set(ResourceType.Gold, held);
             profile.Inventory.Add(new CurrencyReward { resource = Fresh.Res(ResourceType.Gold, 300), sourceType = RewardSourceType.Chest });
-            var confirm = UnityEngine.Resources.Load<BasicDialog>("UI/Dialogs/" + BasicDialog.DefaultType);
-            confirm.GetComponentsInChildren<ButtonSymbol>(true).Single().gameObject.AddComponent<WolfButton>();
 
             UnityEngine.Resources.Load<InventoryDialog>("UI/InventoryDialog").gameObject.AddComponent<DialogSymbol>();
             var dialog = RootUI.ShowDialog<InventoryDialog>();

@@ -108,10 +108,6 @@ namespace Tests
         [InlineData(1, true)]
         public void AConfirmationButtonClickedRunsItsChoiceClosesAndReturnsToTheScreen(int button, bool watched)
         {
-            // The layout as shipped: its buttons are WolfButtons.
-            var layout = UnityEngine.Resources.Load<BasicDialog>("UI/Dialogs/" + BasicDialog.DefaultType);
-            var template = layout.GetComponentsInChildren<ButtonSymbol>(true).Single();
-            if (!template.GetComponent<WolfButton>()) template.gameObject.AddComponent<WolfButton>();
             var intro = ShowIntro();
             Frames(2);
 

@@ -18,9 +18,9 @@ namespace UnityEngine
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
-        Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
-        Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
+        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
@@ -150,18 +150,38 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>No input device: nothing is pressed unless the host sets the values.</summary>
+    /// <summary>
+    /// No input device: nothing is pressed unless the host presses mouse button 0 (Press, Move, Release).
+    /// As Unity's, GetMouseButtonDown and GetMouseButtonUp hold for the one frame after the press or
+    /// release (EngineHost.RunFrame clears them at its end); GetMouseButton holds while pressed.
+    /// </summary>
     public static class Input
     {
+        static bool held, down, up;
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
         public static Touch[] touches { get; set; } = new Touch[0];
         public static int touchCount => touches.Length;
         public static bool multiTouchEnabled { get; set; }
         public static Touch GetTouch(int index) => touches[index];
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButton(int button) => button == 0 && held;
+        public static bool GetMouseButtonDown(int button) => button == 0 && down;
+        public static bool GetMouseButtonUp(int button) => button == 0 && up;
+        /// <summary>Puts mouse button 0 down at the screen point.</summary>
+        public static void Press(Vector3 screenPoint)
+        {
+            mousePosition = screenPoint;
+            if (!held) down = true;
+            held = true;
+        }
+        public static void Move(Vector3 screenPoint) => mousePosition = screenPoint;
+        /// <summary>Lets mouse button 0 go where the pointer is.</summary>
+        public static void Release()
+        {
+            if (held) up = true;
+            held = false;
+        }
+        internal static void EndFrame() => down = up = false;
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
         public static bool GetKeyUp(KeyCode key) => false;

@@ -115,6 +115,7 @@ namespace UnityEngine
                 destroyQueue.Remove(d);
                 d.obj.DestroyNow();
             }
+            Input.EndFrame();
         }
 
         static void RunStarts()
