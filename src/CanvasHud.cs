@@ -89,7 +89,7 @@ public class CanvasHud : BaseHudUi
 
 	public void SettingsClicked()
 	{
-		RootUI.ShowDialog<AccountSettings>(Config.UIConfig.settingsDialog);
+		RootUI.ShowDialog<BaseDialog>(Config.UIConfig.settingsDialog);
 	}
 
 	/// <summary>Shows the contexts that apply to a single selected building, hides the rest.</summary>

@@ -122,5 +122,51 @@ namespace Tests
             Assert.True(again.Building.BeingBuilt);
             EngineHost.SendApplicationQuit();
         }
+
+        [Fact]
+        public void GoldHarvestedAndSpentOnAnUpgradeIsKeptOnTheServerWhichRefusesAnUpgradeThePlayerCannotPay()
+        {
+            Boot();
+            var gold = com.torvinex.wolf.config.ResourceType.Gold;
+            var profile = Session.Instance.Profile;
+            TileEntity Start(string id) { return TileWorld.Primary.Entities.Entities.Single(e => !e.IsRemoved && e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == id); }
+            var mine = Start("gold-mine");
+            var castle = Start("castle");
+            int seeded = profile.Resources.Get(gold);
+            Assert.Equal((int)Config.Shared.globals.seededGold, seeded);
+
+            // The mine makes gold from the village's load on; a press on it harvests what it has made.
+            var harvester = mine.FindComponent<ResourceHarvestEntity>();
+            Assert.True(Frames(() => harvester.GetResourceAmountForTime(ServerTime.Instance.GetCurrentTime()) >= 2, 20));
+            Assert.True(harvester.PressedOnCanvasView());
+            int harvested = profile.Resources.Get(gold) - seeded;
+            Assert.True(harvested >= 2);
+
+            // Upgraded as the world editor does, once the requirements (the gold among them) pass.
+            var target = Config.Shared.GetBuildingById("gold-mine-2");
+            bool upgrading = false;
+            Requirements.Act(target, r => { if (upgrading = r.Success) StartUpgradeBuildingCommand.CreateAndEnqueue(mine.Building, target); });
+            Assert.True(upgrading);
+            Assert.Equal(seeded + harvested - target.cost.amount, profile.Resources.Get(gold));
+
+            // The castle's next level costs more than is left: queued without the requirements, the client starts it, the server refuses it.
+            var castle2 = Config.Shared.GetBuildingById("castle-2");
+            Assert.True(castle2.cost.amount > profile.Resources.Get(gold));
+            StartUpgradeBuildingCommand.CreateAndEnqueue(castle.Building, castle2);
+            Assert.True(Frames(() => QueueEmpty() && Session.Instance.Network.Status == WolfNetwork.WolfNetworkStatus.Queueing
+                && server.Lines.Any(l => l.StartsWith("refused UpgradeBuilding") && l.Contains("castle-2")), 20));
+            Assert.Null(App.Instance.Errors.Incident);
+            int shown = profile.Resources.Get(gold);
+            EngineHost.SendApplicationQuit();
+
+            // After a restart the Sync gives the gold as it was shown, the mine still upgrading and the castle untouched.
+            Boot();
+            Assert.Equal(shown, Session.Instance.Profile.Resources.Get(gold));
+            var mineAgain = TileWorld.Primary.Entities.Entities.Single(e => e.Id == mine.Id);
+            Assert.True(mineAgain.Building.WorkInProgress);
+            Assert.Same(target, mineAgain.Building.UpgradeTarget);
+            Assert.False(Start("castle").Building.WorkInProgress);
+            EngineHost.SendApplicationQuit();
+        }
     }
 }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The boot scene on the engine stand-in, offline, up to the home village.</summary>
+    /// <summary>The boot scene on the engine stand-in, offline, up to the home village and its HUD.</summary>
     [Collection("Engine")]
     public class StartTests
     {
@@ -22,8 +22,8 @@ namespace Tests
             throw new DirectoryNotFoundException("src/Resources");
         }
 
-        [Fact]
-        public void OfflineStartReachesTheHomeVillage()
+        /// <summary>Starts the game offline from the shipped Resources, as the host does, up to the home village.</summary>
+        internal static void StartOffline()
         {
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
@@ -33,11 +33,24 @@ namespace Tests
             // Start from the shipped configs, whatever earlier tests set.
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            EngineHost.Run(300);
+        }
+
+        internal static void Stop()
+        {
+            EngineHost.SendApplicationQuit();
+            EngineHost.Reset();
+            Directory.Delete(EngineHost.DataPath, true);
+        }
+
+        [Fact]
+        public void OfflineStartReachesTheHomeVillage()
+        {
             try
             {
-                EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-                EngineHost.LoadScene("Main");
-                EngineHost.Run(300);
+                StartOffline();
 
                 var start = Config.Shared.GetCampaignLevelById(Config.GetDefaultVillageId());
                 Assert.NotNull(start);
@@ -54,9 +67,30 @@ namespace Tests
             }
             finally
             {
-                EngineHost.SendApplicationQuit();
-                EngineHost.Reset();
-                Directory.Delete(EngineHost.DataPath, true);
+                Stop();
+            }
+        }
+
+        [Fact]
+        public void TheHudsShopButtonOpensTheShopAndItsCloseButtonClosesIt()
+        {
+            try
+            {
+                StartOffline();
+
+                UICamera.Click(GameObject.Find("UI Root/CanvasHud(Clone)/Buttons/ShopButton"));
+                EngineHost.Run(5);
+
+                var shop = Assert.IsType<ShopDialog>(RootUI.Instance.GetCurrentDialog());
+                Assert.True(shop.gameObject.activeInHierarchy);
+                UICamera.Click(shop.Dialog.CloseButton.gameObject);
+                EngineHost.Run(30);
+                Assert.False(RootUI.Instance.HasDialog);
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                Stop();
             }
         }
     }

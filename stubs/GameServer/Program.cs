@@ -280,7 +280,13 @@ namespace GameServerStub
                     respField.SetValue(resp, respBody);
                 }
             }
-            Apply(acc, body, respBody);
+            string refused = Apply(acc, body, respBody);
+            if (refused != null)
+            {
+                // Refused with the game's per-response status; nothing of the request is recorded.
+                resp.status = RespStatus.ERROR;
+                Console.WriteLine("refused " + req.type + ": " + refused);
+            }
             return resp;
         }
 
@@ -295,7 +301,8 @@ namespace GameServerStub
             }
         }
 
-        private static void Apply(Account acc, object body, object respBody)
+        /// <summary>Records the request on the player as the client's command does locally; gives why it is refused, or null.</summary>
+        private static string Apply(Account acc, object body, object respBody)
         {
             var player = acc.player;
             var layout = player.villageLayout;
@@ -303,6 +310,7 @@ namespace GameServerStub
             {
                 case ReqSync _:
                     var s = (RespSync)respBody;
+                    StartHarvestClocks(layout);
                     s.player = player;
                     s.eventScore = new EventScoreTO();
                     break;
@@ -317,6 +325,8 @@ namespace GameServerStub
                     player.profile.flag = f.flag;
                     break;
                 case ReqEditVillage e:
+                    var unknown = e.moveBuildings.FirstOrDefault(m => !layout.entities.Any(x => x.id == m.id));
+                    if (unknown != null) return "no building " + unknown.id;
                     foreach (var move in e.moveBuildings)
                     {
                         var entity = layout.entities.FirstOrDefault(x => x.id == move.id);
@@ -324,6 +334,11 @@ namespace GameServerStub
                     }
                     break;
                 case ReqBuyBuilding b:
+                    var bought = Config.Shared.GetBuildingById(b.targetTemplateId);
+                    if (bought == null) return "unknown building " + b.targetTemplateId;
+                    // The client is never told another id, so the building keeps the one it made (one above the highest it knows).
+                    if (b.buildingId <= 0 || layout.entities.Any(x => x.id == (uint)b.buildingId)) return "building id " + b.buildingId + " is taken";
+                    if (!Pay(player, bought.cost, bought.extraCost)) return "cannot pay for " + bought.id;
                     layout.entities = layout.entities.Concat(new[] { new LayoutEntity(Config.Root)
                     {
                         type = LayoutEntityType.Building, entityId = b.targetTemplateId, x = b.x, y = b.y, id = (uint)b.buildingId,
@@ -332,12 +347,18 @@ namespace GameServerStub
                     break;
                 case ReqUpgradeBuilding u:
                     var upgraded = layout.entities.FirstOrDefault(x => x.id == (uint)u.buildingId);
-                    if (upgraded != null)
-                    {
-                        upgraded.building = upgraded.building ?? new BuildingState(Config.Root);
-                        upgraded.building.upgradeStartTime = u.startTime;
-                        upgraded.building.upgradeTargetId = u.upgradeTargetTemplateId ?? string.Empty;
-                    }
+                    var current = upgraded != null ? Config.Shared.GetBuildingById(upgraded.entityId) : null;
+                    if (current == null) return "no building " + u.buildingId;
+                    if (upgraded.building != null && upgraded.building.upgradeStartTime > 0) return "building " + u.buildingId + " is already at work";
+                    // No target is a removal, of obstacles only, paying the building's own cost; an upgrade pays its target's.
+                    bool removal = string.IsNullOrEmpty(u.upgradeTargetTemplateId);
+                    if (removal && !EntityConfigUtils.HasTag(current, "obstacle")) return current.id + " cannot be removed";
+                    var upgradeTarget = removal ? current : Config.Shared.GetBuildingById(u.upgradeTargetTemplateId);
+                    if (upgradeTarget == null) return "unknown building " + u.upgradeTargetTemplateId;
+                    if (!Pay(player, upgradeTarget.cost, upgradeTarget.extraCost)) return "cannot pay for " + upgradeTarget.id;
+                    upgraded.building = upgraded.building ?? new BuildingState(Config.Root);
+                    upgraded.building.upgradeStartTime = u.startTime;
+                    upgraded.building.upgradeTargetId = removal ? string.Empty : upgradeTarget.id;
                     break;
                 case ReqFinishBuilding fin:
                     FinishWork(layout, fin.buildingId);
@@ -347,7 +368,28 @@ namespace GameServerStub
                     if (skip.spent != null) AddResource(player, skip.spent.type, -skip.spent.amount);
                     break;
                 case ReqSellBuilding sell:
+                    var sold = layout.entities.FirstOrDefault(x => x.id == (uint)sell.buildingId);
+                    var soldTemplate = sold != null ? Config.Shared.GetBuildingById(sold.entityId) : null;
+                    if (soldTemplate == null) return "no building " + sell.buildingId;
+                    // Sellable as the client's EntityBuilding.IsSellable: not at work and with a sell value, which is refunded.
+                    if ((sold.building != null && sold.building.upgradeStartTime > 0) || soldTemplate.sellValue == null || soldTemplate.sellValue.amount <= 0)
+                    {
+                        return soldTemplate.id + " cannot be sold";
+                    }
+                    Gain(player, soldTemplate.sellValue.type, soldTemplate.sellValue.amount);
                     layout.entities = layout.entities.Where(x => x.id != (uint)sell.buildingId).ToArray();
+                    break;
+                case ReqHarvestResource hr:
+                    var producer = layout.entities.FirstOrDefault(x => x.id == (uint)hr.buildingId);
+                    var production = producer != null ? Config.Shared.GetBuildingById(producer.entityId) : null;
+                    if (production == null || production.productionResource == ResourceType.NA) return "no production building " + hr.buildingId;
+                    producer.building = producer.building ?? new BuildingState(Config.Root);
+                    // Harvested at the client's time, never past this clock, and never more than the client counted.
+                    long harvestTime = hr.harvestTime > 0 ? Math.Min(hr.harvestTime, Now()) : Now();
+                    int harvested = Produced(production, producer.building, harvestTime);
+                    if (hr.harvested != null && hr.harvested.amount < harvested) harvested = Math.Max(0, hr.harvested.amount);
+                    Gain(player, production.productionResource, harvested);
+                    producer.building.lastHarvestTime = harvestTime;
                     break;
                 case ReqHarvestStones h:
                     AddResource(player, ResourceType.Stones, h.harvested);
@@ -414,6 +456,7 @@ namespace GameServerStub
                     consumed.showError = true;
                     break;
             }
+            return null;
         }
 
         private static void AllianceList(object respBody, IEnumerable<AllianceTO> found)
@@ -457,6 +500,58 @@ namespace GameServerStub
             entity.building.upgradeStartTime = 0;
         }
 
+        /// <summary>
+        /// Production buildings never harvested start counting now, as the client's ResourceHarvestEntity does when it
+        /// loads them without a harvest time.
+        /// </summary>
+        private static void StartHarvestClocks(VillageLayout layout)
+        {
+            foreach (var entity in layout.entities)
+            {
+                var template = Config.Shared.GetBuildingById(entity.entityId);
+                if (template == null || template.productionResource == ResourceType.NA) continue;
+                entity.building = entity.building ?? new BuildingState(Config.Root);
+                if (entity.building.lastHarvestTime <= 0) entity.building.lastHarvestTime = Now();
+            }
+        }
+
+        /// <summary>What a production building has made by time (Unix ms) since its last harvest, as the client's ResourceHarvestEntity counts it.</summary>
+        private static int Produced(BuildingTemplate template, BuildingState state, long time)
+        {
+            if (state.upgradeStartTime > 0) return 0;
+            double amount = Math.Floor(Math.Max(0.0, (time - state.lastHarvestTime) / 1000.0) * template.productionResourcePerSec);
+            return (int)(template.productionResourceCap > 0 ? Math.Min(amount, template.productionResourceCap) : Math.Min(amount, int.MaxValue));
+        }
+
+        /// <summary>Gold the village's buildings can store, as the client's EntityOwner counts it: those not being built.</summary>
+        private static int GoldStorage(VillageLayout layout)
+        {
+            return layout.entities.Where(x => x.building == null || x.building.upgradeStartTime == 0 || x.building.upgradeTargetId != x.entityId)
+                .Select(x => Config.Shared.GetBuildingById(x.entityId)).Where(t => t != null).Sum(t => t.goldStorage);
+        }
+
+        /// <summary>Adds a gain as the client's StoredResources does: gold beyond the storage is lost, unless there was already more.</summary>
+        private static void Gain(PlayerTO player, ResourceType type, int amount)
+        {
+            int old = Amount(player, type);
+            int now = old + amount;
+            if (type == ResourceType.Gold)
+            {
+                int cap = GoldStorage(player.villageLayout);
+                if (now > cap && now > old) now = Math.Max(old, cap);
+            }
+            AddResource(player, type, now - old);
+        }
+
+        /// <summary>Takes the costs from the player, all or, when it cannot pay them, none.</summary>
+        private static bool Pay(PlayerTO player, params Resource[] costs)
+        {
+            var due = costs.Where(c => c != null && c.amount > 0).ToList();
+            if (due.GroupBy(c => c.type).Any(g => Amount(player, g.Key) < g.Sum(c => c.amount))) return false;
+            foreach (var cost in due) AddResource(player, cost.type, -cost.amount);
+            return true;
+        }
+
         private static LeaderboardDataTO Leaderboard(Account acc, ReqLeaderboard l)
         {
             var ranked = accounts.OrderByDescending(a => Honour(a.player)).ToList();
@@ -478,7 +573,12 @@ namespace GameServerStub
 
         private static int Honour(PlayerTO player)
         {
-            var r = player.resources.FirstOrDefault(x => x.type == ResourceType.Honour);
+            return Amount(player, ResourceType.Honour);
+        }
+
+        private static int Amount(PlayerTO player, ResourceType type)
+        {
+            var r = player.resources.FirstOrDefault(x => x.type == type);
             return r != null ? r.amount : 0;
         }
 
