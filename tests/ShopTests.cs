@@ -96,7 +96,6 @@ namespace Tests
             profile.Resources.Set(ResourceType.Gold, held);
             profile.Inventory.Add(new CurrencyReward { resource = Fresh.Res(ResourceType.Gold, 300), sourceType = RewardSourceType.Chest });
 
-            UnityEngine.Resources.Load<InventoryDialog>("UI/InventoryDialog").gameObject.AddComponent<DialogSymbol>();
             var dialog = RootUI.ShowDialog<InventoryDialog>();
             Frames(2);
             dialog.UseItem();
