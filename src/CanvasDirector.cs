@@ -1,6 +1,6 @@
 /// <summary>
-/// Runs the home village: finishes building work and troop upgrades whose time is up and restores
-/// the buildings' health when the world is made.
+/// Runs the home village: finishes building work (through the HUD's canvas queue) and troop upgrades
+/// whose time is up and restores the buildings' health when the world is made.
 /// </summary>
 public class CanvasDirector : TileWorldComponent
 {
@@ -36,7 +36,9 @@ public class CanvasDirector : TileWorldComponent
         {
             if (building.CanFinishWork() && !building.Entity.IsRemoved && finishing.Add(building))
             {
-                comms.FinishBuildingWorkCommand.StartSequence(building);
+                // Finishing replaces the building, which the world cannot do within its tick: the HUD
+                // runs it next, when no dialog is open.
+                Session.Instance.Queues.QueueCanvas(() => comms.FinishBuildingWorkCommand.StartSequence(building));
                 break;
             }
         }

@@ -183,6 +183,11 @@ public class EntityBuilding : EntityComponent
         {
             Repairing = true;
             Status.SetHealth(Status.MaxHealth * 0.1f);
+            // With the home village shown the repair bar goes up now; else once the village's view is made.
+            if (World.Setup.IsUserHomeworld && WorldView.Current != null && WorldView.Current.World == World)
+            {
+                RepairingOverlay.Create(Entity);
+            }
         }
     }
 
@@ -202,6 +207,19 @@ public class EntityBuilding : EntityComponent
         if (go.GetComponent<BuildingViewComponent>() == null)
         {
             go.AddComponent<BuildingViewComponent>();
+        }
+
+        if (World.Setup.IsUserHomeworld)
+        {
+            if (Repairing)
+            {
+                RepairingOverlay.Create(Entity);
+            }
+            // The titan shrine (a building classified as Titan) flags when a titan can be upgraded.
+            if (EntityConfigUtils.GetBuildingType(TemplateAsBuilding) == BuildingType.Titan)
+            {
+                TitanShrineOverlay.Create(Entity);
+            }
         }
     }
 

@@ -52,6 +52,16 @@ public class EntityMithrilUpgradeData : EntityComponent
         }
     }
 
+    public override void PopulateViewComponents(UnityEngine.GameObject go)
+    {
+        base.PopulateViewComponents(go);
+
+        if (World.Setup.IsUserHomeworld)
+        {
+            MithrilInstalledOverlay.CreateIfNeeded(this);
+        }
+    }
+
     public override void PopulateFromLayoutTO(LayoutEntity to)
     {
         if (to.building != null && to.building.mithrilUpgradeDataId != null)

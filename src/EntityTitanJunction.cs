@@ -76,6 +76,27 @@ public class EntityTitanJunction : EntityComponent
         }
     }
 
+    /// <summary>A titan defence shows its titan over it while the battle is played (SpellTowerTargetOverlay decides).</summary>
+    public override void PopulateViewComponents(UnityEngine.GameObject go)
+    {
+        base.PopulateViewComponents(go);
+
+        BattleDirector director = World.BattleDirector;
+        if (director != null)
+        {
+            director.StageChanged += HandleBattleStageChanged;
+        }
+        SpellTowerTargetOverlay.CreateIfRequired(this);
+    }
+
+    private void HandleBattleStageChanged(BattleDirectorStage stage)
+    {
+        if (stage == BattleDirectorStage.Playing && !Entity.IsRemoved)
+        {
+            SpellTowerTargetOverlay.CreateIfRequired(this);
+        }
+    }
+
     public override void PopulateFromLayoutTO(LayoutEntity to)
     {
         if (to.building != null && !string.IsNullOrEmpty(to.building.titanId))

@@ -42,6 +42,8 @@ namespace Tests
         {
             EngineHost.SendApplicationQuit();
             EngineHost.Reset();
+            // The started game's log handler would turn a later test's exceptions into error dialogs.
+            Application.RegisterLogCallback(null);
             Directory.Delete(EngineHost.DataPath, true);
         }
 

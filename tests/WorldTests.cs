@@ -253,6 +253,80 @@ namespace Tests
             Assert.False(PayToSkipBuildingWorkCommand.Enqueue(entity.Building));
         }
 
+        /// <summary>A touch at the screen point as the host makes it: press (over the UI widget there, if any), a few frames, release.</summary>
+        static void Touch(Vector3 point, Vector3? moveTo = null)
+        {
+            UICamera.hoveredObject = UICamera.Raycast(point) ? UICamera.hoveredObject : null;
+            Input.Press(point);
+            EngineHost.Run(moveTo == null ? 3 : 20);
+            for (int i = 1; moveTo != null && i <= 10; i++)
+            {
+                Input.Move(Vector3.Lerp(point, moveTo.Value, i / 10f));
+                EngineHost.Run(1);
+            }
+            Input.Release();
+            EngineHost.Run(2);
+        }
+
+        static Vector3 ScreenPoint(Vector3 tile)
+        {
+            return WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(tile));
+        }
+
+        [Fact]
+        public void InTheShippedVillageATouchSelectsTheHudUpgradesAndAHeldDragMovesOnceCommitted()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var editor = TileWorld.Primary.Editor;
+                var profile = Session.Instance.Profile;
+                var mine = TileWorld.Primary.Entities.Entities.First(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "gold-mine");
+                var tower = TileWorld.Primary.Entities.Entities.First(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "archer-tower");
+
+                // A touch on a mine holding gold harvests it; on an empty one it selects.
+                Touch(ScreenPoint(mine.CenterPosition));
+                if (!editor.IsSelected(mine)) Touch(ScreenPoint(mine.CenterPosition));
+                Assert.True(editor.IsSelected(mine));
+                int gold = profile.Resources.Get(ResourceType.Gold);
+                var upgradeButton = GameObject.Find("UI Root/CanvasHud(Clone)/Contexts/Upgrade/UpgradeButton");
+                Assert.NotNull(upgradeButton);
+                UICamera.Click(upgradeButton);
+                EngineHost.Run(2);
+                Assert.Equal("gold-mine-2", mine.Building.UpgradeTarget.id);
+                Assert.Equal(gold - 400, profile.Resources.Get(ResourceType.Gold));
+
+                ServerTime.Instance.AddDebugMinutes(1);
+                try
+                {
+                    EngineHost.Run(90);
+                }
+                finally
+                {
+                    ServerTime.Instance.AddDebugMinutes(-1);
+                }
+                Assert.IsType<UpgradedBuildingDialog>(RootUI.Instance.GetCurrentDialog());
+                Assert.Equal("gold-mine-2", editor.Selections.Single().Entity.TemplateAsBuilding.id);
+                UICamera.Click(((UpgradedBuildingDialog)RootUI.Instance.GetCurrentDialog()).Dialog.CloseButton.gameObject);
+                EngineHost.Run(30);
+                Assert.False(RootUI.Instance.HasDialog);
+
+                Vector3 from = tower.CenterPosition;
+                Touch(ScreenPoint(from), ScreenPoint(from + new Vector3(3f, 0f, 0f)));
+                Assert.True(editor.EditMode);
+                UICamera.Click(GameObject.Find("UI Root/WorldViewOverlay/WorldEditorUI(Clone)/CommitButton"));
+                EngineHost.Run(2);
+                Assert.False(editor.EditMode);
+                Assert.Equal(from + new Vector3(3f, 0f, 0f), tower.CenterPosition);
+                Assert.Same(tower, TileWorld.Primary.Tiles.Get((int)from.x + 3, (int)from.y).BuildingEntity);
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
         [Fact]
         public void TheSavedProfileKeepsTheVillageItsWorkAndResourcesButNotAnOpenEdit()
         {
