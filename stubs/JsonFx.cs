@@ -55,12 +55,20 @@ namespace JsonFx.Json
         }
     }
 
-    /// <summary>Reads JSON into typed objects, or untyped into Dictionary&lt;string, object&gt;, object[] and plain values.</summary>
+    /// <summary>Reads JSON into typed objects, or untyped into Dictionary&lt;string, object&gt;, object[] and plain values.
+    /// A typed object may name a derived type with a "$type" hint written first ("Namespace.Type, Assembly").</summary>
     public static class JsonReader
     {
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            ContractResolver = JsonWriter.Settings.ContractResolver,
+            Error = JsonWriter.Settings.Error,
+            TypeNameHandling = TypeNameHandling.Auto,
+        };
+
         public static T Deserialize<T>(string json)
         {
-            return JsonConvert.DeserializeObject<T>(json, JsonWriter.Settings);
+            return JsonConvert.DeserializeObject<T>(json, Settings);
         }
 
         public static object Deserialize(string json)
