@@ -34,7 +34,6 @@ static class Program
         EnvironmentPrefs.environment = EnvironmentPrefs.FIRST_ENVIRONMENT;
         AppConfig.envConfigs[EnvironmentPrefs.FIRST_ENVIRONMENT].networkConfig.host = "127.0.0.1";
         LogstashLogger.Instance.ServerHostname = "127.0.0.1";
-        realTime = !DeviceSettings.MockedComms;
         EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
         EngineHost.LoadScene("Main");
         Run(30);
@@ -90,15 +89,14 @@ static class Program
         return 0;
     }
 
-    static bool realTime;
-
-    /// <summary>Runs frames; online each takes real time (FrameDeltaTime), so the server's replies arrive between them.</summary>
+    /// <summary>Runs frames, each taking real time (FrameDeltaTime): the server's replies arrive between them, and
+    /// building work, which the game times by the clock, runs as the frames' time passes.</summary>
     static void Run(int frames)
     {
         for (int i = 0; i < frames && !EngineHost.QuitRequested; i++)
         {
             EngineHost.RunFrame();
-            if (realTime) Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
         }
         if (EngineHost.QuitRequested) EngineHost.SendApplicationQuit();
     }
@@ -222,7 +220,15 @@ static class Program
         }
         var editor = TileWorld.Primary != null ? TileWorld.Primary.Editor : null;
         if (editor != null)
-            Console.WriteLine("selected: " + string.Join(", ", editor.Selections.Select(s => s.Entity)) + (editor.EditMode ? " (edit mode)" : ""));
+            Console.WriteLine("selected: " + string.Join(", ", editor.Selections.Select(s => s.Entity + Work(s.Entity.Building))) + (editor.EditMode ? " (edit mode)" : ""));
+    }
+
+    /// <summary>A building's work as its view shows it: what it becomes, how far along and the time left.</summary>
+    static string Work(EntityBuilding building)
+    {
+        if (building == null || !building.WorkInProgress) return "";
+        string target = building.UpgradeTarget != null ? building.UpgradeTarget.id : "removed";
+        return " (work: " + target + " " + (int)(building.GetWorkProgress() * 100) + "%, " + (int)building.GetTimeRemainingToFinish().TotalSeconds + " s left)";
     }
 
     static string PathOf(Transform t)
