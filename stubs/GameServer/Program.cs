@@ -254,6 +254,10 @@ namespace GameServerStub
                 return result.ToBytes();
             }
             result.responses = batch.requests.Select(req => Answer(acc, req)).ToArray();
+            if (batch.requests.Any(r => r.type != com.torvinex.wolf.commands.ReqRepType.Poll))
+            {
+                Console.WriteLine("  " + acc.player.profile.clide + " has " + string.Join(", ", acc.player.resources.Select(r => r.type + " " + r.amount)));
+            }
             result.onlineNotifications = acc.pending.ToArray();
             acc.pending.Clear();
             return result.ToBytes();
