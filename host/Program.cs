@@ -33,6 +33,11 @@ static class Program
         // environment (the game-server stand-in, stubs/GameServer) at 127.0.0.1; error reports too.
         EnvironmentPrefs.environment = EnvironmentPrefs.FIRST_ENVIRONMENT;
         AppConfig.envConfigs[EnvironmentPrefs.FIRST_ENVIRONMENT].networkConfig.host = "127.0.0.1";
+        // GAME_SERVER_PORT points it at a server stand-in started on another port (its first argument).
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int port))
+        {
+            AppConfig.envConfigs[EnvironmentPrefs.FIRST_ENVIRONMENT].networkConfig.port = port;
+        }
         LogstashLogger.Instance.ServerHostname = "127.0.0.1";
         EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
         EngineHost.LoadScene("Main");
