@@ -23,14 +23,26 @@ static class Program
         args = args.Where(a => a != "--offline" && a != "--online").ToArray();
         EngineHost.DataPath = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data");
         EngineHost.ResourcesPath = args.Length > 1 ? args[1] : FindResources();
+        // Error reports go to 127.0.0.1 too, set before anything reads the game's config: that starts the app, whose
+        // crash detection may report at once.
+        LogstashLogger.Instance.ServerHostname = "127.0.0.1";
+        // LOG_ENDPOINT_PORT points them at a log-endpoint stand-in on that port (the game-server stand-in's --log-port).
+        if (int.TryParse(Environment.GetEnvironmentVariable("LOG_ENDPOINT_PORT"), out int logPort))
+        {
+            LogstashLogger.Instance.ServerPort = logPort;
+        }
         if (offline || online)
         {
             DeviceSettings.MockedComms = offline;
         }
-        // No asset bundles ship with this build and there is no bundle host: every asset comes from Resources.
-        AppConfig.ASSET_BUNDLES = false;
+        // No asset bundles ship with this build: every asset comes from Resources, unless BUNDLE_HOST names a bundle-host
+        // stand-in on this machine (127.0.0.1:PORT, the game-server stand-in's --bundle-port), which then answers for the
+        // game's bundle host (BundleLoader.S3_ASSETS_ROOT) and the game loads its bundles.
+        string bundleHost = Environment.GetEnvironmentVariable("BUNDLE_HOST");
+        AppConfig.ASSET_BUNDLES = !string.IsNullOrEmpty(bundleHost);
+        if (AppConfig.ASSET_BUNDLES) WWW.Hosts[new Uri(BundleLoader.S3_ASSETS_ROOT).Host] = bundleHost;
         // Nothing leaves this machine: Main goes online whenever MockedComms is off, to the "local"
-        // environment (the game-server stand-in, stubs/GameServer) at 127.0.0.1; error reports too.
+        // environment (the game-server stand-in, stubs/GameServer) at 127.0.0.1.
         EnvironmentPrefs.environment = EnvironmentPrefs.FIRST_ENVIRONMENT;
         AppConfig.envConfigs[EnvironmentPrefs.FIRST_ENVIRONMENT].networkConfig.host = "127.0.0.1";
         // GAME_SERVER_PORT points it at a server stand-in started on another port (its first argument).
@@ -38,7 +50,6 @@ static class Program
         {
             AppConfig.envConfigs[EnvironmentPrefs.FIRST_ENVIRONMENT].networkConfig.port = port;
         }
-        LogstashLogger.Instance.ServerHostname = "127.0.0.1";
         EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
         EngineHost.LoadScene("Main");
         Run(30);
@@ -138,7 +149,14 @@ static class Program
         if (dragged == null) return;
         if (!IsWorldObject(dragged))
         {
-            Console.WriteLine("not a world object: " + rest.Substring(0, middle).Trim());
+            // A UI object (a squad button): pressed there, then the finger lifts over the screen point.
+            Vector3 point = new Vector3(x, y, 0f);
+            UICamera.Press(dragged, true);
+            Press(point);
+            Run(3);
+            UICamera.Press(dragged, false);
+            Input.Release();
+            Run(2);
             return;
         }
         Vector3 from = ScreenPointOf(dragged), to = new Vector3(x, y, 0f);
@@ -208,6 +226,13 @@ static class Program
         {
             Console.WriteLine("usage: click <path>");
             return null;
+        }
+        // "path#2" is the second active object at that path (rows made from one template share a name).
+        int hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int nth) && nth > 0)
+        {
+            var same = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.activeInHierarchy && PathOf(g.transform) == path.Substring(0, hash)).ToArray();
+            if (nth <= same.Length) return same[nth - 1];
         }
         // A path may also be the start of one (an entity's name ends with its hash: "TileWorld(Clone)/Entities/[gold-mine:3").
         var found = GameObject.Find(path) ?? UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.activeInHierarchy && PathOf(g.transform).StartsWith(path));

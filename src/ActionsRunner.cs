@@ -161,6 +161,11 @@ public class ActionsRunner
             var titan = ((ChooseAdvisorAction)action).titan;
             if (titan != null && Session.HasProfile) comms.ChooseAdviserCommand.CreateAndEnqueue(titan);
         }
+        else if (action is RandomNameAction)
+        {
+            // An auto-generated name: the command refuses it for a player who already has a name.
+            if (Session.HasProfile) comms.NamePlayerCommand.CreateAndEnqueue(NameGen.MakeName(), true);
+        }
         else
         {
             Logger.InfoCh(LogChannels.Actions, "No client effect for " + action.GetType().Name);

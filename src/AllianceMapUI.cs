@@ -59,6 +59,12 @@ public class AllianceMapUI : BaseHudUi
 		}
 	}
 
+	/// <summary>Back to the home village.</summary>
+	public void HomeClicked()
+	{
+		Session.Instance.Scenes.GoToHomeWorld(null);
+	}
+
 	/// <summary>A tapped project node gets the project context menu; any other tap closes it.</summary>
 	private void HandleNodeClicked(BaseMapNodeView node)
 	{

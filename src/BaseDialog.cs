@@ -54,11 +54,21 @@ public class BaseDialog : SABaseDialog
 
 	/// <summary>
 	/// Opens a dialog on top of this one: its back button returns here, its close button closes
-	/// both.
+	/// both, and closing this one closes it too.
 	/// </summary>
 	public T OpenSubDialog<T>(UnityEngine.Object prefab) where T : BaseDialog
 	{
 		T sub = RootUI.AddDialogPrefab<T>(prefab);
+		if (sub != null)
+		{
+			Closed += d =>
+			{
+				if (sub)
+				{
+					sub.Close();
+				}
+			};
+		}
 		if (sub != null && sub.Dialog != null)
 		{
 			sub.Dialog.SetBackButtonVisible(true);

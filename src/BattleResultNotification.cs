@@ -1,7 +1,7 @@
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.model;
 
-/// <summary>A battle against the player finished: it joins the recent defences.</summary>
+/// <summary>A battle against the player finished: it joins the recent defences and its result dialog is queued.</summary>
 public class BattleResultNotification : NotificationBase
 {
     public BattleResultTO BattleResult;
@@ -18,6 +18,9 @@ public class BattleResultNotification : NotificationBase
         if (BattleResult != null && Profile != null && BattleResult.defenderClide == Profile.Clide)
         {
             Profile.Records.AddDefenceBattle(BattleResult);
+            // The player sees the defence once back out of battles.
+            BattleResultTO defence = BattleResult;
+            Session.Instance.Queues.QueueNonBattle(() => DefenceResultDialog.Show(defence));
         }
     }
 }

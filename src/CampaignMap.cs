@@ -78,6 +78,7 @@ public class CampaignMap : MapView
 			
 			var node = CreateNodeView<CampaignMapNodeView> (spawnPosition);
 			node.SetNode (pNode);
+			AddNodeOverlay (node);
 
 			// The camera pans to and selects the first node in list order that can be played.
 			if (best == null) {

@@ -1,3 +1,4 @@
+using UnityEngine;
 using com.torvinex.wolf.config;
 
 /// <summary>
@@ -8,10 +9,20 @@ public class CanvasContextUpgrade : CanvasContextBase
 {
 	protected BuildingTemplate buildingTemplate;
 
+	/// <summary>Charges a building that takes charges; hidden when it cannot be charged (EntityBuildingCharges.GetChargeButtonText).</summary>
+	[SerializeField] private ButtonSymbol chargeButton;
+
 	public override void Populate(TileEntity entity)
 	{
 		base.Populate(entity);
 		buildingTemplate = entity != null ? entity.TemplateAsBuilding : null;
+		EntityBuildingCharges charges = entity != null ? entity.FindComponent<EntityBuildingCharges>() : null;
+		string chargeText = charges != null ? charges.GetChargeButtonText() : null;
+		if (chargeButton != null)
+		{
+			chargeButton.gameObject.SetActive(chargeText != null);
+			chargeButton.SetText(chargeText ?? string.Empty);
+		}
 	}
 
 	/// <summary>
@@ -33,5 +44,19 @@ public class CanvasContextUpgrade : CanvasContextBase
 				comms.StartUpgradeBuildingCommand.CreateAndEnqueue(building, upgrade);
 			}
 		});
+	}
+
+	/// <summary>Pays premium to finish the selected building's work in progress at once.</summary>
+	public void SkipClicked()
+	{
+		comms.PayToSkipBuildingWorkCommand.StartSequence(CurrentEntity != null ? CurrentEntity.Building : null);
+	}
+
+	/// <summary>Charges the selected building once its next charge's costs are met, then shows its next charge.</summary>
+	public void ChargeClicked()
+	{
+		EntityBuildingCharges charges = CurrentEntity != null ? CurrentEntity.FindComponent<EntityBuildingCharges>() : null;
+		comms.ChargeBuildingCommand.TryAndEnqueue(charges);
+		Populate(CurrentEntity);
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// HUD of the home village (canvas): shows the contexts of the selected building, spawns notification
 /// toasts, runs the canvas and non-battle callback queues, and its buttons open the village's screens
-/// (shop, inventory, titans, chat, world map, settings).
+/// (shop, inventory, titans, chat, world map, settings, kingdom).
 /// </summary>
 public class CanvasHud : BaseHudUi
 {
@@ -13,6 +13,7 @@ public class CanvasHud : BaseHudUi
 
 	private readonly List<CanvasContextBase> contexts = new List<CanvasContextBase>();
 	private WorldEditor editor;
+	private com.torvinex.wolf.config.MyCanvasContext canvasContext;
 
 	public static Object LoadPrefab()
 	{
@@ -35,6 +36,12 @@ public class CanvasHud : BaseHudUi
 		}
 		HandleSelectionsChanged();
 		RefreshDebugHUD();
+		// The home village is the client context its action groups are evaluated in, as the map HUDs push theirs.
+		if (Session.Exists)
+		{
+			canvasContext = new com.torvinex.wolf.config.MyCanvasContext(Config.GameHandle.Root);
+			Session.Instance.Context.PushContext(canvasContext);
+		}
 	}
 
 	private void OnDestroy()
@@ -42,6 +49,10 @@ public class CanvasHud : BaseHudUi
 		if (editor != null)
 		{
 			editor.SelectionsChanged -= HandleSelectionsChanged;
+		}
+		if (canvasContext != null && Session.Exists)
+		{
+			Session.Instance.Context.RemoveContext(canvasContext);
 		}
 	}
 
@@ -90,6 +101,19 @@ public class CanvasHud : BaseHudUi
 	public void SettingsClicked()
 	{
 		RootUI.ShowDialog<BaseDialog>(Config.UIConfig.settingsDialog);
+	}
+
+	/// <summary>The player's kingdom (its map), else joining one once alliances are unlocked (allianceButtonRequirement).</summary>
+	public void AllianceClicked()
+	{
+		if (Session.Instance.MyAlliance == null && AllianceUtils.AreAlliancesUnlocked())
+		{
+			JoinAllianceDialog.Show();
+		}
+		else
+		{
+			Session.Instance.Scenes.GoToAllianceMap();
+		}
 	}
 
 	/// <summary>Shows the contexts that apply to a single selected building, hides the rest.</summary>

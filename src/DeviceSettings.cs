@@ -448,7 +448,7 @@ public class DeviceSettings
     {
         get
         {
-            return 1.0f;
+            return PlayerPrefs.GetFloat(MUSIC_VOLUME_KEY, 1.0f);
         }
         set { PlayerPrefs.SetFloat(MUSIC_VOLUME_KEY, value); }
     }
@@ -457,7 +457,7 @@ public class DeviceSettings
     {
         get
         {
-            return 1.0f;
+            return PlayerPrefs.GetFloat(SFX_VOLUME_KEY, 1.0f);
         }
         set { PlayerPrefs.SetFloat(SFX_VOLUME_KEY, value); }
     }

@@ -70,8 +70,10 @@ public class EntityFactory : TileWorldComponent
             }
             EntityOwner owner = Owners.GetOwner(to.owner);
             TileEntity entity = Create(template, owner, (int)to.id);
-            entity.PopulateFromLayoutTO(to);
+            // Placed and added first: the components read their entity as they load their state (building charges).
+            entity.Position.SetModelPosition(to.x, to.y, 0f);
             World.Entities.Add(entity);
+            entity.PopulateFromLayoutTO(to);
         }
     }
 

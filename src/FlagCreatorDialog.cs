@@ -51,6 +51,7 @@ public class FlagCreatorDialog : BaseDialog {
 	}
 
 	public void Setup(PersonalFlag flag) {
+		Setup(FlagMode.PersonalFlag, null, null, flag?.avatar_id);
 	}
 
 	public void Setup(AllianceFlag flag) {
@@ -150,6 +151,7 @@ public class FlagCreatorDialog : BaseDialog {
 	}
 
 	public void GetData(PersonalFlag flag) {
+		flag.avatar_id = ImagePalette.SelectedId;
 	}
 
 	public void GetData(AllianceFlag flag) {

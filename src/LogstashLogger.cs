@@ -178,6 +178,9 @@ public class LogstashLogger : Loggable
 				}
 			}
 		} catch(Exception e) {
+			// A refused connect or failed write never reaches OnLogSent, so the lock is released
+			// here and the next report tries again.
+			locked = false;
 			UnityEngine.Debug.LogWarning("Failed to send Logstash event: "+e);
 		}
 	}

@@ -54,7 +54,7 @@ public class MapNodeOverlayUI : MonoBehaviour
 	{
 		if (NodeView != null)
 		{
-			NodeView.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			NodeView.OnOverlayClicked();
 		}
 	}
 }

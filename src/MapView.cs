@@ -14,6 +14,9 @@ public class MapView : BaseSceneView
     public BaseMapNodeView NodePrefab;
     public Transform NodesHolder;
 
+    /// <summary>Overlay put over each node by AddNodeOverlay (the campaign map's CampaignMapNodeOverlay).</summary>
+    public MapNodeOverlayUI NodeOverlayPrefab;
+
     public event Action<BaseMapNodeView> SelectionChanged;
 
     public BaseMapNodeView Selection { get; private set; }
@@ -67,6 +70,17 @@ public class MapView : BaseSceneView
         T node = go.GetComponent<T>() ?? go.AddComponent<T>();
         node.Clicked += SetSelection;
         return node;
+    }
+
+    /// <summary>Puts the map's node overlay over a node once the node is set up; a tap on it selects the node.</summary>
+    public MapNodeOverlayUI AddNodeOverlay(BaseMapNodeView node)
+    {
+        MapNodeOverlayUI overlay = NodeOverlayPrefab != null ? AddOverlayUiPrefab<MapNodeOverlayUI>(NodeOverlayPrefab) : null;
+        if (overlay != null)
+        {
+            overlay.SetView(node);
+        }
+        return overlay;
     }
 
     /// <summary>

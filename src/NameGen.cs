@@ -1,7 +1,7 @@
 using System.Text;
 using UnityEngine;
 
-/// <summary>Makes pronounceable random player names for opponents that have none (offline and stand-in battles).</summary>
+/// <summary>Makes pronounceable random player names: for opponents that have none (offline and stand-in battles) and a new player's first name.</summary>
 public static class NameGen
 {
     static readonly string[] Starts = { "Ar", "Bel", "Cor", "Dra", "El", "Fen", "Gar", "Hal", "Isen", "Kor", "Lun", "Mor", "Nor", "Or", "Rag", "Sar", "Tor", "Ul", "Val", "Wul" };

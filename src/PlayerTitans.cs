@@ -148,8 +148,12 @@ public class PlayerTitans : PlayerComponent
         return list;
     }
 
+    /// <summary>The owned titan the saved battle setup names (picked in a titan browser), else the most recently used one.</summary>
     public TitanTemplate GetSelectedTitan()
     {
+        var setup = Profile != null && Profile.Troops != null ? Profile.Troops.BattleSetup : null;
+        var picked = setup != null && !string.IsNullOrEmpty(setup.titanId) ? Config.Shared.GetTitanById(setup.titanId) : null;
+        if (picked != null && GetTitanLevel(picked) > 0) return picked;
         var titans = FindTitansAvailable(null);
         return titans.Count > 0 ? titans[0] : null;
     }

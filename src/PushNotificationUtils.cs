@@ -1,21 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// Both checks always report registered, and asking for permission does nothing.
+/// Push permission through the device's notification service: asking shows its prompt, and the
+/// checks report whether the player has granted it.
 /// </summary>
 public static class PushNotificationUtils
 {
 	public static void AskForPushNotification()
 	{
+		LocalNotifications.RequestPermission();
 	}
 
 	static bool CheckPushRegistration()
 	{
-		return true;
+		return LocalNotifications.PermissionGranted;
 	}
 	
 	public static bool IsPushRegistered()
 	{
-		return true;
+		return CheckPushRegistration();
 	}
 }

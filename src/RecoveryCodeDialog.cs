@@ -24,10 +24,19 @@ public class RecoveryCodeDialog : BaseDialog
 		{
 			return;
 		}
+		// The server checks the code; offline play never reaches it.
+		if (!Session.Instance.Network.IsOnline())
+		{
+			OfflineUtils.ShowOfflineDialog();
+			return;
+		}
 		StartCoroutine(new RecoverLogin(code).ExecuteTask(resp =>
 		{
-			if (resp != null && resp.status == ResponseStatus.OK)
+			if (resp != null && resp.status == ResponseStatus.OK && resp.respRecoverLogin != null)
 			{
+				// The next login names the recovered account.
+				DeviceSettings.AuthCinta = resp.respRecoverLogin.cinta;
+				DeviceSettings.AuthClide = resp.respRecoverLogin.clide;
 				Close();
 				App.Instance.Restart();
 			}

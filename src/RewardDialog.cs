@@ -73,9 +73,15 @@ public class RewardDialog : BaseDialog
 		return collection;
 	}
 
+	/// <summary>
+	/// What the inventory holds is stashed: chests, boosters, materials and evolution materials,
+	/// and the currency a chest gives (used later from the inventory); the rest is applied.
+	/// </summary>
 	public static RewardClaimMode GetRewardClaimMode(BaseReward reward)
 	{
-		return reward is ChestReward || reward is BattleBoosterReward ? RewardClaimMode.Stash : RewardClaimMode.Apply;
+		bool stash = reward is ChestReward || reward is BattleBoosterReward || reward is MaterialReward || reward is EvolutionMaterialReward
+			|| (reward is CurrencyReward && reward.sourceType == RewardSourceType.Chest);
+		return stash ? RewardClaimMode.Stash : RewardClaimMode.Apply;
 	}
 
 	public static RewardDialog Show(RewardTO reward)
@@ -197,25 +203,24 @@ public class RewardDialog : BaseDialog
 		}
 	}
 
+	/// <summary>Claims the rewards first, so what the closing opens (a titan's collection) shows them.</summary>
 	public override void Close()
 	{
-		bool claim = !IsClosed && !DontClaim && collection != null;
-		base.Close();
-		if (!claim)
+		if (!IsClosed && !DontClaim && collection != null)
 		{
-			return;
-		}
-		foreach (RewardCount count in collection.rewardCounts)
-		{
-			foreach (RewardTO reward in count.rewards)
+			foreach (RewardCount count in collection.rewardCounts)
 			{
-				if (reward != null && !reward.claimed)
+				foreach (RewardTO reward in count.rewards)
 				{
-					reward.claimed = true;
-					comms.ClaimRewardCommand.CreateAndEnqueue(Session.Instance.Profile, reward);
+					if (reward != null && !reward.claimed)
+					{
+						reward.claimed = true;
+						comms.ClaimRewardCommand.CreateAndEnqueue(Session.Instance.Profile, reward);
+					}
 				}
 			}
 		}
+		base.Close();
 	}
 
 	protected override string GetTrackingAppFunnelPage()

@@ -222,6 +222,11 @@ public class SceneTransitions : MonoBehaviour
             }
             yield break;
         }
+        if (map.HudUi != null)
+        {
+            // The map names its HUD prefab; it is shown under the UI root, as the home HUD is.
+            map.HudUi = RootUI.AddPrefab<BaseHudUi>(map.HudUi);
+        }
         plan.To.View = map;
         yield return StartCoroutine(map.OnBeforeMapViewLoaded());
     }

@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The side panel's pages, one per chat channel: lists the channel's messages (muted players left
-/// out), each with the cell for its kind, and follows new messages as they arrive.
+/// out), each with the cell for its kind, and follows new messages as they arrive. Text typed into
+/// its input goes to the current channel, or to the slash commands when it starts with a slash; a
+/// tap on another player's message opens the message's context overlay.
 /// </summary>
 public class SideBarContent : MonoBehaviour
 {
@@ -11,6 +13,8 @@ public class SideBarContent : MonoBehaviour
 	public LabelSymbol MessagePrefab;
 	public ChatAllianceRequestItem MembershipRequestPrefab;
 	public ChatAlliTroopRequestItem TroopRequestPrefab;
+	public ChatMessageContextOverlay ContextOverlayPrefab;
+	public UIInput Input;
 	public ChatTO.Scope Scope = ChatTO.Scope.Global;
 
 	private ChatChannel channel;
@@ -45,6 +49,23 @@ public class SideBarContent : MonoBehaviour
 	public void ShowAlliance()
 	{
 		ShowPage(ChatTO.Scope.Alliance);
+	}
+
+	/// <summary>Sends the typed text to the current channel, or runs it as a slash command.</summary>
+	public void SendClicked()
+	{
+		string text = Input != null ? Input.value.Trim() : string.Empty;
+		if (text.Length == 0 || channel == null)
+		{
+			return;
+		}
+		Input.value = string.Empty;
+		if (Session.Instance.SlashCmds.IsSlashCommandInput(text))
+		{
+			Session.Instance.SlashCmds.Execute(text);
+			return;
+		}
+		comms.SendChatCommand.CreateAndEnqueue(text, channel);
 	}
 
 	/// <summary>Rebuilds the current page from its channel.</summary>
@@ -83,7 +104,19 @@ public class SideBarContent : MonoBehaviour
 		LabelSymbol label = table.GetPooledInstance(MessagePrefab);
 		label.SetText(chat != null ? (string.IsNullOrEmpty(chat.Title) ? chat.Name : chat.Title) : string.Empty);
 		label.SetText2(chat != null ? chat.Message : string.Empty);
+		NGUITools.AddMissingComponent<ButtonSymbolMessage>(label.gameObject).OnClickAction = () => OnMessageClicked(label.transform, chat);
 		return label.gameObject;
+	}
+
+	/// <summary>The context overlay (visit, report, mute) of another player's message.</summary>
+	private void OnMessageClicked(Transform cell, ChatNotification chat)
+	{
+		if (chat == null || string.IsNullOrEmpty(chat.Clide) || chat.Clide == UserProfile.Current.Clide || ContextOverlayPrefab == null)
+		{
+			return;
+		}
+		var overlay = RootUI.AddPrefab<ChatMessageContextOverlay>(ContextOverlayPrefab.gameObject);
+		overlay.Set(cell, chat.Clide, chat.Name, chat.SrcNotificationTo);
 	}
 
 	private void Listen(ChatChannel next)

@@ -96,8 +96,7 @@ public class SlashCommands
 
     public void Register(string cmdKey, Action<string> callback)
     {
-        // Keys are stored lowercased, but Execute does not lowercase its input, so mixed-case
-        // commands are not found.
+        // Keys are stored lowercased; Execute lowercases its input to match.
         commands[cmdKey.ToLower()] = callback;
     }
 
@@ -129,6 +128,7 @@ public class SlashCommands
             key = cmd.Substring(1);
             param = string.Empty;
         }
+        key = key.ToLower();
 
         if (commands.ContainsKey(key))
         {

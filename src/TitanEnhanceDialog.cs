@@ -58,6 +58,12 @@ public class TitanEnhanceDialog : BaseDialog
 		}
 	}
 
+	/// <summary>Shows what each of the titan's levels unlocks and how far its experience is toward the next.</summary>
+	public void LevelsClicked()
+	{
+		TitanLevelsDialog.Show(Titan.id);
+	}
+
 	/// <summary>Enhances the titan with the slotted materials; the command refuses unaffordable or capped enhances.</summary>
 	private void Enhance()
 	{
@@ -65,10 +71,19 @@ public class TitanEnhanceDialog : BaseDialog
 		{
 			return;
 		}
-		comms.EnhanceTitanCommand.TryCreateAndEnqueue(Titan, new List<MaterialReward>(selectedMaterials), null);
+		comms.EnhanceTitanCommand.TryCreateAndEnqueue(Titan, new List<MaterialReward>(selectedMaterials), EnhanceComplete);
 		if (MaterialSelect != null)
 		{
 			MaterialSelect.OnEnhanceComplete();
+		}
+	}
+
+	/// <summary>The server's answer gave the titan its new level and experience.</summary>
+	private void EnhanceComplete()
+	{
+		if (this != null && Portrait != null)
+		{
+			Portrait.SetTemplate(Titan, PortraitPanelSymbol.TitanLockedType.AsUnlocked);
 		}
 	}
 }

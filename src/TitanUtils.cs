@@ -479,7 +479,7 @@ public static class TitanUtils
         
         world.Entities.ForEachTargetableBuilding(delegate (EntityBuilding other) {
             EntityTitanJunction titanJunc = other.Entity.TitanJunction;
-            if (titanJunc != null && titanJunc.Titan.id == titan.id) {
+            if (titanJunc != null && titanJunc.Titan != null && titanJunc.Titan.id == titan.id) {
                 result = titanJunc;
                 // Returning false stops the iteration at the first matching junction.
                 return false;

@@ -103,7 +103,7 @@ public class VideoAds : ISessionManaged
             return;
         }
         pendingResult = onResult ?? ((ok, reward) => { });
-        Analytics.TrackEvent("video_ad_start", "source", source.ToString());
+        Analytics.TrackEvent(Analytics.Events.MOBILE_AD_START, "source", source.ToString());
         VideoAdNetwork.ShowAd(watched =>
         {
             Logger.InfoCh("videoads", "Ad finished", source, "watched", watched, "battle", battleId, battleType);

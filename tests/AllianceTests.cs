@@ -1,14 +1,69 @@
 using System.Collections.Generic;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.model;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Alliance flows as the game runs them from server notifications.</summary>
+    /// <summary>Alliance flows as the player clicks them and as the game runs them from server notifications.</summary>
     [Collection("Engine")]
     public class AllianceTests
     {
+        [Fact]
+        public void TheHudsKingdomButtonFoundsAKingdomThenShowsItsMapWithThePlayerOnTheThroneAndItsHomeButtonReturns()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+
+                Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                Click("JoinAllianceDialog(Clone)/CreateButton");
+                Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("Wolves");
+                Click("MessageEntryDialog(Clone)/SubmitButton");
+                Assert.Equal("Wolves", Session.Instance.MyAlliance.Name);
+
+                // Now in a kingdom, the same button travels to the kingdom's map, its HUD showing the role seats.
+                Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                // The map loads its members and projects first; the network flushes its queue by the wall clock.
+                var until = System.DateTime.Now.AddSeconds(20);
+                while (!(Session.Instance.Scenes.CurrentView is AllianceMap) && System.DateTime.Now < until)
+                {
+                    EngineHost.RunFrame();
+                }
+                Assert.IsType<AllianceMap>(Session.Instance.Scenes.CurrentView);
+                Assert.Equal(profile.Name, Find("AllianceMapUI(Clone)/Roles/King/Name").GetComponent<UILabel>().text);
+                Assert.Equal("King", Find("AllianceMapUI(Clone)/Roles/King/Role").GetComponent<UILabel>().text);
+                Assert.Equal("Open", Find("AllianceMapUI(Clone)/Roles/Member1/Name").GetComponent<UILabel>().text);
+
+                Click("AllianceMapUI(Clone)/HomeButton");
+                until = System.DateTime.Now.AddSeconds(20);
+                while (!(Session.Instance.Scenes.CurrentView is WorldView) && System.DateTime.Now < until)
+                {
+                    EngineHost.RunFrame();
+                }
+                Assert.IsType<CanvasHud>(Assert.IsType<WorldView>(Session.Instance.Scenes.CurrentView).HudUi);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
+        static GameObject Find(string path)
+        {
+            var go = GameObject.Find("UI Root/" + path);
+            Assert.True(go != null, "no " + path);
+            return go;
+        }
+
+        static void Click(string path)
+        {
+            UICamera.Click(Find(path));
+            EngineHost.Run(5);
+        }
+
         [Fact]
         public void OnlyTheUsersOwnApprovedRequestClaimsTheAlliance()
         {

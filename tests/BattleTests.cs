@@ -1,5 +1,7 @@
+using System.Linq;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -11,6 +13,125 @@ namespace Tests
         public void Dispose()
         {
             TileWorld.Primary = null;
+        }
+
+        static void ClickShipped(string path, int frames)
+        {
+            GameObject button = GameObject.Find(path);
+            Assert.NotNull(button);
+            UICamera.Click(button);
+            EngineHost.Run(frames);
+        }
+
+        /// <summary>From the campaign map's selected level: its battle button, the troop selector's first tile, then the squad pressed on its button and released on the ground; runs to the battle's end.</summary>
+        static BattleDirector FightSelectedLevel()
+        {
+            ClickShipped("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/BattleButton", 240);
+            // The intro has played its animation and faded out: the HUD is up and the ground takes touches.
+            Assert.Null(Object.FindObjectOfType<BattleIntroScreen>());
+            Assert.False(RootUI.IsTouchBlockedByUI(true));
+            Assert.NotNull(GameObject.Find("UI Root/BattleHud(Clone)"));
+            ClickShipped("UI Root/BattleHud(Clone)/ChangeTroopsButton", 10);
+            ClickShipped("UI Root/BattleSetupTroopSelector(Clone)/Troops/TroopSelectorDraggableTroop(Clone)", 5);
+            ClickShipped("UI Root/BattleSetupTroopSelector(Clone)/ConfirmButton", 20);
+            Assert.Equal("archer", Assert.Single(TileWorld.Primary.Setup.SquadsGiven).PortalTroop.id);
+
+            GameObject squadButton = GameObject.Find("UI Root/BattleHud(Clone)/SquadsBar/DeployTroopButton(Clone)");
+            Assert.NotNull(squadButton);
+            Vector3 ground = WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(new Vector3(10f, 10f, 0f)));
+            UICamera.Press(squadButton, true);
+            UICamera.hoveredObject = UICamera.Raycast(ground) ? UICamera.hoveredObject : null;
+            Input.Press(ground);
+            EngineHost.Run(3);
+            UICamera.Press(squadButton, false);
+            Input.Release();
+            var director = TileWorld.Primary.BattleDirector;
+            for (int i = 0; i < 100 && director.Stage != BattleDirectorStage.Finished; i++)
+                EngineHost.Run(30);
+            Assert.Equal(BattleDirectorStage.Finished, director.Stage);
+            Assert.Equal(Squad.SquadSpendState.Spent, TileWorld.Primary.Setup.SquadsGiven[0].State);
+            EngineHost.Run(5);
+            return director;
+        }
+
+        static string Label(string path)
+        {
+            GameObject label = GameObject.Find(path);
+            Assert.NotNull(label);
+            return label.GetComponent<UILabel>().text;
+        }
+
+        /// <summary>
+        /// From the home HUD's map button: the world map's campaign node, the campaign map's first level and its battle
+        /// button, the intro, the battle HUD's troop selector, then a squad pressed on its button and released on the
+        /// enemy village's ground razes the village; the result screen shows the victory and the loot, the level is saved
+        /// completed and its home button leads back to the campaign map.
+        /// </summary>
+        [Fact]
+        public void FromTheWorldMapACampaignLevelsBattleStartsWhenASquadIsReleasedOnTheGround()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                int gold = Session.Instance.Profile.Resources.Get(ResourceType.Gold);
+                ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
+                Assert.IsType<WorldMap>(Session.Instance.Scenes.CurrentView);
+                ClickShipped("UI Root/WorldMapOverlay/WorldMapCampaignOverlay(Clone)", 60);
+                Assert.IsType<CampaignMap>(Session.Instance.Scenes.CurrentView);
+                var director = FightSelectedLevel();
+                var setup = Assert.IsType<CampaignWorldSetup>(TileWorld.Primary.Setup);
+                Assert.Equal("camp-1-a", setup.Campaign.id);
+
+                Assert.True(director.UserWon);
+                Assert.Equal(100, director.GetDestructionDonePercent());
+                Assert.Equal("EPIC VICTORY!", Label("UI Root/BattleResult(Clone)/Pages/Summary/PVE/Result"));
+                Assert.Equal("100", Label("UI Root/BattleResult(Clone)/Pages/Summary/PVE/Loot/Slot1"));
+                Assert.True(setup.PlayerNode.Completed);
+                // The battle's cost paid, the level's loot raided.
+                Assert.Equal(gold - 10 + 100, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
+
+                ClickShipped("UI Root/BattleResult(Clone)/Buttons/HomeButton", 120);
+                Assert.IsType<CampaignMap>(Session.Instance.Scenes.CurrentView);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The campaign's second level, picked by its node overlay once the first is won: its stronger castle stands when
+        /// the time runs out, with troops still fighting, so the battle is lost.
+        /// </summary>
+        [Fact]
+        public void ALevelNotHalfDestroyedWhenTheTimeRunsOutIsLost()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
+                ClickShipped("UI Root/WorldMapOverlay/WorldMapCampaignOverlay(Clone)", 60);
+                Assert.True(FightSelectedLevel().UserWon);
+                ClickShipped("UI Root/BattleResult(Clone)/Buttons/HomeButton", 120);
+
+                var second = Object.FindObjectsOfType<CampaignMapNodeOverlay>().Single(o => ((CampaignMapNodeView)o.NodeView).Node.NodeTemplate.id == "camp-1-2");
+                Assert.True(second.transform.Find("present").gameObject.activeSelf);
+                UICamera.Click(second.gameObject);
+                EngineHost.Run(5);
+                Assert.Equal("level-camp-1-b", Label("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/Name"));
+
+                var director = FightSelectedLevel();
+                Assert.False(director.UserWon);
+                Assert.InRange(director.TimeSinceStart, TileWorld.Primary.Setup.SecondsGiven, TileWorld.Primary.Setup.SecondsGiven + 0.2f);
+                Assert.InRange(director.GetDestructionDonePercent(), 1, 49);
+                Assert.Contains(TileWorld.Primary.Entities.Entities, e => e.Template is TroopTemplate && !e.Status.Dead);
+                Assert.Equal("ATTACK FAILED!", Label("UI Root/BattleResult(Clone)/Pages/Summary/PVE/Result"));
+                Assert.False(((CampaignWorldSetup)TileWorld.Primary.Setup).PlayerNode.Completed);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
         }
 
         static TileWorld Battle(int seconds, float troopDamage, bool wall)
@@ -88,20 +209,6 @@ namespace Tests
             Assert.True(director.TimeSinceStart < 60f);
             Assert.Contains(world.Entities.Entities, e => EntityConfigUtils.IsWall(e.Template) && !e.Status.Dead);
             Assert.Equal(Squad.SquadSpendState.Spent, world.AttackerState.SquadsGiven[0].State);
-        }
-
-        [Fact]
-        public void TimeRunningOutEndsTheBattleLostWhenTooLittleWasDestroyed()
-        {
-            var world = Battle(5, 0.1f, false);
-            Deploy(world, 5, 5);
-            Run(world, 60);
-
-            var director = world.BattleDirector;
-            Assert.Equal(BattleDirectorStage.Finished, director.Stage);
-            Assert.InRange(director.TimeSinceStart, 5f, 5.2f);
-            Assert.Equal(0, director.GetDestructionDonePercent());
-            Assert.False(director.UserWon);
         }
 
         [Theory]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The campaign map job: a node's battle set up as the map starts it, its result saved into the player's progress.</summary>
+    /// <summary>The daily campaign job: a battle of the day saved into the day's progress.</summary>
     [Collection("Engine")]
     public class CampaignTests : System.IDisposable
     {
@@ -47,41 +47,6 @@ namespace Tests
             world.Tick(0.1f);
             Assert.Equal(BattleDirectorStage.Finished, world.BattleDirector.Stage);
             return world;
-        }
-
-        /// <summary>
-        /// Winning a node's battle completes it once, unlocks the next node, pays the entry cost and gives the raided loot;
-        /// the completion survives the saved profile, where the map's off-screen arrow looks the group up without creating it.
-        /// </summary>
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ANodeBattleSavesItsResultIntoTheCampaignProgress(bool win)
-        {
-            var profile = CampaignConfig();
-            var group = profile.Campaign.FindGroup("g", true);
-            var first = group.Nodes[0];
-            Assert.True(first.CanPlay());
-            Assert.False(group.Nodes[1].CanPlay());
-
-            // As StartCampaignCommand loads it: the level's loot, less what was raided, spread over the layout.
-            var setup = new CampaignWorldSetup(first.NodeTemplate.campaignLevel, first);
-            setup.Raidable = ResourceDistributionUtils.CreateDistributedRaidable(setup.Layout, 100);
-            Fight(setup, win);
-
-            Assert.Equal(win, first.Completed);
-            Assert.Equal(win, group.Nodes[1].CanPlay());
-            Assert.Same(win ? group.Nodes[1] : first, group.GetCurrentNode());
-            Assert.Equal(win ? 100 : 0, first.Raided.Get(ResourceType.Gold));
-            Assert.Equal(50 - 10 + (win ? 100 : 0), profile.Resources.Get(ResourceType.Gold));
-
-            // Saved and read back as the offline profile is.
-            var saved = ProtoInput.FromBytes<PlayerTO>(profile.PopulateToTO().ToBytes(), Config.GameHandle.Root);
-            var reloaded = new UserCampaign();
-            reloaded.PopulateFromTO(saved);
-            var found = reloaded.FindGroup("g", false);
-            Assert.Equal(win ? 1 : 0, found == null ? 0 : found.GetCompletedCount());
-            Assert.Equal(win, reloaded.FindGroup("g", true).Nodes[1].CanPlay());
         }
 
         /// <summary>

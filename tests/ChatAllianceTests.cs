@@ -11,6 +11,72 @@ namespace Tests
     [Collection("Engine")]
     public class ChatAllianceTests
     {
+        static GameObject Find(string path)
+        {
+            var go = GameObject.Find("UI Root/" + path);
+            Assert.True(go != null, "no " + path);
+            return go;
+        }
+
+        static void Click(string path)
+        {
+            UICamera.Click(Find(path));
+            EngineHost.Run(5);
+        }
+
+        static string Text(string path)
+        {
+            return Find(path).GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void FromTheHudAPlayerChatsRunsASlashCommandAndFoundsAKingdomWhoseChatItThenUses()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                // Other tests set their own live config; a fresh install reads the baked one.
+                Config.LiveHandle.Set(Config.LiveHandle.BakedConfig);
+                var profile = Session.Instance.Profile;
+                int gold = profile.Resources.Get(ResourceType.Gold);
+
+                // Global chat: typed text goes out as the player's message; a slash input runs its command (any case).
+                Click("CanvasHud(Clone)/Buttons/ChatButton");
+                Find("SideBar(Clone)/Content/Input").GetComponent<UIInput>().Type("hello");
+                Click("SideBar(Clone)/Content/SendButton");
+                Assert.Equal("hello", Text("SideBar(Clone)/Content/ScrollView/Table/ChatMessage(Clone)/Message"));
+                Find("SideBar(Clone)/Content/Input").GetComponent<UIInput>().Type("/Help");
+                Click("SideBar(Clone)/Content/SendButton");
+                Assert.Equal("No!", Text("AlertToast(Clone)/MessageLabel"));
+                Assert.Single(Session.Instance.Chat.FindScopeChannel(ChatTO.Scope.Global).Messages);
+                Click("SideBar(Clone)/CloseButton");
+
+                // The live kingdom event asks a player without a kingdom to join one; the join dialog founds one by name.
+                Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+                Assert.Equal("points-event-join-kingdom", Text("PointsEventDialog(Clone)/Contents/Detail/Panel/Content"));
+                Click("PointsEventDialog(Clone)/Contents/Detail/Panel/JoinKingdomButton");
+                Click("JoinAllianceDialog(Clone)/CreateButton");
+                Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("Wolves");
+                Click("MessageEntryDialog(Clone)/SubmitButton");
+                Assert.Equal("Wolves", Session.Instance.MyAlliance.Name);
+                Assert.Same(AllianceUtils.GetCreatorRole(), profile.AllianceMembership.Role);
+                Assert.Equal(gold - 500, profile.Resources.Get(ResourceType.Gold));
+
+                // The kingdom page sends to the kingdom's channel.
+                Click("PointsEventDialog(Clone)/Dialog/CloseButton");
+                Click("CanvasHud(Clone)/Buttons/ChatButton");
+                Click("SideBar(Clone)/Content/AllianceButton");
+                Find("SideBar(Clone)/Content/Input").GetComponent<UIInput>().Type("welcome");
+                Click("SideBar(Clone)/Content/SendButton");
+                Assert.Equal("welcome", Text("SideBar(Clone)/Content/ScrollView/Table/ChatMessage(Clone)/Message"));
+                Assert.Equal("welcome", Assert.IsType<ChatNotification>(Assert.Single(Session.Instance.Chat.FindScopeChannel(ChatTO.Scope.Alliance).Messages)).Message);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
         [Theory]
         [InlineData("me", "hi", false, 1)]
         [InlineData("me", "yesterday", false, 2)]

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
@@ -18,39 +20,25 @@ namespace Tests
 
         public void Dispose()
         {
+            EngineHost.ResourcesPath = null;
             EngineHost.Reset();
         }
 
-        /// <summary>A loader of the named (internal) class over a table in a scroll view, with a row prefab and a sticky container.</summary>
-        static LeaderboardLoader<T> Loader<T>(string className, LeaderboardType type)
+        /// <summary>
+        /// The loader of a tab of the shipped points event dialog (UI/PointsEventDialog: "Members", "Leaderboard"): the tab's
+        /// content made from the layout, with its table, row prefab (UI/LeaderboardItem) and sticky container.
+        /// </summary>
+        static LeaderboardLoader<T> Loader<T>(string tab)
         {
-            var view = new GameObject("view");
-            view.AddComponent<UIScrollView>();
-            var go = new GameObject("board");
-            go.transform.parent = view.transform;
-            go.AddComponent<SAPooledUITable>();
-            var loader = (LeaderboardLoader<T>)go.AddComponent(typeof(UserProfile).Assembly.GetType(className));
-            loader.Type = type;
-            loader.Prefab = Row();
-            loader.StickyWidget = new GameObject("sticky").AddComponent<UIWidget>();
-            return loader;
+            EngineHost.ResourcesPath = Path.Combine(Path.GetDirectoryName(Source()), "..", "src", "Resources");
+            var dialog = Resources.Load<GameObject>("UI/PointsEventDialog");
+            var content = Object.Instantiate(dialog.transform.Find("Contents/" + tab).gameObject);
+            return (LeaderboardLoader<T>)content.GetComponentInChildren<BaseLeaderboardLoader>();
         }
 
-        static LeaderboardItem Row()
+        static string Source([CallerFilePath] string path = "")
         {
-            var row = new GameObject("row").AddComponent<LeaderboardItem>();
-            UILabel Label(string name)
-            {
-                var child = new GameObject(name);
-                child.transform.parent = row.transform;
-                return child.AddComponent<UILabel>();
-            }
-            row.RankLabel = Label("rank");
-            row.NameLabel = Label("name");
-            row.ScoreLabel = Label("score");
-            row.MineHighlight = new GameObject("mine");
-            row.MineHighlight.transform.parent = row.transform;
-            return row;
+            return path;
         }
 
         /// <summary>Rows as shown, top down: rank, name, score and whether the row is marked as the player's.</summary>
@@ -80,7 +68,7 @@ namespace Tests
                 new AllianceMember(null, "me", "Me") { Honor = 1200 },
                 new AllianceMember(null, "b", "Bo") { Honor = 300 },
             };
-            var loader = Loader<AllianceMember>("MemberLeaderboardLoader", LeaderboardType.AllianceRank);
+            var loader = Loader<AllianceMember>("Members");
             // As SingleLeaderboardDialog.SetMembersLeaderboard hands a picked roster to its loader.
             loader.GetType().GetField("Members").SetValue(loader, roster);
             var picked = new List<LeaderboardItem>();
@@ -98,40 +86,40 @@ namespace Tests
         }
 
         [Fact]
-        public void APlayerBoardPageFillsTheTablePinsThePlayersLiveHonourAndAsksForTheNextPage()
+        public void TheKingdomBoardFillsATablePinsThePlayersKingdomAndAsksForTheNextPage()
         {
-            profile.Resources.Set(ResourceType.Honour, 777);
-            var loader = Loader<PlayerLeaderBoardItemTO>("PlayerLeaderboardLoader", LeaderboardType.PlayerHonour);
+            var loader = Loader<AllianceSearchTO>("Leaderboard");
             Frames(2);
             Assert.True(loader.IsLoading());
 
-            PlayerLeaderBoardItemTO Item(int position, string name, int score)
+            AllianceSearchTO Item(int position, string name, int honour)
             {
-                return new PlayerLeaderBoardItemTO { position = position, score = score, player = new PlayerTO { profile = new ProfileTO { name = name } } };
+                return new AllianceSearchTO { position = position, alliance = new AllianceTO { id = name, name = name, honor = honour } };
             }
-            var page = Enumerable.Range(1, loader.RequestCount).Select(i => Item(i, "p" + i, 10000 - i)).ToArray();
-            Answer(loader, page, Item(42, "Me", 500));
+            var page = Enumerable.Range(1, loader.RequestCount).Select(i => Item(i, "k" + i, 10000 - i)).ToArray();
+            Answer(loader, page, Item(42, "Mine", 500));
 
             var rows = Shown(loader);
             Assert.Equal(30, rows.Length);
-            Assert.Equal(new[] { "1 p1 9,999", "30 p30 9,970" }, new[] { rows[0], rows[29] });
-            // The pinned row shows the player's rank and the honour held now, not the score sent.
+            Assert.Equal(new[] { "1 k1 9,999", "30 k30 9,970" }, new[] { rows[0], rows[29] });
+            // The pinned row shows the player's kingdom at its rank, and is not a button.
             var sticky = loader.StickyWidget.GetComponentInChildren<LeaderboardItem>();
-            Assert.Equal("42 Me 777 *", Text(sticky.gameObject));
+            Assert.Equal("42 Mine 500 *", Text(sticky.gameObject));
+            Assert.All(sticky.GetComponentsInChildren<Collider>(true), c => Assert.False(c.enabled));
             // Rows near the end of a full page being shown ask for the next one.
             Assert.True(loader.IsLoading());
 
-            Answer(loader, Enumerable.Range(31, 10).Select(i => Item(i, "p" + i, 10000 - i)).ToArray(), Item(42, "Me", 500));
+            Answer(loader, Enumerable.Range(31, 10).Select(i => Item(i, "k" + i, 10000 - i)).ToArray(), Item(42, "Mine", 500));
             rows = Shown(loader);
             Assert.Equal(40, rows.Length);
-            Assert.Equal("40 p40 9,960", rows[39]);
+            Assert.Equal("40 k40 9,960", rows[39]);
             Assert.Single(loader.StickyWidget.GetComponentsInChildren<LeaderboardItem>());
         }
 
         /// <summary>Hands a server page to the loader's response handler, as its GetLeaderboardCommand does on an answer.</summary>
-        static void Answer(LeaderboardLoader<PlayerLeaderBoardItemTO> loader, PlayerLeaderBoardItemTO[] items, PlayerLeaderBoardItemTO me)
+        static void Answer(LeaderboardLoader<AllianceSearchTO> loader, AllianceSearchTO[] items, AllianceSearchTO mine)
         {
-            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = new LeaderboardDataTO { items = items, myItem = me } } };
+            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = new LeaderboardDataTO { allianceItems = items, myAllianceItem = mine } } };
             loader.GetType().GetMethod("OnResponse", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loader, new object[] { resp });
             Frames(1);
         }

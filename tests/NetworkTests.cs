@@ -34,13 +34,15 @@ namespace Tests
         readonly List<string> lines = new List<string>();
         public readonly int Port;
 
-        public GameServerProcess()
+        public GameServerProcess() : this(string.Empty)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" " + Port)
+        }
+
+        /// <summary>With the stand-in's settings after the port ("--log-port 9917", "--cms DIR").</summary>
+        internal GameServerProcess(string settings)
+        {
+            Port = FreePort();
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" " + Port + " " + settings)
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
@@ -55,6 +57,16 @@ namespace Tests
         public string[] Lines
         {
             get { lock (lines) return lines.ToArray(); }
+        }
+
+        /// <summary>A port nothing listens on now.</summary>
+        internal static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         /// <summary>Polls cond (running engine frames when asked) until it holds or the seconds pass.</summary>

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
+using raksha;
 using UnityEngine;
 using Xunit;
 
@@ -22,14 +23,9 @@ namespace Tests
 
         static Alliance Join()
         {
-            var profile = Fresh.Start(new GameConfig
-            {
-                allianceRoleConfigs = new[] { new AllianceRole { id = "member" } },
-                allianceProjects = new[] { new AllianceProjectTemplate { id = "wall", name = "Wall", resourceRequired = Fresh.Res(ResourceType.Gold, 200) } },
-                uiConfig = new UIConfig(),
-            });
-            // Loaded into its world, as the alliance's live notifications need.
+            // The shipped config and layouts; loaded into its world, as the alliance's live notifications need.
             EngineHost.ResourcesPath = Path.Combine(Path.GetDirectoryName(Source()), "..", "src", "Resources");
+            var profile = Fresh.Start(ProtoInput.FromBytes<GameConfig>(Config.SharedBaked.ToBytes(), Config.GameHandle.Root));
             profile.Load(true);
             profile.Clide = "me";
             var alliance = new Alliance("a1");

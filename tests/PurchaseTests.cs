@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.liveconfig;
 using OnePF;
@@ -11,86 +13,120 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>A real-money purchase from the shop against the game-server stand-in, which never finds one paid.</summary>
+    /// <summary>A real-money purchase from the shop against the game-server stand-in; the store never takes the money.</summary>
     [Collection("Engine")]
     public class PurchaseTests : IClassFixture<GameServerProcess>, IDisposable
     {
         readonly GameServerProcess server;
-        int localPort = -1;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "purchase-" + Guid.NewGuid().ToString("N"));
 
         public PurchaseTests(GameServerProcess server)
         {
             this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
         }
 
         public void Dispose()
         {
             OpenIAB.TestApprovePurchases = false;
             OpenIAB.TestOwned.Clear();
-            if (Session.HasInstance && Session.Instance.Network != null) Session.Instance.Network.Dispose();
-            typeof(ServerTime).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            if (localPort >= 0) AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            DeviceSettings.MockedComms = true;
             EngineHost.Reset();
+            Application.RegisterLogCallback(null);
+            DeviceSettings.MockedComms = true;
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
-        static void Frames(int n)
+        static string Resources([CallerFilePath] string source = "")
         {
-            for (int i = 0; i < n; i++) EngineHost.RunFrame();
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+        }
+
+        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
+        static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
+        int firstLine;
+
+        /// <summary>What the server stand-in printed for this test.</summary>
+        string[] Lines
+        {
+            get { return server.Lines.Skip(firstLine).ToArray(); }
+        }
+
+        /// <summary>Starts the game online and buys the shop's diamonds by clicks; gives the message the player is shown.</summary>
+        BasicDialog BuyDiamonds()
+        {
+            firstLine = server.Lines.Length;
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Resources();
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            GameServerProcess.PlayOnlineAt(server.Port);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
+            foreach (string path in new[] { "UI Root/CanvasHud(Clone)/Buttons/ShopButton", "UI Root/ShopDialog(Clone)/Grid/diamonds", "UI Root/ShopCategoryDialog(Clone)/ScrollView/Grid/gems-pack" })
+            {
+                Assert.True(Frames(() => GameObject.Find(path) != null, 10), path);
+                EngineHost.Run(2);
+                UICamera.Click(GameObject.Find(path));
+            }
+            Assert.True(Frames(() => RootUI.Instance.GetCurrentDialog() is BasicDialog, 20));
+            return (BasicDialog)RootUI.Instance.GetCurrentDialog();
+        }
+
+        static string[] Labels(Component dialog)
+        {
+            return dialog.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+        }
+
+        [Fact]
+        public void TheShopsDiamondsStartAPurchaseTheStoreNeverPaysAndThePlayerIsToldNothingWasCharged()
+        {
+            var shown = BuyDiamonds();
+            var profile = Session.Instance.Profile;
+            Assert.Contains(Lines, l => l.StartsWith("wolfservice batch") && l.Contains("StartPurchase"));
+            Assert.Contains("Don't worry, you have not been charged!", Labels(shown));
+            Assert.Equal((int)Config.Shared.globals.seededPremium, profile.Resources.Get(ResourceType.Premium));
+            Assert.Equal(0, profile.Stats.GetStat("iap-count"));
+            Assert.DoesNotContain(Lines, l => l.Contains("ConsumePurchase"));
+            Assert.Null(App.Instance.Errors.Incident);
+            EngineHost.SendApplicationQuit();
         }
 
         [Fact]
         public void EvenAStoreApprovedPurchaseIsRefusedByTheServerAndGrantsNothing()
         {
-            var sku = new InAppPurchaseSku { id = "gems-sku", nominalUsdCentsValue = 499, googlePlaySku = new[] { new EnvironmentString { value = "store.gems" } } };
-            var bundle = new InAppPurchaseBundle { id = "gems", sku_id = "gems-sku" };
-            var profile = Fresh.Start(new GameConfig { uiConfig = new UIConfig(), inAppPurchaseSkus = new[] { sku }, inAppPurchaseBundles = new[] { bundle } });
-            profile.Load(true);
-            var globals = Config.Shared.globals;
-            globals.networkBatchSize = 10;
-            globals.networkFlushInterval = 0;
-            globals.networkConnectInterval = 0;
-            localPort = GameServerProcess.PlayOnlineAt(server.Port);
-            App.Instance.Errors.RestartOnError = false;
-            var net = Session.Instance.Network;
-            NetworkTests.Login(net);
-
-            // The store would take the money; billing comes up with nothing owned.
+            // Only this test's own call makes the store take the money.
             OpenIAB.TestApprovePurchases = true;
-            WolfIAP.Initialise();
-            Frames(3);
             var consumed = new List<string>();
             Action<string> onConsume = consumed.Add;
             WolfIAP.PurchaseConsumed += onConsume;
             try
             {
-                // The shop tile's own handler starts the purchase.
-                typeof(ShopCategoryDialogItem).GetMethod("HandlePurchase", BindingFlags.NonPublic | BindingFlags.Static, new[] { typeof(BaseDialog), typeof(InAppPurchaseBundle) })
-                    .Invoke(null, new object[] { null, Config.Shared.GetInAppPurchaseBundleById("gems") });
-                var transition = typeof(WolfIAP).GetField("transitionLock", BindingFlags.NonPublic | BindingFlags.Static);
-                Assert.True(GameServerProcess.WaitFor(() => server.Lines.Any(l => l.Contains("StartPurchase")), 10, true));
-                Assert.True(GameServerProcess.WaitFor(() => transition.GetValue(null) == null, 10, true));
-                Frames(3);
-
-                // Refused before the store is asked: nothing charged, nothing sent for validation, nothing credited.
-                Assert.Empty(OpenIAB.TestOwned);
-                Assert.Empty(consumed);
-                Assert.Equal(0, profile.Stats.GetStat("iap-count"));
-                Assert.Equal(0, profile.Resources.Get(ResourceType.Premium));
-                Assert.IsNotType<BasicDialog>(RootUI.Instance.GetCurrentDialog());
-
-                // A store purchase left unconsumed is sent for validation on the next inventory query; the server rejects it.
-                OpenIAB.TestOwned.Add(new Purchase { Sku = "gems-sku", OrderId = "order-1", Token = "token-1" });
-                WolfIAP.Initialise();
-                Assert.True(GameServerProcess.WaitFor(() => RootUI.Instance.GetCurrentDialog() is BasicDialog, 10, true));
-                Frames(3);
-                var shown = (BasicDialog)RootUI.Instance.GetCurrentDialog();
-                Assert.Contains(shown.GetComponentsInChildren<UILabel>(true), l => l.text == "Purchase validation failed");
-                Assert.Contains(server.Lines, l => l.Contains("ConsumePurchase"));
-                Assert.Equal(new[] { "gems-sku" }, consumed);
+                var shown = BuyDiamonds();
+                var profile = Session.Instance.Profile;
+                Assert.Contains("Purchase validation failed", Labels(shown));
+                Assert.Contains(Lines, l => l.StartsWith("wolfservice batch") && l.Contains("ConsumePurchase"));
+                Assert.Equal(new[] { "gems-small" }, consumed);
                 Assert.Equal(0, profile.Stats.GetStat("iap-count"));
                 Assert.Equal(0, profile.Stats.GetStat("iap-spend"));
-                Assert.Equal(0, profile.Resources.Get(ResourceType.Premium));
+                Assert.Equal((int)Config.Shared.globals.seededPremium, profile.Resources.Get(ResourceType.Premium));
+                EngineHost.SendApplicationQuit();
             }
             finally
             {

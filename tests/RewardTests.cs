@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using UnityEngine;
@@ -10,46 +10,28 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Rewards the server grants, from their notification to the player's resources and inventory.</summary>
+    /// <summary>Rewards the server grants, from their notification through their dialogs to the player's resources and inventory.</summary>
     [Collection("Engine")]
-    public class RewardTests : IDisposable
+    public class RewardTests
     {
-        static readonly FieldInfo BakedField = typeof(raksha.ConfigHandle<GameConfig>).GetField("baked", BindingFlags.NonPublic | BindingFlags.Instance);
-        static readonly FieldInfo BakedReadField = typeof(raksha.ConfigHandle<GameConfig>).GetField("bakedRead", BindingFlags.NonPublic | BindingFlags.Instance);
-        readonly object oldBaked = BakedField.GetValue(Config.GameHandle), oldBakedRead = BakedReadField.GetValue(Config.GameHandle);
-
-        public void Dispose()
-        {
-            BakedField.SetValue(Config.GameHandle, oldBaked);
-            BakedReadField.SetValue(Config.GameHandle, oldBakedRead);
-            EngineHost.ResourcesPath = null;
-            EngineHost.Reset();
-        }
-
-        static UserProfile Start(GameConfig config)
-        {
-            config.uiConfig = config.uiConfig ?? new UIConfig();
-            var profile = Fresh.Start(config);
-            EngineHost.ResourcesPath = Resources();
-            profile.Load(true);
-            return profile;
-        }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
-        }
-
-        static void Frames(int n)
-        {
-            for (int i = 0; i < n; i++) EngineHost.RunFrame();
-        }
-
         /// <summary>Hands the reward to the game as the server's live notification does.</summary>
         static void Notify(RewardTO reward)
         {
             var to = new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.Reward, timestamp = 1, reward = reward };
             Session.Instance.Notifications.Add(to, NotificationPeriod.Live);
+        }
+
+        static void Click(GameObject button)
+        {
+            UICamera.Click(button);
+            EngineHost.Run(5);
+        }
+
+        static T Current<T>() where T : class
+        {
+            var dialog = RootUI.Instance.GetCurrentDialog();
+            Assert.True(dialog is T, typeof(T).Name + " expected, " + (dialog != null ? dialog.GetType().Name : "none") + " shown");
+            return dialog as T;
         }
 
         [Theory]
@@ -58,126 +40,228 @@ namespace Tests
         [InlineData(RewardSourceType.TroopDonation, false, false)]
         public void AGrantedRewardIsShownOnceAndClaimedWhenItsDialogCloses(RewardSourceType source, bool chest, bool shown)
         {
-            var vault = new BuildingTemplate { id = "vault", width = 2, height = 2, goldStorage = 1000 };
-            var profile = Start(new GameConfig { buildings = new[] { vault } });
-            profile.World.Factory.Add(Config.Shared.GetBuildingById("vault"), profile.World.Owners.UserOwner, profile.World.Factory.GenerateId(), 4, 4);
-            BaseReward template = chest
-                ? new ChestReward { chestId_id = "gold-chest", sourceType = source }
-                : new CurrencyReward { resource = Fresh.Res(ResourceType.Gold, 50), sourceType = source };
-            var reward = new RewardTO { id = "r1", rewardTemplate = template };
-            var second = new RewardTO { id = "r2", rewardTemplate = new CurrencyReward { resource = Fresh.Res(ResourceType.Premium, 7), sourceType = source } };
-
-            Notify(reward);
-            // The server may send the same reward again under a new notification: it counts once.
-            Notify(new RewardTO { id = "r1", rewardTemplate = template });
-            Notify(second);
-
-            if (!shown)
+            try
             {
-                Assert.False(Session.Instance.Queues.PopNonBattleQueue());
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                int gold = profile.Resources.Get(ResourceType.Gold), premium = profile.Resources.Get(ResourceType.Premium);
+                BaseReward template = chest
+                    ? new ChestReward(Config.GameHandle.Root) { chestId_id = "wood-chest", sourceType = source }
+                    : new CurrencyReward(Config.GameHandle.Root) { resource = new Resource { type = ResourceType.Gold, amount = 50 }, sourceType = source };
+                var reward = new RewardTO { id = "r1", rewardTemplate = template };
+                var second = new RewardTO { id = "r2", rewardTemplate = new CurrencyReward(Config.GameHandle.Root) { resource = new Resource { type = ResourceType.Premium, amount = 7 }, sourceType = source } };
+
+                Notify(reward);
+                // The server may send the same reward again under a new notification: it counts once.
+                Notify(new RewardTO { id = "r1", rewardTemplate = template });
+                Notify(second);
+                EngineHost.Run(5);
+
+                if (!shown)
+                {
+                    Assert.False(RootUI.Instance.HasDialog);
+                }
+                else
+                {
+                    // Nothing is given until the player has seen the dialog and closed it; one dialog at a time.
+                    Assert.Equal((gold, 0), (profile.Resources.Get(ResourceType.Gold), profile.Inventory.Items.Length));
+                    var dialog = Current<RewardDialog>();
+                    Assert.Same(reward, dialog.GetRewardCollection().rewardCounts.Single().rewards.Single());
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<RewardDialog>());
+                    Click(dialog.Dialog.CloseButton.gameObject);
+                    var next = Current<RewardDialog>();
+                    Assert.Same(second, next.GetRewardCollection().rewardCounts.Single().rewards.Single());
+                    Click(next.Dialog.CloseButton.gameObject);
+                    Assert.False(RootUI.Instance.HasDialog);
+                    Assert.Empty(profile.Records.QueuedRewards);
+                }
+
+                Assert.True(reward.claimed || !shown);
+                Assert.Equal(gold + (chest ? 0 : 50), profile.Resources.Get(ResourceType.Gold));
+                Assert.Equal(premium + 7, profile.Resources.Get(ResourceType.Premium));
+                // Chests go to the inventory to be opened later.
+                Assert.Equal(chest ? 1 : 0, profile.Inventory.Items.Length);
+                Assert.Null(App.Instance.Errors.Incident);
             }
-            else
+            finally
             {
-                // Nothing is given until the player has seen the dialog and closed it; one dialog at a time.
-                Assert.Equal((0, 0), (profile.Resources.Get(ResourceType.Gold), profile.Inventory.Items.Length));
-                Assert.True(Session.Instance.Queues.PopNonBattleQueue());
-                var dialog = Assert.IsType<RewardDialog>(RootUI.Instance.GetCurrentDialog());
-                Assert.Same(reward, dialog.GetRewardCollection().rewardCounts.Single().rewards.Single());
-                Assert.False(Session.Instance.Queues.PopNonBattleQueue());
-                Assert.Equal(0, profile.Resources.Get(ResourceType.Gold));
-
-                dialog.Close();
-                dialog.Close();
-                Frames(1);
-                Assert.True(Session.Instance.Queues.PopNonBattleQueue());
-                var next = Assert.IsType<RewardDialog>(RootUI.Instance.GetCurrentDialog());
-                Assert.Same(second, next.GetRewardCollection().rewardCounts.Single().rewards.Single());
-                next.Close();
-                Frames(1);
-                while (Session.Instance.Queues.PopNonBattleQueue()) { }
-                Assert.Null(RootUI.Instance.GetCurrentDialog());
-                Assert.Empty(profile.Records.QueuedRewards);
+                StartTests.Stop();
             }
-
-            Assert.True(reward.claimed || !shown);
-            Assert.Equal(chest ? 0 : 50, profile.Resources.Get(ResourceType.Gold));
-            Assert.Equal(7, profile.Resources.Get(ResourceType.Premium));
-            // Chests go to the inventory to be opened later.
-            Assert.Equal(chest ? 1 : 0, profile.Inventory.Items.Length);
         }
 
-        /// <summary>Makes the core asset's link, as the shipped bundle holds it, lead to the given layout.</summary>
-        static void Link(string id, Component layout)
+        /// <summary>A chest's content, as the server grants it when a chest is bought or opened.</summary>
+        static RewardTO Chest(string titan)
         {
-            string link = ResourceLoader.MANAGED_PATH + LODUtils.FormatForLOD(Constants.ASSET_BUNDLE_CORE, WolfDevice.GeneralLOD) + "/" + id;
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(EngineHost.ResourcesPath, link)));
-            File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, link + ".json"), "{}");
-            UnityEngine.Resources.Load<ResourceLink>(link).Resource = layout.gameObject;
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void AChestFromTheServerOpensOnceAndItsTitanIsGivenOrTurnedIntoItsMaterial(bool owned)
-        {
-            var assets = new[] { "ui-chest", "ui-titan" }.Select(id => new UnityAsset { id = id, bundle_id = Constants.ASSET_BUNDLE_CORE, path = id }).ToArray();
-            BakedField.SetValue(Config.GameHandle, new GameConfig { unityAssets = assets });
-            BakedReadField.SetValue(Config.GameHandle, true);
-            var profile = Start(new GameConfig
+            var root = Config.GameHandle.Root;
+            return new RewardTO
             {
-                uiConfig = new UIConfig { chestDialog_id = "ui-chest", titanRewardDialog_id = "ui-titan" },
-                unityAssets = assets,
-                rarities = new[] { new Rarity { id = "common", maxTitanLevelRange = new IntRange { min = 1, max = 10 } } },
-                titans = new[] { new TitanTemplate { id = "ares", name = "Ares", baseRarity_id = "common", duplicateTitanMaterial_id = "ares-shard" } },
-                enhanceMaterials = new[] { new EnhanceMaterialTemplate { id = "ares-shard" } },
-            });
-            if (owned) profile.Records.ApplyReward(new TitanLevelReward { titan_id = "ares" }, profile.Inventory);
-            EngineHost.ResourcesPath = Path.Combine(EngineHost.DataPath, "resources");
-            var chestLayout = UnityEngine.Resources.Load<ChestDialog>("tests/chest");
-            var open = chestLayout.GetComponentsInChildren<ButtonSymbol>(true).Single(b => b.name == "openButton");
-            open.gameObject.AddComponent<BoxCollider>();
-            Link("ui-chest", chestLayout);
-            var titanLayout = UnityEngine.Resources.Load<RewardDialog>("tests/titan");
-            // The titan layout shows the titan through its own parts, not the reward grid.
-            titanLayout.RewardPrefab = null;
-            titanLayout.gameObject.AddComponent<TitanRewardDialog>();
-            Link("ui-titan", titanLayout);
-
-            // The chest's content is the titan; the floating rewards only show what such a chest may hold.
-            var reward = new RewardTO
-            {
-                id = "c1",
-                rewardTemplate = new TitanLevelReward { titan_id = "ares", sourceType = RewardSourceType.Chest, sourceId = "gold-chest" },
-                possibleRewards = new BaseReward[] { new CurrencyReward { resource = Fresh.Res(ResourceType.Gold, 10) }, new CurrencyReward { resource = Fresh.Res(ResourceType.Premium, 5) } },
+                id = Guid.NewGuid().ToString(),
+                rewardTemplate = new TitanLevelReward(root) { titan_id = titan, sourceType = RewardSourceType.Chest, sourceId = "wood-chest" },
+                possibleRewards = new BaseReward[] { new TitanLevelReward(root) { titan_id = titan }, new MaterialReward(root) { material_id = "frost-shard" } },
             };
-            Notify(reward);
-            Assert.True(Session.Instance.Queues.PopNonBattleQueue());
-            var chest = Assert.IsType<ChestDialog>(RootUI.Instance.GetCurrentDialog());
-            Frames(2);
-            var button = chest.GetComponentsInChildren<ButtonSymbol>(true).Single(b => b.name == "openButton");
-            UICamera.Click(button.InternalCollider.gameObject);
-            UICamera.Click(button.InternalCollider.gameObject);
-            for (float t = 0; t < 2f; t += EngineHost.FrameDeltaTime) EngineHost.RunFrame();
+        }
 
-            // Opened: the chest dialog gives way to one dialog for its content (no other copy to open).
-            Assert.True(chest.IsClosed);
-            var shown = RootUI.Instance.GetCurrentDialog();
-            Assert.NotNull(shown.GetComponent<TitanRewardDialog>());
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<RewardDialog>());
-            Assert.Empty(profile.Inventory.Items);
-            ((RewardDialog)shown).Close();
-            Frames(2);
-
-            Assert.Equal(1, profile.Titans.GetTitanLevel("ares"));
-            if (owned)
+        [Fact]
+        public void AChestFromTheServerOpensOnceAndItsTitanIsGivenThenAsADuplicateTurnedIntoItsMaterial()
+        {
+            try
             {
-                // The duplicate became its material once; the dialog showing the material gives nothing more.
-                var material = Assert.IsType<RewardDialog>(RootUI.Instance.GetCurrentDialog());
-                Assert.Equal("ares-shard", Assert.IsType<MaterialReward>(material.GetRewardCollection().rewardCounts.Single().rewards.Single().rewardTemplate).material_id);
-                material.Close();
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                Assert.Equal(0, profile.Titans.GetTitanLevel("frost-1"));
+
+                foreach (bool owned in new[] { false, true })
+                {
+                    Notify(Chest("frost-1"));
+                    EngineHost.Run(5);
+                    var chest = Current<ChestDialog>();
+                    var open = GameObject.Find("UI Root/ChestDialog(Clone)/Buttons/openButton");
+                    Click(open);
+                    Click(open);
+                    for (float t = 0; t < 2f; t += EngineHost.FrameDeltaTime) EngineHost.RunFrame();
+
+                    // Opened: one dialog for the content (no other copy to open); the chest offers another one to buy.
+                    var shown = Current<RewardDialog>();
+                    Assert.NotNull(shown.GetComponent<TitanRewardDialog>());
+                    Assert.Single(UnityEngine.Object.FindObjectsOfType<RewardDialog>());
+                    Assert.True(GameObject.Find("UI Root/ChestDialog(Clone)/Buttons/repeatButtonWithCost").activeInHierarchy);
+                    Assert.Equal(owned ? "Duplicate titan" : "New titan!", shown.GetComponentsInChildren<UILabel>().Single(l => l.text.Contains("titan")).text);
+                    Click(shown.Dialog.CloseButton.gameObject);
+                    Assert.Equal(1, profile.Titans.GetTitanLevel("frost-1"));
+                    if (owned)
+                    {
+                        // The duplicate became its material once; the dialog showing the material gives nothing more.
+                        var material = Current<RewardDialog>();
+                        Assert.NotNull(material.GetComponent<MaterialRewardDialog>());
+                        Assert.Equal("frost-shard", Assert.IsType<MaterialReward>(material.GetRewardCollection().rewardCounts.Single().rewards.Single().rewardTemplate).material_id);
+                        Click(material.Dialog.CloseButton.gameObject);
+                    }
+                    else
+                    {
+                        // A new titan shows in its collection.
+                        var collection = Current<TitanCollectionDetailDialog>();
+                        Click(collection.Dialog.CloseButton.gameObject);
+                    }
+                    Assert.Same(chest, Current<ChestDialog>());
+                    Click(chest.Dialog.CloseButton.gameObject);
+                    Assert.False(RootUI.Instance.HasDialog);
+                    Assert.Equal(owned ? 1 : 0, profile.Inventory.Items.Length);
+                }
+                Assert.Null(App.Instance.Errors.Incident);
             }
-            Assert.Equal(owned ? 1 : 0, profile.Inventory.Items.Length);
-            Assert.False(Session.Instance.Queues.PopNonBattleQueue());
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+    }
+
+    /// <summary>Chests bought online: the server charges them, grants their content and keeps what the player claimed.</summary>
+    [Collection("Engine")]
+    public class OnlineRewardTests : IClassFixture<GameServerProcess>, IDisposable
+    {
+        readonly GameServerProcess server;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-chest-" + Guid.NewGuid().ToString("N"));
+
+        public OnlineRewardTests(GameServerProcess server)
+        {
+            this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            Application.RegisterLogCallback(null);
+            DeviceSettings.MockedComms = true;
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        static string Resources([CallerFilePath] string source = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+        }
+
+        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
+        static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
+        void Boot()
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Resources();
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            GameServerProcess.PlayOnlineAt(server.Port);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
+        }
+
+        void Click(string path)
+        {
+            Assert.True(Frames(() => GameObject.Find(path) != null && GameObject.Find(path).activeInHierarchy, 10), path);
+            // A button just shown takes its clicks once it has started.
+            EngineHost.Run(2);
+            UICamera.Click(GameObject.Find(path));
+            EngineHost.Run(2);
+        }
+
+        bool Sent(string type)
+        {
+            return server.Lines.Any(l => l.StartsWith("wolfservice batch") && l.Contains(type));
+        }
+
+        [Fact]
+        public void AChestIsBoughtUnderItsOwnRequestItsContentClaimedUnderItsOwnAndARestartShowsTheSame()
+        {
+            Boot();
+            var profile = Session.Instance.Profile;
+            int gold = profile.Resources.Get(ResourceType.Gold);
+            Click("UI Root/CanvasHud(Clone)/Buttons/ShopButton");
+            Click("UI Root/ShopDialog(Clone)/Grid/chests");
+            Click("UI Root/ShopCategoryDialog(Clone)/ScrollView/Grid/shop-wood-chest");
+            Assert.True(Frames(() => Sent("BuyChest") && RootUI.Instance.GetCurrentDialog() is ChestDialog, 20));
+            Assert.DoesNotContain(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("BuyResource"));
+            Assert.Equal(gold - 300, profile.Resources.Get(ResourceType.Gold));
+            var content = server.Lines.Last(l => l.Contains("chest wood-chest gives"));
+
+            Click("UI Root/ChestDialog(Clone)/Buttons/openButton");
+            Assert.True(Frames(() => RootUI.Instance.GetCurrentDialog() is RewardDialog, 10));
+            var reward = (RewardDialog)RootUI.Instance.GetCurrentDialog();
+            var template = reward.GetRewardCollection().rewardCounts.Single().rewards.Single().rewardTemplate;
+            Assert.Equal(RewardSourceType.Chest, template.sourceType);
+            UICamera.Click(reward.Dialog.CloseButton.gameObject);
+            Assert.True(Frames(() => Sent("ClaimReward"), 20));
+            Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            string kept = string.Join(";", profile.Inventory.Items.Select(i => i.reward.GetType().Name + i.count));
+            var titans = Config.Shared.titans.Select(t => profile.Titans.GetTitanLevel(t.id)).ToArray();
+            Assert.Null(App.Instance.Errors.Incident);
+            EngineHost.SendApplicationQuit();
+
+            // Logged in again: the same gold, titans and inventory; the chest is not offered again.
+            Boot();
+            profile = Session.Instance.Profile;
+            Assert.Equal(gold - 300, profile.Resources.Get(ResourceType.Gold));
+            Assert.Equal(titans, Config.Shared.titans.Select(t => profile.Titans.GetTitanLevel(t.id)).ToArray());
+            Assert.Equal(kept, string.Join(";", profile.Inventory.Items.Select(i => i.reward.GetType().Name + i.count)));
+            Assert.False(Frames(() => RootUI.Instance.GetCurrentDialog() is ChestDialog, 8));
+            Assert.Single(server.Lines, l => l == content);
+            EngineHost.SendApplicationQuit();
         }
     }
 }

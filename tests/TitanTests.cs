@@ -1,20 +1,223 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using com.torvinex.wolf.config;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Titans through their screens: enhancing with materials, evolving rarity, the collection by element.</summary>
+    /// <summary>
+    /// Titans through their shipped screens: from the HUD a trial's reward, the detail and an enhance the server keeps;
+    /// the titan buildings' contexts; evolving from the inventory; enhance refusals; the collection's order.
+    /// </summary>
     [Collection("Engine")]
-    public class TitanTests : System.IDisposable
+    public class TitanTests : IClassFixture<GameServerProcess>, IDisposable
     {
+        readonly GameServerProcess server;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "titan-online-" + Guid.NewGuid().ToString("N"));
+
+        public TitanTests(GameServerProcess server)
+        {
+            this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
+        }
+
         static string Resources([CallerFilePath] string source = "")
         {
             return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
+        }
+
+        public void Dispose()
+        {
+            EngineHost.ResourcesPath = null;
+            TileWorld.Primary = null;
+            EngineHost.Reset();
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        /// <summary>Starts online on the data folder, as the host does, until the new player's start has chosen its adviser.</summary>
+        UserProfile Boot()
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Resources();
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            GameServerProcess.PlayOnlineAt(server.Port);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && !Transition.Transitioning
+                && Session.Instance.Profile.Titans.GetTitanLevel("ember-1") > 0, 60));
+            return Session.Instance.Profile;
+        }
+
+        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
+        static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
+        static GameObject Find(string path)
+        {
+            var go = GameObject.Find("UI Root/" + path);
+            Assert.True(go != null, "no " + path);
+            return go;
+        }
+
+        static void Click(string path)
+        {
+            UICamera.Click(Find(path));
+            EngineHost.Run(5);
+        }
+
+        static string Text(string path)
+        {
+            return Find(path).GetComponent<UILabel>().text;
+        }
+
+        static void Touch(TileEntity entity)
+        {
+            Vector3 point = WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(entity.CenterPosition));
+            Input.Press(point);
+            EngineHost.Run(3);
+            Input.Release();
+            EngineHost.Run(2);
+        }
+
+        [Fact]
+        public void FromTheHudATrialsMaterialEnhancesTheAdviserInItsDetailAndTheServerKeepsTheLevel()
+        {
+            var profile = Boot();
+            int gold = profile.Resources.Get(ResourceType.Gold);
+            Assert.True(Frames(() => server.Lines.Any(l => l.Contains("SelectAdvisor")), 20));
+
+            // The Ember trial asks for level 2; level 1 reaches its first reward, Ember again, which an owner gets as her material.
+            Click("CanvasHud(Clone)/Buttons/TitansButton");
+            Assert.Equal("1 / 1", Text("TitanCollectionDialog(Clone)/Categories/FireButton/Count"));
+            Assert.Equal("1", Text("TitanCollectionDialog(Clone)/TitanTrialButton/Rooster/Count"));
+            Click("TitanCollectionDialog(Clone)/TitanTrialButton");
+            Click("TitanTrialsDialog(Clone)/ScrollView/Table/TitanTrialToast(Clone)");
+            Click("TitanTrialsDetailDialog(Clone)/ClaimButton");
+            Assert.Equal("ember-shard", profile.Inventory.GetAllMaterials().Single().material_id);
+            Click("TitanTrialsDetailDialog(Clone)/Dialog/CloseButton");
+            Click("TitanTrialsDialog(Clone)/Dialog/CloseButton");
+
+            // The fire grid, Ember's detail paging through every titan, then the upgrade with the material slotted.
+            Click("TitanCollectionDialog(Clone)/Categories/FireButton");
+            Click("TitanCollectionDetailDialog(Clone)/ScrollView/Table/TitanCollectionColumn(Clone)/ember-1");
+            var detail = Assert.IsType<TitanCollectionSingleTitanDialog>(RootUI.Instance.GetCurrentDialog());
+            Click("TitanCollectionSingleTitanDialog(Clone)/NextButton");
+            Assert.Equal("frost-1", detail.Portrait.TitanTemplate.id);
+            Click("TitanCollectionSingleTitanDialog(Clone)/PrevButton");
+            Assert.Equal("ember-1", detail.Portrait.TitanTemplate.id);
+            Click("TitanCollectionSingleTitanDialog(Clone)/UpgradeButton");
+            var enhance = Assert.IsType<TitanEnhanceDialog>(RootUI.Instance.GetCurrentDialog());
+            UICamera.Click(enhance.MaterialSelect.materialGrid.transform.GetChild(0).gameObject);
+            Click("TitanEnhanceDialog(Clone)/EnhanceButton");
+            Assert.True(Frames(() => profile.Titans.GetTitanLevel("ember-1") == 2, 20));
+            Assert.Contains(server.Lines, l => l.Contains("ember-1 is at level 2"));
+            Assert.Equal(gold - 50, profile.Resources.Get(ResourceType.Gold));
+            Assert.Empty(profile.Inventory.GetAllMaterials());
+
+            // Level 2 is the most a common titan reaches: back in the detail the upgrade is off.
+            Click("TitanEnhanceDialog(Clone)/Dialog/CloseButton");
+            Assert.Equal("Level 2", Text("TitanCollectionSingleTitanDialog(Clone)/Level"));
+            Assert.False(detail.UpgradeButton.Enabled);
+            Assert.Null(App.Instance.Errors.Incident);
+            EngineHost.SendApplicationQuit();
+
+            profile = Boot();
+            Assert.Equal(2, profile.Titans.GetTitanLevel("ember-1"));
+            Assert.Equal(gold - 50, profile.Resources.Get(ResourceType.Gold));
+            EngineHost.SendApplicationQuit();
+        }
+
+        [Fact]
+        public void TheTitanDefenceTakesATitanFromTheBrowserKeptByTheServerAndTheShrinesChangePicksTheBattleTitan()
+        {
+            var profile = Boot();
+            var defence = TileWorld.Primary.Entities.Entities.Single(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "titan-defence");
+            var shrine = TileWorld.Primary.Entities.Entities.Single(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "titan-shrine");
+
+            Touch(defence);
+            Assert.Equal("No titan", Text("CanvasHud(Clone)/Contexts/TitanJunction/NoTitan"));
+            Click("CanvasHud(Clone)/Contexts/TitanJunction/ChangeButton");
+            Click("TitanBrowseDialog(Clone)/ScrollView/Table/ember-1");
+            Click("TitanCollectionSingleTitanDialog(Clone)/SelectButton");
+            Assert.False(RootUI.Instance.HasDialog);
+            Assert.Equal("ember-1", defence.TitanJunction.Titan.id);
+            Assert.True(Find("CanvasHud(Clone)/Contexts/TitanJunction/ember-1").activeInHierarchy);
+            Assert.True(Frames(() => server.Lines.Any(l => l.Contains("building " + defence.Id + " holds ember-1")), 20));
+
+            // The shrine: its level's titan cap, and its change button picks the titan for battle.
+            Touch(shrine);
+            Assert.Equal("Max titan level 10", Text("CanvasHud(Clone)/Contexts/TitanMax/ThisLevel"));
+            Click("CanvasHud(Clone)/Contexts/TitanChange/ChangeButton");
+            Click("TitanBrowseDialog(Clone)/ScrollView/Table/ember-1");
+            Click("TitanCollectionSingleTitanDialog(Clone)/SelectButton");
+            Assert.Equal("ember-1", profile.Troops.BattleSetup.titanId);
+            Assert.Null(App.Instance.Errors.Incident);
+            EngineHost.SendApplicationQuit();
+
+            Boot();
+            Assert.Equal("ember-1", TileWorld.Primary.Entities.Entities.Single(e => e.Id == defence.Id).TitanJunction.Titan.id);
+            EngineHost.SendApplicationQuit();
+        }
+
+        [Fact]
+        public void AnEvolutionMaterialUsedFromTheInventoryRaisesTheRarityOnceAndThenFindsNoTitan()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                var ember = Config.Shared.GetTitanById("ember-1");
+                // Two crystals, as chests give them.
+                profile.Inventory.Add(new EvolutionMaterialReward(Config.GameHandle.Root) { evolutionMaterial_id = "crystal" });
+                profile.Inventory.Add(new EvolutionMaterialReward(Config.GameHandle.Root) { evolutionMaterial_id = "crystal" });
+
+                void UseCrystal()
+                {
+                    Click("CanvasHud(Clone)/Buttons/InventoryButton");
+                    UICamera.Click(UnityEngine.Object.FindObjectsOfType<InventoryCell>().Single(c => c.item != null).gameObject);
+                    Click("InventoryDialog(Clone)/inventoryPanel/UseButton");
+                }
+
+                UseCrystal();
+                Click("TitanBrowseDialog(Clone)/ScrollView/Table/ember-1");
+                Assert.IsType<TitanEvolveDialog>(RootUI.Instance.GetCurrentDialog());
+                EngineHost.Run(45);
+                Assert.Equal("RARE", Text("TitanEvolveDialog(Clone)/PostEvolve/Rarity"));
+                Assert.Equal("rare", TitanUtils.GetRarity(ember).id);
+                Assert.Equal(3, TitanUtils.GetMaxLevelNumber(ember));
+                Assert.Equal(1, profile.Inventory.Items.Single().count);
+                Click("TitanEvolveDialog(Clone)/Dialog/CloseButton");
+                Click("InventoryDialog(Clone)/Dialog/CloseButton");
+
+                // Rare is the highest rarity: no titan can take the second crystal.
+                UseCrystal();
+                Assert.Equal("You have no titans of this type to upgrade", Text("title-headline-2(Clone)/Body"));
+                Assert.Equal(1, profile.Inventory.Items.Single().count);
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
         }
 
         static UserProfile Start()
@@ -37,7 +240,6 @@ namespace Tests
                     new TitanTemplate { id = "loki", elementType = TitanElementType.TitanElementFire, upgradePath_id = "path", baseRarity_id = "common" },
                 },
                 enhanceMaterials = new[] { new EnhanceMaterialTemplate { id = "ember", materialElement = TitanElementType.TitanElementFire, experienceGiven = 50 } },
-                evolutionMaterials = new[] { new EvolutionMaterialTemplate { id = "crystal" } },
             });
             EngineHost.ResourcesPath = Resources();
             profile.Load(true);
@@ -45,13 +247,6 @@ namespace Tests
             // The home village is on screen behind the titan screens.
             TileWorld.Primary = profile.World;
             return profile;
-        }
-
-        public void Dispose()
-        {
-            EngineHost.ResourcesPath = null;
-            TileWorld.Primary = null;
-            EngineHost.Reset();
         }
 
         [Theory]
@@ -69,8 +264,8 @@ namespace Tests
             profile.Inventory.Add(new MaterialReward(Config.GameHandle.Root) { material_id = "ember" });
             var ember = profile.Inventory.GetAllMaterials()[0];
 
-            // As the titan screen's enhance shortcut does: the material preselected, then the enhance button.
-            var dialog = TitanEnhanceDialog.Show(Config.Shared.GetTitanById("ares"), ember, false);
+            // As the titan browser does for a material used from the inventory: the material preselected, then the enhance button.
+            var dialog = TitanEnhanceDialog.Show(Config.Shared.GetTitanById("ares"), ember, true);
             Assert.True(dialog.EnhanceButton.Enabled);
             Assert.Same(ember, dialog.MaterialSelect.GetHolders()[0].Material);
             EngineHost.RunFrame();
@@ -84,24 +279,11 @@ namespace Tests
         }
 
         [Fact]
-        public void EvolvingRaisesRarityByOrderAndTheCollectionListsOwnedTitansFirstPerElement()
+        public void TheCollectionListsOwnedTitansFirstByLevelThenTheLockedByRarityPerElement()
         {
             var profile = Start();
-            var ares = Config.Shared.GetTitanById("ares");
             profile.Titans.SetTitanLevel("ares", 1);
             profile.Titans.SetTitanLevel("loki", 2);
-            var crystal = new EvolutionMaterialReward(Config.GameHandle.Root) { evolutionMaterial_id = "crystal" };
-            profile.Inventory.Add(crystal);
-            profile.Inventory.Add(crystal);
-
-            new GameObject("evolve").AddComponent<TitanEvolveDialog>().Evolve(ares, crystal);
-            Assert.Equal("rare", TitanUtils.GetRarity(ares).id);
-            Assert.Equal(20, TitanUtils.GetMaxLevelNumber(ares));
-            new GameObject("evolve").AddComponent<TitanEvolveDialog>().Evolve(ares, crystal);
-            Assert.Equal("epic", TitanUtils.GetRarity(ares).id);
-            Assert.Null(TitanUtils.GetNextRarity(ares));
-            Assert.False(profile.Titans.CanUpgradeTitanRarity(ares, crystal.evolutionMaterial));
-            Assert.Empty(profile.Inventory.Items);
 
             // The fire button of the collection: fire first, owned by level (loki, ares), then the locked hades.
             var prefab = RootUI.LoadUIPrefab<TitanCollectionDetailDialog>().GetComponent<TitanCollectionDetailDialog>();

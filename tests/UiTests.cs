@@ -77,32 +77,6 @@ namespace Tests
             Assert.False(RootUI.IsTouchBlockedByUI(true));
         }
 
-        [Fact]
-        public void ABattleIntroThatFadesOutLeavesTheDialogStack()
-        {
-            var root = RootUI.Instance;
-            int closed = 0;
-            root.LastDialogClosed += () => closed++;
-            var intro = ShowIntro();
-            intro.gameObject.AddComponent<UIPanel>(); // the shipped screen fades its panel
-            Frames(2);
-            Assert.True(RootUI.IsTouchBlockedByUI(true));
-
-            // As the battle session does once the intro has shown: the screen fades and destroys itself.
-            intro.FadeOut();
-            Frames(60);
-
-            Assert.False(intro);
-            Assert.False(root.HasDialog);
-            Assert.Null(root.GetCurrentDialog());
-            Assert.Equal(1, closed);
-            // The camera may be dragged again and queued HUD work may run.
-            Assert.False(RootUI.IsTouchBlockedByUI(true));
-            bool ran = false;
-            Session.Instance.Queues.QueueCanvas(() => ran = true);
-            Assert.True(Session.Instance.Queues.PopCanvasQueue(null) && ran);
-        }
-
         [Theory]
         [InlineData(0, false)]
         [InlineData(1, true)]

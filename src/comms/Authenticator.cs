@@ -51,7 +51,8 @@ namespace comms
                 {
                     Logger.WarnCh("comms", "Auth failed", resp != null ? resp.status.ToString() : "no response", resp != null ? resp.errorMessage : "");
                     AuthTicket = null;
-                    onDone(AuthResponseStatus.Failed);
+                    // No reply at all (the call timed out or the gateway refused it) is a timeout.
+                    onDone(resp == null ? AuthResponseStatus.Timeout : AuthResponseStatus.Failed);
                     return;
                 }
 

@@ -7,13 +7,14 @@ using UnityEngine;
 namespace comms
 {
 	/// <summary>
-	/// Buys a shop chest: the cost is spent locally and one chest (a Chest resource, the chest id as
-	/// event id) is bought from the server at once behind a loading transition; the server grants
-	/// the chest as a reward, which opens the chest dialog. Offline, the cost is given back.
+	/// Buys a shop chest: the cost is spent locally and the chest (its id and the shop entry's) is
+	/// bought from the server at once behind a loading transition; the server grants what is in the
+	/// chest as a reward, which opens the chest dialog. Offline, the cost is given back.
 	/// </summary>
 	public class BuyChestCommand : WolfServiceCommand
 	{
 		private string chestId;
+		private string shopChestId;
 		private Resource cost;
 
 		public BuyChestCommand() {}	// for reflection
@@ -32,19 +33,18 @@ namespace comms
 
 		private static Coroutine Start(string chestId, Resource cost, string shopId)
 		{
-			var command = new BuyChestCommand { chestId = chestId, cost = cost };
+			var command = new BuyChestCommand { chestId = chestId, shopChestId = shopId, cost = cost };
 			Analytics.TrackEvent("ig.buy", "ig_item", shopId);
 			return Session.Instance.StartCoroutine(command.BuyCoroutine());
 		}
 
 		protected override void Execute(WolfServiceReq req)
 		{
-			req.type = ReqRepType.BuyResource;
-			req.buyResource = new ReqBuyResource
+			req.buyChest = new ReqBuyChest
 			{
-				purchaseResource = new Resource { type = ResourceType.Chest, amount = 1 },
-				spendResource = cost,
-				eventId = chestId
+				chestId = chestId,
+				shopChestId = shopChestId,
+				spendResource = cost
 			};
 		}
 

@@ -4,9 +4,10 @@ using com.torvinex.wolf.config;
 namespace comms
 {
 	/// <summary>
-	/// Claims a reward the server granted (shown by RewardDialog). Stash-mode rewards (chests,
-	/// boosters) go into the inventory as they are; the others are applied to the profile at once and
-	/// consumed on the server with the claim data (for example where a rewarded building went).
+	/// Claims a reward the server granted (shown by RewardDialog), by its id. Stash-mode rewards
+	/// (chests, boosters, materials, a chest's currency) go into the inventory as they are; the others
+	/// are applied to the profile at once, and the claim carries their data (for example where a
+	/// rewarded building went). The server does the same on its side.
 	/// </summary>
 	public class ClaimRewardCommand : WolfServiceCommand
 	{
@@ -24,6 +25,7 @@ namespace comms
 
 		protected override void Execute(WolfServiceReq req)
 		{
+			req.claimReward = new ReqClaimReward { rewardId = reward.id };
 			BaseReward template = reward.rewardTemplate;
 			if (template == null)
 			{
@@ -35,8 +37,7 @@ namespace comms
 				return;
 			}
 			UserRecords.RewardResults results = profile.Records.ApplyReward(template, profile.Inventory);
-			req.type = ReqRepType.ConsumeInventory;
-			req.consumeInventory = new ReqConsumeInventory { reward = template, data = results.PopulateToTO() };
+			req.claimReward.data = results.PopulateToTO();
 		}
 	}
 }

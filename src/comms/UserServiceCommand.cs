@@ -39,11 +39,10 @@ namespace comms
 
 			public void OnNetworkResponse (NetworkResponse response)
 			{
-				// The header is validated before the payload is parsed, so a rejected gateway
-				// response never reaches OnResponse.
-				GatewayResponseValidator.Validate(response.header);
-
-				var baseResp = ProtoInput.FromBytes<BaseResp>(response.payload, null);
+				// The header is validated before the payload is parsed, so a rejected or timed-out
+				// gateway response reaches OnResponse as null, never as an empty reply.
+				var baseResp = GatewayResponseValidator.Validate(response.header) && response.payload != null
+					? ProtoInput.FromBytes<BaseResp>(response.payload, null) : null;
 
 				if (OnResponse != null) {
 					OnResponse (baseResp);

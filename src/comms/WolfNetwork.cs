@@ -614,6 +614,13 @@ namespace comms
                     // still create the network again.
                     Status = WolfNetworkStatus.Shutdown;
                     network.Disconnect();
+                    // A login that got no answer ends in the error dialog, as a batch without a
+                    // response does, rather than leaving the login waiting.
+                    if (authStatus == AuthResponseStatus.Timeout)
+                    {
+                        App.Instance.Errors.Throw(new ErrorIncident(11, null, "LOGIN TIMED OUT"));
+                        HandleError();
+                    }
                 }
             });
         }

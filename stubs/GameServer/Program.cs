@@ -32,6 +32,8 @@ namespace GameServerStub
         public PlayerTO player;
         /// <summary>Notifications for this player, handed out with its next batch.</summary>
         public readonly List<NotificationTO> pending = new List<NotificationTO>();
+        /// <summary>Server time (Unix ms) of this player's latest batch.</summary>
+        public long lastSeen;
     }
 
     internal static class Program
@@ -43,17 +45,47 @@ namespace GameServerStub
         private static readonly List<AllianceTO> alliances = new List<AllianceTO>();
         /// <summary>Every chat sent, with the alliance it went to (null for global chat).</summary>
         private static readonly List<KeyValuePair<string, NotificationTO>> chats = new List<KeyValuePair<string, NotificationTO>>();
+        /// <summary>Each alliance member's role id, by player id.</summary>
+        private static readonly Dictionary<string, string> roles = new Dictionary<string, string>();
+        /// <summary>The latest request to join of each player, by player id.</summary>
+        private static readonly Dictionary<string, AllianceMembershipRequestTO> requests = new Dictionary<string, AllianceMembershipRequestTO>();
+        /// <summary>Every offence reported: who reported, whom or which alliance, why.</summary>
+        private static readonly List<KeyValuePair<string, ReqReportOffence>> reports = new List<KeyValuePair<string, ReqReportOffence>>();
 
-        /// <summary>Arguments: [port] [Resources folder holding the baked gameconfig; the game's src/Resources if left out].</summary>
+        /// <summary>Set by --debug: every player syncs with its profile's debug flag on (the game then starts its debug console).</summary>
+        private static bool debugPlayers;
+
+        /// <summary>
+        /// Arguments: [port] [Resources folder holding the baked gameconfig; the game's src/Resources if left out], and
+        /// anywhere the settings: --debug (players' debug flag), --cms DIR (the config updates held; stubs/GameServer/cms
+        /// if left out), --log-port N (also the log endpoint, LogEndpoint.cs), --bundle-port N and --bundles DIR (also the
+        /// asset-bundle host, BundleHost.cs; the game's src/Bundles if left out).
+        /// </summary>
         private static int Main(string[] args)
         {
+            var settings = new Dictionary<string, string>();
+            var positional = new List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--debug") settings[args[i]] = "on";
+                else if (args[i].StartsWith("--") && i + 1 < args.Length) settings[args[i]] = args[++i];
+                else positional.Add(args[i]);
+            }
+            args = positional.ToArray();
+            debugPlayers = settings.ContainsKey("--debug");
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "game-server-standin");
             EngineHost.ResourcesPath = args.Length > 1 ? args[1] : FindResources();
             LogstashLogger.Instance.ServerHostname = "127.0.0.1";
+            Cms.Load(settings.ContainsKey("--cms") ? settings["--cms"] : Path.Combine(SourceFolder(), "cms"));
             int port = args.Length > 0 ? int.Parse(args[0]) : LocalPort();
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Console.WriteLine("Game server stand-in listening on 127.0.0.1:" + port);
+            if (settings.ContainsKey("--log-port")) LogEndpoint.Start(int.Parse(settings["--log-port"]));
+            if (settings.ContainsKey("--bundle-port"))
+            {
+                BundleHost.Start(int.Parse(settings["--bundle-port"]), settings.ContainsKey("--bundles") ? settings["--bundles"] : Path.Combine(EngineHost.ResourcesPath, "..", "Bundles"));
+            }
             while (true)
             {
                 var client = listener.AcceptTcpClient();
@@ -75,6 +107,12 @@ namespace GameServerStub
             return EngineHost.ResourcesPath;
         }
 
+        /// <summary>This program's source folder (stubs/GameServer).</summary>
+        private static string SourceFolder([CallerFilePath] string source = "")
+        {
+            return Path.GetDirectoryName(source);
+        }
+
         /// <summary>The port of AppConfig's "local" environment (8000 there) if its config can be built here.</summary>
         private static int LocalPort()
         {
@@ -88,7 +126,7 @@ namespace GameServerStub
             }
         }
 
-        private static long Now()
+        internal static long Now()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
@@ -189,13 +227,15 @@ namespace GameServerStub
             acc.player = new PlayerTO
             {
                 profile = new ProfileTO { clide = acc.clide, name = string.Empty, registrationTimestamp = Now() },
-                profileExtra = new ProfileExtraTO(),
+                profileExtra = new ProfileExtraTO { freeBattleStoneTopups = Config.Shared.globals.initialFreeBattleStoneTopups },
                 inventory = new InventoryTO(),
                 battleSetup = new BattleSetupTO(),
                 dailyCampaign = new DailyCampaignInfoTO(),
                 villageLayout = StartingLayout(),
                 resources = StartingResources()
             };
+            // The starting buildings' troops are owned at once, as the client's profile load unlocks them.
+            acc.player.troopLevels = Battles.StartingTroops(acc.player.villageLayout);
             accounts.Add(acc);
             Console.WriteLine("New player " + acc.clide);
             return acc;
@@ -253,11 +293,13 @@ namespace GameServerStub
                 result.errorMessage = "unknown ticket";
                 return result.ToBytes();
             }
+            acc.lastSeen = Now();
             result.responses = batch.requests.Select(req => Answer(acc, req)).ToArray();
             if (batch.requests.Any(r => r.type != com.torvinex.wolf.commands.ReqRepType.Poll))
             {
                 Console.WriteLine("  " + acc.player.profile.clide + " has " + string.Join(", ", acc.player.resources.Select(r => r.type + " " + r.amount)));
             }
+            Shop.BeforeReply(acc, batch);
             result.onlineNotifications = acc.pending.ToArray();
             acc.pending.Clear();
             return result.ToBytes();
@@ -317,7 +359,12 @@ namespace GameServerStub
                     StartHarvestClocks(layout);
                     s.player = player;
                     s.eventScore = new EventScoreTO();
+                    player.profile.debug = debugPlayers;
+                    Cms.AddVersions(s);
+                    Shop.Synced(acc);
                     break;
+                case ReqGetCMS cms:
+                    return Cms.Answer(cms, (RespGetCMS)respBody);
                 case ReqVisitPlayer v:
                     var visited = accounts.Find(a => a.clide == v.clide);
                     ((RespVisitPlayer)respBody).player = visited != null ? visited.player : null;
@@ -368,8 +415,10 @@ namespace GameServerStub
                     FinishWork(layout, fin.buildingId);
                     break;
                 case ReqPayToSkipBuilding skip:
+                    var skipped = layout.entities.FirstOrDefault(x => x.id == (uint)skip.buildingId);
+                    if (skipped == null || skipped.building == null || skipped.building.upgradeStartTime == 0) return "building " + skip.buildingId + " is not at work";
+                    if (skip.spent != null && !Pay(player, skip.spent)) return "cannot pay to skip the work of " + skipped.entityId;
                     FinishWork(layout, skip.buildingId);
-                    if (skip.spent != null) AddResource(player, skip.spent.type, -skip.spent.amount);
                     break;
                 case ReqSellBuilding sell:
                     var sold = layout.entities.FirstOrDefault(x => x.id == (uint)sell.buildingId);
@@ -407,9 +456,13 @@ namespace GameServerStub
                     acc.pending.AddRange(chats.Where(x => (x.Key == null || x.Key == allianceId) && !acc.pending.Contains(x.Value)).Select(x => x.Value));
                     break;
                 case ReqCreateAlliance ca:
+                    if (player.alliance != null) return "already in alliance " + player.alliance.name;
+                    if (string.IsNullOrEmpty(ca.name)) return "no alliance name";
+                    if (!Pay(player, Config.Shared.globals.allianceCreateCost)) return "cannot pay for an alliance";
                     var alliance = new AllianceTO { id = Guid.NewGuid().ToString(), name = ca.name, level = 1, totalLevel = 1 };
                     alliances.Add(alliance);
                     player.alliance = alliance;
+                    roles[acc.clide] = Config.Shared.globals.allianceCreatorRole_id;
                     ((RespCreateAlliance)respBody).allianceId = alliance.id;
                     ((RespCreateAlliance)respBody).alliance = alliance;
                     break;
@@ -422,45 +475,242 @@ namespace GameServerStub
                     break;
                 case ReqRequestMembership m:
                     var target = alliances.Find(a => a.id == m.allianceId);
-                    // Every request is approved at once; the player joins when it claims the place.
-                    if (target != null) acc.pending.Add(new NotificationTO
+                    var asked = (RespRequestMembership)respBody;
+                    if (target == null) { asked.status = RespRequestMembership.RequestMembershipStatus.Closed; break; }
+                    if (Members(target.id).Count() >= MaxMembers()) { asked.status = RespRequestMembership.RequestMembershipStatus.Full; break; }
+                    asked.status = RespRequestMembership.RequestMembershipStatus.Ok;
+                    // An open alliance takes the player at once; another one waits for a member who may approve joiners.
+                    bool open = target.type == AllianceMembershipType.Open;
+                    var request = new AllianceMembershipRequestTO
                     {
-                        id = Guid.NewGuid().ToString(), type = NotificationType.AllianceMembership, timestamp = Now(),
-                        membership = new AllianceMembershipRequestTO { allianceId = target.id, allianceName = target.name, clide = acc.clide,
-                            playerName = player.profile.name, status = AllianceMembershipRequestTO.AllianceMembershipStatus.Approved }
-                    });
-                    ((RespRequestMembership)respBody).status = target != null
-                        ? RespRequestMembership.RequestMembershipStatus.Ok : RespRequestMembership.RequestMembershipStatus.Closed;
+                        allianceId = target.id, allianceName = target.name, clide = acc.clide, playerName = player.profile.name, playerFlag = player.profile.flag,
+                        status = open ? AllianceMembershipRequestTO.AllianceMembershipStatus.Approved : AllianceMembershipRequestTO.AllianceMembershipStatus.Requested
+                    };
+                    requests[acc.clide] = request;
+                    if (open) acc.pending.Add(Membership(request));
+                    else AllianceNotice(target.id, Membership(request));
+                    break;
+                case ReqApproveMembership am:
+                    var approver = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
+                    if (approver == null || !approver.approveJoiner) return "not allowed to answer join requests";
+                    AllianceMembershipRequestTO waiting;
+                    if (!requests.TryGetValue(am.clide ?? string.Empty, out waiting) || waiting.allianceId != player.alliance.id
+                        || waiting.status != AllianceMembershipRequestTO.AllianceMembershipStatus.Requested)
+                    {
+                        return "no join request of " + am.clide;
+                    }
+                    waiting.status = am.approved ? AllianceMembershipRequestTO.AllianceMembershipStatus.Approved : AllianceMembershipRequestTO.AllianceMembershipStatus.Rejected;
+                    var answered = Membership(waiting);
+                    AllianceNotice(player.alliance.id, answered);
+                    var requester = accounts.Find(a => a.clide == am.clide);
+                    if (requester != null) requester.pending.Add(answered);
                     break;
                 case ReqClaimMembership cm:
+                    AllianceMembershipRequestTO approved;
                     var claimed = alliances.Find(a => a.id == cm.allianceId);
-                    if (claimed != null) player.alliance = claimed;
+                    if (claimed == null || !requests.TryGetValue(acc.clide, out approved) || approved.allianceId != claimed.id
+                        || approved.status != AllianceMembershipRequestTO.AllianceMembershipStatus.Approved)
+                    {
+                        return "no approved request to join " + cm.allianceId;
+                    }
+                    requests.Remove(acc.clide);
+                    player.alliance = claimed;
+                    roles[acc.clide] = Config.Shared.globals.allianceDefaultRole_id;
                     ((RespClaimMembership)respBody).alliance = claimed;
                     ((RespClaimMembership)respBody).eventScore = new EventScoreTO();
                     break;
                 case ReqGetAllianceMembers gm:
-                    ((RespGetAllianceMembers)respBody).members = accounts
-                        .Where(a => a.player.alliance != null && a.player.alliance.id == gm.allianceId)
-                        .Select(a => new AllianceMemberTO { clide = a.clide, name = a.player.profile.name, flag = a.player.profile.flag, honor = Honour(a.player) })
+                    ((RespGetAllianceMembers)respBody).members = Members(gm.allianceId)
+                        .Select(a => new AllianceMemberTO { clide = a.clide, name = a.player.profile.name, flag = a.player.profile.flag, honor = Honour(a.player), role_id = Role(a.clide) })
                         .ToArray();
                     break;
-                case ReqLeaveAlliance _:
+                case ReqLeaveAlliance leave:
+                    if (player.alliance == null) return "not in an alliance";
+                    var others = Members(player.alliance.id).Where(a => a != acc).ToList();
+                    if (Role(acc.clide) == Config.Shared.globals.allianceCreatorRole_id && others.Count > 0)
+                    {
+                        // The leaving creator hands the crown to the member it picked.
+                        var king = others.Find(a => a.clide == leave.newKing);
+                        if (king == null) return "no successor among the members";
+                        roles[king.clide] = Config.Shared.globals.allianceCreatorRole_id;
+                    }
+                    if (others.Count == 0) alliances.Remove(player.alliance);
                     player.alliance = null;
+                    roles.Remove(acc.clide);
+                    break;
+                case ReqKickMember kick:
+                    var kicked = player.alliance != null ? Members(player.alliance.id).FirstOrDefault(a => a.clide == kick.clide && a != acc) : null;
+                    var kickStatus = kicked != null && MayChange(acc.clide, Role(kicked.clide)) ? RespKickMember.KickStatus.Ok : RespKickMember.KickStatus.NotAllowed;
+                    ((RespKickMember)respBody).status = kickStatus;
+                    if (kickStatus != RespKickMember.KickStatus.Ok) break;
+                    kicked.player.alliance = null;
+                    roles.Remove(kicked.clide);
+                    break;
+                case ReqChangeRole cr:
+                    var changed = player.alliance != null ? Members(player.alliance.id).FirstOrDefault(a => a.clide == cr.clide && a != acc) : null;
+                    bool crown = cr.newRole == Config.Shared.globals.allianceCreatorRole_id;
+                    // The creator may hand on its own role; other changes need both roles among those the changer's role may change.
+                    bool allowed = changed != null && Config.Shared.GetAllianceRoleConfigById(cr.newRole) != null
+                        && (crown ? Role(acc.clide) == cr.newRole : MayChange(acc.clide, Role(changed.clide)) && MayChange(acc.clide, cr.newRole));
+                    ((RespChangeRole)respBody).status = allowed ? RespChangeRole.ChangeStatus.Ok : RespChangeRole.ChangeStatus.NotAllowed;
+                    if (!allowed) break;
+                    roles[changed.clide] = cr.newRole;
+                    if (crown) roles[acc.clide] = Config.Shared.globals.allianceDefaultRole_id;
+                    break;
+                case ReqSetAllianceFlag flag:
+                    var flagger = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
+                    if (flagger == null || !flagger.canChangeFlag) return "not allowed to change the alliance flag";
+                    player.alliance.flag = flag.flag;
+                    break;
+                case ReqUpdateAllianceSettings settings:
+                    var setter = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
+                    if (setter == null || !setter.canChangeSettings) return "not allowed to change the alliance settings";
+                    player.alliance.type = settings.type;
+                    player.alliance.motd = settings.motd;
+                    player.alliance.motto = settings.moto;
+                    break;
+                case ReqReportOffence report:
+                    reports.Add(new KeyValuePair<string, ReqReportOffence>(acc.clide, report));
+                    Console.WriteLine("report by " + acc.clide + ": " + report.reason + " " + (report.clide ?? report.allianceId)
+                        + (report.reportedMessage != null && report.reportedMessage.chat != null ? " for \"" + report.reportedMessage.chat.message + "\"" : string.Empty));
+                    break;
+                case ReqGetAllianceProjects gp:
+                    // No project is ever started here (contributing has no client caller), so a known alliance has none.
+                    if (!alliances.Any(a => a.id == gp.allianceId)) return "no alliance " + gp.allianceId;
+                    break;
+                case ReqOnlineStatus _:
+                    if (player.alliance == null) return "not in an alliance";
+                    // Online while its polls keep coming (the client polls every 6 s).
+                    ((RespOnlineStatus)respBody).onlineStatus = Members(player.alliance.id)
+                        .Select(a => new OnlineStatusTO { clide = a.clide, online = Now() - a.lastSeen < 30000, lastOnlineTime = a.lastSeen }).ToArray();
                     break;
                 case ReqLeaderboard l:
                     ((RespLeaderboard)respBody).leaderboard = Leaderboard(acc, l);
                     break;
-                case ReqStartPurchase _:
-                    ((RespStartPurchase)respBody).status = RespStartPurchase.StartPurchaseStatus.Failed;
+                case ReqStartPurchase sp:
+                    Shop.StartPurchase(sp, (RespStartPurchase)respBody);
                     break;
+                case ReqBuyResource br:
+                    return Shop.BuyResource(player, br);
+                case ReqBuyChest bc:
+                    return Shop.BuyChest(acc, bc);
+                case ReqConsumeInventory ci:
+                    return Shop.ConsumeInventory(acc, ci);
+                case ReqClaimReward cr:
+                    return Shop.ClaimReward(acc, cr);
+                case ReqUpgradeTitan ut:
+                    return Titans.Upgrade(player, ut);
+                case ReqEnhanceTitan et:
+                    return Titans.Enhance(player, et, (RespEnhanceTitan)respBody);
+                case ReqEvolveTitan evo:
+                    return Titans.Evolve(player, evo);
+                case ReqClaimTitanTrial ctt:
+                    return Titans.ClaimTrial(player, ctt);
+                case ReqSelectAdvisor sa:
+                    return Titans.SelectAdvisor(player, sa);
+                case ReqUpdateAdviserTitan uat:
+                    return Titans.UpdateAdviser(player, uat);
+                case ReqChangeBuilding cb:
+                    return Titans.ChangeBuildings(player, cb);
+                case ReqStartCampaignBattle scb:
+                    return Battles.StartCampaign(player, scb);
+                case ReqPayForCampaignBattle pcb:
+                    return Battles.PayForCampaign(player, pcb);
+                case ReqSaveCampaignBattle saveCampaign:
+                    return Battles.SaveCampaign(player, saveCampaign);
+                case ReqFindPlayerToAttack findPlayer:
+                    return Battles.FindPlayerToAttack(acc, accounts, findPlayer, (RespFindPlayerToAttack)respBody, Now());
+                case ReqPayForBattle payBattle:
+                    return Battles.PayForBattle(acc, payBattle);
+                case ReqSaveBattle saveBattle:
+                    return Battles.SaveBattle(acc, saveBattle, Now());
+                case ReqReconcileAttacks reconcile:
+                    return Battles.Reconcile(acc, reconcile);
+                case ReqReplay replay:
+                    return Battles.ReplayBattle(acc, replay, (RespReplay)respBody);
                 case ReqConsumePurchase _:
                     var consumed = (RespConsumePurchase)respBody;
                     consumed.result = PurchaseResult.REJECTED;
                     consumed.retry = false;
                     consumed.showError = true;
                     break;
+                case ReqUpgradeTroop utr:
+                    return PlayerWork.StartTroopUpgrade(player, utr);
+                case ReqFinishTroop ft:
+                    return PlayerWork.FinishTroopUpgrade(player, ft.troopId, null);
+                case ReqPayToSkipTroop st:
+                    return PlayerWork.FinishTroopUpgrade(player, st.troopId, st.spent ?? new Resource { type = ResourceType.Premium });
+                case ReqChargeBuilding chb:
+                    return PlayerWork.ChargeBuilding(player, chb);
+                case ReqSetBuildingMithril sbm:
+                    return PlayerWork.SetBuildingMithril(player, sbm);
+                case ReqClearBuildingMithril cbm:
+                    return PlayerWork.ClearBuildingMithril(player, cbm);
+                case ReqCompleteQuest cq:
+                    return PlayerWork.CompleteQuest(player, cq);
+                case ReqFreeTopup ftu:
+                    return PlayerWork.FreeTopup(player, ftu);
+                case ReqClaimLoginReward clr:
+                    return PlayerWork.ClaimLoginReward(acc, clr);
+                case ReqUpdateDisabledNotifications udn:
+                    PlayerWork.UpdateDisabledNotifications(acc, udn);
+                    break;
+                case ReqRedeemPromoCode rpc:
+                    PlayerWork.RedeemPromoCode(rpc, (RespRedeemPromoCode)respBody);
+                    break;
+                case ReqPoll _:
+                    // The player's pending notifications go out with every batch (Batch).
+                    break;
+                default:
+                    // LEAD (issue 17): a request this switch does no work for still gets a blank OK while the
+                    // helpers add theirs; set unknownIsError to true to answer it with an error instead.
+                    bool unknownIsError = false;
+                    if (unknownIsError) return "no work for " + (body != null ? body.GetType().Name : "a request without a body");
+                    break;
             }
             return null;
+        }
+
+        /// <summary>The players in an alliance.</summary>
+        private static IEnumerable<Account> Members(string allianceId)
+        {
+            return accounts.Where(a => a.player.alliance != null && a.player.alliance.id == allianceId);
+        }
+
+        private static long MaxMembers()
+        {
+            uint cap = Config.Shared.globals.allianceMaxMembers;
+            return cap > 0 ? cap : 50;
+        }
+
+        private static string Role(string clide)
+        {
+            string role;
+            return roles.TryGetValue(clide, out role) ? role : Config.Shared.globals.allianceDefaultRole_id;
+        }
+
+        /// <summary>Whether the player's role may change (or remove) members of the role, as its changeRoles name them.</summary>
+        private static bool MayChange(string clide, string roleId)
+        {
+            var role = Config.Shared.GetAllianceRoleConfigById(Role(clide));
+            return role != null && role.changeRoles_id.Contains(roleId);
+        }
+
+        private static NotificationTO Membership(AllianceMembershipRequestTO request)
+        {
+            return new NotificationTO
+            {
+                id = Guid.NewGuid().ToString(), type = NotificationType.AllianceMembership, timestamp = Now(),
+                membership = new AllianceMembershipRequestTO { allianceId = request.allianceId, allianceName = request.allianceName, clide = request.clide,
+                    playerName = request.playerName, playerFlag = request.playerFlag, status = request.status }
+            };
+        }
+
+        /// <summary>A notice for the alliance's chat: kept with its chat history and sent to its members.</summary>
+        private static void AllianceNotice(string allianceId, NotificationTO note)
+        {
+            chats.Add(new KeyValuePair<string, NotificationTO>(allianceId, note));
+            foreach (var member in Members(allianceId)) member.pending.Add(note);
         }
 
         private static void AllianceList(object respBody, IEnumerable<AllianceTO> found)
@@ -528,14 +778,14 @@ namespace GameServerStub
         }
 
         /// <summary>Gold the village's buildings can store, as the client's EntityOwner counts it: those not being built.</summary>
-        private static int GoldStorage(VillageLayout layout)
+        internal static int GoldStorage(VillageLayout layout)
         {
             return layout.entities.Where(x => x.building == null || x.building.upgradeStartTime == 0 || x.building.upgradeTargetId != x.entityId)
                 .Select(x => Config.Shared.GetBuildingById(x.entityId)).Where(t => t != null).Sum(t => t.goldStorage);
         }
 
         /// <summary>Adds a gain as the client's StoredResources does: gold beyond the storage is lost, unless there was already more.</summary>
-        private static void Gain(PlayerTO player, ResourceType type, int amount)
+        internal static void Gain(PlayerTO player, ResourceType type, int amount)
         {
             int old = Amount(player, type);
             int now = old + amount;
@@ -548,7 +798,7 @@ namespace GameServerStub
         }
 
         /// <summary>Takes the costs from the player, all or, when it cannot pay them, none.</summary>
-        private static bool Pay(PlayerTO player, params Resource[] costs)
+        internal static bool Pay(PlayerTO player, params Resource[] costs)
         {
             var due = costs.Where(c => c != null && c.amount > 0).ToList();
             if (due.GroupBy(c => c.type).Any(g => Amount(player, g.Key) < g.Sum(c => c.amount))) return false;
@@ -559,6 +809,8 @@ namespace GameServerStub
         private static LeaderboardDataTO Leaderboard(Account acc, ReqLeaderboard l)
         {
             var ranked = accounts.OrderByDescending(a => Honour(a.player)).ToList();
+            // A kingdom's honour is its members' own.
+            foreach (var alliance in alliances) alliance.honor = Members(alliance.id).Sum(m => Honour(m.player));
             var items = ranked.Select((a, i) => new PlayerLeaderBoardItemTO { player = a.player, position = i + 1, rewardPosition = i + 1, score = Honour(a.player) }).ToArray();
             var allianceItems = alliances.OrderByDescending(a => a.honor).Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray();
             int count = l.count > 0 ? l.count : items.Length;

@@ -8,6 +8,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>A callback kept in a list: a delegate, or a method named on a target.</summary>
+[Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
@@ -608,6 +609,12 @@ public class UISlider : UIProgressBar
         bool horizontal = fillDirection == FillDirection.LeftToRight || fillDirection == FillDirection.RightToLeft;
         float f = horizontal ? Mathf.InverseLerp(c[0].x, c[2].x, worldPos.x) : Mathf.InverseLerp(c[0].y, c[2].y, worldPos.y);
         value = fillDirection == FillDirection.RightToLeft || fillDirection == FillDirection.TopToBottom ? 1f - f : f;
+    }
+
+    /// <summary>A press on the slider moves its value to the touched point, as NGUI's slider does.</summary>
+    private void OnPress(bool pressed)
+    {
+        if (pressed && enabled) SetFromWorldPosition(UICamera.lastWorldPosition);
     }
 }
 

@@ -1,6 +1,9 @@
 // Stand-in for the JBConsole in-game debug console (JBConsole, JBLogger, JBCEmail, JBCVisibleOnPress,
 // JBPasswordEntry): plain replacement that draws nothing. The console keeps its menu entries by path;
-// Choose(path) runs an entry's callback as picking it on screen would. The logger keeps the logs.
+// Choose(path) runs an entry's callback as picking it on screen would. While the console is visible each
+// entry is a clickable object under it (JBConsole/Menu/Info, JBConsole/Menu/dev/Tutorial; JBConsole/Close
+// hides it). JBCVisibleOnPress shows it on its press pattern: the four screen corners pressed in turn,
+// clockwise from the top left. The logger keeps the logs.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -63,9 +66,45 @@ public class JBConsole : MonoBehaviour
             if (visible != value)
             {
                 visible = value;
+                ShowEntries();
                 OnVisiblityChanged?.Invoke();
             }
         }
+    }
+
+    /// <summary>While visible: a clickable object for each menu entry (by its path) and a Close button.</summary>
+    private void ShowEntries()
+    {
+        var old = transform.Find("Menu");
+        if (old != null) Destroy(old.gameObject);
+        var close = transform.Find("Close");
+        if (close != null) Destroy(close.gameObject);
+        if (!visible) return;
+        var menu = new GameObject("Menu");
+        menu.transform.parent = transform;
+        foreach (var path in Menu.Keys)
+        {
+            Transform parent = menu.transform;
+            string[] parts = path.Split('/');
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                var folder = parent.Find(parts[i]);
+                if (folder == null)
+                {
+                    folder = new GameObject(parts[i]).transform;
+                    folder.parent = parent;
+                }
+                parent = folder;
+            }
+            var entry = new GameObject(parts[parts.Length - 1]);
+            entry.transform.parent = parent;
+            entry.AddComponent<BoxCollider>();
+            entry.AddComponent<JBConsoleEntry>().Path = path;
+        }
+        var closeButton = new GameObject("Close");
+        closeButton.transform.parent = transform;
+        closeButton.AddComponent<BoxCollider>();
+        closeButton.AddComponent<JBConsoleEntry>();
     }
 
     public static JBConsole Start(bool visible = true)
@@ -99,11 +138,54 @@ public class JBConsole : MonoBehaviour
     }
 }
 
-/// <summary>Console plugin that shows the console on a press pattern; nothing to press here.</summary>
-public static class JBCVisibleOnPress
+/// <summary>A console entry on screen: clicking it runs the menu entry at Path, or hides the console when it has none.</summary>
+public class JBConsoleEntry : MonoBehaviour
+{
+    public string Path;
+
+    private void OnClick()
+    {
+        if (string.IsNullOrEmpty(Path)) JBConsole.instance.Visible = false;
+        else JBConsole.Choose(Path);
+    }
+}
+
+/// <summary>
+/// Console plugin that shows the console on a press pattern: the four corners of the screen pressed one
+/// after another, clockwise from the top left (top left, top right, bottom right, bottom left); a press
+/// anywhere else starts the pattern over.
+/// </summary>
+public class JBCVisibleOnPress : MonoBehaviour
 {
     public static bool Registered { get; private set; }
-    public static void RegisterToConsole() { Registered = true; }
+
+    /// <summary>How near a corner a press counts, as a share of the screen's smaller side.</summary>
+    private const float Corner = 0.1f;
+    private int matched;
+
+    public static void RegisterToConsole()
+    {
+        Registered = true;
+        if (JBConsole.instance && !JBConsole.instance.GetComponent<JBCVisibleOnPress>())
+        {
+            JBConsole.instance.gameObject.AddComponent<JBCVisibleOnPress>();
+        }
+    }
+
+    private void Update()
+    {
+        if (!Input.GetMouseButtonDown(0)) return;
+        float w = Screen.width, h = Screen.height, reach = Mathf.Min(w, h) * Corner;
+        var corners = new[] { new Vector2(0, h), new Vector2(w, h), new Vector2(w, 0), new Vector2(0, 0) };
+        Vector2 at = Input.mousePosition;
+        if (Vector2.Distance(at, corners[matched]) <= reach) matched++;
+        else matched = Vector2.Distance(at, corners[0]) <= reach ? 1 : 0;
+        if (matched == corners.Length)
+        {
+            matched = 0;
+            JBConsole.instance.Visible = true;
+        }
+    }
 }
 
 /// <summary>Console plugin that e-mails the logs; keeps the address and subject, sends nothing.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the OpenIAB billing plugin (OnePF, OpenIABEventManager): plain replacement that talks
-// to no store. It answers unpaid: purchases fail as cancelled, queries return no purchases and no
-// prices. Only a test's own call (OpenIAB.TestApprovePurchases / TestOwned) can set it otherwise.
+// to no store. It answers unpaid: purchases fail as billing unavailable (no store to pay), queries return no
+// purchases and no prices. Only a test's own call (OpenIAB.TestApprovePurchases / TestOwned) can set it otherwise.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,6 +55,8 @@ namespace OnePF
     public static class OpenIAB
     {
         public const int CancelledCode = -1005;
+        /// <summary>The store's answer when it cannot take a payment (Google Play's BILLING_UNAVAILABLE).</summary>
+        public const int BillingUnavailableCode = 3;
 
         /// <summary>Test hook: when true, purchaseProduct succeeds (and the purchase is owned until consumed).</summary>
         public static bool TestApprovePurchases;
@@ -88,7 +90,7 @@ namespace OnePF
         {
             if (!TestApprovePurchases)
             {
-                OpenIABEventManager.Post(() => OpenIABEventManager.purchaseFailedEvent?.Invoke(CancelledCode, "Purchase cancelled (no store)"));
+                OpenIABEventManager.Post(() => OpenIABEventManager.purchaseFailedEvent?.Invoke(BillingUnavailableCode, "Billing unavailable (no store)"));
                 return;
             }
             var purchase = new Purchase { Sku = sku, DeveloperPayload = developerPayload, OrderId = Guid.NewGuid().ToString(), Token = Guid.NewGuid().ToString(), PurchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };

@@ -2,7 +2,7 @@ using com.torvinex.logging;
 
 namespace com.torvinex.network
 {
-    /// <summary>Where and how SANetwork connects. Times are in milliseconds.</summary>
+    /// <summary>Where and how SANetwork connects. retryWaitTime is in seconds (the config's networkRetryWaitTime), connectTimeout in milliseconds.</summary>
     public class NetworkConfiguration
     {
         public string host = "localhost";

@@ -19,7 +19,7 @@ namespace com.torvinex.network
     /// ClientServerMessageHeader. A response is matched to its listener by the header's token id;
     /// a server message with an unknown token id is a push. Socket work runs on background
     /// threads; every callback is queued and delivered by Pump, which NetworkDispatcher calls each
-    /// frame. A failed connect is retried retryCount times, retryWaitTime ms apart.
+    /// frame. A failed connect is retried retryCount times, retryWaitTime seconds apart.
     /// </summary>
     public class SANetwork : INetwork
     {
@@ -102,7 +102,7 @@ namespace com.torvinex.network
         {
             for (int attempt = 0; attempt <= Math.Max(0, config.retryCount); attempt++)
             {
-                if (attempt > 0) Thread.Sleep(Math.Max(0, config.retryWaitTime));
+                if (attempt > 0) Thread.Sleep(Math.Max(0, config.retryWaitTime) * 1000);
                 if (gen != generation) return;
                 TcpClient tcp = null;
                 try

@@ -110,5 +110,7 @@ namespace com.torvinex.wolf.commands
         UpgradeTroop = 100,
         VisitPlayer = 101,
         WatchAccessoryToken = 102,
+        BuyChest = 103,
+        ClaimReward = 104,
     }
 }

@@ -11,6 +11,7 @@ namespace com.torvinex.wolf.commands
 		public ReqAttackContestNode attackContestNode;
 		public ReqAttackMe attackMe;
 		public ReqBuyBuilding buyBuilding;
+		public ReqBuyChest buyChest;
 		public ReqBuyResource buyResource;
 		public ReqChallengeToContest challengeToContest;
 		public ReqChangeBuilding changeBuilding;
@@ -18,6 +19,7 @@ namespace com.torvinex.wolf.commands
 		public ReqChargeBuilding chargeBuilding;
 		public ReqClaimLoginReward claimLoginReward;
 		public ReqClaimMembership claimMembership;
+		public ReqClaimReward claimReward;
 		public ReqClaimTitanTrial claimTitanTrial;
 		public ReqClearBuildingMithril clearBuildingMithril;
 		public ReqCompleteQuest completeQuest;
@@ -221,6 +223,8 @@ namespace com.torvinex.wolf.commands
 				case 102: upgradeTroop = (ReqUpgradeTroop)_input.ReadObject(typeof(ReqUpgradeTroop)); break;
 				case 103: visitPlayer = (ReqVisitPlayer)_input.ReadObject(typeof(ReqVisitPlayer)); break;
 				case 104: watchAccessoryToken = (ReqWatchAccessoryToken)_input.ReadObject(typeof(ReqWatchAccessoryToken)); break;
+				case 105: buyChest = (ReqBuyChest)_input.ReadObject(typeof(ReqBuyChest)); break;
+				case 106: claimReward = (ReqClaimReward)_input.ReadObject(typeof(ReqClaimReward)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -331,6 +335,8 @@ namespace com.torvinex.wolf.commands
 			_output.Write(102, upgradeTroop);
 			_output.Write(103, visitPlayer);
 			_output.Write(104, watchAccessoryToken);
+			_output.Write(105, buyChest);
+			_output.Write(106, claimReward);
 		}
 	}
 }

@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using com.torvinex.wolf.commands;
+using com.torvinex.wolf.config;
+using comms;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Commands no screen sends, called on the game's command layer online: they go out through the queue and the server stand-in keeps what they change.</summary>
+    [Collection("Engine")]
+    public class CommandLayerTests : IClassFixture<GameServerProcess>, IDisposable
+    {
+        readonly GameServerProcess server;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "command-layer-" + Guid.NewGuid().ToString("N"));
+
+        static string Resources([CallerFilePath] string source = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+        }
+
+        public CommandLayerTests(GameServerProcess server)
+        {
+            this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        void Boot()
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Resources();
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            GameServerProcess.PlayOnlineAt(server.Port);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+            Assert.True(Frames(() => TileWorld.Primary != null && WorldView.Current != null && WorldView.Current.HudUi != null
+                && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
+            Assert.Null(App.Instance.Errors.Incident);
+        }
+
+        static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
+        /// <summary>Waits until the server has answered a batch holding the types and the queue is empty again.</summary>
+        bool Answered(params string[] types)
+        {
+            return Frames(() =>
+            {
+                var fields = new System.Collections.Generic.Dictionary<string, string>();
+                Session.Instance.Network.AddLogFields(fields);
+                return !fields.ContainsKey("networkQueueLength") && Session.Instance.Network.Status == WolfNetwork.WolfNetworkStatus.Queueing
+                    && types.All(t => server.Lines.Any(l => l.StartsWith("wolfservice batch") && l.Contains(t)));
+            }, 20);
+        }
+
+        /// <summary>A static call on one of the command layer's internal command classes.</summary>
+        static object Call(string command, string method, params object[] args)
+        {
+            return typeof(WolfNetwork).Assembly.GetType("comms." + command).GetMethod(method, BindingFlags.Public | BindingFlags.Static).Invoke(null, args);
+        }
+
+        [Fact]
+        public void PublicCallsGoOutThroughTheQueueAndTheServerKeepsWhatTheyChange()
+        {
+            Boot();
+            var profile = Session.Instance.Profile;
+            var archer = Config.Shared.GetTroopById("archer");
+            var archer2 = Config.Shared.GetTroopById("archer-2");
+            var quest = Config.Shared.GetQuestById("first-quest");
+            var tower = TileWorld.Primary.Entities.Entities.Single(e => !e.IsRemoved && e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "archer-tower");
+            var mithril = Config.Shared.GetMithrilUpgradeDataById("tower-mithril");
+            Assert.Equal(1, profile.Troops.GetOwnedTroopLevel(archer.upgradePath));
+            int gold = profile.Resources.Get(ResourceType.Gold);
+            int stones = profile.Resources.Get(ResourceType.Stones);
+            int premium = profile.Resources.Get(ResourceType.Premium);
+
+            StartUpgradeTroopCommand.CreateAndEnqueue(archer2);
+            Call("FreeTopupCommand", "CreateAndEnqueue");
+            CompleteQuestCommand.CreateAndEnqueue(quest);
+            Call("SetBuildingMithrilCommand", "SetMithrilUpgrade", tower.Building, mithril, 1, null);
+            Call("UpdateDisabledNotificationsCommand", "CreateAndEnqueue", new[] { NotificationPref.NotificationPrefUnknown });
+            ClaimLoginRewardCommand.Send(ServerTime.Instance.GetCurrentTimeLong());
+            Assert.True(Answered("UpgradeTroop", "FreeTopup", "CompleteQuest", "SetBuildingMithril", "UpdateDisabledNotifications", "ClaimLoginReward"));
+            Assert.Same(archer2, profile.Troops.FindUpgradingTroop());
+            Assert.Equal(mithril, tower.Mithril.Data);
+
+            // The troop's upgrade skipped for premium, the mithril cleared, a promo code the server does not hold.
+            PayToSkipUpgradeTroopCommand.StartSequence(archer2);
+            Call("ClearBuildingMithrilCommand", "ClearMithrilUpgrade", tower.Building);
+            RespRedeemPromoCode.RedeemPromoCodeResult? promo = null;
+            Call("RedeemPromoCode", "Send", "SPRING", (Action<RespRedeemPromoCode.RedeemPromoCodeResult?>)(r => promo = r));
+            Assert.True(Answered("PayToSkipTroop", "ClearBuildingMithril", "RedeemPromoCode") && Frames(() => promo != null, 10));
+            Assert.Equal(RespRedeemPromoCode.RedeemPromoCodeResult.Invalid, promo);
+            Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            Assert.Contains(server.Lines, l => l.Contains("disabled notifications: NotificationPrefUnknown"));
+            Assert.Null(tower.Mithril.Data);
+            int shownGold = profile.Resources.Get(ResourceType.Gold);
+            int shownPremium = profile.Resources.Get(ResourceType.Premium);
+            Assert.Equal(gold - archer2.cost.amount - mithril.levels[0].costs[0].amount + 100, shownGold);
+            Assert.True(shownPremium < premium);
+            EngineHost.SendApplicationQuit();
+
+            // After a restart the Sync gives what each changed: the troop's new level, the stones, the quest, gold and premium.
+            Boot();
+            profile = Session.Instance.Profile;
+            Assert.Equal(2, profile.Troops.GetOwnedTroopLevel(archer.upgradePath));
+            Assert.Null(profile.Troops.FindUpgradingTroop());
+            Assert.Equal(stones + (int)Config.Shared.globals.stonesCap, profile.Resources.Get(ResourceType.Stones));
+            Assert.True(profile.Quests.IsCompleted(quest.id));
+            Assert.Equal(shownGold, profile.Resources.Get(ResourceType.Gold));
+            Assert.Equal(shownPremium, profile.Resources.Get(ResourceType.Premium));
+            var towerAgain = TileWorld.Primary.Entities.Entities.Single(e => e.Id == tower.Id);
+            Assert.Null(towerAgain.Mithril.Data);
+
+            // A second login reward the same day is refused.
+            ClaimLoginRewardCommand.Send(ServerTime.Instance.GetCurrentTimeLong());
+            Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused ClaimLoginReward")), 20));
+            EngineHost.SendApplicationQuit();
+        }
+    }
+}
