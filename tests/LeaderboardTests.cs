@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The leaderboard loaders filling their table as the leaderboard dialogs hold them.</summary>
+    /// <summary>The leaderboard loaders filling their table as the shipped points event dialog holds them.</summary>
     [Collection("Engine")]
     public class LeaderboardTests : System.IDisposable
     {
