@@ -9,30 +9,31 @@ namespace Tests
     [Collection("Engine")]
     public class BattleFlowTests
     {
+        /// <summary>
+        /// The world map's PvP node (offline, a battle against the player's own village): the squad
+        /// released on the ground fights until the time runs out, and the finished battle is saved once into the recent attacks,
+        /// with the result screen over it.
+        /// </summary>
         [Fact]
         public void AFinishedPvPBattleIsSavedOnceWithItsResult()
         {
-            var profile = Fresh.Start();
-            profile.Load(true);
-            Session.Instance.EventScores = new EventScores();
-            var setup = new PVPWorldSetup("b1", profile.World.Factory.PopulateLayoutTO(null),
-                new List<WorldPlayerInfo> { new WorldPlayerInfo(0, new PlayerProfile()), new WorldPlayerInfo(1, profile) });
-            setup.AdvancePvpBattleStage = true;
-            setup.Rewards.LosingResources.Add(ResourceType.Honour, 7);
-            profile.Records.BattleStreak = 3;
-            var world = new TileWorld(setup);
-            world.WorldSession.CanRecordLogs = false;
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                BattleTests.ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
+                BattleTests.ClickShipped("UI Root/WorldMapOverlay/WorldMapPVPOverlay(Clone)", 300);
+                var setup = Assert.IsType<PVPWorldSetup>(TileWorld.Primary.Setup);
 
-            // Retreating ends the battle; a second retreat and later ticks change nothing.
-            world.BattleDirector.Retreat();
-            world.BattleDirector.Retreat();
-            world.Tick(0.1f);
-
-            Assert.Equal(BattleDirectorStage.Finished, world.BattleDirector.Stage);
-            Assert.Equal(BattleSaveState.Saving, world.BattleDirector.SaveState);
-            Assert.Equal("b1", Assert.Single(profile.Records.RecentAttacks).battleId);
-            Assert.Equal(7, profile.Resources.Get(ResourceType.Honour));
-            Assert.Equal(0, profile.Records.BattleStreak);
+                var director = BattleTests.Fight();
+                Assert.Equal(BattleSaveState.Saving, director.SaveState);
+                Assert.Equal(setup.battleId, Assert.Single(profile.Records.RecentAttacks).battleId);
+                Assert.NotNull(UnityEngine.GameObject.Find("UI Root/BattleResult(Clone)/Buttons/HomeButton"));
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Tests
             TileWorld.Primary = null;
         }
 
-        static void ClickShipped(string path, int frames)
+        internal static void ClickShipped(string path, int frames)
         {
             GameObject button = GameObject.Find(path);
             Assert.NotNull(button);
@@ -23,10 +23,16 @@ namespace Tests
             EngineHost.Run(frames);
         }
 
-        /// <summary>From the campaign map's selected level: its battle button, the troop selector's first tile, then the squad pressed on its button and released on the ground; runs to the battle's end.</summary>
+        /// <summary>From the campaign map's selected level: its battle button, then the fight.</summary>
         static BattleDirector FightSelectedLevel()
         {
             ClickShipped("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/BattleButton", 240);
+            return Fight();
+        }
+
+        /// <summary>Once the battle is loaded: the troop selector's first tile, then the squad pressed on its button and released on the ground; runs to the battle's end.</summary>
+        internal static BattleDirector Fight()
+        {
             // The intro has played its animation and faded out: the HUD is up and the ground takes touches.
             Assert.Null(Object.FindObjectOfType<BattleIntroScreen>());
             Assert.False(RootUI.IsTouchBlockedByUI(true));
@@ -36,15 +42,7 @@ namespace Tests
             ClickShipped("UI Root/BattleSetupTroopSelector(Clone)/ConfirmButton", 20);
             Assert.Equal("archer", Assert.Single(TileWorld.Primary.Setup.SquadsGiven).PortalTroop.id);
 
-            GameObject squadButton = GameObject.Find("UI Root/BattleHud(Clone)/SquadsBar/DeployTroopButton(Clone)");
-            Assert.NotNull(squadButton);
-            Vector3 ground = WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(new Vector3(10f, 10f, 0f)));
-            UICamera.Press(squadButton, true);
-            UICamera.hoveredObject = UICamera.Raycast(ground) ? UICamera.hoveredObject : null;
-            Input.Press(ground);
-            EngineHost.Run(3);
-            UICamera.Press(squadButton, false);
-            Input.Release();
+            Release("UI Root/BattleHud(Clone)/SquadsBar/DeployTroopButton(Clone)", new Vector3(10f, 10f, 0f));
             var director = TileWorld.Primary.BattleDirector;
             for (int i = 0; i < 100 && director.Stage != BattleDirectorStage.Finished; i++)
                 EngineHost.Run(30);
@@ -54,7 +52,64 @@ namespace Tests
             return director;
         }
 
-        static string Label(string path)
+        /// <summary>As a finger does: presses the HUD's deploy button and lifts over the tile's point on the ground.</summary>
+        static void Release(string buttonPath, Vector3 tile)
+        {
+            GameObject button = GameObject.Find(buttonPath);
+            Assert.NotNull(button);
+            Vector3 ground = WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(tile));
+            UICamera.Press(button, true);
+            UICamera.hoveredObject = UICamera.Raycast(ground) ? UICamera.hoveredObject : null;
+            Input.Press(ground);
+            EngineHost.Run(3);
+            UICamera.Press(button, false);
+            Input.Release();
+        }
+
+        /// <summary>
+        /// The titan's spell from the spells bar, released on the gold mine: refused while the titan lacks its mana, cast once
+        /// the fallen castle has given mana, and the blast wears the mine down.
+        /// </summary>
+        [Fact]
+        public void TheTitansSpellIsCastOnTheGroundOnceTheTitanHasItsMana()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
+                ClickShipped("UI Root/WorldMapOverlay/WorldMapCampaignOverlay(Clone)", 60);
+                ClickShipped("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/BattleButton", 240);
+                ClickShipped("UI Root/BattleHud(Clone)/ChangeTroopsButton", 10);
+                ClickShipped("UI Root/BattleSetupTroopSelector(Clone)/Troops/TroopSelectorDraggableTroop(Clone)", 5);
+                ClickShipped("UI Root/BattleSetupTroopSelector(Clone)/ConfirmButton", 20);
+                Release("UI Root/BattleHud(Clone)/SquadsBar/DeployTroopButton(Clone)", new Vector3(10f, 10f, 0f));
+                var world = TileWorld.Primary;
+                var mine = world.Entities.Entities.Single(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "gold-mine");
+                const string spell = "UI Root/BattleHud(Clone)/SpellsBar/DynamicElements/DeploySpellButton(Clone)";
+                Assert.Equal("2/10", Label("UI Root/BattleHud(Clone)/SpellsBar/ManaAmount"));
+
+                Release(spell, new Vector3(27.5f, 21.5f, 0f));
+                EngineHost.Run(5);
+                Assert.Equal(2, world.AttackerState.Mana);
+                Assert.Equal(mine.Status.MaxHealth, mine.Status.Health);
+
+                var castle = world.Entities.Entities.Single(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "castle");
+                for (int i = 0; i < 100 && !castle.Status.Dead; i++)
+                    EngineHost.Run(10);
+                Assert.Equal(4, world.AttackerState.Mana);
+                float before = mine.Status.Health;
+                Release(spell, new Vector3(27.5f, 21.5f, 0f));
+                EngineHost.Run(2);
+                Assert.Equal(1, world.AttackerState.Mana);
+                Assert.True(mine.Status.Dead || mine.Status.Health <= before - 300f);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
+        internal static string Label(string path)
         {
             GameObject label = GameObject.Find(path);
             Assert.NotNull(label);

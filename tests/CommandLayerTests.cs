@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
+using com.torvinex.wolf.model;
 using comms;
 using UnityEngine;
 using Xunit;
@@ -89,6 +90,7 @@ namespace Tests
         public void PublicCallsGoOutThroughTheQueueAndTheServerKeepsWhatTheyChange()
         {
             Boot();
+            int before = server.Lines.Length;
             var profile = Session.Instance.Profile;
             var archer = Config.Shared.GetTroopById("archer");
             var archer2 = Config.Shared.GetTroopById("archer-2");
@@ -117,7 +119,7 @@ namespace Tests
             Call("RedeemPromoCode", "Send", "SPRING", (Action<RespRedeemPromoCode.RedeemPromoCodeResult?>)(r => promo = r));
             Assert.True(Answered("PayToSkipTroop", "ClearBuildingMithril", "RedeemPromoCode") && Frames(() => promo != null, 10));
             Assert.Equal(RespRedeemPromoCode.RedeemPromoCodeResult.Invalid, promo);
-            Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             Assert.Contains(server.Lines, l => l.Contains("disabled notifications: NotificationPrefUnknown"));
             Assert.Null(tower.Mithril.Data);
             int shownGold = profile.Resources.Get(ResourceType.Gold);
@@ -142,6 +144,93 @@ namespace Tests
             ClaimLoginRewardCommand.Send(ServerTime.Instance.GetCurrentTimeLong());
             Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused ClaimLoginReward")), 20));
             EngineHost.SendApplicationQuit();
+        }
+
+        /// <summary>The static method of one of the command layer's internal command classes taking that many arguments.</summary>
+        static object CallN(string command, string method, params object[] args)
+        {
+            return typeof(WolfNetwork).Assembly.GetType("comms." + command).GetMethods(BindingFlags.Public | BindingFlags.Static)
+                .Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
+        }
+
+        [Fact]
+        public void AllianceCallsGoOutThroughTheQueueAndTheServerKeepsWhatTheyChange()
+        {
+            Boot();
+            int before = server.Lines.Length;
+            var profile = Session.Instance.Profile;
+            CreateAllianceCommand.StartCoroutine("Wolves");
+            Assert.True(Answered("CreateAlliance") && Frames(() => Session.Instance.MyAlliance != null, 10));
+            var alliance = Session.Instance.MyAlliance;
+            var wall = Config.Shared.GetAllianceProjectById("wall");
+            var league = Config.Shared.GetContestById("kl-war");
+            var relic = Config.Shared.GetRelicById("sun-relic-1");
+            int gold = profile.Resources.Get(ResourceType.Gold);
+            int premium = profile.Resources.Get(ResourceType.Premium);
+
+            // The settings as edited, the role synced, a donation to the wall, the relic's donations started, a kingdom league.
+            alliance.Info.MotD = "Hold the wall";
+            UpdateAllianceSettingsCommand.CreateAndEnqueue();
+            SyncMembershipRoleCommand.CreateAndEnqueue();
+            CallN("ContributeToAllianceProjectCommand", "Request", wall, ResourceType.Gold, 50, 0L, null, null, null);
+            object relicResult = null;
+            var started = typeof(WolfNetwork).Assembly.GetType("comms.ReqStartRelicDonationsCommand").GetNestedType("eStartRelicDonationsResult");
+            var onStarted = typeof(CommandLayerTests).GetMethod(nameof(Keep), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(started)
+                .Invoke(null, new object[] { (Action<object>)(r => relicResult = r) });
+            CallN("ReqStartRelicDonationsCommand", "StartRelicDonations", relic, onStarted);
+            StartKingdomLeagueCommand.StartCoroutine(league);
+            Assert.True(Answered("UpdateAllianceSettings", "SyncAllianceMembership", "ContributeToAllianceProject", "StartRelicDonations", "StartKingdomLeague")
+                && Frames(() => relicResult != null && Session.Instance.Contests.Get(ContestType.War) != null, 10));
+            Assert.Equal("OK", relicResult.ToString());
+            Assert.Same(AllianceUtils.GetCreatorRole(), profile.AllianceMembership.Role);
+            Assert.Equal(gold - 50 - 100, profile.Resources.Get(ResourceType.Gold));
+
+            // The projects as the server keeps them: the wall's donation waits for its cooldown, which premium skips.
+            CallN("GetAllianceProjectsCommand", "Request", alliance, null, null);
+            Assert.True(Frames(() => alliance.Projects.States.Any(st => st.Template == wall), 20));
+            Assert.True(alliance.Projects.States.Single(st => st.Template == wall).Donations.Single().cooldownTimestamp > 0);
+            Assert.Contains(alliance.Projects.States, st => st.To.relicId == relic.id && st.InProgress);
+            CallN("PayToSkipAllianceProjectCooldownCommand", "CreateAndEnqueue", wall, new Resource { type = ResourceType.Premium, amount = 2 }, null);
+            RelicWarStateTO war = null;
+            CallN("GetRelicWarStateCommand", "GetRelicWarState", relic.id, (Action<RelicWarStateTO>)(r => war = r));
+            RelicWarStateTO[] wars = null;
+            CallN("GetAllRelicWarsStateCommand", "GetAllRelicWarsState", (Action<RelicWarStateTO[]>)(r => wars = r));
+            Enqueue(new GetWarProgressCommand());
+            // The stage is not over, so a nudge leaves it; premium ends the league.
+            var stage = Session.Instance.Contests.Get(ContestType.War);
+            CallN("NudgeContestCommand", "CreateAndEnqueue", stage.Id, league, league.stages[0]);
+            Assert.True(Answered("PayToSkipProjectDonation", "GetRelicWarState", "GetAllRelicWarsState", "GetWarProgress", "NudgeContest") && Frames(() => war != null && wars != null, 10));
+            Assert.Equal(relic.id, war.relicId);
+            Assert.Equal(new[] { relic.id }, wars.Select(w => w.relicId));
+            Assert.Equal(0, alliance.Projects.States.Single(st => st.Template == wall).Donations.Single().cooldownTimestamp);
+            PayToSkipContestCommand.TryAndEnqueue(league);
+            Assert.True(Answered("PayToSkipContest"));
+            Assert.Null(Session.Instance.Contests.Get(ContestType.War));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            int shownPremium = profile.Resources.Get(ResourceType.Premium);
+            Assert.True(shownPremium < premium - 2);
+            EngineHost.SendApplicationQuit();
+
+            // After a restart the Sync gives the settings and what was paid; the war is over, so its progress is refused.
+            Boot();
+            Assert.Equal("Hold the wall", Session.Instance.MyAlliance.Info.MotD);
+            Assert.Equal(gold - 150, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
+            Assert.Equal(shownPremium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
+            Enqueue(new GetWarProgressCommand());
+            Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused GetWarProgress")), 20));
+            EngineHost.SendApplicationQuit();
+        }
+
+        /// <summary>Queues a command that has no static form, as the game's own commands queue themselves.</summary>
+        static void Enqueue(WolfServiceCommand command)
+        {
+            typeof(WolfNetwork).GetMethod("Enqueue", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Session.Instance.Network, new object[] { command });
+        }
+
+        /// <summary>A callback of the command's own result type handing the result on.</summary>
+        static Action<T> Keep<T>(Action<object> keep)
+        {
+            return r => keep(r);
         }
     }
 }

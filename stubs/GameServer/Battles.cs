@@ -79,7 +79,7 @@ namespace GameServerStub
 
         private static readonly Dictionary<string, Pending> battles = new Dictionary<string, Pending>();
 
-        /// <summary>Another player to attack: the one seen last; its village and the gold the PvP config lets be raided from what it holds.</summary>
+        /// <summary>Another player to attack: the one seen last; its village, the gold the PvP config lets be raided from what it holds, and the chest a win reaching the next streak stage gives.</summary>
         internal static string FindPlayerToAttack(Account acc, IEnumerable<Account> accounts, ReqFindPlayerToAttack find, RespFindPlayerToAttack resp, long now)
         {
             var defender = accounts.Where(a => a != acc && a.player.villageLayout != null && a.player.villageLayout.entities.Length > 0)
@@ -99,7 +99,8 @@ namespace GameServerStub
                 villageSnapshotTimestamp = now,
                 raidable = ResourceDistributionUtils.CreateDistributedRaidable(defender.player.villageLayout, raidable),
                 winResources = pvp != null && pvp.platinumReward > 0 ? new[] { new Resource { type = ResourceType.Platinum, amount = pvp.platinumReward } } : new Resource[0],
-                chestsWon = pvp != null && !string.IsNullOrEmpty(pvp.chest_id) && pvp.battleStage == stage + 1 ? new[] { pvp.chest_id } : new string[0],
+                chestsWon = Config.Shared.pvpBattleConfig.Where(c => c.castleLevel == CastleLevel(acc.player.villageLayout) && c.battleStage == stage + 1 && !string.IsNullOrEmpty(c.chest_id))
+                    .Select(c => c.chest_id).Take(1).ToArray(),
             };
             battles[battle.battleId] = new Pending { attacker = acc, defender = defender, battle = battle };
             resp.playerToAttack = battle;
@@ -124,7 +125,7 @@ namespace GameServerStub
 
         /// <summary>
         /// The PvP battle replayed on the defender's village as it was handed out: the attacker gets the gold raided and
-        /// the win rewards; the defender is told of the battle (its raided gold, taken when its client reconciles it).
+        /// the win rewards and chest; the defender is told of the battle (its raided gold, taken when its client reconciles it).
         /// </summary>
         internal static string SaveBattle(Account acc, ReqSaveBattle save, long now)
         {
@@ -142,6 +143,8 @@ namespace GameServerStub
             if (director.AttackerWon)
             {
                 foreach (var reward in pending.battle.winResources) Program.Gain(acc.player, reward.type, reward.amount);
+                // The chest the win's streak reaches is opened for the attacker, its reward sent as a notification.
+                foreach (var chest in pending.battle.chestsWon) Shop.Open(acc, chest, null);
             }
             result.attackerWon = director.AttackerWon;
             result.destruction = director.GetDestructionDonePercent();
@@ -150,6 +153,14 @@ namespace GameServerStub
             pending.result = result;
             pending.defender.pending.Add(new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.BattleResult, timestamp = now, battleResult = result.DeepCopy() });
             return null;
+        }
+
+        /// <summary>Battles fought against the player while it was away reach it with its sync, as missed notifications.</summary>
+        internal static void Synced(Account acc, RespSync sync)
+        {
+            var missed = acc.pending.Where(n => n.type == NotificationType.BattleResult).ToList();
+            sync.missedNotifications = sync.missedNotifications.Concat(missed).ToArray();
+            acc.pending.RemoveAll(missed.Contains);
         }
 
         /// <summary>The defender's client applied its defences: the raided gold leaves its store.</summary>

@@ -362,6 +362,7 @@ namespace GameServerStub
                     player.profile.debug = debugPlayers;
                     Cms.AddVersions(s);
                     Shop.Synced(acc);
+                    Battles.Synced(acc, s);
                     break;
                 case ReqGetCMS cms:
                     return Cms.Answer(cms, (RespGetCMS)respBody);
@@ -575,8 +576,8 @@ namespace GameServerStub
                         + (report.reportedMessage != null && report.reportedMessage.chat != null ? " for \"" + report.reportedMessage.chat.message + "\"" : string.Empty));
                     break;
                 case ReqGetAllianceProjects gp:
-                    // No project is ever started here (contributing has no client caller), so a known alliance has none.
                     if (!alliances.Any(a => a.id == gp.allianceId)) return "no alliance " + gp.allianceId;
+                    ((RespGetAllianceProjects)respBody).projects = AllianceWork.Projects(gp.allianceId);
                     break;
                 case ReqOnlineStatus _:
                     if (player.alliance == null) return "not in an alliance";
@@ -657,6 +658,69 @@ namespace GameServerStub
                     break;
                 case ReqRedeemPromoCode rpc:
                     PlayerWork.RedeemPromoCode(rpc, (RespRedeemPromoCode)respBody);
+                    break;
+                case ReqLatencyReport lr:
+                    return PlayerSettingsWork.LatencyReport(acc, lr);
+                case ReqRegisterDevice rd:
+                    return PlayerSettingsWork.RegisterDevice(acc, rd);
+                case ReqUpdateSwitches us:
+                    return PlayerSettingsWork.UpdateSwitches(acc, us);
+                case ReqSetInAppPurchaseTimelines siap:
+                    return PlayerSettingsWork.SetInAppPurchaseTimelines(acc, siap);
+                case ReqUpdatePushNotificationTimes upn:
+                    PlayerSettingsWork.UpdatePushNotificationTimes(acc, upn);
+                    break;
+                case ReqUpdateRateGame urg:
+                    PlayerSettingsWork.UpdateRateGame(acc, urg);
+                    break;
+                case ReqUpdateRoosters ur:
+                    return PlayerSettingsWork.UpdateRoosters(acc, ur);
+                case ReqUpdateFriends uf:
+                    PlayerSettingsWork.UpdateFriends(acc, accounts, uf, (RespUpdateFriends)respBody);
+                    break;
+                case ReqHarvestTavern ht:
+                    return PlayerSettingsWork.HarvestTavern(acc, accounts, ht);
+                case ReqWatchAccessoryToken _:
+                    PlayerSettingsWork.WatchAccessoryToken(acc, (RespWatchAccessoryToken)respBody);
+                    break;
+                case ReqGetPossibleRewards gpr:
+                    return PlayerSettingsWork.GetPossibleRewards(gpr, (RespGetPossibleRewards)respBody);
+                case ReqSyncAllianceMembership _:
+                    AllianceWork.SyncMembership(acc, Role(acc.clide), (RespSyncAllianceMembership)respBody);
+                    break;
+                case ReqContributeToAllianceProject cap:
+                    return AllianceWork.Contribute(acc, cap, Now());
+                case ReqPayToSkipProjectDonation spd:
+                    return AllianceWork.PayToSkipDonationCooldown(acc, spd, Now());
+                case ReqStartRelicDonations srd:
+                    return AllianceWork.StartRelicDonations(acc, srd, (RespStartRelicDonations)respBody);
+                case ReqGetRelicWarState grw:
+                    ((RespGetRelicWarState)respBody).relic = AllianceWork.RelicWar(grw.relicId);
+                    if (((RespGetRelicWarState)respBody).relic == null) return "no relic " + grw.relicId;
+                    break;
+                case ReqGetAllRelicWarsState _:
+                    ((RespGetAllRelicWarsState)respBody).relics = AllianceWork.RelicWars();
+                    break;
+                case ReqStartKingdomLeague skl:
+                    return AllianceWork.StartKingdomLeague(acc, skl, (RespStartKingdomLeague)respBody, Now());
+                case ReqChallengeToContest ctc:
+                    return AllianceWork.Challenge(acc, alliances, ctc, (RespChallengeToContest)respBody, Now());
+                case ReqNudgeContest nc:
+                    return AllianceWork.Nudge(acc, nc, Now());
+                case ReqPayToSkipContest psc:
+                    return AllianceWork.PayToSkipContest(acc, psc);
+                case ReqGetWarProgress _:
+                    return AllianceWork.WarProgress(acc);
+                case ReqRequestTroopDonation rtd:
+                    return AllianceWork.RequestTroops(acc, player.alliance != null ? Members(player.alliance.id) : new Account[0], rtd, Now());
+                case ReqDonateTroop dt:
+                    return AllianceWork.DonateTroop(acc, player.alliance != null ? Members(player.alliance.id) : new Account[0], dt, (RespDonateTroop)respBody, Now());
+                case ReqFetchVillageLayout fvl:
+                    // The layout goes nowhere (the response has no field for it): a known player's is answered OK.
+                    if (!accounts.Any(a => a.clide == fvl.clide)) return "no player " + fvl.clide;
+                    break;
+                case ReqLeaderboardItemDetail lid:
+                    if (!alliances.Any(a => a.id == lid.allianceId)) return "no alliance " + lid.allianceId;
                     break;
                 case ReqPoll _:
                     // The player's pending notifications go out with every batch (Batch).

@@ -127,7 +127,7 @@ namespace GameServerStub
         }
 
         /// <summary>Grants one of the chest's contents, in turn by kind (titan, material, gold, evolution material).</summary>
-        private static void Open(Account acc, string chestId, string shopChestId)
+        internal static void Open(Account acc, string chestId, string shopChestId)
         {
             var state = Of(acc);
             var kinds = Kinds(chestId, shopChestId);
@@ -150,7 +150,7 @@ namespace GameServerStub
             return new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.Reward, timestamp = Program.Now(), reward = reward };
         }
 
-        private static List<BaseReward> Contents(string chestId, string shopChestId)
+        internal static List<BaseReward> Contents(string chestId, string shopChestId)
         {
             return Kinds(chestId, shopChestId).SelectMany(k => k).ToList();
         }
