@@ -722,6 +722,13 @@ namespace GameServerStub
                 case ReqLeaderboardItemDetail lid:
                     if (!alliances.Any(a => a.id == lid.allianceId)) return "no alliance " + lid.allianceId;
                     break;
+                case ReqLeaderboardDashboard _:
+                    // The dashboard's answer has no body the client reads; the player is the ticket's.
+                    break;
+                case ReqLeaderboardEventRewardData rd:
+                    // Rewards of a points event the live config holds; the config names no leaderboard event rewards.
+                    if (Config.LiveConfig == null || Config.LiveConfig.GetPointsEventById(rd.pointsEventId) == null) return "no points event " + rd.pointsEventId;
+                    break;
                 case ReqPoll _:
                     // The player's pending notifications go out with every batch (Batch).
                     break;
