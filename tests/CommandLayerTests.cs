@@ -40,10 +40,11 @@ namespace Tests
             if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
-        void Boot()
+        /// <summary>Starts the game online; a data folder of its own is another player.</summary>
+        void Boot(string data = null)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = dataPath;
+            EngineHost.DataPath = data ?? dataPath;
             EngineHost.ResourcesPath = Resources();
             AppConfig.ASSET_BUNDLES = false;
             Config.GameHandle.Set(Config.SharedBaked);
@@ -135,7 +136,8 @@ namespace Tests
             Assert.Null(profile.Troops.FindUpgradingTroop());
             Assert.Equal(stones + (int)Config.Shared.globals.stonesCap, profile.Resources.Get(ResourceType.Stones));
             Assert.True(profile.Quests.IsCompleted(quest.id));
-            Assert.Equal(shownGold, profile.Resources.Get(ResourceType.Gold));
+            // The server credited the login reward's first day (100 gold), which the client learns from the Sync.
+            Assert.Equal(shownGold + 100, profile.Resources.Get(ResourceType.Gold));
             Assert.Equal(shownPremium, profile.Resources.Get(ResourceType.Premium));
             var towerAgain = TileWorld.Primary.Entities.Entities.Single(e => e.Id == tower.Id);
             Assert.Null(towerAgain.Mithril.Data);
@@ -218,6 +220,81 @@ namespace Tests
             Assert.Equal(shownPremium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
             Enqueue(new GetWarProgressCommand());
             Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused GetWarProgress")), 20));
+            EngineHost.SendApplicationQuit();
+        }
+
+        /// <summary>Waits until the alliance's members are loaded as the server lists them.</summary>
+        AllianceMembers Members()
+        {
+            bool loaded = false;
+            Session.Instance.MyAlliance.Members.Load(() => loaded = true, null, -1);
+            Assert.True(Frames(() => loaded, 20));
+            return Session.Instance.MyAlliance.Members;
+        }
+
+        [Fact]
+        public void RoleKickAndChallengeCallsChangeWhatEachPlayerFindsOnItsNextBoot()
+        {
+            string founder = Path.Combine(dataPath, "founder"), joiner = Path.Combine(dataPath, "joiner");
+            var king = AllianceUtils.GetCreatorRole();
+            var member = AllianceUtils.GetDefaultRole();
+            Boot(founder);
+            int before = server.Lines.Length;
+            CreateAllianceCommand.StartCoroutine("Ravens");
+            Assert.True(Answered("CreateAlliance") && Frames(() => Session.Instance.MyAlliance != null, 10));
+            string ravens = Session.Instance.MyAlliance.Id;
+            string founderClide = Session.Instance.Profile.Clide;
+            EngineHost.SendApplicationQuit();
+
+            // A second player finds the open alliance by name and joins it.
+            Boot(joiner);
+            WolfServiceResp found = null;
+            SearchAllianceCommand.Request("Ravens", r => found = r, null);
+            Assert.True(Frames(() => found != null, 20));
+            RequestJoinAllianceCommand.StartCoroutine(Session.Instance.Alliances.PopulateFromTO(found.leaderboard.leaderboard.allianceItems.Single().alliance, true));
+            Assert.True(Answered("RequestMembership", "ClaimMembership") && Frames(() => Session.Instance.MyAlliance != null, 10));
+            Assert.Equal(ravens, Session.Instance.MyAlliance.Id);
+            string joinerClide = Session.Instance.Profile.Clide;
+            EngineHost.SendApplicationQuit();
+
+            // The founder hands the crown to the joiner and becomes a member.
+            Boot(founder);
+            ChangeAllianceRoleCommand.StartCoroutine(Members().Find(joinerClide), king);
+            Assert.True(Answered("ChangeRole") && Frames(() => !Transition.Transitioning, 10));
+            Assert.Same(member, Session.Instance.Profile.AllianceMembership.Role);
+            EngineHost.SendApplicationQuit();
+
+            // After a restart the member list gives the joiner as king, who kicks the founder.
+            Boot(joiner);
+            var members = Members();
+            Assert.Same(king, members.Find(joinerClide).Role);
+            Assert.Same(member, members.Find(founderClide).Role);
+            KickAllianceMemberCommand.CreateAndEnqueue(members.Find(founderClide));
+            Assert.True(Answered("KickMember"));
+            EngineHost.SendApplicationQuit();
+
+            // The kicked founder boots without an alliance, founds another and challenges the first; a second challenge finds it in a contest.
+            Boot(founder);
+            Assert.Null(Session.Instance.MyAlliance);
+            CreateAllianceCommand.StartCoroutine("Crows");
+            Assert.True(Frames(() => Session.Instance.MyAlliance != null, 20));
+            var league = Config.Shared.GetContestById("kl-war");
+            ChallengeToContestCommand.StartCoroutine(ravens, league);
+            Assert.True(Answered("ChallengeToContest") && Frames(() => server.Lines.Any(l => l.Contains("Crows challenges Ravens to kl-war")), 10));
+            ChallengeToContestCommand.StartCoroutine(ravens, league);
+            Assert.True(Frames(() => RootUI.Instance.GetCurrentDialog() is BasicDialog d
+                && d.Data.Body == Lang.Tran("challenge-alliance-already-in-contest", "Alliance is already in a contest"), 20));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            EngineHost.SendApplicationQuit();
+
+            // Both alliances are in the contest on their members' next boot.
+            Boot(founder);
+            var contest = Session.Instance.Contests.Get(ContestType.War);
+            Assert.Same(league, contest.ContestTemplate);
+            EngineHost.SendApplicationQuit();
+            Boot(joiner);
+            Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
+            File.WriteAllLines("/tmp/cmds3-serverlines.txt", server.Lines.Skip(before));
             EngineHost.SendApplicationQuit();
         }
 

@@ -107,7 +107,7 @@ namespace GameServerStub
             return Config.Shared.relics.Select(r => RelicWar(r.id)).ToArray();
         }
 
-        private static ContestTO NewContest(ContestTemplate template, long now)
+        internal static ContestTO NewContest(ContestTemplate template, long now)
         {
             var stage = template.stages.First();
             var seconds = stage.envDurationSeconds.FirstOrDefault();
@@ -131,6 +131,13 @@ namespace GameServerStub
             return null;
         }
 
+        /// <summary>The running contest of the player's alliance goes out with its Sync, which the client's contests are rebuilt from.</summary>
+        internal static void Synced(Account acc, RespSync sync)
+        {
+            ContestTO running;
+            if (acc.player.alliance != null && contests.TryGetValue(acc.player.alliance.id, out running)) sync.contest = sync.contest.Concat(new[] { running }).ToArray();
+        }
+
         /// <summary>The two alliances share a new contest, unless either is in one.</summary>
         internal static string Challenge(Account acc, IEnumerable<AllianceTO> alliances, ReqChallengeToContest c, RespChallengeToContest resp, long now)
         {
@@ -152,6 +159,13 @@ namespace GameServerStub
         {
             ContestTO running;
             return acc.player.alliance != null && contests.TryGetValue(acc.player.alliance.id, out running) && running.id == contestId ? running : null;
+        }
+
+        /// <summary>The other alliances in the player's running contest of that id, or null when it has none.</summary>
+        internal static string[] Opponents(Account acc, string contestId)
+        {
+            var running = Running(acc, contestId);
+            return running == null ? null : contests.Where(p => p.Value == running && p.Key != acc.player.alliance.id).Select(p => p.Key).ToArray();
         }
 
         /// <summary>A contest whose stage is over moves to its next stage, or ends after its last.</summary>

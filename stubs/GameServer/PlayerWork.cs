@@ -19,6 +19,7 @@ namespace GameServerStub
         private static readonly Dictionary<Account, NotificationPref[]> disabledNotifications = new Dictionary<Account, NotificationPref[]>();
         /// <summary>The day (Unix days) of each player's last login reward claim.</summary>
         private static readonly Dictionary<Account, long> loginRewardDays = new Dictionary<Account, long>();
+        private static readonly Dictionary<Account, int> loginRewardsClaimed = new Dictionary<Account, int>();
 
         /// <summary>
         /// The level of the path the player owns: its recorded level, else the level a finished building of its village provides,
@@ -145,13 +146,25 @@ namespace GameServerStub
             return null;
         }
 
-        /// <summary>One claim a day (UTC), by the claim time the client sends and never past this clock.</summary>
+        /// <summary>
+        /// One claim a day (UTC), by the claim time the client sends and never past this clock; each claim credits the next
+        /// day's currency reward of the config's daily reward schedule, starting over after its last day.
+        /// </summary>
         internal static string ClaimLoginReward(Account acc, ReqClaimLoginReward c)
         {
             long day = Math.Min(c.claimTime > 0 ? c.claimTime : Program.Now(), Program.Now()) / 86400000L;
             long last;
             if (loginRewardDays.TryGetValue(acc, out last) && last >= day) return "login reward already claimed today";
             loginRewardDays[acc] = day;
+            int claimed;
+            loginRewardsClaimed.TryGetValue(acc, out claimed);
+            loginRewardsClaimed[acc] = claimed + 1;
+            var schedule = Config.Shared.dailyRewardSchedule.FirstOrDefault();
+            if (schedule != null && schedule.rewards.Length > 0 && schedule.rewards[claimed % schedule.rewards.Length] is CurrencyReward currency && currency.resource != null)
+            {
+                Program.Gain(acc.player, currency.resource.type, currency.resource.amount);
+                Console.WriteLine("  login reward day " + (claimed + 1) + ": " + currency.resource.type + " " + currency.resource.amount);
+            }
             return null;
         }
 

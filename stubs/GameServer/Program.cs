@@ -363,6 +363,7 @@ namespace GameServerStub
                     Cms.AddVersions(s);
                     Shop.Synced(acc);
                     Battles.Synced(acc, s);
+                    AllianceWork.Synced(acc, s);
                     break;
                 case ReqGetCMS cms:
                     return Cms.Answer(cms, (RespGetCMS)respBody);
@@ -629,6 +630,30 @@ namespace GameServerStub
                     return Battles.Reconcile(acc, reconcile);
                 case ReqReplay replay:
                     return Battles.ReplayBattle(acc, replay, (RespReplay)respBody);
+                case ReqAttackMe _:
+                    return Battles.AttackMe(acc, Now());
+                case ReqStartGuardianMode _:
+                    return Battles.StartGuardianMode(acc);
+                case ReqFindGuardianModePlayersToAttack _:
+                    return Battles.FindGuardianPlayers(acc, accounts, Now());
+                case ReqPayForGuardianModeBattle pgb:
+                    return Battles.PayFor(acc, pgb.battleId, BattleType.BTGuardian);
+                case ReqStartDailyCampaignBattle sdc:
+                    return Battles.StartDailyCampaign(acc, accounts, sdc, (RespStartDailyCampaignBattle)respBody, Now());
+                case ReqPayForDailyCampaignBattle pdc:
+                    return Battles.PayFor(acc, pdc.battleId, BattleType.BTDailyCampaign);
+                case ReqSaveDailyCampaignBattle sdcb:
+                    return Battles.SaveDailyCampaign(acc, sdcb);
+                case ReqStartPersonalTournament spt:
+                    return Battles.StartPersonalTournament(acc, spt, (RespStartPersonalTournament)respBody, Now());
+                case ReqRecordOngoingBattleStart rbs:
+                    return Battles.RecordStart(acc, rbs);
+                case ReqRecordOngoingBattleInput rbi:
+                    return Battles.RecordInput(acc, rbi);
+                case ReqUpdatePreviousBattleSetup upbs:
+                    return Battles.UpdatePreviousSetup(player, upbs, Now());
+                case ReqAttackContestNode acn:
+                    return Battles.AttackContestNode(acc, accounts, acn, (RespAttackContestNode)respBody, Now());
                 case ReqConsumePurchase _:
                     var consumed = (RespConsumePurchase)respBody;
                     consumed.result = PurchaseResult.REJECTED;
@@ -733,11 +758,8 @@ namespace GameServerStub
                     // The player's pending notifications go out with every batch (Batch).
                     break;
                 default:
-                    // LEAD (issue 17): a request this switch does no work for still gets a blank OK while the
-                    // helpers add theirs; set unknownIsError to true to answer it with an error instead.
-                    bool unknownIsError = false;
-                    if (unknownIsError) return "no work for " + (body != null ? body.GetType().Name : "a request without a body");
-                    break;
+                    // A request this stand-in does no work for is answered with an error, not a blank OK.
+                    return "no work for " + (body != null ? body.GetType().Name : "a request without a body");
             }
             return null;
         }
