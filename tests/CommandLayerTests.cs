@@ -294,7 +294,6 @@ namespace Tests
             EngineHost.SendApplicationQuit();
             Boot(joiner);
             Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
-            File.WriteAllLines("/tmp/cmds3-serverlines.txt", server.Lines.Skip(before));
             EngineHost.SendApplicationQuit();
         }
 

@@ -112,15 +112,7 @@ namespace Tests
             {
                 using (var server = new GameServerProcess("--debug"))
                 {
-                    EngineHost.Reset();
-                    EngineHost.DataPath = dataPath;
-                    EngineHost.ResourcesPath = Resources();
-                    AppConfig.ASSET_BUNDLES = false;
-                    Config.GameHandle.Set(Config.SharedBaked);
-                    Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-                    GameServerProcess.PlayOnlineAt(server.Port);
-                    EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-                    EngineHost.LoadScene("Main");
+                    server.StartGame(dataPath);
                     Assert.True(GameServerProcess.WaitFor(() => JBConsole.instance && TileWorld.Primary != null && !Transition.Transitioning, 60, true));
                     Assert.False(JBConsole.instance.Visible);
 
@@ -166,15 +158,7 @@ namespace Tests
             {
                 using (var server = new GameServerProcess("--cms \"" + cms + "\""))
                 {
-                    EngineHost.Reset();
-                    EngineHost.DataPath = dataPath;
-                    EngineHost.ResourcesPath = Resources();
-                    AppConfig.ASSET_BUNDLES = false;
-                    Config.GameHandle.Set(Config.SharedBaked);
-                    Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-                    GameServerProcess.PlayOnlineAt(server.Port);
-                    EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-                    EngineHost.LoadScene("Main");
+                    server.StartGame(dataPath);
                     Assert.True(GameServerProcess.WaitFor(() => TileWorld.Primary != null && WorldView.Current != null && !Transition.Transitioning, 60, true));
 
                     Assert.Contains(server.Lines, l => l.Contains("sent GameConfig 2"));

@@ -82,6 +82,33 @@ namespace Tests
             return old;
         }
 
+        /// <summary>Starts the game (its boot scene "Main") online against this stand-in with the data folder and the shipped Resources, as the host does.</summary>
+        internal void StartGame(string dataPath, [CallerFilePath] string source = "")
+        {
+            EngineHost.Reset();
+            EngineHost.DataPath = dataPath;
+            EngineHost.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+            AppConfig.ASSET_BUNDLES = false;
+            Config.GameHandle.Set(Config.SharedBaked);
+            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            PlayOnlineAt(Port);
+            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
+            EngineHost.LoadScene("Main");
+        }
+
+        /// <summary>Runs frames as host/Program.cs does, each taking its frame time, until cond holds or the seconds pass.</summary>
+        internal static bool Frames(Func<bool> cond, int seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > until) return false;
+                EngineHost.RunFrame();
+                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
+            }
+            return true;
+        }
+
         public static bool WaitFor(Func<bool> cond, int seconds, bool frames = false)
         {
             var until = DateTime.UtcNow.AddSeconds(seconds);

@@ -40,15 +40,7 @@ namespace Tests
         /// <summary>Loads Main online with the data folder and runs frames in real time until the home village shows its HUD.</summary>
         void Boot()
         {
-            EngineHost.Reset();
-            EngineHost.DataPath = dataPath;
-            EngineHost.ResourcesPath = Resources();
-            AppConfig.ASSET_BUNDLES = false;
-            Config.GameHandle.Set(Config.SharedBaked);
-            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-            GameServerProcess.PlayOnlineAt(server.Port);
-            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-            EngineHost.LoadScene("Main");
+            server.StartGame(dataPath);
             Assert.True(Frames(() => TileWorld.Primary != null && WorldView.Current != null && WorldView.Current.HudUi != null
                 && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
             Assert.Null(App.Instance.Errors.Incident);
@@ -58,17 +50,7 @@ namespace Tests
         }
 
         /// <summary>Runs frames as host/Program.cs does online, each taking its frame time, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!cond())
-            {
-                if (DateTime.UtcNow > until) return false;
-                EngineHost.RunFrame();
-                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
-            }
-            return true;
-        }
+        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         static string[] Buildings()
         {

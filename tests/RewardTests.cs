@@ -186,29 +186,11 @@ namespace Tests
         }
 
         /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!cond())
-            {
-                if (DateTime.UtcNow > until) return false;
-                EngineHost.RunFrame();
-                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
-            }
-            return true;
-        }
+        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         void Boot()
         {
-            EngineHost.Reset();
-            EngineHost.DataPath = dataPath;
-            EngineHost.ResourcesPath = Resources();
-            AppConfig.ASSET_BUNDLES = false;
-            Config.GameHandle.Set(Config.SharedBaked);
-            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-            GameServerProcess.PlayOnlineAt(server.Port);
-            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-            EngineHost.LoadScene("Main");
+            server.StartGame(dataPath);
             Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
         }
 

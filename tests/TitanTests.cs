@@ -44,32 +44,14 @@ namespace Tests
         /// <summary>Starts online on the data folder, as the host does, until the new player's start has chosen its adviser.</summary>
         UserProfile Boot()
         {
-            EngineHost.Reset();
-            EngineHost.DataPath = dataPath;
-            EngineHost.ResourcesPath = Resources();
-            AppConfig.ASSET_BUNDLES = false;
-            Config.GameHandle.Set(Config.SharedBaked);
-            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-            GameServerProcess.PlayOnlineAt(server.Port);
-            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-            EngineHost.LoadScene("Main");
+            server.StartGame(dataPath);
             Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && !Transition.Transitioning
                 && Session.Instance.Profile.Titans.GetTitanLevel("ember-1") > 0, 60));
             return Session.Instance.Profile;
         }
 
         /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!cond())
-            {
-                if (DateTime.UtcNow > until) return false;
-                EngineHost.RunFrame();
-                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
-            }
-            return true;
-        }
+        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         static GameObject Find(string path)
         {
