@@ -43,31 +43,13 @@ namespace Tests
         /// <summary>Starts the game online; a data folder of its own is another player.</summary>
         void Boot(string data = null)
         {
-            EngineHost.Reset();
-            EngineHost.DataPath = data ?? dataPath;
-            EngineHost.ResourcesPath = Resources();
-            AppConfig.ASSET_BUNDLES = false;
-            Config.GameHandle.Set(Config.SharedBaked);
-            Config.LangHandle.Set(Config.LangHandle.BakedConfig);
-            GameServerProcess.PlayOnlineAt(server.Port);
-            EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
-            EngineHost.LoadScene("Main");
+            server.StartGame(data ?? dataPath);
             Assert.True(Frames(() => TileWorld.Primary != null && WorldView.Current != null && WorldView.Current.HudUi != null
                 && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
             Assert.Null(App.Instance.Errors.Incident);
         }
 
-        static bool Frames(Func<bool> cond, int seconds)
-        {
-            var until = DateTime.UtcNow.AddSeconds(seconds);
-            while (!cond())
-            {
-                if (DateTime.UtcNow > until) return false;
-                EngineHost.RunFrame();
-                Thread.Sleep((int)(EngineHost.FrameDeltaTime * 1000));
-            }
-            return true;
-        }
+        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         /// <summary>Waits until the server has answered a batch holding the types and the queue is empty again.</summary>
         bool Answered(params string[] types)
@@ -294,6 +276,39 @@ namespace Tests
             EngineHost.SendApplicationQuit();
             Boot(joiner);
             Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
+            EngineHost.SendApplicationQuit();
+        }
+
+        [Fact]
+        public void SettingsSentThroughTheQueueAreKeptByTheServerAndComeBackWithTheNextSync()
+        {
+            Boot();
+            int before = server.Lines.Length;
+            var profile = Session.Instance.Profile;
+            Assert.Equal(0, profile.RoosterData.GetValue(RoosterType.InventoryViewTime));
+            Assert.False(profile.Info.HasSwitch("rated"));
+
+            // The inventory opened from the HUD records when it was viewed; a config action sets a switch; the rating and push prompts are answered.
+            UICamera.Click(GameObject.Find("UI Root/CanvasHud(Clone)/Buttons/InventoryButton"));
+            EngineHost.Run(5);
+            Assert.IsType<InventoryDialog>(RootUI.Instance.GetCurrentDialog());
+            int viewed = profile.RoosterData.GetValue(RoosterType.InventoryViewTime);
+            Assert.True(viewed > 0);
+            Session.Instance.Actions.Run(new BaseAction[] { new SetSwitchAction { key_id = "rated" } });
+            profile.DismissRateGame();
+            profile.ConfirmPushNotification();
+            long dismissed = profile.profileExtraTo.rateGameDismissedTime, confirmed = profile.profileExtraTo.pushNotificationConfirmedTime;
+            Assert.True(Answered("UpdateRoosters", "UpdateSwitches", "UpdateRateGame", "UpdatePushNotificationTimes"));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            EngineHost.SendApplicationQuit();
+
+            // After a restart the Sync gives back what the server kept.
+            Boot();
+            profile = Session.Instance.Profile;
+            Assert.Equal(viewed, profile.RoosterData.GetValue(RoosterType.InventoryViewTime));
+            Assert.True(profile.Info.HasSwitch("rated"));
+            Assert.Equal(dismissed, profile.profileExtraTo.rateGameDismissedTime);
+            Assert.Equal(confirmed, profile.profileExtraTo.pushNotificationConfirmedTime);
             EngineHost.SendApplicationQuit();
         }
 
