@@ -227,7 +227,7 @@ namespace GameServerStub
         }
 
         /// <summary>As the client's UserInventory.Add: an equal stack grows (by a chest's quantity), else a stack is added.</summary>
-        private static void AddToInventory(PlayerTO player, BaseReward reward)
+        internal static void AddToInventory(PlayerTO player, BaseReward reward)
         {
             player.inventory = player.inventory ?? new InventoryTO();
             int quantity = reward is ChestReward ? ((ChestReward)reward).quantity : 1;

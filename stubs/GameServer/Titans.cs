@@ -190,7 +190,7 @@ namespace GameServerStub
         {
             if (reward is ChestReward || reward is BattleBoosterReward)
             {
-                Add(player, reward);
+                Shop.AddToInventory(player, reward);
             }
             else if (reward is CurrencyReward)
             {
@@ -203,7 +203,7 @@ namespace GameServerStub
                 if (titan == null) return;
                 var owned = Of(player, titan.id);
                 if (owned.level <= 0) owned.level = 1;
-                else if (titan.duplicateTitanMaterial != null) Add(player, new MaterialReward(Config.Root) { material_id = titan.duplicateTitanMaterial_id });
+                else if (titan.duplicateTitanMaterial != null) Shop.AddToInventory(player, new MaterialReward(Config.Root) { material_id = titan.duplicateTitanMaterial_id });
             }
         }
 
@@ -223,23 +223,5 @@ namespace GameServerStub
             if (item.count == 0) player.inventory.items = player.inventory.items.Where(i => i != item).ToArray();
         }
 
-        private static void Add(PlayerTO player, BaseReward reward)
-        {
-            player.inventory = player.inventory ?? new InventoryTO();
-            int quantity = reward is ChestReward ? ((ChestReward)reward).quantity : 1;
-            var stack = player.inventory.items.FirstOrDefault(i => ConfigUtils.CanAggregateInventory(i.reward, reward));
-            if (stack == null)
-            {
-                if (reward is ChestReward)
-                {
-                    reward = (ChestReward)reward.DeepCopy();
-                    ((ChestReward)reward).quantity = 1;
-                }
-                stack = new InventoryItemTO { reward = reward };
-                player.inventory.items = player.inventory.items.Concat(new[] { stack }).ToArray();
-            }
-            stack.count += quantity;
-            stack.updatedTime = Program.Now();
-        }
     }
 }
