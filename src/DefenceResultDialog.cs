@@ -83,6 +83,16 @@ public class DefenceResultDialog : BaseDialog
 		}
 	}
 
+	/// <summary>
+	/// The replay button: watches this defence as the server recorded it (ReplayAttackCommand.StartUserBeingAttacked),
+	/// which goes home when the replay ends.
+	/// </summary>
+	public void OnReplayClicked()
+	{
+		Close();
+		comms.ReplayAttackCommand.StartUserBeingAttacked(battleResult);
+	}
+
 	public override void Close()
 	{
 		base.Close();

@@ -218,9 +218,10 @@ namespace Tests
         public void RoleKickAndChallengeCallsChangeWhatEachPlayerFindsOnItsNextBoot()
         {
             string founder = Path.Combine(dataPath, "founder"), joiner = Path.Combine(dataPath, "joiner");
+            // The roles are read from the config the boot sets, not one an earlier test left.
+            Boot(founder);
             var king = AllianceUtils.GetCreatorRole();
             var member = AllianceUtils.GetDefaultRole();
-            Boot(founder);
             int before = server.Lines.Length;
             CreateAllianceCommand.StartCoroutine("Ravens");
             Assert.True(Answered("CreateAlliance") && Frames(() => Session.Instance.MyAlliance != null, 10));

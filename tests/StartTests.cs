@@ -33,6 +33,8 @@ namespace Tests
             // Start from the shipped configs, whatever earlier tests set.
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            // The engine's clock starts again with each game, but the 2 second window between battle searches is static.
+            typeof(Session).Assembly.GetType("comms.AttackPlayerCommand").GetField("lastSearchTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
             EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
             EngineHost.LoadScene("Main");
             EngineHost.Run(300);

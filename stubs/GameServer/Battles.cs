@@ -151,7 +151,8 @@ namespace GameServerStub
             {
                 battleId = battle.battleId, type = BattleType.BTPvP, timestamp = (ulong)now, snapshotTimestamp = now,
                 attackerClide = acc.clide, attackerName = acc.player.profile.name, defenderClide = acc.clide, defenderName = acc.player.profile.name,
-                raidable = battle.raidable, replay = new BattleReplayTO(),
+                // Versioned as the client records its replays (WorldAttackerState.PopulateToSetupTo), so the defender can watch it.
+                raidable = battle.raidable, replay = new BattleReplayTO { configVersion = Config.WorldConfig.battleConfigVersion, engineVersion = 12 },
             };
             var director = Replay(battle.player.villageLayout, result);
             if (director == null) return "the battle on " + acc.clide + "'s village does not replay";
@@ -422,6 +423,8 @@ namespace GameServerStub
             resp.battleResult = pending.result;
             resp.villageLayout = pending.battle.player.villageLayout;
             resp.titanLevels = pending.attacker.player.profileExtra.titanLevels;
+            Console.WriteLine("  replay " + replay.replayId + ": " + pending.result.attackerName + " on " + pending.result.defenderName + ", "
+                + (pending.result.replay != null && pending.result.replay.inputs != null ? pending.result.replay.inputs.Length : 0) + " inputs");
             return null;
         }
 
