@@ -124,26 +124,6 @@ namespace Tests
         public void Dispose()
         {
             typeof(ServerTime).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            BakedField.SetValue(Config.GameHandle, oldBaked);
-            BakedReadField.SetValue(Config.GameHandle, oldBakedRead);
-            Directory.Delete(EngineHost.ResourcesPath, true);
-            EngineHost.ResourcesPath = null;
-            EngineHost.Reset();
-        }
-
-        static readonly FieldInfo BakedField = typeof(raksha.ConfigHandle<GameConfig>).GetField("baked", BindingFlags.NonPublic | BindingFlags.Instance);
-        static readonly FieldInfo BakedReadField = typeof(raksha.ConfigHandle<GameConfig>).GetField("bakedRead", BindingFlags.NonPublic | BindingFlags.Instance);
-        readonly object oldBaked = BakedField.GetValue(Config.GameHandle), oldBakedRead = BakedReadField.GetValue(Config.GameHandle);
-
-        static void Baked(GameConfig config)
-        {
-            BakedField.SetValue(Config.GameHandle, config);
-            BakedReadField.SetValue(Config.GameHandle, true);
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         /// <summary>Runs the engine for the given seconds, past the dialog's longest wait between checks.</summary>
@@ -155,64 +135,48 @@ namespace Tests
         [Fact]
         public void TheOpenDialogFollowsTheEventFromUpcomingToRunningToEndedShowingTheScoreAndClosesWhenItIsWithdrawn()
         {
-            // Asset metadata comes from the config the game ships (the baked copy): it names the dialog's layout.
-            var assets = new[] { new UnityAsset { id = "ui-points", bundle_id = Constants.ASSET_BUNDLE_CORE, path = "ui-points" } };
-            Baked(new GameConfig { unityAssets = assets });
-            Fresh.Start(new GameConfig { uiConfig = new UIConfig { totaliserDialog_id = "ui-points" } }).Load(true);
-            EngineHost.ResourcesPath = Path.Combine(EngineHost.DataPath, "resources");
-            ulong now = (ulong)ServerTime.Instance.GetCurrentTimeLong(), minute = 60000;
-            var ev = new PointsEvent { id = "ev", eventName = "Harvest", hasLeaderboard = true, liveStatus = LiveStatus.Live, visibleStartTime = now - minute,
-                eventStartTime = now + 30 * minute, eventEndTime = now + 90 * minute, visibleEndTime = now + 150 * minute };
-            Config.LiveHandle.Set(new LiveConfig { version = "1", pointsEvents = new[] { ev } });
-            // The session's scores, as a login or offline start sets them up.
-            Session.Instance.EventScores = new EventScores();
-            Session.Instance.EventScores.SetScoreForEvent(ev, 1234);
-
-            // Placeholder layout: one tab button and content per tab; Detail's content is the detail tab.
-            var layout = Resources.Load<PointsEventDialog>("tests/points-dialog");
-            var buttons = Field<List<ButtonSymbol>>(layout, "tabButtons");
-            var contents = Field<List<GameObject>>(layout, "tabContents");
-            foreach (PointsEventDialog.Tabs tab in Enum.GetValues(typeof(PointsEventDialog.Tabs)))
+            try
             {
-                var button = Resources.Load<ButtonSymbol>("tests/points-tab-" + tab);
-                var content = tab == PointsEventDialog.Tabs.Detail ? Resources.Load<PointsEventDetailTab>("tests/points-detail").gameObject : Resources.Load<GameObject>("tests/points-content-" + tab);
-                foreach (var clock in content.GetComponentsInChildren<Countdown>(true).Where(c => c.Label == null)) clock.SetCountdownLabel(clock.gameObject.AddComponent<UILabel>());
-                button.transform.SetParent(layout.transform);
-                content.transform.SetParent(layout.transform);
-                buttons.Add(button);
-                contents.Add(content);
-            }
-            // The configured asset's link, as the core bundle ships it, leads to that layout.
-            string link = ResourceLoader.MANAGED_PATH + LODUtils.FormatForLOD(Constants.ASSET_BUNDLE_CORE, WolfDevice.GeneralLOD) + "/ui-points";
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(EngineHost.ResourcesPath, link)));
-            File.WriteAllText(Path.Combine(EngineHost.ResourcesPath, link + ".json"), "{}");
-            Resources.Load<ResourceLink>(link).Resource = layout.gameObject;
+                StartTests.StartOffline();
+                ulong now = (ulong)ServerTime.Instance.GetCurrentTimeLong(), minute = 60000;
+                var ev = new PointsEvent { id = "ev", eventName = "Harvest", hasLeaderboard = true, liveStatus = LiveStatus.Live, visibleStartTime = now - minute,
+                    eventStartTime = now + 30 * minute, eventEndTime = now + 90 * minute, visibleEndTime = now + 150 * minute };
+                Config.LiveHandle.Set(new LiveConfig { version = "1", pointsEvents = new[] { ev } });
+                Session.Instance.EventScores.SetScoreForEvent(ev, 1234);
 
-            var dialog = PointsEventDialog.Show();
-            Assert.NotNull(dialog);
-            var status = dialog.GetComponentInChildren<PointsEventStatusPanel>(true);
-            var detail = dialog.GetComponentInChildren<PointsEventDetailPanel>(true).transform;
-            void Shows(string phase, string label)
+                // The HUD's event button opens the dialog from its shipped layout.
+                UICamera.Click(GameObject.Find("UI Root/CanvasHud(Clone)/Buttons/PointsEventButton"));
+                EngineHost.Run(5);
+                var dialog = UnityEngine.Object.FindObjectOfType<PointsEventDialog>();
+                Assert.NotNull(dialog);
+                var status = dialog.GetComponentInChildren<PointsEventStatusPanel>(true);
+                var detail = dialog.GetComponentInChildren<PointsEventDetailPanel>(true).transform;
+                void Shows(string phase, string label)
+                {
+                    Assert.Equal(label, status.StatusLabel.text);
+                    Assert.Equal("1,234", status.ScoreLabel.text);
+                    Assert.Equal(phase != "postActiveRoot", status.Countdown.gameObject.activeSelf);
+                    Assert.Equal(phase, Assert.Single(new[] { "preActiveRoot", "activeRoot", "postActiveRoot" }, r => detail.Find(r).gameObject.activeSelf));
+                }
+
+                Seconds(1);
+                Shows("preActiveRoot", "Starts in");
+                ServerTime.Instance.AddDebugMinutes(60);
+                Seconds(11);
+                Shows("activeRoot", "Ends in");
+                ServerTime.Instance.AddDebugMinutes(60);
+                Seconds(11);
+                Shows("postActiveRoot", "Event over");
+
+                // A new live config without the event closes the dialog.
+                Config.LiveHandle.Set(new LiveConfig { version = "2" });
+                Seconds(11);
+                Assert.True(dialog.IsClosed);
+            }
+            finally
             {
-                Assert.Equal(label, status.StatusLabel.text);
-                Assert.Equal("1,234", status.ScoreLabel.text);
-                Assert.Equal(phase != "postActiveRoot", status.Countdown.gameObject.activeSelf);
-                Assert.Equal(phase, Assert.Single(new[] { "preActiveRoot", "activeRoot", "postActiveRoot" }, r => detail.Find(r).gameObject.activeSelf));
+                StartTests.Stop();
             }
-
-            Seconds(1);
-            Shows("preActiveRoot", "Starts in");
-            ServerTime.Instance.AddDebugMinutes(60);
-            Seconds(11);
-            Shows("activeRoot", "Ends in");
-            ServerTime.Instance.AddDebugMinutes(60);
-            Seconds(11);
-            Shows("postActiveRoot", "Event over");
-
-            // A new live config without the event closes the dialog.
-            Config.LiveHandle.Set(new LiveConfig { version = "2" });
-            Seconds(11);
-            Assert.True(dialog.IsClosed);
         }
     }
 }
