@@ -51,18 +51,9 @@ namespace Tests
             }
         }
 
-        static GameObject Find(string path)
-        {
-            var go = GameObject.Find("UI Root/" + path);
-            Assert.True(go != null, "no " + path);
-            return go;
-        }
+        static GameObject Find(string path) => StartTests.Find(path);
 
-        static void Click(string path)
-        {
-            UICamera.Click(Find(path));
-            EngineHost.Run(5);
-        }
+        static void Click(string path) => StartTests.Click(path);
 
         [Fact]
         public void OnlyTheUsersOwnApprovedRequestClaimsTheAlliance()

@@ -11,23 +11,11 @@ namespace Tests
     [Collection("Engine")]
     public class ChatAllianceTests
     {
-        static GameObject Find(string path)
-        {
-            var go = GameObject.Find("UI Root/" + path);
-            Assert.True(go != null, "no " + path);
-            return go;
-        }
+        static GameObject Find(string path) => StartTests.Find(path);
 
-        static void Click(string path)
-        {
-            UICamera.Click(Find(path));
-            EngineHost.Run(5);
-        }
+        static void Click(string path) => StartTests.Click(path);
 
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
+        static string Text(string path) => StartTests.Text(path);
 
         [Fact]
         public void FromTheHudAPlayerChatsRunsASlashCommandAndFoundsAKingdomWhoseChatItThenUses()

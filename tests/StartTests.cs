@@ -40,6 +40,26 @@ namespace Tests
             EngineHost.Run(300);
         }
 
+        /// <summary>The active object at the path under the UI root.</summary>
+        internal static GameObject Find(string path)
+        {
+            var go = GameObject.Find("UI Root/" + path);
+            Assert.True(go != null, "no " + path);
+            return go;
+        }
+
+        /// <summary>A click on the object at the path under the UI root, then a few frames.</summary>
+        internal static void Click(string path)
+        {
+            UICamera.Click(Find(path));
+            EngineHost.Run(5);
+        }
+
+        internal static string Text(string path)
+        {
+            return Find(path).GetComponent<UILabel>().text;
+        }
+
         internal static void Stop()
         {
             EngineHost.SendApplicationQuit();

@@ -53,23 +53,11 @@ namespace Tests
         /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
         static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
-        static GameObject Find(string path)
-        {
-            var go = GameObject.Find("UI Root/" + path);
-            Assert.True(go != null, "no " + path);
-            return go;
-        }
+        static GameObject Find(string path) => StartTests.Find(path);
 
-        static void Click(string path)
-        {
-            UICamera.Click(Find(path));
-            EngineHost.Run(5);
-        }
+        static void Click(string path) => StartTests.Click(path);
 
-        static string Text(string path)
-        {
-            return Find(path).GetComponent<UILabel>().text;
-        }
+        static string Text(string path) => StartTests.Text(path);
 
         static void Touch(TileEntity entity)
         {
