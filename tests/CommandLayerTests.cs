@@ -270,13 +270,27 @@ namespace Tests
             Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
 
-            // Both alliances are in the contest on their members' next boot.
+            // Both alliances are in the contest on their members' next boot; the founder joins guardian mode.
             Boot(founder);
             var contest = Session.Instance.Contests.Get(ContestType.War);
             Assert.Same(league, contest.ContestTemplate);
+            StartGuardianModeCommand.StartCoroutine();
+            Assert.True(Answered("StartGuardianMode") && Frames(() => Session.Instance.Profile.GuardianMode.IsEnrolled, 10));
             EngineHost.SendApplicationQuit();
+
+            // The joiner attacks the other alliance's war node, a battle against the founder's village; in guardian mode it is handed the founder.
             Boot(joiner);
             Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
+            Call("AttackWarNodeCommand", "StartCoroutine", new WarNodeTO { nodeId = founderClide }, ContestType.War);
+            Assert.True(Answered("AttackContestNode") && Frames(() => TileWorld.Primary != null && TileWorld.Primary.Setup is PVPWorldSetup, 20));
+            var war = (PVPWorldSetup)TileWorld.Primary.Setup;
+            Assert.Equal(BattleType.BTWar, war.battleType);
+            Assert.Equal(founderClide, war.Defender.Clide);
+            StartGuardianModeCommand.StartCoroutine();
+            Enqueue(new FindGuardianPlayersToAttackCommand());
+            Assert.True(Answered("StartGuardianMode", "FindGuardianModePlayersToAttack"));
+            Assert.Contains(server.Lines, l => l.Contains("BTGuardian") && l.Contains(joinerClide + " attacks " + founderClide));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
         }
 
