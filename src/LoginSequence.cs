@@ -350,6 +350,11 @@ public class LoginSequence
 			session.WatchAccessory.Invalidate(3f);
 
 			Poller.Create(session);					//keep polling for new messages and notifications
+			// The sync gives the player's alliance but not its role there; the server tells it.
+			if (profile.AllianceMembership != null)
+			{
+				SyncMembershipRoleCommand.CreateAndEnqueue();
+			}
 
 			PluginListener.Instance.RegisterForPush();
 			if (sync.player.profile.debug)

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.model;
 using UnityEngine;
@@ -54,6 +57,106 @@ namespace Tests
         static GameObject Find(string path) => StartTests.Find(path);
 
         static void Click(string path) => StartTests.Click(path);
+
+        static string Text(string path) => StartTests.Text(path);
+
+        [Fact]
+        public void AKingAskingToJoinAnotherKingdomHandsHisCrownToTheMemberHePicksFromTheMembersDialog()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "abdicate-" + Guid.NewGuid().ToString("N"));
+            // The environments read the baked config.
+            EngineHost.ResourcesPath = Resources();
+            int localPort = AppConfig.envConfigs["local"].networkConfig.port;
+            try
+            {
+                using (var server = new GameServerProcess())
+                {
+                    // Three players on one server, one after another: A founds K1, B founds K2, C finds K1 and joins it.
+                    Play(server, root + "-a", () => Found("K1"));
+                    Play(server, root + "-b", () => Found("K2"));
+                    string successor = null;
+                    Play(server, root + "-c", () =>
+                    {
+                        successor = Session.Instance.Profile.Name;
+                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                        Click("JoinAllianceDialog(Clone)/SearchButton");
+                        Join("K1");
+                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+                    });
+
+                    Play(server, root + "-a", () =>
+                    {
+                        // Back in the game, the login has asked for the king's role; the event's kingdom board searches for K2; asking to join it first asks the king for his successor.
+                        Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+                        Click("PointsEventDialog(Clone)/Tabs/LeaderboardTab");
+                        Click("PointsEventDialog(Clone)/Contents/Leaderboard/SearchButton");
+                        Join("K2");
+                        Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Abdicate Crown", 20));
+                        Click("title-headline-2(Clone)/Buttons/Button(Clone)");
+                        Assert.Equal(successor, Text("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)/Name"));
+                        Click("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)");
+                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K2", 20));
+                    });
+                    Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+
+                    // C, back in the game, is K1's king.
+                    Play(server, root + "-c", () =>
+                    {
+                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                        Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/King/Name") == successor, 20));
+                    });
+                }
+            }
+            finally
+            {
+                EngineHost.ResourcesPath = null;
+                EngineHost.Reset();
+                AppConfig.envConfigs["local"].networkConfig.port = localPort;
+                foreach (string player in new[] { "-a", "-b", "-c" })
+                {
+                    if (Directory.Exists(root + player)) Directory.Delete(root + player, true);
+                }
+            }
+        }
+
+        static string Resources([CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
+        }
+
+        /// <summary>A session of the player of the data folder, online from the home village's HUD until the game quits.</summary>
+        static void Play(GameServerProcess server, string dataPath, Action play)
+        {
+            server.StartGame(dataPath);
+            Assert.True(GameServerProcess.Frames(() => WorldView.Current != null && WorldView.Current.HudUi is CanvasHud && !Transition.Transitioning, 60));
+            play();
+            EngineHost.SendApplicationQuit();
+        }
+
+        static void Found(string name)
+        {
+            Click("CanvasHud(Clone)/Buttons/AllianceButton");
+            Click("JoinAllianceDialog(Clone)/CreateButton");
+            Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type(name);
+            Click("MessageEntryDialog(Clone)/SubmitButton");
+            Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+        }
+
+        /// <summary>Searches the open search dialog for the kingdom and taps its row.</summary>
+        static void Join(string name)
+        {
+            Find("SearchAllianceDialog(Clone)/Search/Input").GetComponent<UIInput>().Type(name);
+            Click("SearchAllianceDialog(Clone)/Search/SearchButton");
+            Assert.True(GameServerProcess.Frames(() => Label("SearchAllianceDialog(Clone)/Search/ScrollView/Table/LeaderboardItem(Clone)/Name") == name, 20));
+            Click("SearchAllianceDialog(Clone)/Search/ScrollView/Table/LeaderboardItem(Clone)");
+        }
+
+        /// <summary>The label's text, or null while the object is not shown.</summary>
+        static string Label(string path)
+        {
+            var go = GameObject.Find("UI Root/" + path);
+            return go != null ? go.GetComponent<UILabel>().text : null;
+        }
 
         [Fact]
         public void OnlyTheUsersOwnApprovedRequestClaimsTheAlliance()
