@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -34,6 +39,96 @@ namespace Tests
             {
                 StartTests.Stop();
             }
+        }
+    }
+
+    /// <summary>A PvP battle online against another player the server stand-in holds, with a boost bought from the battle HUD.</summary>
+    [Collection("Engine")]
+    public class OnlineBattleFlowTests : IClassFixture<GameServerProcess>, IDisposable
+    {
+        readonly GameServerProcess server;
+        readonly int localPort;
+        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-battle-" + Guid.NewGuid().ToString("N"));
+
+        public OnlineBattleFlowTests(GameServerProcess server)
+        {
+            this.server = server;
+            EngineHost.ResourcesPath = Resources();
+            localPort = AppConfig.envConfigs["local"].networkConfig.port;
+        }
+
+        static string Resources([CallerFilePath] string source = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+        }
+
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            Application.RegisterLogCallback(null);
+            DeviceSettings.MockedComms = true;
+            AppConfig.envConfigs["local"].networkConfig.port = localPort;
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+
+        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
+
+        void Boot(string player)
+        {
+            server.StartGame(Path.Combine(dataPath, player));
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi != null && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
+        }
+
+        /// <summary>Waits for the object under the UI root, then clicks it.</summary>
+        static void Click(string path)
+        {
+            Assert.True(Frames(() => GameObject.Find("UI Root/" + path) != null, 20), path);
+            EngineHost.Run(2);
+            StartTests.Click(path);
+        }
+
+        /// <summary>
+        /// The boost selector is empty; its More button sells the boost chest, whose boost is claimed into the inventory and
+        /// picked: its extra squad joins the squads bar, both squads win, and the server spends the boost and gives the streak chest.
+        /// </summary>
+        [Fact]
+        public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSaved()
+        {
+            Boot("defender");
+            EngineHost.SendApplicationQuit();
+            Boot("attacker");
+            var profile = Session.Instance.Profile;
+            Click("CanvasHud(Clone)/Buttons/MapButton");
+            Click("WorldMapOverlay/WorldMapPVPOverlay(Clone)");
+            // The HUD preloaded hidden under the intro gives way to the one shown after it.
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi is BattleHud && WorldView.Current.HudUi.Visible && !RootUI.IsTouchBlockedByUI(true), 30));
+
+            Click("BattleHud(Clone)/BoostSelectorButton");
+            Assert.Null(GameObject.Find("UI Root/BoostSelectorDialog(Clone)/Grid/BoostSelectorItem(Clone)"));
+            Click("BoostSelectorDialog(Clone)/MoreButton");
+            Click("BoostPurchaseDialog(Clone)/BuyButton");
+            Click("ChestDialog(Clone)/Buttons/openButton");
+            Click("RewardDialog(Clone)/Dialog/CloseButton");
+            Click("ChestDialog(Clone)/Dialog/CloseButton");
+            Click("BoostPurchaseDialog(Clone)/Dialog/CloseButton");
+            Assert.Equal("Archer Squad", StartTests.Text("BoostSelectorDialog(Clone)/Grid/BoostSelectorItem(Clone)/boost-archers/Name"));
+            Click("BoostSelectorDialog(Clone)/Grid/BoostSelectorItem(Clone)");
+            Assert.Equal("boost-archers", Assert.Single(TileWorld.Primary.AttackerState.BoostsUsed).id);
+            Assert.Null(GameObject.Find("UI Root/BattleHud(Clone)/BoostSelectorButton"));
+
+            Click("BattleHud(Clone)/ChangeTroopsButton");
+            Click("BattleSetupTroopSelector(Clone)/Troops/TroopSelectorDraggableTroop(Clone)");
+            Click("BattleSetupTroopSelector(Clone)/ConfirmButton");
+            EngineHost.Run(10);
+            var buttons = StartTests.Find("BattleHud(Clone)/SquadsBar").GetComponentsInChildren<DeployTroopButton>().Select(b => b.gameObject).ToList();
+            Assert.Equal(2, buttons.Count);
+            buttons.ForEach(b => BattleTests.Release(b, new Vector3(10f, 10f, 0f)));
+            var director = TileWorld.Primary.BattleDirector;
+            Assert.True(Frames(() => { EngineHost.Run(30); return director.Stage == BattleDirectorStage.Finished; }, 60));
+            Assert.True(director.AttackerWon);
+            Assert.True(Frames(() => server.Lines.Any(l => l.Contains("chest wood-chest gives")), 20));
+            Assert.Contains("  boost boost-archers spent, 0 left", server.Lines);
+            Assert.Empty(profile.Inventory.FindOwnedBoosts());
         }
     }
 }

@@ -57,6 +57,11 @@ namespace Tests
         {
             GameObject button = GameObject.Find(buttonPath);
             Assert.NotNull(button);
+            Release(button, tile);
+        }
+
+        internal static void Release(GameObject button, Vector3 tile)
+        {
             Vector3 ground = WorldView.Current.Camera.theCamera.WorldToScreenPoint(TileViewUtils.ModelToView(tile));
             UICamera.Press(button, true);
             UICamera.hoveredObject = UICamera.Raycast(ground) ? UICamera.hoveredObject : null;

@@ -58,6 +58,7 @@ namespace GameServerStub
             if (node == null || node.campaignLevel == null) return "no campaign node for the battle";
             var director = Replay(node.campaignLevel.layout, result);
             if (director == null) return "the battle does not replay";
+            Shop.SpendBoosts(player, result.replay);
             Console.WriteLine("  campaign " + node.id + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
                 + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided "
                 + string.Join(", ", director.StolenResources.GetList().Select(r => r.type + " " + r.amount)));
@@ -248,6 +249,7 @@ namespace GameServerStub
             result.raidable = pending.battle.raidable;
             var director = Replay(pending.battle.player.villageLayout, result);
             if (director == null) return "the battle does not replay";
+            Shop.SpendBoosts(acc.player, result.replay);
             int raided = director.StolenResources.Get(ResourceType.Gold);
             var info = acc.player.dailyCampaign;
             Console.WriteLine("  daily campaign " + pending.dailyCampaignId + " node " + info.currentNodeId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
@@ -300,6 +302,7 @@ namespace GameServerStub
             Pending pending;
             if (start.battleId == null || !battles.TryGetValue(start.battleId, out pending) || pending.attacker != acc || pending.result != null) return "no ongoing battle " + start.battleId;
             pending.battle.progress = start.battleReplay ?? new BattleReplayTO();
+            Console.WriteLine("  battle " + start.battleId + " started: " + pending.battle.progress.squads.Length + " squads, titan " + pending.battle.progress.titanConfigId);
             return null;
         }
 
@@ -368,6 +371,7 @@ namespace GameServerStub
             result.raidable = pending.battle.raidable;
             var director = Replay(pending.battle.player.villageLayout, result);
             if (director == null) return "the battle does not replay";
+            Shop.SpendBoosts(acc.player, result.replay);
             int raided = director.StolenResources.Get(ResourceType.Gold);
             Console.WriteLine("  pvp " + result.battleId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
                 + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided Gold " + raided);

@@ -157,7 +157,8 @@ namespace GameServerStub
 
         /// <summary>
         /// What a chest of the config may hold, by kind: its titans, materials, the smallest gold bundle of the shop and
-        /// its evolution materials; nothing for a chest the config does not know.
+        /// its evolution materials; the chest the client's BoostPurchaseDialog sells (the UI config's boost chest, else the
+        /// shop chest "boost-chest-rare") holds the config's boosts; nothing for a chest the config does not know.
         /// </summary>
         private static List<List<BaseReward>> Kinds(string chestId, string shopChestId)
         {
@@ -170,6 +171,13 @@ namespace GameServerStub
                 r.sourceShopChestId_id = shopChestId ?? string.Empty;
                 return r;
             };
+            var boostChest = Config.UIConfig.boostChest ?? Config.Shared.GetShopChestById("boost-chest-rare");
+            if (boostChest != null && boostChest.chestId == chestId)
+            {
+                kinds.Add(Config.Shared.boosts.Select(b => from(new BattleBoosterReward(Config.Root) { boost_id = b.id })).ToList());
+                kinds.RemoveAll(k => k.Count == 0);
+                return kinds;
+            }
             var gold = Config.Shared.resourceBundles.Where(b => b.type == ResourceType.Gold && b.absoluteAmount > 0).OrderBy(b => b.absoluteAmount).FirstOrDefault();
             kinds.Add(Config.Shared.titans.Where(t => !t.tags.Contains("hidden")).Select(t => from(new TitanLevelReward(Config.Root) { titan_id = t.id })).ToList());
             kinds.Add(Config.Shared.enhanceMaterials.Select(m => from(new MaterialReward(Config.Root) { material_id = m.id })).ToList());
@@ -246,8 +254,29 @@ namespace GameServerStub
             stack.updatedTime = Program.Now();
         }
 
+        /// <summary>As the client's UserInventory.SpendBoosts: one of the stack of each boost the battle used is taken.</summary>
+        internal static void SpendBoosts(PlayerTO player, BattleReplayTO replay)
+        {
+            if (replay == null || replay.boostsUsed == null) return;
+            foreach (var boostId in replay.boostsUsed)
+            {
+                var items = player.inventory != null ? player.inventory.items : new InventoryItemTO[0];
+                var stack = items.FirstOrDefault(i => i.reward is BattleBoosterReward && ((BattleBoosterReward)i.reward).boost_id == boostId);
+                if (stack == null)
+                {
+                    Console.WriteLine("  boost " + boostId + " used, none held");
+                    continue;
+                }
+                stack.count--;
+                stack.updatedTime = Program.Now();
+                if (stack.count == 0) player.inventory.items = items.Where(i => i != stack).ToArray();
+                Console.WriteLine("  boost " + boostId + " spent, " + stack.count + " left");
+            }
+        }
+
         private static string Describe(BaseReward reward)
         {
+            if (reward is BattleBoosterReward) return "boost " + ((BattleBoosterReward)reward).boost_id;
             if (reward is TitanLevelReward) return "titan " + ((TitanLevelReward)reward).titan_id;
             if (reward is MaterialReward) return "material " + ((MaterialReward)reward).material_id;
             if (reward is EvolutionMaterialReward) return "evolution material " + ((EvolutionMaterialReward)reward).evolutionMaterial_id;
