@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.model;
 using UnityEngine;
@@ -65,7 +64,7 @@ namespace Tests
         {
             string root = Path.Combine(Path.GetTempPath(), "abdicate-" + Guid.NewGuid().ToString("N"));
             // The environments read the baked config.
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             int localPort = AppConfig.envConfigs["local"].networkConfig.port;
             try
             {
@@ -117,11 +116,6 @@ namespace Tests
                     if (Directory.Exists(root + player)) Directory.Delete(root + player, true);
                 }
             }
-        }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
         }
 
         /// <summary>A session of the player of the data folder, online from the home village's HUD until the game quits.</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using UnityEngine;
@@ -44,34 +43,11 @@ namespace Tests
 
     /// <summary>A PvP battle online against another player the server stand-in holds, with a boost bought from the battle HUD.</summary>
     [Collection("Engine")]
-    public class OnlineBattleFlowTests : IClassFixture<GameServerProcess>, IDisposable
+    public class OnlineBattleFlowTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-battle-" + Guid.NewGuid().ToString("N"));
-
-        public OnlineBattleFlowTests(GameServerProcess server)
+        public OnlineBattleFlowTests(GameServerProcess server) : base(server)
         {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
         }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
-        }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            Application.RegisterLogCallback(null);
-            DeviceSettings.MockedComms = true;
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-        }
-
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         void Boot(string player)
         {

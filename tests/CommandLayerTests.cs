@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
@@ -15,29 +14,10 @@ namespace Tests
 {
     /// <summary>Commands no screen sends, called on the game's command layer online: they go out through the queue and the server stand-in keeps what they change.</summary>
     [Collection("Engine")]
-    public class CommandLayerTests : IClassFixture<GameServerProcess>, IDisposable
+    public class CommandLayerTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "command-layer-" + Guid.NewGuid().ToString("N"));
-
-        static string Resources([CallerFilePath] string source = "")
+        public CommandLayerTests(GameServerProcess server) : base(server)
         {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
-        }
-
-        public CommandLayerTests(GameServerProcess server)
-        {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
-        }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
         /// <summary>Starts the game online; a data folder of its own is another player.</summary>
@@ -48,8 +28,6 @@ namespace Tests
                 && WorldView.Current.HudUi.gameObject.activeInHierarchy && !Transition.Transitioning, 60));
             Assert.Null(App.Instance.Errors.Incident);
         }
-
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         /// <summary>Waits until the server has answered a batch holding the types and the queue is empty again.</summary>
         bool Answered(params string[] types)

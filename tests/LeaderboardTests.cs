@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
@@ -30,15 +29,10 @@ namespace Tests
         /// </summary>
         static LeaderboardLoader<T> Loader<T>(string tab)
         {
-            EngineHost.ResourcesPath = Path.Combine(Path.GetDirectoryName(Source()), "..", "src", "Resources");
+            EngineHost.ResourcesPath = StartTests.FindResources();
             var dialog = Resources.Load<GameObject>("UI/PointsEventDialog");
             var content = Object.Instantiate(dialog.transform.Find("Contents/" + tab).gameObject);
             return (LeaderboardLoader<T>)content.GetComponentInChildren<BaseLeaderboardLoader>();
-        }
-
-        static string Source([CallerFilePath] string path = "")
-        {
-            return path;
         }
 
         /// <summary>Rows as shown, top down: rank, name, score and whether the row is marked as the player's.</summary>

@@ -22,16 +22,11 @@ namespace Tests
             return Path.GetDirectoryName(path);
         }
 
-        static string Resources()
-        {
-            return Path.GetFullPath(Path.Combine(Source(), "..", "src", "Resources"));
-        }
-
         [Fact]
         public void TheLoggerSendsAgainAfterARefusedSend()
         {
             // The report's fields read the config.
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             var logger = LogstashLogger.Instance;
             int oldPort = logger.ServerPort;
             logger.ServerPort = GameServerProcess.FreePort();
@@ -55,7 +50,7 @@ namespace Tests
         /// <summary>The host example (host/Program.cs) on the data folder; the lines go to standard input.</summary>
         static Process Host(string dataPath, int logPort, string input)
         {
-            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --offline \"" + dataPath + "\" \"" + Resources() + "\"")
+            var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" --offline \"" + dataPath + "\" \"" + StartTests.FindResources() + "\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -106,7 +101,7 @@ namespace Tests
         public void TheServersDebugFlagStartsTheConsoleThatTheCornerPressesOpenAndItsInfoMenuRuns()
         {
             string dataPath = Path.Combine(Path.GetTempPath(), "debug-console-" + Guid.NewGuid().ToString("N"));
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             int localPort = AppConfig.envConfigs["local"].networkConfig.port;
             try
             {
@@ -145,14 +140,14 @@ namespace Tests
             string cms = Path.Combine(Path.GetTempPath(), "cms-" + Guid.NewGuid().ToString("N"));
             string dataPath = Path.Combine(Path.GetTempPath(), "config-update-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(cms);
-            var game = JObject.Parse(File.ReadAllText(Path.Combine(Resources(), "gameconfig.json")));
+            var game = JObject.Parse(File.ReadAllText(Path.Combine(StartTests.FindResources(), "gameconfig.json")));
             game["version"] = "2";
             File.WriteAllText(Path.Combine(cms, "gameconfig.json"), game.ToString());
-            var lang = JObject.Parse(File.ReadAllText(Path.Combine(Resources(), "langconfig.json")));
+            var lang = JObject.Parse(File.ReadAllText(Path.Combine(StartTests.FindResources(), "langconfig.json")));
             lang["version"] = "2";
             File.WriteAllText(Path.Combine(cms, "langconfig.json"), lang.ToString());
             File.Copy(Path.Combine(Source(), "..", "stubs", "GameServer", "cms", "newsconfig.json"), Path.Combine(cms, "newsconfig.json"));
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             int localPort = AppConfig.envConfigs["local"].networkConfig.port;
             try
             {

@@ -83,11 +83,11 @@ namespace Tests
         }
 
         /// <summary>Starts the game (its boot scene "Main") online against this stand-in with the data folder and the shipped Resources, as the host does.</summary>
-        internal void StartGame(string dataPath, [CallerFilePath] string source = "")
+        internal void StartGame(string dataPath)
         {
             EngineHost.Reset();
             EngineHost.DataPath = dataPath;
-            EngineHost.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
+            EngineHost.ResourcesPath = StartTests.FindResources();
             AppConfig.ASSET_BUNDLES = false;
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
@@ -145,18 +145,13 @@ namespace Tests
         readonly GameServerProcess server;
         readonly int localPort;
 
-        static string SourceFile([CallerFilePath] string path = "")
-        {
-            return path;
-        }
-
         public NetworkTests(GameServerProcess server)
         {
             this.server = server;
             EngineHost.Reset();
             EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "network-tests-" + server.Port);
             // The game's baked config (src/Resources) holds the network globals.
-            EngineHost.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(SourceFile()), "..", "src", "Resources"));
+            EngineHost.ResourcesPath = StartTests.FindResources();
             Assert.NotNull(Config.Shared.globals);
             localPort = GameServerProcess.PlayOnlineAt(server.Port);
         }

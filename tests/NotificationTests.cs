@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
@@ -24,7 +23,7 @@ namespace Tests
         static Alliance Join()
         {
             // The shipped config and layouts; loaded into its world, as the alliance's live notifications need.
-            EngineHost.ResourcesPath = Path.Combine(Path.GetDirectoryName(Source()), "..", "src", "Resources");
+            EngineHost.ResourcesPath = StartTests.FindResources();
             var profile = Fresh.Start(ProtoInput.FromBytes<GameConfig>(Config.SharedBaked.ToBytes(), Config.GameHandle.Root));
             profile.Load(true);
             profile.Clide = "me";
@@ -33,11 +32,6 @@ namespace Tests
             alliance.Members.Add(profile, Config.Shared.GetAllianceRoleConfigById("member"));
             Assert.Same(alliance, Session.Instance.MyAlliance);
             return alliance;
-        }
-
-        static string Source([CallerFilePath] string path = "")
-        {
-            return path;
         }
 
         static void Notify(NotificationTO to, NotificationPeriod period)

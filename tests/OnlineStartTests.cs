@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using comms;
 using UnityEngine;
@@ -12,29 +11,10 @@ namespace Tests
 {
     /// <summary>The boot scene on the engine stand-in, online against the game-server stand-in, up to the home village and a building bought there.</summary>
     [Collection("Engine")]
-    public class OnlineStartTests : IClassFixture<GameServerProcess>, IDisposable
+    public class OnlineStartTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-start-" + Guid.NewGuid().ToString("N"));
-
-        static string Resources([CallerFilePath] string source = "")
+        public OnlineStartTests(GameServerProcess server) : base(server)
         {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
-        }
-
-        public OnlineStartTests(GameServerProcess server)
-        {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
-        }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
         /// <summary>Loads Main online with the data folder and runs frames in real time until the home village shows its HUD.</summary>
@@ -48,9 +28,6 @@ namespace Tests
             Assert.NotNull(((Authenticator)auth).AuthTicket);
             Assert.Equal(WolfNetwork.WolfNetworkStatus.Queueing, Session.Instance.Network.Status);
         }
-
-        /// <summary>Runs frames as host/Program.cs does online, each taking its frame time, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         static string[] Buildings()
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.liveconfig;
@@ -15,37 +14,18 @@ namespace Tests
 {
     /// <summary>A real-money purchase from the shop against the game-server stand-in; the store never takes the money.</summary>
     [Collection("Engine")]
-    public class PurchaseTests : IClassFixture<GameServerProcess>, IDisposable
+    public class PurchaseTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "purchase-" + Guid.NewGuid().ToString("N"));
-
-        public PurchaseTests(GameServerProcess server)
+        public PurchaseTests(GameServerProcess server) : base(server)
         {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             OpenIAB.TestApprovePurchases = false;
             OpenIAB.TestOwned.Clear();
-            EngineHost.Reset();
-            Application.RegisterLogCallback(null);
-            DeviceSettings.MockedComms = true;
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+            base.Dispose();
         }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
-        }
-
-        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         int firstLine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
@@ -158,35 +157,11 @@ namespace Tests
 
     /// <summary>Chests bought online: the server charges them, grants their content and keeps what the player claimed.</summary>
     [Collection("Engine")]
-    public class OnlineRewardTests : IClassFixture<GameServerProcess>, IDisposable
+    public class OnlineRewardTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "online-chest-" + Guid.NewGuid().ToString("N"));
-
-        public OnlineRewardTests(GameServerProcess server)
+        public OnlineRewardTests(GameServerProcess server) : base(server)
         {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
         }
-
-        public void Dispose()
-        {
-            EngineHost.Reset();
-            Application.RegisterLogCallback(null);
-            DeviceSettings.MockedComms = true;
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
-        }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources"));
-        }
-
-        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         void Boot()
         {

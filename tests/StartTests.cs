@@ -11,7 +11,7 @@ namespace Tests
     [Collection("Engine")]
     public class StartTests
     {
-        static string FindResources([CallerFilePath] string source = "")
+        internal static string FindResources([CallerFilePath] string source = "")
         {
             foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)

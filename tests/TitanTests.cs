@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using com.torvinex.wolf.config;
 using UnityEngine;
@@ -14,31 +13,10 @@ namespace Tests
     /// the titan buildings' contexts; evolving from the inventory; enhance refusals; the collection's order.
     /// </summary>
     [Collection("Engine")]
-    public class TitanTests : IClassFixture<GameServerProcess>, IDisposable
+    public class TitanTests : OnlineGameTests
     {
-        readonly GameServerProcess server;
-        readonly int localPort;
-        readonly string dataPath = Path.Combine(Path.GetTempPath(), "titan-online-" + Guid.NewGuid().ToString("N"));
-
-        public TitanTests(GameServerProcess server)
+        public TitanTests(GameServerProcess server) : base(server)
         {
-            this.server = server;
-            EngineHost.ResourcesPath = Resources();
-            localPort = AppConfig.envConfigs["local"].networkConfig.port;
-        }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
-        }
-
-        public void Dispose()
-        {
-            EngineHost.ResourcesPath = null;
-            TileWorld.Primary = null;
-            EngineHost.Reset();
-            AppConfig.envConfigs["local"].networkConfig.port = localPort;
-            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         }
 
         /// <summary>Starts online on the data folder, as the host does, until the new player's start has chosen its adviser.</summary>
@@ -49,9 +27,6 @@ namespace Tests
                 && Session.Instance.Profile.Titans.GetTitanLevel("ember-1") > 0, 60));
             return Session.Instance.Profile;
         }
-
-        /// <summary>Runs frames in real time, as the host does online, until cond holds.</summary>
-        static bool Frames(Func<bool> cond, int seconds) => GameServerProcess.Frames(cond, seconds);
 
         static GameObject Find(string path) => StartTests.Find(path);
 
@@ -211,7 +186,7 @@ namespace Tests
                 },
                 enhanceMaterials = new[] { new EnhanceMaterialTemplate { id = "ember", materialElement = TitanElementType.TitanElementFire, experienceGiven = 50 } },
             });
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             profile.Load(true);
             profile.Name = "Player";
             // The home village is on screen behind the titan screens.

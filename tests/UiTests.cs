@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using UnityEngine;
@@ -20,7 +19,7 @@ namespace Tests
         {
             profile = Fresh.Start();
             // The shipped config serves asset ids (ResourceLoader looks them up there); prefabs are placeholders.
-            EngineHost.ResourcesPath = Resources();
+            EngineHost.ResourcesPath = StartTests.FindResources();
             profile.Load(true);
         }
 
@@ -28,11 +27,6 @@ namespace Tests
         {
             EngineHost.ResourcesPath = null;
             EngineHost.Reset();
-        }
-
-        static string Resources([CallerFilePath] string source = "")
-        {
-            return Path.Combine(Path.GetDirectoryName(source), "..", "src", "Resources");
         }
 
         static void Frames(int n)
