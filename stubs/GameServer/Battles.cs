@@ -245,11 +245,9 @@ namespace GameServerStub
             var result = save.battleLog;
             Pending pending;
             if (result == null || result.battleId == null || !battles.TryGetValue(result.battleId, out pending) || pending.attacker != acc || pending.dailyCampaignId == null) return "no daily campaign battle to save";
-            if (pending.result != null) return "battle " + result.battleId + " already saved";
-            result.raidable = pending.battle.raidable;
-            var director = Replay(pending.battle.player.villageLayout, result);
-            if (director == null) return "the battle does not replay";
-            Shop.SpendBoosts(acc.player, result.replay);
+            BattleDirector director;
+            string refused = ReplayHandedOut(acc, pending, result, out director);
+            if (refused != null) return refused;
             int raided = director.StolenResources.Get(ResourceType.Gold);
             var info = acc.player.dailyCampaign;
             Console.WriteLine("  daily campaign " + pending.dailyCampaignId + " node " + info.currentNodeId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
@@ -367,11 +365,9 @@ namespace GameServerStub
             var result = save.battleResult;
             Pending pending;
             if (result == null || result.battleId == null || !battles.TryGetValue(result.battleId, out pending) || pending.attacker != acc) return "no battle to save";
-            if (pending.result != null) return "battle " + result.battleId + " already saved";
-            result.raidable = pending.battle.raidable;
-            var director = Replay(pending.battle.player.villageLayout, result);
-            if (director == null) return "the battle does not replay";
-            Shop.SpendBoosts(acc.player, result.replay);
+            BattleDirector director;
+            string refused = ReplayHandedOut(acc, pending, result, out director);
+            if (refused != null) return refused;
             int raided = director.StolenResources.Get(ResourceType.Gold);
             Console.WriteLine("  pvp " + result.battleId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
                 + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided Gold " + raided);
@@ -429,6 +425,18 @@ namespace GameServerStub
             resp.titanLevels = pending.attacker.player.profileExtra.titanLevels;
             Console.WriteLine("  replay " + replay.replayId + ": " + pending.result.attackerName + " on " + pending.result.defenderName + ", "
                 + (pending.result.replay != null && pending.result.replay.inputs != null ? pending.result.replay.inputs.Length : 0) + " inputs");
+            return null;
+        }
+
+        /// <summary>A handed-out battle, saved once: replayed on the village it was handed out with, the boosts it used spent.</summary>
+        private static string ReplayHandedOut(Account acc, Pending pending, BattleResultTO result, out BattleDirector director)
+        {
+            director = null;
+            if (pending.result != null) return "battle " + result.battleId + " already saved";
+            result.raidable = pending.battle.raidable;
+            director = Replay(pending.battle.player.villageLayout, result);
+            if (director == null) return "the battle does not replay";
+            Shop.SpendBoosts(acc.player, result.replay);
             return null;
         }
 
