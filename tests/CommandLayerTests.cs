@@ -305,6 +305,45 @@ namespace Tests
             EngineHost.SendApplicationQuit();
         }
 
+        [Fact]
+        public void TheServerFinishesBuildingWorkOnlyOnceItsTimeIsUpAndSkipsItOnlyForThePremiumItsTimeLeftCosts()
+        {
+            Boot();
+            var profile = Session.Instance.Profile;
+            TileEntity Building(string id) { return TileWorld.Primary.Entities.Entities.Single(e => !e.IsRemoved && e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == id); }
+            var rock = Building("rock");
+            var tower = Building("archer-tower");
+            int premium = profile.Resources.Get(ResourceType.Premium);
+
+            // The rock's removal finished before its 10 seconds are up.
+            StartUpgradeBuildingCommand.CreateAndEnqueue(rock.Building);
+            Assert.True(FinishBuildingWorkCommand.Enqueue(rock.Building));
+            Assert.True(Answered("UpgradeBuilding", "FinishBuilding"));
+            Assert.Contains(server.Lines, l => l == "refused FinishBuilding: the work of rock is not done yet");
+
+            // The tower's upgrade skipped by a client whose clock runs a minute ahead, which counts nothing left to pay for.
+            StartUpgradeBuildingCommand.CreateAndEnqueue(tower.Building, Config.Shared.GetBuildingById("archer-tower-2"));
+            ServerTime.Instance.AddDebugMinutes(1);
+            try
+            {
+                Assert.True(PayToSkipBuildingWorkCommand.Enqueue(tower.Building));
+                Assert.True(Answered("PayToSkipBuilding"));
+            }
+            finally
+            {
+                ServerTime.Instance.AddDebugMinutes(-1);
+            }
+            Assert.Contains(server.Lines, l => l == "refused PayToSkipBuilding: skipping the work of archer-tower costs 1 premium, not 0");
+            EngineHost.SendApplicationQuit();
+
+            // After a restart both are still at work on the server, and no premium was spent.
+            Boot();
+            Assert.True(Building("rock").Building.BeingRemoved);
+            Assert.Equal("archer-tower-2", Building("archer-tower").Building.UpgradeTarget.id);
+            Assert.Equal(premium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
+            EngineHost.SendApplicationQuit();
+        }
+
         /// <summary>Queues a command that has no static form, as the game's own commands queue themselves.</summary>
         static void Enqueue(WolfServiceCommand command)
         {

@@ -414,12 +414,20 @@ namespace GameServerStub
                     upgraded.building.upgradeTargetId = removal ? string.Empty : upgradeTarget.id;
                     break;
                 case ReqFinishBuilding fin:
+                    var finished = layout.entities.FirstOrDefault(x => x.id == (uint)fin.buildingId);
+                    if (finished == null || finished.building == null || finished.building.upgradeStartTime == 0) return "building " + fin.buildingId + " is not at work";
+                    if (WorkLeftMs(finished) > 0) return "the work of " + finished.entityId + " is not done yet";
                     FinishWork(layout, fin.buildingId);
                     break;
                 case ReqPayToSkipBuilding skip:
                     var skipped = layout.entities.FirstOrDefault(x => x.id == (uint)skip.buildingId);
                     if (skipped == null || skipped.building == null || skipped.building.upgradeStartTime == 0) return "building " + skip.buildingId + " is not at work";
-                    if (skip.spent != null && !Pay(player, skip.spent)) return "cannot pay to skip the work of " + skipped.entityId;
+                    // The premium the client's TimeCost asks for the time left, counted from now or from a few seconds before (the way here).
+                    int due = TimeCost.GetCostForTime(TimeSpan.FromMilliseconds(WorkLeftMs(skipped)));
+                    int dueBefore = TimeCost.GetCostForTime(TimeSpan.FromMilliseconds(WorkLeftMs(skipped) + SkipLeewayMs));
+                    int offered = skip.spent != null && skip.spent.type == ResourceType.Premium ? skip.spent.amount : 0;
+                    if (offered < due || offered > dueBefore) return "skipping the work of " + skipped.entityId + " costs " + due + " premium, not " + offered;
+                    if (offered > 0 && !Pay(player, skip.spent)) return "cannot pay to skip the work of " + skipped.entityId;
                     FinishWork(layout, skip.buildingId);
                     break;
                 case ReqSellBuilding sell:
@@ -833,6 +841,20 @@ namespace GameServerStub
         }
 
         /// <summary>Ends a building's work: a removal takes it away, a build or upgrade leaves it as its target.</summary>
+        /// <summary>How long before a skip's answer the client may have counted its cost.</summary>
+        private const long SkipLeewayMs = 5000;
+
+        /// <summary>
+        /// What is left of a building's work, as the client's EntityBuilding counts it: the upgrade target's time, the
+        /// building's own for a removal or a first build.
+        /// </summary>
+        private static long WorkLeftMs(LayoutEntity entity)
+        {
+            var worked = Config.Shared.GetBuildingById(string.IsNullOrEmpty(entity.building.upgradeTargetId) ? entity.entityId : entity.building.upgradeTargetId);
+            long secs = worked != null ? worked.upgradeSecs : 0;
+            return Math.Max(0, entity.building.upgradeStartTime + secs * 1000 - Now());
+        }
+
         private static void FinishWork(VillageLayout layout, int buildingId)
         {
             var entity = layout.entities.FirstOrDefault(x => x.id == (uint)buildingId);
