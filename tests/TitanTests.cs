@@ -106,6 +106,7 @@ namespace Tests
             Assert.False(RootUI.Instance.HasDialog);
             Assert.Equal("ember-1", defence.TitanJunction.Titan.id);
             Assert.True(Find("CanvasHud(Clone)/Contexts/TitanJunction/ember-1").activeInHierarchy);
+            Assert.Equal("Level 1", Text("CanvasHud(Clone)/Contexts/TitanJunction/Ability"));
             Assert.True(Frames(() => server.Lines.Any(l => l.Contains("building " + defence.Id + " holds ember-1")), 20));
 
             // The shrine: its level's titan cap, and its change button picks the titan for battle.
