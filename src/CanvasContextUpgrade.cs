@@ -27,7 +27,8 @@ public class CanvasContextUpgrade : CanvasContextBase
 
 	/// <summary>
 	/// Upgrades the selected building to its next level as UpgradeBlacksmithDialog's upgrade button does;
-	/// a building at its last level has nothing to upgrade to.
+	/// a removable obstacle is removed for its own cost instead, and a building at its last level has
+	/// nothing to upgrade to.
 	/// </summary>
 	public void UpgradeClicked()
 	{
@@ -35,6 +36,16 @@ public class CanvasContextUpgrade : CanvasContextBase
 		BuildingTemplate upgrade = building != null ? building.FindNextLevel(false) : null;
 		if (upgrade == null)
 		{
+			if (building != null && building.IsRemovableObstacle())
+			{
+				Requirements.Act(building.Template, delegate(RequirementActionResult result)
+				{
+					if (result.Success)
+					{
+						comms.StartUpgradeBuildingCommand.CreateAndEnqueue(building);
+					}
+				});
+			}
 			return;
 		}
 		Requirements.Act(upgrade, delegate(RequirementActionResult result)

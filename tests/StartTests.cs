@@ -22,11 +22,11 @@ namespace Tests
             throw new DirectoryNotFoundException("src/Resources");
         }
 
-        /// <summary>Starts the game offline from the shipped Resources, as the host does, up to the home village.</summary>
-        internal static void StartOffline()
+        /// <summary>Starts the game offline from the shipped Resources, as the host does, up to the home village (a new player without a data folder).</summary>
+        internal static void StartOffline(string dataPath = null)
         {
             EngineHost.Reset();
-            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+            EngineHost.DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
             EngineHost.ResourcesPath = FindResources();
             AppConfig.ASSET_BUNDLES = false;
             DeviceSettings.MockedComms = true;

@@ -327,6 +327,76 @@ namespace Tests
             }
         }
 
+        static TileEntity Shipped(string id)
+        {
+            return TileWorld.Primary.Entities.Entities.First(e => !e.IsRemoved && e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == id);
+        }
+
+        /// <summary>Selects the entity by a touch and clicks the HUD's Upgrade.</summary>
+        static void Upgrade(TileEntity entity)
+        {
+            Touch(ScreenPoint(entity.CenterPosition));
+            Assert.True(TileWorld.Primary.Editor.IsSelected(entity));
+            StartTests.Click("CanvasHud(Clone)/Contexts/Upgrade/UpgradeButton");
+        }
+
+        /// <summary>A minute passes for the building work, which finishes through the HUD.</summary>
+        static void AMinuteLater()
+        {
+            ServerTime.Instance.AddDebugMinutes(1);
+            try
+            {
+                EngineHost.Run(90);
+            }
+            finally
+            {
+                ServerTime.Instance.AddDebugMinutes(-1);
+            }
+        }
+
+        [Fact]
+        public void InTheShippedVillageTheHudsUpgradeRemovesTheRockWithAFreeBuilderAndTheSaveKeepsItGone()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                var rock = Shipped("rock");
+                int gold = profile.Resources.Get(ResourceType.Gold);
+
+                // With the one builder at work on the tower the removal is refused by the free-builder check.
+                var tower = Shipped("archer-tower");
+                Upgrade(tower);
+                Upgrade(rock);
+                Assert.False(rock.Building.WorkInProgress);
+                Assert.Equal("No free builder", StartTests.Text("AlertToast(Clone)/MessageLabel"));
+                Touch(ScreenPoint(tower.CenterPosition));
+                StartTests.Click("CanvasHud(Clone)/Contexts/Upgrade/SkipButton");
+                EngineHost.Run(30);
+                UICamera.Click(((BaseDialog)RootUI.Instance.GetCurrentDialog()).Dialog.CloseButton.gameObject);
+                EngineHost.Run(30);
+
+                Upgrade(rock);
+                Assert.True(rock.Building.BeingRemoved);
+                Assert.Equal(gold - 300 - 50, profile.Resources.Get(ResourceType.Gold));
+                Assert.Equal(1, profile.EntitiesOwner.NumBuildersInUse);
+                AMinuteLater();
+                Assert.True(rock.IsRemoved);
+                Assert.Null(At(profile, 16, 26));
+                Assert.Equal(0, profile.EntitiesOwner.NumBuildersInUse);
+                Assert.Null(App.Instance.Errors.Incident);
+
+                EngineHost.SendApplicationQuit();
+                StartTests.StartOffline(EngineHost.DataPath);
+                Assert.DoesNotContain(TileWorld.Primary.Entities.Entities, e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == "rock");
+                Assert.Equal(gold - 350, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
         [Fact]
         public void TheSavedProfileKeepsTheVillageItsWorkAndResourcesButNotAnOpenEdit()
         {
