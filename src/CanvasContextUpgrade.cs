@@ -26,9 +26,9 @@ public class CanvasContextUpgrade : CanvasContextBase
 	}
 
 	/// <summary>
-	/// Upgrades the selected building to its next level as UpgradeBlacksmithDialog's upgrade button does;
-	/// a removable obstacle is removed for its own cost instead, and a building at its last level has
-	/// nothing to upgrade to.
+	/// Upgrades the selected building to its next level as UpgradeBlacksmithDialog's upgrade button does,
+	/// or opens that dialog where the building's info template names it; a removable obstacle is removed
+	/// for its own cost instead, and a building at its last level has nothing to upgrade to.
 	/// </summary>
 	public void UpgradeClicked()
 	{
@@ -46,6 +46,13 @@ public class CanvasContextUpgrade : CanvasContextBase
 					}
 				});
 			}
+			return;
+		}
+		BuildingInfoTemplate info = EntityConfigUtils.FindInfoTemplate(building.TemplateAsBuilding);
+		Object infoPrefab = info != null && info.infoPrefab != null ? ResourceLoader.Instance.Load(info.infoPrefab) : null;
+		if (infoPrefab != null)
+		{
+			RootUI.AddDialogPrefab<UpgradeBlacksmithDialog>(infoPrefab).Entity = CurrentEntity;
 			return;
 		}
 		Requirements.Act(upgrade, delegate(RequirementActionResult result)

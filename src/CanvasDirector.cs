@@ -37,8 +37,12 @@ public class CanvasDirector : TileWorldComponent
             if (building.CanFinishWork() && !building.Entity.IsRemoved && finishing.Add(building))
             {
                 // Finishing replaces the building, which the world cannot do within its tick: the HUD
-                // runs it next, when no dialog is open.
-                Session.Instance.Queues.QueueCanvas(() => comms.FinishBuildingWorkCommand.StartSequence(building));
+                // runs it next, when no dialog is open. A first build keeps its entity for later work.
+                Session.Instance.Queues.QueueCanvas(() =>
+                {
+                    finishing.Remove(building);
+                    comms.FinishBuildingWorkCommand.StartSequence(building);
+                });
                 break;
             }
         }

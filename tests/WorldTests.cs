@@ -398,6 +398,52 @@ namespace Tests
         }
 
         [Fact]
+        public void InTheShippedVillageTheBlacksmithUpgradesThroughItsDialogsAndTheUpgradedBarracksShowsItsTroop()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                StartTests.Click("CanvasHud(Clone)/Buttons/ShopButton");
+                StartTests.Click("ShopDialog(Clone)/Grid/army");
+                StartTests.Click("ShopCategoryDialog(Clone)/ScrollView/Grid/blacksmith");
+                StartTests.Click("WorldViewOverlay/WorldEditorUI(Clone)/CommitButton");
+                var blacksmith = Shipped("blacksmith");
+                AMinuteLater();
+                StartTests.Click("UpgradedBlacksmithDialog(Clone)/ContinueButton");
+                EngineHost.Run(30);
+
+                // The blacksmith's Upgrade opens its dialog, listing the troop level its next level unlocks; the dialog's Upgrade starts it.
+                Upgrade(blacksmith);
+                Assert.Same(blacksmith, Assert.IsType<UpgradeBlacksmithDialog>(RootUI.Instance.GetCurrentDialog()).Entity);
+                Assert.Equal("Time to upgrade: 20s", StartTests.Text("UpgradeBlacksmithDialog(Clone)/Time"));
+                Assert.Equal("400", StartTests.Text("UpgradeBlacksmithDialog(Clone)/UpgradeButton/Cost"));
+                Assert.Equal("Level 2", StartTests.Text("UpgradeBlacksmithDialog(Clone)/Table/TroopLevelUnlockCell(Clone)/archer-2/LevelLabel"));
+                StartTests.Click("UpgradeBlacksmithDialog(Clone)/UpgradeButton");
+                Assert.False(RootUI.Instance.HasDialog);
+                Assert.Equal("blacksmith-2", blacksmith.Building.UpgradeTarget.id);
+                AMinuteLater();
+                Assert.IsType<UpgradedBlacksmithDialog>(RootUI.Instance.GetCurrentDialog());
+                Assert.Equal("Archer", StartTests.Text("UpgradedBlacksmithDialog(Clone)/Table/TroopLevelUnlockCell(Clone)/archer-2/Name"));
+                StartTests.Click("UpgradedBlacksmithDialog(Clone)/ContinueButton");
+                EngineHost.Run(30);
+
+                // The barracks' next level gives the knight, which its upgraded dialog shows.
+                Upgrade(Shipped("barracks"));
+                AMinuteLater();
+                Assert.IsType<UpgradedBarrackDialog>(RootUI.Instance.GetCurrentDialog());
+                Assert.Equal("Knight UNLOCKED!", StartTests.Text("UpgradedBarrackDialog(Clone)/TroopDetailPanel(Clone)/Unlocked"));
+                Assert.Equal(1, profile.Troops.GetOwnedTroopLevel(Config.Shared.GetUpgradePathById("knight")));
+                Assert.Equal(1000 - 250 - 400 - 300, profile.Resources.Get(ResourceType.Gold));
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
+        [Fact]
         public void TheSavedProfileKeepsTheVillageItsWorkAndResourcesButNotAnOpenEdit()
         {
             string dataPath = EngineHost.DataPath;

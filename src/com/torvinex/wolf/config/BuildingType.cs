@@ -16,6 +16,7 @@ namespace com.torvinex.wolf.config
         MithrilUpgradeable,
         TitanDefence,
         TitanBattleTroop,
-        RelicBuilding
+        RelicBuilding,
+        Blacksmith
     }
 }
