@@ -28,12 +28,15 @@ public static class AppUtils
         return component;
     }
 
-    /// <summary>Destroys the component's whole object; null or already destroyed is fine.</summary>
+    /// <summary>
+    /// Destroys the component's whole object at once, so a singleton made again in the same frame
+    /// (GetOrCreateStaticGameObject) gets a new object; null or already destroyed is fine.
+    /// </summary>
     public static void Destroy(Component component)
     {
         if (component)
         {
-            Object.Destroy(component.gameObject);
+            Object.DestroyImmediate(component.gameObject);
         }
     }
 
