@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Prefab of replacement fonts for a language whose script the default fonts lack: each default font
-/// (by index) is swapped for its replacement.
+/// (by index) hands on to its replacement.
 /// </summary>
 public class FontReplacementSet : MonoBehaviour
 {
@@ -30,15 +30,18 @@ public class FontReplacementSet : MonoBehaviour
         }
     }
 
-    /// <summary>Points every label that uses a default font at its replacement.</summary>
+    /// <summary>
+    /// Points each default font at its replacement, so every label that uses a default font, now or
+    /// later, draws with the replacement.
+    /// </summary>
     public void Replace()
     {
-        foreach (UILabel label in FindObjectsOfType<UILabel>())
+        for (int i = 0; i < defaultFonts.Length && i < replacementFonts.Length; i++)
         {
-            int index = System.Array.IndexOf(defaultFonts, label.bitmapFont);
-            if (label.bitmapFont != null && index >= 0 && index < replacementFonts.Length && replacementFonts[index] != null)
+            if (defaultFonts[i] != null && replacementFonts[i] != null)
             {
-                label.bitmapFont = replacementFonts[index];
+                defaultFonts[i].replacement = replacementFonts[i];
+                Logger.InfoCh("UI", "Font " + defaultFonts[i].name + " replaced by " + replacementFonts[i].name);
             }
         }
     }

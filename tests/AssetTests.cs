@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -5,7 +6,7 @@ using static Tests.StartTests;
 
 namespace Tests
 {
-    /// <summary>Assets the screens load: JPEG images through the image cache.</summary>
+    /// <summary>Assets the screens load: JPEG images through the image cache, the fonts bundle of a language.</summary>
     [Collection("Engine")]
     public class AssetTests
     {
@@ -30,6 +31,48 @@ namespace Tests
             finally
             {
                 Stop();
+            }
+        }
+
+        [Fact]
+        public void JapaneseChosenInTheSettingsLoadsTheFontsBundleAtTheNextStartAndTheHudLabelsDrawWithItsFont()
+        {
+            int bundlePort = GameServerProcess.FreePort();
+            string bundleHost = new Uri(BundleLoader.S3_ASSETS_ROOT).Host;
+            string dataPath = Path.Combine(Path.GetTempPath(), "fonts-" + Guid.NewGuid().ToString("N"));
+            EngineHost.ResourcesPath = FindResources();
+            int localPort = AppConfig.envConfigs["local"].networkConfig.port;
+            try
+            {
+                using (var server = new GameServerProcess("--bundle-port " + bundlePort))
+                {
+                    server.StartGame(dataPath);
+                    Assert.True(GameServerProcess.Frames(() => GameObject.Find("UI Root/CanvasHud(Clone)/Buttons/SettingsButton") != null, 60));
+                    Click("CanvasHud(Clone)/Buttons/SettingsButton");
+                    Click("SettingsDialog(Clone)/Options/LanguageButton");
+                    Click("SettingsDialog(Clone)/Options/LanguageButton");
+                    Assert.Equal("日本語", Text("SettingsDialog(Clone)/Options/LanguageButton/LanguageLabel"));
+
+                    // The next start, with the bundle host, loads the fonts bundle; its set hands the HUD's font on to the Japanese one.
+                    server.StartGame(dataPath);
+                    AppConfig.ASSET_BUNDLES = true;
+                    WWW.Hosts[bundleHost] = "127.0.0.1:" + bundlePort;
+                    UIFont font = null;
+                    Assert.True(GameServerProcess.Frames(() => GameObject.Find("UI Root/CanvasHud(Clone)/Buttons/ShopButton") != null
+                        && (font = Find("CanvasHud(Clone)/Buttons/ShopButton").GetComponent<UILabel>().bitmapFont.replacement) != null, 60));
+                    Assert.Equal("JapaneseGothic", font.name);
+                }
+            }
+            finally
+            {
+                AppConfig.ASSET_BUNDLES = false;
+                WWW.Hosts.Remove(bundleHost);
+                AppConfig.envConfigs["local"].networkConfig.port = localPort;
+                DeviceSettings.MockedComms = true;
+                EngineHost.ResourcesPath = null;
+                EngineHost.Reset();
+                Application.RegisterLogCallback(null);
+                if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
             }
         }
     }

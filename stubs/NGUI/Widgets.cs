@@ -313,16 +313,19 @@ public class UIAtlas : MonoBehaviour
     public List<string> GetListOfSprites() { return mSprites.ConvertAll(s => s.name); }
 }
 
-/// <summary>A bitmap font: its size and the atlas or material it draws from.</summary>
+/// <summary>A bitmap font: its size and the atlas or material it draws from; a reference font hands on to its replacement.</summary>
 public class UIFont : MonoBehaviour
 {
     [SerializeField] private Material mMat;
     [SerializeField] private UIAtlas mAtlas;
     [SerializeField] private int mSize = 16;
+    [SerializeField] private UIFont mReplacement;
 
     public Material material { get { return mAtlas != null ? mAtlas.spriteMaterial : mMat; } set { mMat = value; } }
     public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
     public int defaultSize { get { return mSize; } set { mSize = value; } }
+    /// <summary>The font the labels of this (reference) font draw with instead of it; null for none.</summary>
+    public UIFont replacement { get { return mReplacement; } set { mReplacement = value != this ? value : null; } }
 }
 
 public class UISprite : UIBasicSprite
