@@ -30,19 +30,28 @@ public class RecoveryCodeDialog : BaseDialog
 			OfflineUtils.ShowOfflineDialog();
 			return;
 		}
-		StartCoroutine(new RecoverLogin(code).ExecuteTask(resp =>
+		Recover(this, code, ErrorLabel);
+	}
+
+	/// <summary>
+	/// Sends the recover-login request for the code (the dialog's coroutine); once the server accepts it the next login
+	/// names the recovered account and the game restarts into it, else the error label says so.
+	/// </summary>
+	public static void Recover(BaseDialog dialog, string code, UILabel errorLabel)
+	{
+		dialog.StartCoroutine(new RecoverLogin(code).ExecuteTask(resp =>
 		{
 			if (resp != null && resp.status == ResponseStatus.OK && resp.respRecoverLogin != null)
 			{
 				// The next login names the recovered account.
 				DeviceSettings.AuthCinta = resp.respRecoverLogin.cinta;
 				DeviceSettings.AuthClide = resp.respRecoverLogin.clide;
-				Close();
+				dialog.Close();
 				App.Instance.Restart();
 			}
 			else
 			{
-				PopulateUtil.Populate(ErrorLabel, Lang.Tran("recovery-code-invalid", "That code was not recognised."));
+				PopulateUtil.Populate(errorLabel, Lang.Tran("recovery-code-invalid", "That code was not recognised."));
 			}
 		}));
 	}

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using com.torvinex.rpc.userservice;
 using comms;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,63 @@ namespace Tests
             Assert.Same(target, mineAgain.Building.UpgradeTarget);
             Assert.False(Start("castle").Building.WorkInProgress);
             EngineHost.SendApplicationQuit();
+        }
+    
+        /// <summary>The home village's HUD shows again, in a session after the one given.</summary>
+        static bool HomeAfter(Session before)
+        {
+            return Session.HasInstance && Session.Instance != before && WorldView.Current != null && WorldView.Current.HudUi is CanvasHud && !Transition.Transitioning;
+        }
+
+        [Fact]
+        public void TheConflictDialogShowsTheOtherVillageAndKeepsThisOneOrLogsInAsTheOther()
+        {
+            // The other village: a player of another data folder on the same server.
+            string otherData = dataPath + "-other";
+            try
+            {
+                server.StartGame(otherData);
+                Assert.True(Frames(() => HomeAfter(null), 60));
+                string other = DeviceSettings.AuthClide, otherName = Session.Instance.Profile.Name;
+                EngineHost.SendApplicationQuit();
+
+                Boot();
+                string mine = DeviceSettings.AuthClide;
+                for (int choice = 0; choice < 2; choice++)
+                {
+                    // A login's conflicts: this device's account by its cinta, the other tied to the same Facebook id.
+                    Session.Instance.ProfileConflicts = new System.Collections.Generic.List<LoginConflict>
+                    {
+                        new LoginConflict { type = LoginBy.CINTA, clide = mine },
+                        new LoginConflict { type = LoginBy.FACEBOOK, clide = other, name = otherName, level = 1 }
+                    };
+                    ProfileConflictDialog.Show();
+                    EngineHost.Run(5);
+                    Assert.Equal(otherName, StartTests.Text("ProfileConflictDialog(Clone)/NameLabel"));
+                    Assert.Equal("Level 1", StartTests.Text("ProfileConflictDialog(Clone)/LevelLabel"));
+                    var before = Session.Instance;
+                    // The restart logs in once: the stopped session is not found again (error #150).
+                    var errors = new StringWriter();
+                    var console = Console.Error;
+                    Console.SetError(errors);
+                    try
+                    {
+                        StartTests.Click(choice == 0 ? "ProfileConflictDialog(Clone)/KeepButton" : "ProfileConflictDialog(Clone)/TakeOtherButton");
+                        Assert.True(Frames(() => HomeAfter(before), 60));
+                    }
+                    finally
+                    {
+                        Console.SetError(console);
+                    }
+                    Assert.DoesNotContain("#150", errors.ToString());
+                    Assert.Equal(choice == 0 ? mine : other, Session.Instance.Profile.Clide);
+                    Assert.Null(App.Instance.Errors.Incident);
+                }
+            }
+            finally
+            {
+                if (Directory.Exists(otherData)) Directory.Delete(otherData, true);
+            }
         }
     }
 }

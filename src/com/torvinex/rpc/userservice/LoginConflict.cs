@@ -11,6 +11,8 @@ namespace com.torvinex.rpc.userservice
         public string clide = string.Empty;
         [DefaultValue("")]
         public string name = string.Empty;
+        /// <summary>The other account's village (castle) level.</summary>
+        public int level;
 
         protected override void ReadKey(int _key, ProtoInput _input)
         {
@@ -19,6 +21,7 @@ namespace com.torvinex.rpc.userservice
                 case 1: type = (LoginBy)_input.ReadInt(); break;
                 case 2: clide = _input.ReadString(); break;
                 case 3: name = _input.ReadString(); break;
+                case 4: level = _input.ReadInt(); break;
                 default: _input.Skip(); break;
             }
         }
@@ -28,6 +31,7 @@ namespace com.torvinex.rpc.userservice
             if (type != 0) _output.Write(1, (int)type);
             if (!string.IsNullOrEmpty(clide)) _output.Write(2, clide);
             if (!string.IsNullOrEmpty(name)) _output.Write(3, name);
+            if (level != 0) _output.Write(4, level);
         }
     }
 }
