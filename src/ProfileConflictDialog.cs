@@ -49,7 +49,7 @@ public class ProfileConflictDialog : BaseDialog
 		LoginConflict other = Other;
 		if (other != null)
 		{
-			RecoveryCodeDialog.Recover(this, other.clide, ErrorLabel);
+			RecoveryCodeDialog.Recover(this, other.clide, ErrorLabel, Lang.Tran("profile-conflict-failed", "The other village could not be loaded."));
 		}
 	}
 }

@@ -30,14 +30,14 @@ public class RecoveryCodeDialog : BaseDialog
 			OfflineUtils.ShowOfflineDialog();
 			return;
 		}
-		Recover(this, code, ErrorLabel);
+		Recover(this, code, ErrorLabel, Lang.Tran("recovery-code-invalid", "That code was not recognised."));
 	}
 
 	/// <summary>
 	/// Sends the recover-login request for the code (the dialog's coroutine); once the server accepts it the next login
-	/// names the recovered account and the game restarts into it, else the error label says so.
+	/// names the recovered account and the game restarts into it, else the error label shows the error.
 	/// </summary>
-	public static void Recover(BaseDialog dialog, string code, UILabel errorLabel)
+	public static void Recover(BaseDialog dialog, string code, UILabel errorLabel, string error)
 	{
 		dialog.StartCoroutine(new RecoverLogin(code).ExecuteTask(resp =>
 		{
@@ -51,7 +51,7 @@ public class RecoveryCodeDialog : BaseDialog
 			}
 			else
 			{
-				PopulateUtil.Populate(errorLabel, Lang.Tran("recovery-code-invalid", "That code was not recognised."));
+				PopulateUtil.Populate(errorLabel, error);
 			}
 		}));
 	}
