@@ -305,18 +305,19 @@ namespace GameServerStub
             return result.ToBytes();
         }
 
-        /// <summary>An OK response of the request's type, its body (Req* to Resp*) made and filled in.</summary>
+        /// <summary>An OK response of the request's type, its body (Req* to Resp*) made and filled in; a refused one has no body.</summary>
         private static WolfServiceResp Answer(Account acc, WolfServiceReq req)
         {
             var resp = new WolfServiceResp { id = req.id, type = req.type };
             var reqField = typeof(WolfServiceReq).GetFields().FirstOrDefault(f => typeof(RakshaItem).IsAssignableFrom(f.FieldType) && f.GetValue(req) != null);
             object body = reqField != null ? reqField.GetValue(req) : null;
             object respBody = null;
+            FieldInfo respField = null;
             if (reqField != null)
             {
                 string respName = "Resp" + reqField.FieldType.Name.Substring(3);
                 // Alliance search and recommendations answer with a leaderboard page.
-                var respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
+                respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
                     ?? typeof(WolfServiceResp).GetField(reqField.Name)
                     ?? (body is ReqFindAlliance || body is ReqGetAllianceRecommendations ? typeof(WolfServiceResp).GetField("leaderboard") : null);
                 if (respField != null && typeof(RakshaItem).IsAssignableFrom(respField.FieldType))
@@ -329,8 +330,9 @@ namespace GameServerStub
             string refused = Apply(acc, body, respBody);
             if (refused != null)
             {
-                // Refused with the game's per-response status; nothing of the request is recorded.
+                // Refused with the game's per-response status and no body, so the command's own failure path runs; nothing of the request is recorded.
                 resp.status = RespStatus.ERROR;
+                if (respBody != null) respField.SetValue(resp, null);
                 Console.WriteLine("refused " + req.type + ": " + refused);
             }
             return resp;
