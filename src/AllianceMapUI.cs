@@ -2,15 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// HUD of the alliance map: the player strip, the context menu of the tapped project node, and
-/// which open role slots are shown at the zoomed-out level (only the first open slot of each
-/// role, so the map stays readable).
+/// HUD of the alliance map: the player strip, the kingdom's flag and its button, the context menu
+/// of the tapped project node, and which open role slots are shown at the zoomed-out level (only
+/// the first open slot of each role, so the map stays readable).
 /// </summary>
 public class AllianceMapUI : BaseHudUi
 {
 	public static AllianceMapUI Current { get; private set; }
 
 	[SerializeField] private PlayerHud playerHudPrefab;
+	[SerializeField] private EmblemSymbol flag;
 
 	private AllianceMap map;
 	private BaseContextMenuOverlay contextMenu;
@@ -36,6 +37,7 @@ public class AllianceMapUI : BaseHudUi
 		{
 			map.NodeClicked += HandleNodeClicked;
 		}
+		RefreshFlag();
 	}
 
 	private void OnDestroy()
@@ -63,6 +65,25 @@ public class AllianceMapUI : BaseHudUi
 	public void HomeClicked()
 	{
 		Session.Instance.Scenes.GoToHomeWorld(null);
+	}
+
+	/// <summary>Opens the flag creator on the kingdom's flag; the flag shown follows what it sets.</summary>
+	public void FlagClicked()
+	{
+		FlagCreatorDialog dialog = FlagCreatorDialog.ShowAlliance();
+		if (dialog)
+		{
+			dialog.Closed += closed => RefreshFlag();
+		}
+	}
+
+	private void RefreshFlag()
+	{
+		Alliance alliance = Session.Instance.MyAlliance;
+		if (flag && alliance != null)
+		{
+			flag.Setup(alliance.Info.Flag);
+		}
 	}
 
 	/// <summary>A tapped project node gets the project context menu; any other tap closes it.</summary>

@@ -16,6 +16,8 @@ public class LeaderboardItem : MonoBehaviour
 	public GameObject MineHighlight;
 	public UIWidget Background;
 	public TooltipAnchor TooltipAnchor;
+	/// <summary>An alliance row's flag.</summary>
+	public EmblemSymbol Flag;
 
 	[NonSerialized] public AllianceMember allianceMember;
 	[NonSerialized] public AllianceSearchTO allianceItem;
@@ -71,6 +73,10 @@ public class LeaderboardItem : MonoBehaviour
 			name = name + " (" + Lang.Tran(relicId) + ")";
 		}
 		Fill(rowIndex, name, data.alliance != null ? data.alliance.honor : 0, isMine || sticky);
+		if (Flag != null)
+		{
+			Flag.Setup(data.alliance != null ? data.alliance.flag : null);
+		}
 		JoinedCallback = onJoined;
 	}
 

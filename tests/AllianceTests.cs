@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using com.torvinex.wolf.commands;
+using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using UnityEngine;
 using Xunit;
@@ -62,48 +63,133 @@ namespace Tests
         [Fact]
         public void AKingAskingToJoinAnotherKingdomHandsHisCrownToTheMemberHePicksFromTheMembersDialog()
         {
-            string root = Path.Combine(Path.GetTempPath(), "abdicate-" + Guid.NewGuid().ToString("N"));
-            // The environments read the baked config.
+            OnServer((server, root) =>
+            {
+                // Three players on one server, one after another: A founds K1, B founds K2, C finds K1 and joins it.
+                Play(server, root + "-a", () => Found("K1"));
+                Play(server, root + "-b", () => Found("K2"));
+                string successor = null;
+                Play(server, root + "-c", () =>
+                {
+                    successor = Session.Instance.Profile.Name;
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Click("JoinAllianceDialog(Clone)/SearchButton");
+                    Join("K1");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+                });
+
+                Play(server, root + "-a", () =>
+                {
+                    // Back in the game, the login has asked for the king's role; the event's kingdom board searches for K2; asking to join it first asks the king for his successor.
+                    Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+                    Click("PointsEventDialog(Clone)/Tabs/LeaderboardTab");
+                    Click("PointsEventDialog(Clone)/Contents/Leaderboard/SearchButton");
+                    Join("K2");
+                    Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Abdicate Crown", 20));
+                    Click("title-headline-2(Clone)/Buttons/Button(Clone)");
+                    Assert.Equal(successor, Text("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)/Name"));
+                    Click("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K2", 20));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+
+                // C, back in the game, is K1's king.
+                Play(server, root + "-c", () =>
+                {
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/King/Name") == successor, 20));
+                });
+            });
+        }
+
+        [Fact]
+        public void FoundingAKingdomWithoutEnoughGoldShowsTheGamesFailureMessageAndKeepsTheGold()
+        {
+            OnServer((server, root) => Play(server, root, () =>
+            {
+                // Two upgrades leave less gold than a kingdom costs.
+                foreach (string building in new[] { "gold-mine", "archer-tower" })
+                {
+                    var entity = TileWorld.Primary.Entities.Entities.Find(e => e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == building);
+                    comms.StartUpgradeBuildingCommand.CreateAndEnqueue(entity.Building, Config.Shared.GetBuildingById(building + "-2"));
+                }
+                int gold = Session.Instance.Profile.Resources.Get(ResourceType.Gold);
+                Assert.True(gold < Config.Shared.globals.allianceCreateCost.amount);
+
+                // The refusal runs CreateAllianceCommand's failure path: the game restarts and shows its error, not a crash.
+                Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                Click("JoinAllianceDialog(Clone)/CreateButton");
+                Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("Paupers");
+                Click("MessageEntryDialog(Clone)/SubmitButton");
+                Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Error " + ErrorNo.Alliance_CreateFailed, 20));
+                Assert.Equal("Something went wrong.", Text("title-headline-2(Clone)/Body"));
+                Assert.Contains("refused CreateAlliance: cannot pay for an alliance", server.Lines);
+
+                // Its OK goes back to the village, with no kingdom and the gold the server kept.
+                Click("title-headline-2(Clone)/Buttons/Button(Clone)");
+                Assert.True(GameServerProcess.Frames(() => Session.HasInstance && Session.Instance.Profile != null && WorldView.Current != null
+                    && WorldView.Current.HudUi is CanvasHud && !Transition.Transitioning, 60));
+                Assert.Null(Session.Instance.MyAlliance);
+                Assert.Equal(gold, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
+            }));
+        }
+
+        [Fact]
+        public void AKingSetsTheKingdomFlagFromItsMapAndAMemberSeesItButMayNotChangeIt()
+        {
+            OnServer((server, root) =>
+            {
+                Play(server, root + "-a", () =>
+                {
+                    Found("K1");
+                    OpenFlag();
+                    Click("FlagCreatorDialog(Clone)/Colour1Palette/ScrollView/Table/red");
+                    Click("FlagCreatorDialog(Clone)/Colour2Palette/ScrollView/Table/blue");
+                    Click("FlagCreatorDialog(Clone)/ImagePalette/ScrollView/Table/emblem-wolf");
+                    Click("FlagCreatorDialog(Clone)/ConfirmButton");
+                    Assert.Equal(Red, Find("AllianceMapUI(Clone)/Flag/Background").GetComponent<UISprite>().color);
+                    Assert.True(GameServerProcess.Frames(() => Array.IndexOf(server.Lines, "  K1 flag: red, blue, emblem-wolf") >= 0, 20));
+                });
+
+                // A member finds the flag on the search row and in the flag creator; his OK sends nothing.
+                Play(server, root + "-b", () =>
+                {
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Click("JoinAllianceDialog(Clone)/SearchButton");
+                    Join("K1", row => Assert.Equal(Red, Find(row + "/Flag/Background").GetComponent<UISprite>().color));
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+                    OpenFlag();
+                    Assert.True(Find("FlagCreatorDialog(Clone)/Colour1Palette/ScrollView/Table/red/Selected").activeInHierarchy);
+                    Click("FlagCreatorDialog(Clone)/ImagePalette/ScrollView/Table/emblem-crown");
+                    Click("FlagCreatorDialog(Clone)/ConfirmButton");
+                    GameServerProcess.Frames(() => false, 3);
+                    Assert.Null(GameObject.Find("UI Root/FlagCreatorDialog(Clone)"));
+                    Assert.Single(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("SetAllianceFlag"));
+                });
+            });
+        }
+
+        static readonly Color Red = CmsConverter.ParseColor("C03020");
+
+        /// <summary>The kingdom's map from the HUD, then its flag button.</summary>
+        static void OpenFlag()
+        {
+            Click("CanvasHud(Clone)/Buttons/AllianceButton");
+            Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/FlagButton") != null, 20));
+            Click("AllianceMapUI(Clone)/FlagButton");
+        }
+
+        /// <summary>Players on one server stand-in, each with a data folder under root, reading the baked config.</summary>
+        static void OnServer(Action<GameServerProcess, string> play)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "kingdom-" + Guid.NewGuid().ToString("N"));
             EngineHost.ResourcesPath = StartTests.FindResources();
             int localPort = AppConfig.envConfigs["local"].networkConfig.port;
             try
             {
                 using (var server = new GameServerProcess())
                 {
-                    // Three players on one server, one after another: A founds K1, B founds K2, C finds K1 and joins it.
-                    Play(server, root + "-a", () => Found("K1"));
-                    Play(server, root + "-b", () => Found("K2"));
-                    string successor = null;
-                    Play(server, root + "-c", () =>
-                    {
-                        successor = Session.Instance.Profile.Name;
-                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                        Click("JoinAllianceDialog(Clone)/SearchButton");
-                        Join("K1");
-                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
-                    });
-
-                    Play(server, root + "-a", () =>
-                    {
-                        // Back in the game, the login has asked for the king's role; the event's kingdom board searches for K2; asking to join it first asks the king for his successor.
-                        Click("CanvasHud(Clone)/Buttons/PointsEventButton");
-                        Click("PointsEventDialog(Clone)/Tabs/LeaderboardTab");
-                        Click("PointsEventDialog(Clone)/Contents/Leaderboard/SearchButton");
-                        Join("K2");
-                        Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Abdicate Crown", 20));
-                        Click("title-headline-2(Clone)/Buttons/Button(Clone)");
-                        Assert.Equal(successor, Text("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)/Name"));
-                        Click("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)");
-                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K2", 20));
-                    });
-                    Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
-
-                    // C, back in the game, is K1's king.
-                    Play(server, root + "-c", () =>
-                    {
-                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                        Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/King/Name") == successor, 20));
-                    });
+                    play(server, root);
                 }
             }
             finally
@@ -111,9 +197,9 @@ namespace Tests
                 EngineHost.ResourcesPath = null;
                 EngineHost.Reset();
                 AppConfig.envConfigs["local"].networkConfig.port = localPort;
-                foreach (string player in new[] { "-a", "-b", "-c" })
+                foreach (string folder in Directory.GetDirectories(Path.GetTempPath(), Path.GetFileName(root) + "*"))
                 {
-                    if (Directory.Exists(root + player)) Directory.Delete(root + player, true);
+                    Directory.Delete(folder, true);
                 }
             }
         }
@@ -136,13 +222,15 @@ namespace Tests
             Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
         }
 
-        /// <summary>Searches the open search dialog for the kingdom and taps its row.</summary>
-        static void Join(string name)
+        /// <summary>Searches the open search dialog for the kingdom and taps its row, after checking the row when asked.</summary>
+        static void Join(string name, Action<string> check = null)
         {
+            const string row = "SearchAllianceDialog(Clone)/Search/ScrollView/Table/LeaderboardItem(Clone)";
             Find("SearchAllianceDialog(Clone)/Search/Input").GetComponent<UIInput>().Type(name);
             Click("SearchAllianceDialog(Clone)/Search/SearchButton");
-            Assert.True(GameServerProcess.Frames(() => Label("SearchAllianceDialog(Clone)/Search/ScrollView/Table/LeaderboardItem(Clone)/Name") == name, 20));
-            Click("SearchAllianceDialog(Clone)/Search/ScrollView/Table/LeaderboardItem(Clone)");
+            Assert.True(GameServerProcess.Frames(() => Label(row + "/Name") == name, 20));
+            check?.Invoke(row);
+            Click(row);
         }
 
         /// <summary>The label's text, or null while the object is not shown.</summary>

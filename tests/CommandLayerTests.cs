@@ -102,9 +102,12 @@ namespace Tests
             var towerAgain = TileWorld.Primary.Entities.Entities.Single(e => e.Id == tower.Id);
             Assert.Null(towerAgain.Mithril.Data);
 
-            // A second login reward the same day is refused.
-            ClaimLoginRewardCommand.Send(ServerTime.Instance.GetCurrentTimeLong());
-            Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused ClaimLoginReward")), 20));
+            // A second login reward the same day is refused; the claim's callback runs, and nothing breaks.
+            bool answered = false;
+            ClaimLoginRewardCommand.Send(ServerTime.Instance.GetCurrentTimeLong(), () => answered = true);
+            Assert.True(Frames(() => answered, 20));
+            Assert.Contains(server.Lines, l => l.StartsWith("refused ClaimLoginReward"));
+            Assert.Null(App.Instance.Errors.Incident);
             EngineHost.SendApplicationQuit();
         }
 

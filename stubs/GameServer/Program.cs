@@ -564,7 +564,12 @@ namespace GameServerStub
                 case ReqSetAllianceFlag flag:
                     var flagger = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
                     if (flagger == null || !flagger.canChangeFlag) return "not allowed to change the alliance flag";
+                    if (flag.flag == null) return "no flag";
                     player.alliance.flag = flag.flag;
+                    Console.WriteLine("  " + player.alliance.name + " flag: " + flag.flag.background_id + ", " + flag.flag.foreground_id + ", " + flag.flag.emblem_id);
+                    // The other members' copies are refreshed at their next poll.
+                    var updated = new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.AllianceInfoUpdated, timestamp = Now(), alliance = player.alliance };
+                    foreach (var member in Members(player.alliance.id).Where(a => a != acc)) member.pending.Add(updated);
                     break;
                 case ReqUpdateAllianceSettings settings:
                     var setter = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
