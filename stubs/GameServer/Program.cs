@@ -330,9 +330,10 @@ namespace GameServerStub
             string refused = Apply(acc, body, respBody);
             if (refused != null)
             {
-                // Refused with the game's per-response status and no body, so the command's own failure path runs; nothing of the request is recorded.
+                // Refused with the game's per-response status and no OK body, so the command's own failure path runs: a body that carries
+                // its own status is sent blank (its first, not Ok, status), any other is left out. Nothing of the request is recorded.
                 resp.status = RespStatus.ERROR;
-                if (respBody != null) respField.SetValue(resp, null);
+                if (respBody != null) respField.SetValue(resp, respBody.GetType().GetField("status") != null ? Activator.CreateInstance(respField.FieldType) : null);
                 Console.WriteLine("refused " + req.type + ": " + refused);
             }
             return resp;
