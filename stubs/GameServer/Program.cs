@@ -305,18 +305,19 @@ namespace GameServerStub
             return result.ToBytes();
         }
 
-        /// <summary>An OK response of the request's type, its body (Req* to Resp*) made and filled in.</summary>
+        /// <summary>An OK response of the request's type, its body (Req* to Resp*) made and filled in; a refused one has no body.</summary>
         private static WolfServiceResp Answer(Account acc, WolfServiceReq req)
         {
             var resp = new WolfServiceResp { id = req.id, type = req.type };
             var reqField = typeof(WolfServiceReq).GetFields().FirstOrDefault(f => typeof(RakshaItem).IsAssignableFrom(f.FieldType) && f.GetValue(req) != null);
             object body = reqField != null ? reqField.GetValue(req) : null;
             object respBody = null;
+            FieldInfo respField = null;
             if (reqField != null)
             {
                 string respName = "Resp" + reqField.FieldType.Name.Substring(3);
                 // Alliance search and recommendations answer with a leaderboard page.
-                var respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
+                respField = typeof(WolfServiceResp).GetFields().FirstOrDefault(f => f.FieldType.Name == respName)
                     ?? typeof(WolfServiceResp).GetField(reqField.Name)
                     ?? (body is ReqFindAlliance || body is ReqGetAllianceRecommendations ? typeof(WolfServiceResp).GetField("leaderboard") : null);
                 if (respField != null && typeof(RakshaItem).IsAssignableFrom(respField.FieldType))
@@ -329,8 +330,10 @@ namespace GameServerStub
             string refused = Apply(acc, body, respBody);
             if (refused != null)
             {
-                // Refused with the game's per-response status; nothing of the request is recorded.
+                // Refused with the game's per-response status and no OK body, so the command's own failure path runs: a body that carries
+                // its own status is sent blank (its first, not Ok, status), any other is left out. Nothing of the request is recorded.
                 resp.status = RespStatus.ERROR;
+                if (respBody != null) respField.SetValue(resp, respBody.GetType().GetField("status") != null ? Activator.CreateInstance(respField.FieldType) : null);
                 Console.WriteLine("refused " + req.type + ": " + refused);
             }
             return resp;
@@ -570,7 +573,12 @@ namespace GameServerStub
                 case ReqSetAllianceFlag flag:
                     var flagger = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
                     if (flagger == null || !flagger.canChangeFlag) return "not allowed to change the alliance flag";
+                    if (flag.flag == null) return "no flag";
                     player.alliance.flag = flag.flag;
+                    Console.WriteLine("  " + player.alliance.name + " flag: " + flag.flag.background_id + ", " + flag.flag.foreground_id + ", " + flag.flag.emblem_id);
+                    // The other members' copies are refreshed at their next poll.
+                    var updated = new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.AllianceInfoUpdated, timestamp = Now(), alliance = player.alliance };
+                    foreach (var member in Members(player.alliance.id).Where(a => a != acc)) member.pending.Add(updated);
                     break;
                 case ReqUpdateAllianceSettings settings:
                     var setter = player.alliance != null ? Config.Shared.GetAllianceRoleConfigById(Role(acc.clide)) : null;
