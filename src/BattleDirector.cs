@@ -124,7 +124,15 @@ public class BattleDirector : TileWorldComponent
         {
             startTime = World.ServerTimeAtTick;
         }
-        World.WorldSession.RecordLog("STAGE {0}", stage);
+        // The view's Init (troop selection, a replay's start) comes from outside the engine's ticks, as the player's work does.
+        if (World.WithinEngine)
+        {
+            World.WorldSession.RecordLog("STAGE {0}", stage);
+        }
+        else
+        {
+            World.WorldSession.RecordInteractionLog("STAGE {0}", stage);
+        }
         if (StageChanged != null)
         {
             StageChanged(stage);

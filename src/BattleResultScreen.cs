@@ -210,7 +210,7 @@ public class BattleResultScreen : BaseDialog
             return;
         }
 
-        ulong battleTime = (ulong)pvpSetup.PlayerToAttack.battleStartTime;
+        ulong battleTime = ResourceDropEventUtils.GetBattleStartTimeFromSetup(pvpSetup);
 
         var resourceList = World.Setup.GetAttackerRewardResourcesForDisplay(true, true);
         // Adding the list into a StoredResources merges entries of the same type, so each resource
@@ -265,7 +265,7 @@ public class BattleResultScreen : BaseDialog
         var scores = director.GetCachedPointsEventScores();
         if (scores == null) { return; }
 
-        long battleTime = pvpSetup.PlayerToAttack.battleStartTime;
+        long battleTime = (long)ResourceDropEventUtils.GetBattleStartTimeFromSetup(pvpSetup);
         PointsEvent[] activeEvents = PointsEventExtension.GetAllActiveEvents(battleTime);
         foreach (PointsEvent pointsEvent in activeEvents)
         {

@@ -16,7 +16,9 @@ namespace Tests
         /// <summary>
         /// The world map's daily campaign node (offline, against the player's own village), a squad released on the ground:
         /// a battle lost keeps the day at its node and adds up the gold raided there; one won (the village razed) moves on
-        /// to the next node, clears those raids and completes the day at the configured node count.
+        /// to the next node, clears those raids and completes the day at the configured node count. The result screen's
+        /// daily campaign section shows the result and the time; the day completed, its home button opens the day's
+        /// completion dialog, whose continue button leaves.
         /// </summary>
         [Theory]
         [InlineData(0, false, 0, false)]
@@ -39,12 +41,33 @@ namespace Tests
                     foreach (var e in TileWorld.Primary.Entities.Entities.Where(e => e.Owner == TileWorld.Primary.DefensiveOwner && e.TemplateAsBuilding != null))
                         e.Status.Kill();
                 }
+                // The HUD's speed button runs the battle twice as fast.
+                BattleTests.ClickShipped("UI Root/BattleHud(Clone)/fasterButton", 5);
+                Assert.Equal("x2", BattleTests.Label("UI Root/BattleHud(Clone)/fasterButton/SpeedLabel"));
+                Assert.Equal(2f, WorldView.Current.TickRate);
+                UICamera.hoveredObject = null; // the finger lifted off the button
                 var director = BattleTests.Fight();
 
                 Assert.Equal(win, director.UserWon);
                 Assert.Equal(nextNode, info.currentNodeId);
                 Assert.Equal(completed, info.completed);
                 Assert.Equal(win ? 0 : 30 + director.StolenResources.Get(ResourceType.Gold), info.raidedFromCurrentNode.Sum(r => r.amount));
+                Assert.Equal(win ? "EPIC VICTORY!" : "ATTACK FAILED!", BattleTests.Label("UI Root/BattleResult(Clone)/Pages/Summary/DailyCampaign/Result"));
+                if (win)
+                {
+                    // The gold raided and the day's reward (the config's 100 gold) at its last node.
+                    Assert.Equal(StringUtils.AddCommasToNumber(director.StolenResources.Get(ResourceType.Gold) + 100), BattleTests.Label("UI Root/BattleResult(Clone)/Pages/Summary/DailyCampaign/Loot/Slot1"));
+                }
+                Assert.EndsWith("s", BattleTests.Label("UI Root/BattleResult(Clone)/Pages/Summary/DailyCampaign/TimeTaken"));
+
+                BattleTests.ClickShipped("UI Root/BattleResult(Clone)/Buttons/HomeButton", 60);
+                Assert.Equal(completed, UnityEngine.GameObject.Find("UI Root/DailyCampaignDialog(Clone)") != null);
+                if (completed)
+                {
+                    Assert.Equal("Day complete!", BattleTests.Label("UI Root/DailyCampaignDialog(Clone)/Dialog/Title"));
+                    BattleTests.ClickShipped("UI Root/DailyCampaignDialog(Clone)/ContinueButton", 60);
+                    Assert.Null(UnityEngine.GameObject.Find("UI Root/DailyCampaignDialog(Clone)"));
+                }
             }
             finally
             {
