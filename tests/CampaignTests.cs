@@ -35,6 +35,8 @@ namespace Tests
                 BattleTests.ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
                 BattleTests.ClickShipped("UI Root/WorldMapOverlay/WorldMapDailyCampaignOverlay(Clone)", 300);
                 Assert.Equal(BattleType.BTDailyCampaign, ((PVPWorldSetup)TileWorld.Primary.Setup).battleType);
+                // The view's start of the battle, outside the engine's ticks, is logged as the player's work (error #51 before).
+                Assert.StartsWith("#STAGE NotStarted", TileWorld.Primary.WorldSession.GetDebugLog());
                 if (win)
                 {
                     // The defender's village falls as the squad walks in.
