@@ -82,8 +82,10 @@ public class AllianceMapUI : BaseHudUi
 		AllianceProjectDefaultContextMenu menu = prefab != null ? prefab.GetComponent<AllianceProjectDefaultContextMenu>() : null;
 		if (menu != null)
 		{
-			contextMenu = MapView.CurrentMap.AddOverlayUiPrefab<AllianceProjectDefaultContextMenu>(menu);
-			contextMenu.Track(projectNode.transform, Vector3.zero);
+			var projectMenu = MapView.CurrentMap.AddOverlayUiPrefab<AllianceProjectDefaultContextMenu>(menu);
+			projectMenu.SetProject(projectNode.ProjectTemplate);
+			projectMenu.Track(projectNode.transform, Vector3.zero);
+			contextMenu = projectMenu;
 		}
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using com.torvinex.wolf.commands;
+using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using UnityEngine;
 using Xunit;
@@ -62,7 +63,88 @@ namespace Tests
         [Fact]
         public void AKingAskingToJoinAnotherKingdomHandsHisCrownToTheMemberHePicksFromTheMembersDialog()
         {
-            string root = Path.Combine(Path.GetTempPath(), "abdicate-" + Guid.NewGuid().ToString("N"));
+            Online((server, root) =>
+            {
+                // Three players on one server, one after another: A founds K1, B founds K2, C finds K1 and joins it.
+                Play(server, root + "-a", () => Found("K1"));
+                Play(server, root + "-b", () => Found("K2"));
+                string successor = null;
+                Play(server, root + "-c", () =>
+                {
+                    successor = Session.Instance.Profile.Name;
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Click("JoinAllianceDialog(Clone)/SearchButton");
+                    Join("K1");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+                });
+
+                Play(server, root + "-a", () =>
+                {
+                    // Back in the game, the login has asked for the king's role; the event's kingdom board searches for K2; asking to join it first asks the king for his successor.
+                    Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+                    Click("PointsEventDialog(Clone)/Tabs/LeaderboardTab");
+                    Click("PointsEventDialog(Clone)/Contents/Leaderboard/SearchButton");
+                    Join("K2");
+                    Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Abdicate Crown", 20));
+                    Click("title-headline-2(Clone)/Buttons/Button(Clone)");
+                    Assert.Equal(successor, Text("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)/Name"));
+                    Click("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K2", 20));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+
+                // C, back in the game, is K1's king.
+                Play(server, root + "-c", () =>
+                {
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/King/Name") == successor, 20));
+                });
+            });
+        }
+
+        [Fact]
+        public void AKingdomsMapShowsItsProjectsWithTheLevelAndPerkItsDonationsReached()
+        {
+            Online((server, root) =>
+            {
+                Play(server, root + "-a", () =>
+                {
+                    Found("K1");
+                    // No screen donates: the kingdom hall's first level is paid through the command layer's public call.
+                    Contribute("hall-1", 200);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("K1 project hall-1: 200/200")), 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.Scenes.CurrentView is AllianceMap && Overlay("Portal") != null && Overlay("Hall") != null, 20));
+                    // The hall's perk raised the member cap; the portal offers its donations.
+                    Assert.Equal("1/55 MEMBERS", Overlay("Hall").transform.Find("Subtitle").GetComponent<UILabel>().text);
+                    Assert.Equal("Donation Portal", Overlay("Portal").transform.Find("Name").GetComponent<UILabel>().text);
+                    Assert.Equal("IMPROVE DONATIONS", Overlay("Portal").transform.Find("Subtitle").GetComponent<UILabel>().text);
+                    // A tap on the hall's overlay opens its menu: the level it builds now.
+                    UICamera.Click(Overlay("Hall").gameObject);
+                    EngineHost.Run(5);
+                    Assert.Equal("Kingdom Hall", Text("AllianceMapOverlay/AllianceProjectContextMenu(Clone)/hall-2/Name"));
+                    Assert.Equal("Level 2", Text("AllianceMapOverlay/AllianceProjectContextMenu(Clone)/hall-2/Level"));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            });
+        }
+
+        /// <summary>The kingdom map's overlay of the project node of that name.</summary>
+        static AllianceMapNodeOverlayUI Overlay(string node) =>
+            Array.Find(UnityEngine.Object.FindObjectsOfType<AllianceMapNodeOverlayUI>(), o => o.NodeView != null && o.NodeView.name == node);
+
+        /// <summary>A donation to the alliance project through the command layer's internal command.</summary>
+        static void Contribute(string project, int gold) =>
+            typeof(UserProfile).Assembly.GetType("comms.ContributeToAllianceProjectCommand").GetMethod("Request")
+                .Invoke(null, new object[] { Config.Shared.GetAllianceProjectById(project), ResourceType.Gold, gold, 0L, null, null, null });
+
+        /// <summary>Players of one server stand-in, each a data folder under root; the engine and the local port put back after.</summary>
+        static void Online(Action<GameServerProcess, string> play)
+        {
+            string root = Path.Combine(Path.GetTempPath(), "kingdom-" + Guid.NewGuid().ToString("N"));
             // The environments read the baked config.
             EngineHost.ResourcesPath = StartTests.FindResources();
             int localPort = AppConfig.envConfigs["local"].networkConfig.port;
@@ -70,40 +152,7 @@ namespace Tests
             {
                 using (var server = new GameServerProcess())
                 {
-                    // Three players on one server, one after another: A founds K1, B founds K2, C finds K1 and joins it.
-                    Play(server, root + "-a", () => Found("K1"));
-                    Play(server, root + "-b", () => Found("K2"));
-                    string successor = null;
-                    Play(server, root + "-c", () =>
-                    {
-                        successor = Session.Instance.Profile.Name;
-                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                        Click("JoinAllianceDialog(Clone)/SearchButton");
-                        Join("K1");
-                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
-                    });
-
-                    Play(server, root + "-a", () =>
-                    {
-                        // Back in the game, the login has asked for the king's role; the event's kingdom board searches for K2; asking to join it first asks the king for his successor.
-                        Click("CanvasHud(Clone)/Buttons/PointsEventButton");
-                        Click("PointsEventDialog(Clone)/Tabs/LeaderboardTab");
-                        Click("PointsEventDialog(Clone)/Contents/Leaderboard/SearchButton");
-                        Join("K2");
-                        Assert.True(GameServerProcess.Frames(() => Label("title-headline-2(Clone)/Frame/Title") == "Abdicate Crown", 20));
-                        Click("title-headline-2(Clone)/Buttons/Button(Clone)");
-                        Assert.Equal(successor, Text("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)/Name"));
-                        Click("SingleLeaderboardDialog(Clone)/ScrollView/Table/LeaderboardItem(Clone)");
-                        Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K2", 20));
-                    });
-                    Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
-
-                    // C, back in the game, is K1's king.
-                    Play(server, root + "-c", () =>
-                    {
-                        Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                        Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/King/Name") == successor, 20));
-                    });
+                    play(server, root);
                 }
             }
             finally

@@ -1,6 +1,7 @@
 // The game-server stand-in's work on alliances for the commands of src/comms that no screen sends (public calls of the
 // game's command layer): a member's role synced; alliance projects donated to (paid, counted, each donor then waiting its
-// project's cooldown, which premium skips) and completed once their resource is reached; a relic's donations started for
+// project's cooldown, which premium skips) and completed once their resource is reached, a project on an upgrade path level by
+// level, each completed level's perks going to the alliance; a relic's donations started for
 // its registration fee as its relic type's project; relic wars known for the config's relics (no war is fought here, so
 // none has a holder); contests started by a kingdom league or a challenge of another alliance, moved on by a nudge once
 // their stage is over and ended for premium; troops asked for (a notice to the alliance) and donated (to the asker's
@@ -51,6 +52,10 @@ namespace GameServerStub
             var template = Config.Shared.GetAllianceProjectById(c.projectTemplateId);
             if (alliance == null || template == null || template.resourceRequired == null) return "no project " + c.projectTemplateId + " to donate to";
             if (!string.IsNullOrEmpty(c.relicId) && !Projects(alliance.id).Any(p => p.relicId == c.relicId)) return "no donations started for relic " + c.relicId;
+            // A project on an upgrade path takes donations at the path's current level, from its first level on.
+            var current = string.IsNullOrEmpty(template.upgradePath_id) ? null
+                : Projects(alliance.id).FirstOrDefault(p => Config.Shared.GetAllianceProjectById(p.projectTemplateId).upgradePath_id == template.upgradePath_id);
+            if (current != null ? current.projectTemplateId != template.id : template.level > 1) return "project " + template.id + " is not the current level of " + template.upgradePath_id;
             var status = Project(alliance.id, template.id, c.relicId);
             if (status.completed) return "project " + template.id + " is completed";
             var donation = status.donations.FirstOrDefault(d => d.clide == acc.clide);
@@ -64,6 +69,15 @@ namespace GameServerStub
             {
                 status.completed = true;
                 status.inProgress = false;
+                // The alliance gains the level's perks; the path's next level, if any, takes the donations from then on.
+                alliance.perkIds = alliance.perkIds.Union(template.perks_id).ToArray();
+                var next = Config.Shared.allianceProjects.FirstOrDefault(p => !string.IsNullOrEmpty(p.upgradePath_id) && p.upgradePath_id == template.upgradePath_id && p.level == template.level + 1);
+                if (next != null)
+                {
+                    projects[alliance.id].Remove(status);
+                    projects[alliance.id].Add(new AllianceProjectStatusTO { projectTemplateId = next.id, inProgress = true,
+                        donations = status.donations.Select(d => new AllianceProjectDonationTO { clide = d.clide, cooldownTimestamp = d.cooldownTimestamp }).ToArray() });
+                }
             }
             Console.WriteLine("  " + alliance.name + " project " + template.id + ": " + status.totalDonated + "/" + template.resourceRequired.amount);
             return null;
