@@ -71,10 +71,7 @@ namespace Tests
                 string successor = null;
                 Play(server, root + "-c", () =>
                 {
-                    successor = Session.Instance.Profile.Name;
-                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                    Click("JoinAllianceDialog(Clone)/SearchButton");
-                    Join("K1");
+                    successor = JoinFromHud("K1");
                     Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
                 });
 
@@ -132,6 +129,71 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void AClosedKingdomsKingApprovesAJoinRequestFromChatAndTheMembersSeeTroopRequestsThere()
+        {
+            Online((server, root) =>
+            {
+                // No screen closes a kingdom or builds its portal: both go out through the command layer's public calls.
+                Play(server, root + "-a", () =>
+                {
+                    Found("K1");
+                    Session.Instance.MyAlliance.Info.Type = AllianceMembershipType.RequestToJoin;
+                    comms.UpdateAllianceSettingsCommand.CreateAndEnqueue();
+                    Contribute("portal-1", 100);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("K1 project portal-1: 100/100")), 20));
+                });
+                string joiner = null;
+                Play(server, root + "-b", () =>
+                {
+                    joiner = JoinFromHud("K1");
+                    Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("let me in");
+                    Click("MessageEntryDialog(Clone)/SubmitButton");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.Profile.MembershipRequest != null, 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Chat();
+                    Assert.True(GameServerProcess.Frames(() => Label("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/Name") == joiner, 20));
+                    Click("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/ApproveButton");
+                    UICamera.Click(Array.Find(Find("title-headline-1(Clone)/Buttons").GetComponentsInChildren<UILabel>(), l => l.text == "Approve").gameObject);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("ApproveMembership")), 20));
+                });
+                Play(server, root + "-b", () =>
+                {
+                    // The approval claims the place; the new member shows on the kingdom map and asks for troops.
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K1", 20));
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/Member1/Name") == joiner && !Transition.Transitioning, 20));
+                    comms.RequestTroopDonationCommand.ShowPromptAndSend();
+                    EngineHost.Run(5);
+                    Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("archers please");
+                    Click("MessageEntryDialog(Clone)/SubmitButton");
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("RequestTroopDonation")), 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Chat();
+                    string item = "SideBar(Clone)/Content/ScrollView/Table/ChatAlliTroopRequestItem(Clone)/";
+                    Assert.True(GameServerProcess.Frames(() => Label(item + "Name") == joiner, 20));
+                    Assert.Equal("archers please", Text(item + "Comment").Trim());
+                    Assert.Equal("0", Text(item + "Count"));
+                    var request = Session.Instance.Chat.FindScopeChannel(ChatTO.Scope.Alliance).Messages.Find(m => m is AllianceTroopDonationRequestNotification);
+                    comms.DonationTroopCommand.StartCoroutine((AllianceTroopDonationRequestNotification)request, Config.Shared.alliancePortals[0].troops[0]);
+                    Assert.Equal("1", Text(item + "Count"));
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("donates archer to " + ((AllianceTroopDonationRequestNotification)request).RequesterClide)), 20));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            });
+        }
+
+        /// <summary>Opens the chat at the kingdom's page.</summary>
+        static void Chat()
+        {
+            Click("CanvasHud(Clone)/Buttons/ChatButton");
+            Click("SideBar(Clone)/Content/AllianceButton");
+        }
+
         /// <summary>The kingdom map's overlay of the project node of that name.</summary>
         static AllianceMapNodeOverlayUI Overlay(string node) =>
             Array.Find(UnityEngine.Object.FindObjectsOfType<AllianceMapNodeOverlayUI>(), o => o.NodeView != null && o.NodeView.name == node);
@@ -183,6 +245,15 @@ namespace Tests
             Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type(name);
             Click("MessageEntryDialog(Clone)/SubmitButton");
             Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+        }
+
+        /// <summary>Asks to join the kingdom from the HUD's kingdom button and its search; gives the player's name.</summary>
+        static string JoinFromHud(string name)
+        {
+            Click("CanvasHud(Clone)/Buttons/AllianceButton");
+            Click("JoinAllianceDialog(Clone)/SearchButton");
+            Join(name);
+            return Session.Instance.Profile.Name;
         }
 
         /// <summary>Searches the open search dialog for the kingdom and taps its row.</summary>

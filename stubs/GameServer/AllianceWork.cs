@@ -4,7 +4,7 @@
 // level, each completed level's perks going to the alliance; a relic's donations started for
 // its registration fee as its relic type's project; relic wars known for the config's relics (no war is fought here, so
 // none has a holder); contests started by a kingdom league or a challenge of another alliance, moved on by a nudge once
-// their stage is over and ended for premium; troops asked for (a notice to the alliance) and donated (to the asker's
+// their stage is over and ended for premium; troops asked for once the alliance has a donation portal (a notice to the alliance) and donated (to the asker's
 // received troops); a village layout, the leaderboard dashboard, event rewards and items, and war progress answered where
 // what they name is known (their responses carry nothing).
 using System;
@@ -232,6 +232,11 @@ namespace GameServerStub
         {
             var player = acc.player;
             if (player.alliance == null) return "not in an alliance";
+            // As the client's portal check: troops are asked for once the alliance's perks give it a donation portal.
+            if (!player.alliance.perkIds.Select(Config.Shared.GetPerkById).OfType<ValueModifierPerk>().Any(p => p.perkType == PerkModifierType.AllianceMaxPortalLevel && p.value > 0))
+            {
+                return "no donation portal in " + player.alliance.name;
+            }
             bool cooling = player.lastTroopRequestTime > 0 && player.lastTroopRequestTime + Config.Shared.globals.troopDonationReqCooldownSeconds * 1000L > now;
             if (cooling && (r.spent == null || r.spent.amount <= 0)) return "troops were asked for too recently";
             if (r.spent != null && !Program.Pay(player, r.spent)) return "cannot pay to skip the troop request cooldown";

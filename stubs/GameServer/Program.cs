@@ -360,6 +360,9 @@ namespace GameServerStub
                     s.player = player;
                     s.eventScore = new EventScoreTO();
                     player.profile.debug = debugPlayers;
+                    // What came while the player was away is handed over once its profile is loaded, as missed notifications.
+                    s.missedNotifications = acc.pending.ToArray();
+                    acc.pending.Clear();
                     Cms.AddVersions(s);
                     Shop.Synced(acc);
                     Battles.Synced(acc, s);
