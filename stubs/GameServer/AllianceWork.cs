@@ -4,7 +4,7 @@
 // level, each completed level's perks going to the alliance; a relic's donations started for
 // its registration fee as its relic type's project; relic wars known for the config's relics (no war is fought here, so
 // none has a holder); contests started by a kingdom league or a challenge of another alliance, moved on by a nudge once
-// their stage is over and ended for premium; troops asked for once the alliance has a donation portal (a notice to the alliance) and donated (to the asker's
+// their stage is over and ended for premium; troops asked for once the alliance has a donation portal (a notice in the alliance's chat) and donated (to the asker's
 // received troops); a village layout, the leaderboard dashboard, event rewards and items, and war progress answered where
 // what they name is known (their responses carry nothing).
 using System;
@@ -227,8 +227,8 @@ namespace GameServerStub
             return template != null && template.type == ContestType.War ? null : "no war in progress";
         }
 
-        /// <summary>The request goes to the alliance's members as a notice; a request within the cooldown pays to skip it.</summary>
-        internal static string RequestTroops(Account acc, IEnumerable<Account> members, ReqRequestTroopDonation r, long now)
+        /// <summary>The request goes out as a notice of the alliance's chat; a request within the cooldown pays to skip it.</summary>
+        internal static string RequestTroops(Account acc, Action<NotificationTO> notice, ReqRequestTroopDonation r, long now)
         {
             var player = acc.player;
             if (player.alliance == null) return "not in an alliance";
@@ -243,7 +243,7 @@ namespace GameServerStub
             player.lastTroopRequestTime = now;
             var request = troopRequests[acc.clide] = new TroopDonationRequestTO { requesterClide = acc.clide, requesterName = player.profile.name, comment = r.comment };
             var note = new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.TroopDonationRequest, timestamp = now, troopDonationRequest = request };
-            foreach (var member in members) member.pending.Add(note);
+            notice(note);
             return null;
         }
 

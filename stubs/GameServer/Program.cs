@@ -506,6 +506,8 @@ namespace GameServerStub
                     }
                     waiting.status = am.approved ? AllianceMembershipRequestTO.AllianceMembershipStatus.Approved : AllianceMembershipRequestTO.AllianceMembershipStatus.Rejected;
                     var answered = Membership(waiting);
+                    // The answer takes the request's place in the chat history, so a later session shows no open request.
+                    chats.RemoveAll(x => x.Key == waiting.allianceId && x.Value.membership != null && x.Value.membership.clide == am.clide);
                     AllianceNotice(player.alliance.id, answered);
                     var requester = accounts.Find(a => a.clide == am.clide);
                     if (requester != null) requester.pending.Add(answered);
@@ -740,7 +742,7 @@ namespace GameServerStub
                 case ReqGetWarProgress _:
                     return AllianceWork.WarProgress(acc);
                 case ReqRequestTroopDonation rtd:
-                    return AllianceWork.RequestTroops(acc, player.alliance != null ? Members(player.alliance.id) : new Account[0], rtd, Now());
+                    return AllianceWork.RequestTroops(acc, note => AllianceNotice(player.alliance.id, note), rtd, Now());
                 case ReqDonateTroop dt:
                     return AllianceWork.DonateTroop(acc, player.alliance != null ? Members(player.alliance.id) : new Account[0], dt, (RespDonateTroop)respBody, Now());
                 case ReqFetchVillageLayout fvl:
