@@ -71,10 +71,7 @@ namespace Tests
                 string successor = null;
                 Play(server, root + "-c", () =>
                 {
-                    successor = Session.Instance.Profile.Name;
-                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
-                    Click("JoinAllianceDialog(Clone)/SearchButton");
-                    Join("K1");
+                    successor = JoinFromHud("K1");
                     Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
                 });
 
@@ -179,6 +176,110 @@ namespace Tests
             Click("AllianceMapUI(Clone)/FlagButton");
         }
 
+        [Fact]
+        public void AKingdomsMapShowsItsProjectsWithTheLevelAndPerkItsDonationsReached()
+        {
+            OnServer((server, root) =>
+            {
+                Play(server, root + "-a", () =>
+                {
+                    Found("K1");
+                    // No screen donates: the kingdom hall's first level is paid through the command layer's public call.
+                    Contribute("hall-1", 200);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("K1 project hall-1: 200/200")), 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.Scenes.CurrentView is AllianceMap && Overlay("Portal") != null && Overlay("Hall") != null, 20));
+                    // The hall's perk raised the member cap; the portal offers its donations.
+                    Assert.Equal("1/55 MEMBERS", Overlay("Hall").transform.Find("Subtitle").GetComponent<UILabel>().text);
+                    Assert.Equal("Donation Portal", Overlay("Portal").transform.Find("Name").GetComponent<UILabel>().text);
+                    Assert.Equal("IMPROVE DONATIONS", Overlay("Portal").transform.Find("Subtitle").GetComponent<UILabel>().text);
+                    // A tap on the hall's overlay opens its menu: the level it builds now.
+                    UICamera.Click(Overlay("Hall").gameObject);
+                    EngineHost.Run(5);
+                    Assert.Equal("Kingdom Hall", Text("AllianceMapOverlay/AllianceProjectContextMenu(Clone)/hall-2/Name"));
+                    Assert.Equal("Level 2", Text("AllianceMapOverlay/AllianceProjectContextMenu(Clone)/hall-2/Level"));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            });
+        }
+
+        [Fact]
+        public void AClosedKingdomsKingApprovesAJoinRequestFromChatAndTheMembersSeeTroopRequestsThere()
+        {
+            OnServer((server, root) =>
+            {
+                // No screen closes a kingdom or builds its portal: both go out through the command layer's public calls.
+                Play(server, root + "-a", () =>
+                {
+                    Found("K1");
+                    Session.Instance.MyAlliance.Info.Type = AllianceMembershipType.RequestToJoin;
+                    comms.UpdateAllianceSettingsCommand.CreateAndEnqueue();
+                    Contribute("portal-1", 100);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("K1 project portal-1: 100/100")), 20));
+                });
+                string joiner = null;
+                Play(server, root + "-b", () =>
+                {
+                    joiner = JoinFromHud("K1");
+                    Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("let me in");
+                    Click("MessageEntryDialog(Clone)/SubmitButton");
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.Profile.MembershipRequest != null, 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Chat();
+                    Assert.True(GameServerProcess.Frames(() => Label("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/Name") == joiner, 20));
+                    Click("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/ApproveButton");
+                    UICamera.Click(Array.Find(Find("title-headline-1(Clone)/Buttons").GetComponentsInChildren<UILabel>(), l => l.text == "Approve").gameObject);
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("ApproveMembership")), 20));
+                });
+                Play(server, root + "-b", () =>
+                {
+                    // The approval claims the place; the new member shows on the kingdom map and asks for troops.
+                    Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null && Session.Instance.MyAlliance.Name == "K1", 20));
+                    Click("CanvasHud(Clone)/Buttons/AllianceButton");
+                    Assert.True(GameServerProcess.Frames(() => Label("AllianceMapUI(Clone)/Roles/Member1/Name") == joiner && !Transition.Transitioning, 20));
+                    comms.RequestTroopDonationCommand.ShowPromptAndSend();
+                    EngineHost.Run(5);
+                    Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("archers please");
+                    Click("MessageEntryDialog(Clone)/SubmitButton");
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.StartsWith("wolfservice batch") && l.Contains("RequestTroopDonation")), 20));
+                });
+                Play(server, root + "-a", () =>
+                {
+                    Chat();
+                    string item = "SideBar(Clone)/Content/ScrollView/Table/ChatAlliTroopRequestItem(Clone)/";
+                    Assert.True(GameServerProcess.Frames(() => Label(item + "Name") == joiner, 20));
+                    Assert.Equal("archers please", Text(item + "Comment").Trim());
+                    Assert.Equal("0", Text(item + "Count"));
+                    var request = Session.Instance.Chat.FindScopeChannel(ChatTO.Scope.Alliance).Messages.Find(m => m is AllianceTroopDonationRequestNotification);
+                    comms.DonationTroopCommand.StartCoroutine((AllianceTroopDonationRequestNotification)request, Config.Shared.alliancePortals[0].troops[0]);
+                    Assert.Equal("1", Text(item + "Count"));
+                    Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("donates archer to " + ((AllianceTroopDonationRequestNotification)request).RequesterClide)), 20));
+                });
+                Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
+            });
+        }
+
+        /// <summary>Opens the chat at the kingdom's page.</summary>
+        static void Chat()
+        {
+            Click("CanvasHud(Clone)/Buttons/ChatButton");
+            Click("SideBar(Clone)/Content/AllianceButton");
+        }
+
+        /// <summary>The kingdom map's overlay of the project node of that name.</summary>
+        static AllianceMapNodeOverlayUI Overlay(string node) =>
+            Array.Find(UnityEngine.Object.FindObjectsOfType<AllianceMapNodeOverlayUI>(), o => o.NodeView != null && o.NodeView.name == node);
+
+        /// <summary>A donation to the alliance project through the command layer's internal command.</summary>
+        static void Contribute(string project, int gold) =>
+            typeof(UserProfile).Assembly.GetType("comms.ContributeToAllianceProjectCommand").GetMethod("Request")
+                .Invoke(null, new object[] { Config.Shared.GetAllianceProjectById(project), ResourceType.Gold, gold, 0L, null, null, null });
+
         /// <summary>Players on one server stand-in, each with a data folder under root, reading the baked config.</summary>
         static void OnServer(Action<GameServerProcess, string> play)
         {
@@ -220,6 +321,15 @@ namespace Tests
             Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type(name);
             Click("MessageEntryDialog(Clone)/SubmitButton");
             Assert.True(GameServerProcess.Frames(() => Session.Instance.MyAlliance != null, 20));
+        }
+
+        /// <summary>Asks to join the kingdom from the HUD's kingdom button and its search; gives the player's name.</summary>
+        static string JoinFromHud(string name)
+        {
+            Click("CanvasHud(Clone)/Buttons/AllianceButton");
+            Click("JoinAllianceDialog(Clone)/SearchButton");
+            Join(name);
+            return Session.Instance.Profile.Name;
         }
 
         /// <summary>Searches the open search dialog for the kingdom and taps its row, after checking the row when asked.</summary>

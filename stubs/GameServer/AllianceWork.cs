@@ -1,9 +1,10 @@
 // The game-server stand-in's work on alliances for the commands of src/comms that no screen sends (public calls of the
 // game's command layer): a member's role synced; alliance projects donated to (paid, counted, each donor then waiting its
-// project's cooldown, which premium skips) and completed once their resource is reached; a relic's donations started for
+// project's cooldown, which premium skips) and completed once their resource is reached, a project on an upgrade path level by
+// level, each completed level's perks going to the alliance; a relic's donations started for
 // its registration fee as its relic type's project; relic wars known for the config's relics (no war is fought here, so
 // none has a holder); contests started by a kingdom league or a challenge of another alliance, moved on by a nudge once
-// their stage is over and ended for premium; troops asked for (a notice to the alliance) and donated (to the asker's
+// their stage is over and ended for premium; troops asked for once the alliance has a donation portal (a notice in the alliance's chat) and donated (to the asker's
 // received troops); a village layout, the leaderboard dashboard, event rewards and items, and war progress answered where
 // what they name is known (their responses carry nothing).
 using System;
@@ -51,6 +52,10 @@ namespace GameServerStub
             var template = Config.Shared.GetAllianceProjectById(c.projectTemplateId);
             if (alliance == null || template == null || template.resourceRequired == null) return "no project " + c.projectTemplateId + " to donate to";
             if (!string.IsNullOrEmpty(c.relicId) && !Projects(alliance.id).Any(p => p.relicId == c.relicId)) return "no donations started for relic " + c.relicId;
+            // A project on an upgrade path takes donations at the path's current level, from its first level on.
+            var current = string.IsNullOrEmpty(template.upgradePath_id) ? null
+                : Projects(alliance.id).FirstOrDefault(p => Config.Shared.GetAllianceProjectById(p.projectTemplateId).upgradePath_id == template.upgradePath_id);
+            if (current != null ? current.projectTemplateId != template.id : template.level > 1) return "project " + template.id + " is not the current level of " + template.upgradePath_id;
             var status = Project(alliance.id, template.id, c.relicId);
             if (status.completed) return "project " + template.id + " is completed";
             var donation = status.donations.FirstOrDefault(d => d.clide == acc.clide);
@@ -64,6 +69,15 @@ namespace GameServerStub
             {
                 status.completed = true;
                 status.inProgress = false;
+                // The alliance gains the level's perks; the path's next level, if any, takes the donations from then on.
+                alliance.perkIds = alliance.perkIds.Union(template.perks_id).ToArray();
+                var next = Config.Shared.allianceProjects.FirstOrDefault(p => !string.IsNullOrEmpty(p.upgradePath_id) && p.upgradePath_id == template.upgradePath_id && p.level == template.level + 1);
+                if (next != null)
+                {
+                    projects[alliance.id].Remove(status);
+                    projects[alliance.id].Add(new AllianceProjectStatusTO { projectTemplateId = next.id, inProgress = true,
+                        donations = status.donations.Select(d => new AllianceProjectDonationTO { clide = d.clide, cooldownTimestamp = d.cooldownTimestamp }).ToArray() });
+                }
             }
             Console.WriteLine("  " + alliance.name + " project " + template.id + ": " + status.totalDonated + "/" + template.resourceRequired.amount);
             return null;
@@ -213,18 +227,23 @@ namespace GameServerStub
             return template != null && template.type == ContestType.War ? null : "no war in progress";
         }
 
-        /// <summary>The request goes to the alliance's members as a notice; a request within the cooldown pays to skip it.</summary>
-        internal static string RequestTroops(Account acc, IEnumerable<Account> members, ReqRequestTroopDonation r, long now)
+        /// <summary>The request goes out as a notice of the alliance's chat; a request within the cooldown pays to skip it.</summary>
+        internal static string RequestTroops(Account acc, Action<NotificationTO> notice, ReqRequestTroopDonation r, long now)
         {
             var player = acc.player;
             if (player.alliance == null) return "not in an alliance";
+            // As the client's portal check: troops are asked for once the alliance's perks give it a donation portal.
+            if (!player.alliance.perkIds.Select(Config.Shared.GetPerkById).OfType<ValueModifierPerk>().Any(p => p.perkType == PerkModifierType.AllianceMaxPortalLevel && p.value > 0))
+            {
+                return "no donation portal in " + player.alliance.name;
+            }
             bool cooling = player.lastTroopRequestTime > 0 && player.lastTroopRequestTime + Config.Shared.globals.troopDonationReqCooldownSeconds * 1000L > now;
             if (cooling && (r.spent == null || r.spent.amount <= 0)) return "troops were asked for too recently";
             if (r.spent != null && !Program.Pay(player, r.spent)) return "cannot pay to skip the troop request cooldown";
             player.lastTroopRequestTime = now;
             var request = troopRequests[acc.clide] = new TroopDonationRequestTO { requesterClide = acc.clide, requesterName = player.profile.name, comment = r.comment };
             var note = new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.TroopDonationRequest, timestamp = now, troopDonationRequest = request };
-            foreach (var member in members) member.pending.Add(note);
+            notice(note);
             return null;
         }
 
