@@ -66,9 +66,11 @@ namespace Tests
         /// <summary>
         /// The boost selector is empty; its More button sells the boost chest, whose boost is claimed into the inventory and
         /// picked: its extra squad joins the squads bar, both squads win, and the server spends the boost and gives the streak chest.
+        /// The win's Honour, stated on the intro, is the attacker's (the result and the Kingdom Honour event's score show it) and
+        /// leaves the defender, whose defence dialog tells it.
         /// </summary>
         [Fact]
-        public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSaved()
+        public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSavedAndTheWinMovesHonour()
         {
             Boot("defender");
             EngineHost.SendApplicationQuit();
@@ -78,6 +80,8 @@ namespace Tests
             Click("WorldMapOverlay/WorldMapPVPOverlay(Clone)");
             // The HUD preloaded hidden under the intro gives way to the one shown after it.
             Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi is BattleHud && WorldView.Current.HudUi.Visible && !RootUI.IsTouchBlockedByUI(true), 30));
+            Assert.Equal(100, profile.Resources.Get(ResourceType.Honour));
+            Assert.Equal(20, TileWorld.Primary.Setup.Rewards.WinningResources.Get(ResourceType.Honour));
 
             Click("BattleHud(Clone)/BoostSelectorButton");
             Assert.Null(GameObject.Find("UI Root/BoostSelectorDialog(Clone)/Grid/BoostSelectorItem(Clone)"));
@@ -105,6 +109,22 @@ namespace Tests
             Assert.True(Frames(() => server.Lines.Any(l => l.Contains("chest wood-chest gives")), 20));
             Assert.Contains("  boost boost-archers spent, 0 left", server.Lines);
             Assert.Empty(profile.Inventory.FindOwnedBoosts());
+
+            Assert.Equal(120, profile.Resources.Get(ResourceType.Honour));
+            Assert.Equal("20", StartTests.Text("BattleResult(Clone)/Pages/Summary/PVP/Streak/TotalHonor"));
+            Assert.Contains(server.Lines, l => l.EndsWith("scores 20 in kingdom-honour: 20"));
+            Click("BattleResult(Clone)/Buttons/HomeButton");
+            Click("CampaignMapUI(Clone)/BackButton");
+            Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+            Assert.True(Frames(() => GameObject.Find("UI Root/PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel") != null, 20));
+            Assert.Equal("20", StartTests.Text("PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel"));
+
+            EngineHost.SendApplicationQuit();
+            Boot("defender");
+            Assert.True(Frames(() => GameObject.Find("UI Root/DefenceResultDialog(Clone)/Honour") != null && StartTests.Text("DefenceResultDialog(Clone)/Honour") != "", 20));
+            Assert.Equal("-20", StartTests.Text("DefenceResultDialog(Clone)/Honour"));
+            Assert.Equal(80, Session.Instance.Profile.Resources.Get(ResourceType.Honour));
+            Assert.True(Frames(() => server.Lines.Any(l => l.EndsWith("Honour 80")), 20));
         }
     }
 }

@@ -16,6 +16,9 @@ namespace GameServerStub
 {
     internal static class Battles
     {
+        /// <summary>The Honour a PvP win hands out: the attacker's gain and, as far as it holds it, the defender's loss.</summary>
+        private const int PvpWinHonour = 20;
+
         /// <summary>The campaign node of a group, or null.</summary>
         private static CampaignNode Node(string groupId, string nodeId)
         {
@@ -106,7 +109,8 @@ namespace GameServerStub
                 battleStartTime = now,
                 villageSnapshotTimestamp = now,
                 raidable = ResourceDistributionUtils.CreateDistributedRaidable(defender.player.villageLayout, raidable),
-                winResources = pvp != null && pvp.platinumReward > 0 ? new[] { new Resource { type = ResourceType.Platinum, amount = pvp.platinumReward } } : new Resource[0],
+                winResources = (pvp != null && pvp.platinumReward > 0 ? new[] { new Resource { type = ResourceType.Platinum, amount = pvp.platinumReward } } : new Resource[0])
+                    .Concat(new[] { new Resource { type = ResourceType.Honour, amount = PvpWinHonour } }).ToArray(),
                 chestsWon = Config.Shared.pvpBattleConfig.Where(c => c.castleLevel == CastleLevel(acc.player.villageLayout) && c.battleStage == stage + 1 && !string.IsNullOrEmpty(c.chest_id))
                     .Select(c => c.chest_id).Take(1).ToArray(),
             };
@@ -358,7 +362,8 @@ namespace GameServerStub
 
         /// <summary>
         /// The PvP battle replayed on the defender's village as it was handed out: the attacker gets the gold raided and
-        /// the win rewards and chest; the defender is told of the battle (its raided gold, taken when its client reconciles it).
+        /// the win rewards (the win's Honour among them) and chest; the defender is told of the battle (its raided gold and the
+        /// Honour it loses, taken when its client reconciles it).
         /// </summary>
         internal static string SaveBattle(Account acc, ReqSaveBattle save, long now)
         {
@@ -372,9 +377,14 @@ namespace GameServerStub
             Console.WriteLine("  pvp " + result.battleId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
                 + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided Gold " + raided);
             Program.Gain(acc.player, ResourceType.Gold, raided);
+            EventPoints.Counted(acc, "gold-raided", raided, now);
             if (director.AttackerWon)
             {
+                EventPoints.Counted(acc, "offence-won", 1, now);
                 foreach (var reward in pending.battle.winResources) Program.Gain(acc.player, reward.type, reward.amount);
+                // The defender loses the Honour won, as far as it holds it, when its client reconciles the battle.
+                int honour = pending.battle.winResources.Where(r => r.type == ResourceType.Honour).Sum(r => r.amount);
+                result.defenderHonourChange = -Math.Min(honour, pending.defender.player.resources.Where(r => r.type == ResourceType.Honour).Sum(r => r.amount));
                 // The chest the win's streak reaches is opened for the attacker, its reward sent as a notification.
                 foreach (var chest in pending.battle.chestsWon) Shop.Open(acc, chest, null);
             }
@@ -400,7 +410,7 @@ namespace GameServerStub
             acc.pending.RemoveAll(missed.Contains);
         }
 
-        /// <summary>The defender's client applied its defences: the raided gold leaves its store.</summary>
+        /// <summary>The defender's client applied its defences: the raided gold leaves its store, the Honour lost its total.</summary>
         internal static string Reconcile(Account acc, ReqReconcileAttacks reconcile)
         {
             foreach (var id in reconcile.battleIds)
@@ -410,6 +420,7 @@ namespace GameServerStub
                 pending.result.reconciled = true;
                 int gold = acc.player.resources.Where(r => r.type == ResourceType.Gold).Sum(r => r.amount);
                 Program.Gain(acc.player, ResourceType.Gold, -Math.Min(gold, pending.result.raidedGoldStorage));
+                Program.Gain(acc.player, ResourceType.Honour, pending.result.defenderHonourChange);
             }
             return null;
         }

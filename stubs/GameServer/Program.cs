@@ -300,6 +300,7 @@ namespace GameServerStub
                 Console.WriteLine("  " + acc.player.profile.clide + " has " + string.Join(", ", acc.player.resources.Select(r => r.type + " " + r.amount)));
             }
             Shop.BeforeReply(acc, batch);
+            EventPoints.Tell(acc, accounts, Now());
             result.onlineNotifications = acc.pending.ToArray();
             acc.pending.Clear();
             return result.ToBytes();
@@ -358,7 +359,7 @@ namespace GameServerStub
                     var s = (RespSync)respBody;
                     StartHarvestClocks(layout);
                     s.player = player;
-                    s.eventScore = new EventScoreTO();
+                    s.eventScore = EventPoints.Of(acc, accounts);
                     player.profile.debug = debugPlayers;
                     Cms.AddVersions(s);
                     Shop.Synced(acc);
@@ -519,7 +520,7 @@ namespace GameServerStub
                     player.alliance = claimed;
                     roles[acc.clide] = Config.Shared.globals.allianceDefaultRole_id;
                     ((RespClaimMembership)respBody).alliance = claimed;
-                    ((RespClaimMembership)respBody).eventScore = new EventScoreTO();
+                    ((RespClaimMembership)respBody).eventScore = EventPoints.Of(acc, accounts);
                     break;
                 case ReqGetAllianceMembers gm:
                     ((RespGetAllianceMembers)respBody).members = Members(gm.allianceId)
@@ -880,6 +881,8 @@ namespace GameServerStub
         /// <summary>Adds a gain as the client's StoredResources does: gold beyond the storage is lost, unless there was already more.</summary>
         internal static void Gain(PlayerTO player, ResourceType type, int amount)
         {
+            var gainer = accounts.Find(a => a.player == player);
+            if (gainer != null) EventPoints.Gained(gainer, type, amount, Now());
             int old = Amount(player, type);
             int now = old + amount;
             if (type == ResourceType.Gold)
@@ -901,10 +904,12 @@ namespace GameServerStub
 
         private static LeaderboardDataTO Leaderboard(Account acc, ReqLeaderboard l)
         {
-            var ranked = accounts.OrderByDescending(a => Honour(a.player)).ToList();
+            // Players rank by honour, on a points event's board by their score in it.
+            Func<Account, int> score = a => string.IsNullOrEmpty(l.pointsEventId) ? Honour(a.player) : EventPoints.Own(a.clide, l.pointsEventId);
+            var ranked = accounts.OrderByDescending(score).ToList();
             // A kingdom's honour is its members' own.
             foreach (var alliance in alliances) alliance.honor = Members(alliance.id).Sum(m => Honour(m.player));
-            var items = ranked.Select((a, i) => new PlayerLeaderBoardItemTO { player = a.player, position = i + 1, rewardPosition = i + 1, score = Honour(a.player) }).ToArray();
+            var items = ranked.Select((a, i) => new PlayerLeaderBoardItemTO { player = a.player, position = i + 1, rewardPosition = i + 1, score = score(a) }).ToArray();
             var allianceItems = alliances.OrderByDescending(a => a.honor).Select((a, i) => new AllianceSearchTO { alliance = a, position = i + 1 }).ToArray();
             int count = l.count > 0 ? l.count : items.Length;
             int offset = Math.Max(0, l.offset);
