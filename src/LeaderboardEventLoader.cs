@@ -31,8 +31,34 @@ public abstract class LeaderboardEventLoader<T> : LeaderboardLoader<T>
 		playerCurrentReward = index >= 0 ? orderedEventRewards[index] : null;
 	}
 
+	/// <summary>Whether the event's reward tiers were asked for.</summary>
+	private bool rewardsRequested;
+
+	/// <summary>
+	/// Before the first page the loader takes the visible leaderboard event when it was handed none, and asks for the
+	/// event's reward tiers, so the page's rows fall into them.
+	/// </summary>
 	protected override void SendNextRequest(int offset)
 	{
+		if (leaderboardEvent == null)
+		{
+			leaderboardEvent = PointsEventExtension.GetVisibleLeaderboardOrTotaliserEvent(ServerTime.Instance.GetCurrentTimeLong());
+		}
+		if (!rewardsRequested && leaderboardEvent != null)
+		{
+			rewardsRequested = true;
+			var rewards = new comms.GetLeaderboardEventRewardDataCommand { PointsEventId = leaderboardEvent.id };
+			rewards.Execute(resp =>
+			{
+				if (resp.leaderboardEventRewards != null)
+				{
+					orderedEventRewards.Clear();
+					orderedEventRewards.AddRange(resp.leaderboardEventRewards.rewards);
+				}
+				SendNextRequest(offset);
+			}, () => SendNextRequest(offset));
+			return;
+		}
 		var command = new comms.GetLeaderboardCommand
 		{
 			Type = Type,

@@ -1,7 +1,7 @@
 // The game-server stand-in's points events: each player's score in the live config's running events, counted from what
 // an event counts (its resourceType gained, or its statId: the gold raided and offences won in PvP battles) while it runs;
 // a kingdom's score is its members' own. The scores go out with the sync, the membership claimed and, when they move,
-// an event score notification; an event's leaderboard ranks by them.
+// an event score notification; an event's leaderboard ranks by them and its reward tiers are the live config's.
 using System.Collections.Generic;
 using System.Linq;
 using com.torvinex.wolf.commands;
@@ -85,6 +85,15 @@ namespace GameServerStub
             {
                 member.pending.Add(new NotificationTO { id = System.Guid.NewGuid().ToString(), type = NotificationType.EventScoreChange, timestamp = now, eventScore = Of(member, accounts) });
             }
+        }
+
+        /// <summary>The event's reward tiers, from the live config.</summary>
+        internal static string Rewards(ReqLeaderboardEventRewardData data, RespLeaderboardEventRewardData resp)
+        {
+            var e = Config.LiveConfig != null ? Config.LiveConfig.GetPointsEventById(data.pointsEventId) : null;
+            if (e == null) return "no points event " + data.pointsEventId;
+            resp.rewards = e.rewards;
+            return null;
         }
     }
 }

@@ -752,9 +752,7 @@ namespace GameServerStub
                     // The dashboard's answer has no body the client reads; the player is the ticket's.
                     break;
                 case ReqLeaderboardEventRewardData rd:
-                    // Rewards of a points event the live config holds; the config names no leaderboard event rewards.
-                    if (Config.LiveConfig == null || Config.LiveConfig.GetPointsEventById(rd.pointsEventId) == null) return "no points event " + rd.pointsEventId;
-                    break;
+                    return EventPoints.Rewards(rd, (RespLeaderboardEventRewardData)respBody);
                 case ReqPoll _:
                     // The player's pending notifications go out with every batch (Batch).
                     break;

@@ -23,6 +23,7 @@ namespace com.torvinex.wolf.commands
 		public RespGetRelicWarState getRelicWarState;
 		public RespKickMember kickMember;
 		public RespLeaderboard leaderboard;
+		public RespLeaderboardEventRewardData leaderboardEventRewards;
 		public RespOnlineStatus onlineStatus;
 		public RespGetPossibleRewards possibleRewards;
 		public RespRedeemPromoCode redeemPromoCode;
@@ -83,6 +84,7 @@ namespace com.torvinex.wolf.commands
 				case 33: updateFriends = (RespUpdateFriends)_input.ReadObject(typeof(RespUpdateFriends)); break;
 				case 34: visitPlayer = (RespVisitPlayer)_input.ReadObject(typeof(RespVisitPlayer)); break;
 				case 35: watchAccessoryToken = (RespWatchAccessoryToken)_input.ReadObject(typeof(RespWatchAccessoryToken)); break;
+				case 36: leaderboardEventRewards = (RespLeaderboardEventRewardData)_input.ReadObject(typeof(RespLeaderboardEventRewardData)); break;
 				default: _input.Skip(); break;
 			}
 		}
@@ -124,6 +126,7 @@ namespace com.torvinex.wolf.commands
 			_output.Write(33, updateFriends);
 			_output.Write(34, visitPlayer);
 			_output.Write(35, watchAccessoryToken);
+			_output.Write(36, leaderboardEventRewards);
 		}
 	}
 }

@@ -34,6 +34,8 @@ namespace com.torvinex.wolf.liveconfig
         public ResourceDrop[] drops = new ResourceDrop[0];
         public AncientCurrencyDrop[] ancientAdditionalDrops = new AncientCurrencyDrop[0];
         public BoostCurrencyDrop[] boostAdditionalDrops = new BoostCurrencyDrop[0];
+        /// <summary>The leaderboard's reward tiers, best first, as the server hands them out.</summary>
+        public LeaderboardEventReward[] rewards = new LeaderboardEventReward[0];
 
         public PointsEvent() { }
         public PointsEvent(RakshaRoot root) : base(root) { }
@@ -67,6 +69,7 @@ namespace com.torvinex.wolf.liveconfig
                 case 23: drops = (ResourceDrop[])_input.ReadObjects(typeof(ResourceDrop)); break;
                 case 24: ancientAdditionalDrops = (AncientCurrencyDrop[])_input.ReadObjects(typeof(AncientCurrencyDrop)); break;
                 case 25: boostAdditionalDrops = (BoostCurrencyDrop[])_input.ReadObjects(typeof(BoostCurrencyDrop)); break;
+                case 26: rewards = (LeaderboardEventReward[])_input.ReadObjects(typeof(LeaderboardEventReward)); break;
                 default: _input.Skip(); break;
             }
         }
@@ -98,6 +101,7 @@ namespace com.torvinex.wolf.liveconfig
             if (drops != null) _output.Write(23, drops);
             if (ancientAdditionalDrops != null) _output.Write(24, ancientAdditionalDrops);
             if (boostAdditionalDrops != null) _output.Write(25, boostAdditionalDrops);
+            if (rewards != null) _output.Write(26, rewards);
         }
     }
 }
