@@ -76,15 +76,16 @@ public class PersonalTournamentStage : ContestStageBase
         }
     }
 
-    /// <summary>Opens the tournament's main dialog from the template's prefab.</summary>
+    /// <summary>Opens the tournament's main dialog from the template's prefab, a finished tournament's finished dialog from its config.</summary>
     public void ShowMainDialog(System.Action onClosed)
     {
         var template = ContestTemplate ?? FindAvailableContest();
-        if (template == null || template.mainDialogPrefab == null)
+        var dialog = this is PersonalTournamentPost && Confg != null && Confg.finishedDialog != null ? Confg.finishedDialog : (template != null ? template.mainDialogPrefab : null);
+        if (dialog == null)
         {
             return;
         }
-        var prefab = ResourceLoader.Instance.Load(template.mainDialogPrefab, false) as UnityEngine.GameObject;
+        var prefab = ResourceLoader.Instance.Load(dialog, false) as UnityEngine.GameObject;
         if (prefab != null)
         {
             RootUI.AddDialogPrefab(prefab);

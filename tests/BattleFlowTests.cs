@@ -133,5 +133,36 @@ namespace Tests
             Assert.Equal(80, Session.Instance.Profile.Resources.Get(ResourceType.Honour));
             Assert.True(Frames(() => server.Lines.Any(l => l.EndsWith("Honour 80")), 20));
         }
+
+        /// <summary>
+        /// The world map's Tournament node signs the player up at its first click and opens the tournament's dialog at its
+        /// second, whose Leaderboard button lists the server's players by score; once the tournament is finished (its last
+        /// stage, as a sync after its time brings it), the node opens the finished dialog.
+        /// </summary>
+        [Fact]
+        public void TheTournamentNodeOpensTheTournamentsLeaderboardAndOnceFinishedItsFinishedDialog()
+        {
+            Boot("rival");
+            EngineHost.SendApplicationQuit();
+            Boot("entrant");
+            Click("CanvasHud(Clone)/Buttons/MapButton");
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Assert.True(Frames(() => Session.Instance.Contests.PersonalTournament is PersonalTournamentInProgress, 20));
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Click("PersonalTournamentDialog(Clone)/LeaderboardButton");
+            LeaderboardItem[] rows = null;
+            Assert.True(Frames(() => (rows = StartTests.Find("PersonalTournamentLeaderboardDialog(Clone)/ScrollView/Table").GetComponentsInChildren<LeaderboardItem>()).Length >= 2, 20));
+            var scores = rows.OrderByDescending(r => r.transform.localPosition.y).Select(r => int.Parse(r.ScoreLabel.text.Replace(",", ""))).ToList();
+            Assert.Equal(scores.OrderByDescending(x => x), scores);
+            Assert.Equal(rows.Length, rows.Select(r => r.NameLabel.text).Distinct().Count());
+
+            Click("PersonalTournamentLeaderboardDialog(Clone)/Dialog/CloseButton");
+            Click("PersonalTournamentDialog(Clone)/Dialog/CloseButton");
+            var tournament = Session.Instance.Contests.PersonalTournament.To;
+            tournament.stageId = "finished";
+            Session.Instance.Contests.UpdateState(tournament, ContestStateUpdatePeriod.AtSync);
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Assert.NotNull(StartTests.Find("PersonalTournamentFinishedDialog(Clone)/ScrollView/Table"));
+        }
     }
 }

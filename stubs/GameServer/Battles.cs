@@ -287,6 +287,7 @@ namespace GameServerStub
             ContestTO running;
             if (tournaments.TryGetValue(acc.clide, out running))
             {
+                Advance(running, now);
                 resp.status = StartStatus.AlreadyStarted;
                 resp.contest = running;
                 return null;
@@ -296,6 +297,21 @@ namespace GameServerStub
             tournaments[acc.clide] = resp.contest = running;
             Console.WriteLine("  " + acc.clide + " enters " + template.id);
             return null;
+        }
+
+        /// <summary>A tournament moves on to its next stage (the last: finished) once its stage's time is up.</summary>
+        private static void Advance(ContestTO tournament, long now)
+        {
+            var stages = Config.Shared.GetContestById(tournament.contestTemplateId).stages;
+            int index = Array.FindIndex(stages, s => s.id == tournament.stageId);
+            while (tournament.stageEndTime > 0 && tournament.stageEndTime <= now && index + 1 < stages.Length)
+            {
+                var next = stages[++index];
+                var seconds = next.envDurationSeconds.FirstOrDefault();
+                tournament.stageId = next.id;
+                tournament.stageEndTime += (seconds != null ? seconds.value : 0) * 1000L;
+                Console.WriteLine("  tournament " + tournament.id + " moves to " + next.id);
+            }
         }
 
         /// <summary>The start of a battle handed out to the player, kept as its progress.</summary>
@@ -404,7 +420,11 @@ namespace GameServerStub
             var active = battles.Values.LastOrDefault(p => p.attacker == acc && p.result == null && p.battle.progress != null);
             sync.activeAttack = active != null ? active.battle : null;
             ContestTO tournament;
-            if (tournaments.TryGetValue(acc.clide, out tournament)) sync.contest = sync.contest.Concat(new[] { tournament }).ToArray();
+            if (tournaments.TryGetValue(acc.clide, out tournament))
+            {
+                Advance(tournament, Program.Now());
+                sync.contest = sync.contest.Concat(new[] { tournament }).ToArray();
+            }
             var missed = acc.pending.Where(n => n.type == NotificationType.BattleResult).ToList();
             sync.missedNotifications = sync.missedNotifications.Concat(missed).ToArray();
             acc.pending.RemoveAll(missed.Contains);
