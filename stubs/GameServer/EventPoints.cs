@@ -2,6 +2,7 @@
 // an event counts (its resourceType gained, or its statId: the gold raided and offences won in PvP battles) while it runs;
 // a kingdom's score is its members' own. The scores go out with the sync, the membership claimed and, when they move,
 // an event score notification; an event's leaderboard ranks by them and its reward tiers are the live config's.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using com.torvinex.wolf.commands;
@@ -49,7 +50,7 @@ namespace GameServerStub
                 int score;
                 mine.TryGetValue(e.id, out score);
                 mine[e.id] = score + amount;
-                System.Console.WriteLine("  " + acc.clide + " scores " + amount + " in " + e.id + ": " + mine[e.id]);
+                Console.WriteLine("  " + acc.clide + " scores " + amount + " in " + e.id + ": " + mine[e.id]);
             }
         }
 
@@ -83,7 +84,7 @@ namespace GameServerStub
             var told = acc.player.alliance != null ? accounts.Where(a => a.player.alliance != null && a.player.alliance.id == acc.player.alliance.id) : new[] { acc };
             foreach (var member in told)
             {
-                member.pending.Add(new NotificationTO { id = System.Guid.NewGuid().ToString(), type = NotificationType.EventScoreChange, timestamp = now, eventScore = Of(member, accounts) });
+                member.pending.Add(new NotificationTO { id = Guid.NewGuid().ToString(), type = NotificationType.EventScoreChange, timestamp = now, eventScore = Of(member, accounts) });
             }
         }
 
