@@ -66,9 +66,11 @@ namespace Tests
         /// <summary>
         /// The boost selector is empty; its More button sells the boost chest, whose boost is claimed into the inventory and
         /// picked: its extra squad joins the squads bar, both squads win, and the server spends the boost and gives the streak chest.
+        /// The win's Honour, stated on the intro, is the attacker's (the result and the Kingdom Honour event's score show it) and
+        /// leaves the defender, whose defence dialog tells it.
         /// </summary>
         [Fact]
-        public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSaved()
+        public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSavedAndTheWinMovesHonour()
         {
             Boot("defender");
             EngineHost.SendApplicationQuit();
@@ -78,6 +80,8 @@ namespace Tests
             Click("WorldMapOverlay/WorldMapPVPOverlay(Clone)");
             // The HUD preloaded hidden under the intro gives way to the one shown after it.
             Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi is BattleHud && WorldView.Current.HudUi.Visible && !RootUI.IsTouchBlockedByUI(true), 30));
+            Assert.Equal(100, profile.Resources.Get(ResourceType.Honour));
+            Assert.Equal(20, TileWorld.Primary.Setup.Rewards.WinningResources.Get(ResourceType.Honour));
 
             Click("BattleHud(Clone)/BoostSelectorButton");
             Assert.Null(GameObject.Find("UI Root/BoostSelectorDialog(Clone)/Grid/BoostSelectorItem(Clone)"));
@@ -105,6 +109,60 @@ namespace Tests
             Assert.True(Frames(() => server.Lines.Any(l => l.Contains("chest wood-chest gives")), 20));
             Assert.Contains("  boost boost-archers spent, 0 left", server.Lines);
             Assert.Empty(profile.Inventory.FindOwnedBoosts());
+
+            Assert.Equal(120, profile.Resources.Get(ResourceType.Honour));
+            Assert.Equal("20", StartTests.Text("BattleResult(Clone)/Pages/Summary/PVP/Streak/TotalHonor"));
+            Assert.Contains(server.Lines, l => l.EndsWith("scores 20 in kingdom-honour: 20"));
+            Click("BattleResult(Clone)/Buttons/HomeButton");
+            Click("CampaignMapUI(Clone)/BackButton");
+            Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+            Assert.True(Frames(() => GameObject.Find("UI Root/PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel") != null, 20));
+            Assert.Equal("20", StartTests.Text("PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel"));
+            // The Rewards tab's board groups the event's players under the event's reward tiers: the attacker alone in the first, the others after.
+            Click("PointsEventDialog(Clone)/Tabs/RewardsTab");
+            Transform table = null;
+            Assert.True(Frames(() => (table = StartTests.Find("PointsEventDialog(Clone)/Contents/Rewards/ScrollView/Table").transform).childCount > 2, 20));
+            var cells = Enumerable.Range(0, table.childCount).Select(i => table.GetChild(i)).Where(c => c.gameObject.activeSelf).OrderByDescending(c => c.localPosition.y)
+                .Select(c => c.GetComponent<LeaderboardEventSectionCell>() != null ? c.GetComponent<LeaderboardEventSectionCell>().RankLabel.text : c.GetComponent<LeaderboardItem>().ScoreLabel.text).ToList();
+            Assert.Equal(new[] { "Rank 1", "20", "Rank 2 - 3", "0" }, cells.Take(4));
+
+            EngineHost.SendApplicationQuit();
+            Boot("defender");
+            Assert.True(Frames(() => GameObject.Find("UI Root/DefenceResultDialog(Clone)/Honour") != null && StartTests.Text("DefenceResultDialog(Clone)/Honour") != "", 20));
+            Assert.Equal("-20", StartTests.Text("DefenceResultDialog(Clone)/Honour"));
+            Assert.Equal(80, Session.Instance.Profile.Resources.Get(ResourceType.Honour));
+            Assert.True(Frames(() => server.Lines.Any(l => l.EndsWith("Honour 80")), 20));
+        }
+
+        /// <summary>
+        /// The world map's Tournament node signs the player up at its first click and opens the tournament's dialog at its
+        /// second, whose Leaderboard button lists the server's players by score; once the tournament is finished (its last
+        /// stage, as a sync after its time brings it), the node opens the finished dialog.
+        /// </summary>
+        [Fact]
+        public void TheTournamentNodeOpensTheTournamentsLeaderboardAndOnceFinishedItsFinishedDialog()
+        {
+            Boot("rival");
+            EngineHost.SendApplicationQuit();
+            Boot("entrant");
+            Click("CanvasHud(Clone)/Buttons/MapButton");
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Assert.True(Frames(() => Session.Instance.Contests.PersonalTournament is PersonalTournamentInProgress, 20));
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Click("PersonalTournamentDialog(Clone)/LeaderboardButton");
+            LeaderboardItem[] rows = null;
+            Assert.True(Frames(() => (rows = StartTests.Find("PersonalTournamentLeaderboardDialog(Clone)/ScrollView/Table").GetComponentsInChildren<LeaderboardItem>()).Length >= 2, 20));
+            var scores = rows.OrderByDescending(r => r.transform.localPosition.y).Select(r => int.Parse(r.ScoreLabel.text.Replace(",", ""))).ToList();
+            Assert.Equal(scores.OrderByDescending(x => x), scores);
+            Assert.Equal(rows.Length, rows.Select(r => r.NameLabel.text).Distinct().Count());
+
+            Click("PersonalTournamentLeaderboardDialog(Clone)/Dialog/CloseButton");
+            Click("PersonalTournamentDialog(Clone)/Dialog/CloseButton");
+            var tournament = Session.Instance.Contests.PersonalTournament.To;
+            tournament.stageId = "finished";
+            Session.Instance.Contests.UpdateState(tournament, ContestStateUpdatePeriod.AtSync);
+            Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
+            Assert.NotNull(StartTests.Find("PersonalTournamentFinishedDialog(Clone)/ScrollView/Table"));
         }
     }
 }
