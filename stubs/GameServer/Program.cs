@@ -852,7 +852,6 @@ namespace GameServerStub
             }
         }
 
-        /// <summary>Ends a building's work: a removal takes it away, a build or upgrade leaves it as its target.</summary>
         /// <summary>How long before a skip's answer the client may have counted its cost.</summary>
         private const long SkipLeewayMs = 5000;
 
@@ -867,6 +866,7 @@ namespace GameServerStub
             return Math.Max(0, entity.building.upgradeStartTime + secs * 1000 - Now());
         }
 
+        /// <summary>Ends a building's work: a removal takes it away, a build or upgrade leaves it as its target.</summary>
         private static void FinishWork(VillageLayout layout, int buildingId)
         {
             var entity = layout.entities.FirstOrDefault(x => x.id == (uint)buildingId);
