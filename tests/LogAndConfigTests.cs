@@ -97,6 +97,19 @@ namespace Tests
             }
         }
 
+        /// <summary>Opens the debug console by pressing the four screen corners, clockwise from the top left, as the host's taps give them.</summary>
+        internal static void OpenConsole()
+        {
+            foreach (var corner in new[] { new Vector3(5, Screen.height - 5, 0), new Vector3(Screen.width - 5, Screen.height - 5, 0), new Vector3(Screen.width - 5, 5, 0), new Vector3(5, 5, 0) })
+            {
+                Input.Press(corner);
+                EngineHost.RunFrame();
+                Input.Release();
+                EngineHost.RunFrame();
+            }
+            Assert.True(JBConsole.instance.Visible);
+        }
+
         [Fact]
         public void TheServersDebugFlagStartsTheConsoleThatTheCornerPressesOpenAndItsInfoMenuRuns()
         {
@@ -111,15 +124,7 @@ namespace Tests
                     Assert.True(GameServerProcess.WaitFor(() => JBConsole.instance && TileWorld.Primary != null && !Transition.Transitioning, 60, true));
                     Assert.False(JBConsole.instance.Visible);
 
-                    // The four corners, clockwise from the top left, as the host's taps give them.
-                    foreach (var corner in new[] { new Vector3(5, Screen.height - 5, 0), new Vector3(Screen.width - 5, Screen.height - 5, 0), new Vector3(Screen.width - 5, 5, 0), new Vector3(5, 5, 0) })
-                    {
-                        Input.Press(corner);
-                        EngineHost.RunFrame();
-                        Input.Release();
-                        EngineHost.RunFrame();
-                    }
-                    Assert.True(JBConsole.instance.Visible);
+                    OpenConsole();
                     UICamera.Click(GameObject.Find("JBConsole/Menu/Info"));
                     Assert.Contains(JBLogger.instance.Logs, l => l.message.Contains("kl-war.inprogress.envDurationSeconds 172800"));
                     UICamera.Click(GameObject.Find("JBConsole/Close"));

@@ -136,48 +136,56 @@ namespace Tests
         }
 
         [Fact]
-        public void TheConflictDialogShowsTheOtherVillageAndKeepsThisOneOrLogsInAsTheOther()
+        public void TheConsolesConflictDialogKeepsThisVillageOrLogsInAsTheOtherOfTheLoginsConflicts()
         {
-            // The other village: a player of another data folder on the same server.
+            // The console runs for players with the server's debug flag; the other village is a player of another data folder.
             string otherData = dataPath + "-other";
             try
             {
-                server.StartGame(otherData);
-                Assert.True(Frames(() => HomeAfter(null), 60));
-                string other = DeviceSettings.AuthClide, otherName = Session.Instance.Profile.Name;
-                EngineHost.SendApplicationQuit();
-
-                Boot();
-                string mine = DeviceSettings.AuthClide;
-                for (int choice = 0; choice < 2; choice++)
+                using (var debugServer = new GameServerProcess("--debug"))
                 {
-                    // A login's conflicts: this device's account by its cinta, the other tied to the same Facebook id.
-                    Session.Instance.ProfileConflicts = new System.Collections.Generic.List<LoginConflict>
+                    debugServer.StartGame(otherData);
+                    Assert.True(Frames(() => HomeAfter(null), 60));
+                    string other = DeviceSettings.AuthClide, otherName = Session.Instance.Profile.Name;
+                    EngineHost.SendApplicationQuit();
+
+                    debugServer.StartGame(dataPath);
+                    Assert.True(Frames(() => HomeAfter(null) && JBConsole.instance, 60));
+                    string mine = DeviceSettings.AuthClide;
+                    for (int choice = 0; choice < 2; choice++)
                     {
-                        new LoginConflict { type = LoginBy.CINTA, clide = mine },
-                        new LoginConflict { type = LoginBy.FACEBOOK, clide = other, name = otherName, level = 1 }
-                    };
-                    ProfileConflictDialog.Show();
-                    EngineHost.Run(5);
-                    Assert.Equal(otherName, StartTests.Text("ProfileConflictDialog(Clone)/NameLabel"));
-                    Assert.Equal("Level 1", StartTests.Text("ProfileConflictDialog(Clone)/LevelLabel"));
-                    var before = Session.Instance;
-                    // The restart logs in once: the stopped session is not found again (error #150).
-                    var errors = new StringWriter();
-                    var console = Console.Error;
-                    Console.SetError(errors);
-                    try
-                    {
-                        StartTests.Click(choice == 0 ? "ProfileConflictDialog(Clone)/KeepButton" : "ProfileConflictDialog(Clone)/TakeOtherButton");
-                        Assert.True(Frames(() => HomeAfter(before), 60));
+                        LogAndConfigTests.OpenConsole();
+                        UICamera.Click(GameObject.Find("JBConsole/Menu/test/Conflict Dialog"));
+                        if (choice == 1)
+                        {
+                            // The conflicts a login hands over (the stand-in's sign-in stays signed out, so it never does): the other account tied to the same Facebook id.
+                            Session.Instance.ProfileConflicts = new System.Collections.Generic.List<LoginConflict>
+                            {
+                                new LoginConflict { type = LoginBy.CINTA, clide = mine },
+                                new LoginConflict { type = LoginBy.FACEBOOK, clide = other, name = otherName, level = 1 }
+                            };
+                        }
+                        EngineHost.Run(5);
+                        Assert.Equal(choice == 0 ? "" : otherName, StartTests.Text("ProfileConflictDialog(Clone)/NameLabel"));
+                        Assert.Equal(choice == 0 ? "Level 0" : "Level 1", StartTests.Text("ProfileConflictDialog(Clone)/LevelLabel"));
+                        var before = Session.Instance;
+                        // The restart logs in once: the stopped session is not found again (error #150).
+                        var errors = new StringWriter();
+                        var console = Console.Error;
+                        Console.SetError(errors);
+                        try
+                        {
+                            StartTests.Click(choice == 0 ? "ProfileConflictDialog(Clone)/KeepButton" : "ProfileConflictDialog(Clone)/TakeOtherButton");
+                            Assert.True(Frames(() => HomeAfter(before) && JBConsole.instance, 60));
+                        }
+                        finally
+                        {
+                            Console.SetError(console);
+                        }
+                        Assert.DoesNotContain("#150", errors.ToString());
+                        Assert.Equal(choice == 0 ? mine : other, Session.Instance.Profile.Clide);
+                        Assert.Null(App.Instance.Errors.Incident);
                     }
-                    finally
-                    {
-                        Console.SetError(console);
-                    }
-                    Assert.DoesNotContain("#150", errors.ToString());
-                    Assert.Equal(choice == 0 ? mine : other, Session.Instance.Profile.Clide);
-                    Assert.Null(App.Instance.Errors.Incident);
                 }
             }
             finally
