@@ -158,9 +158,12 @@ namespace Tests
 
             Click("PersonalTournamentLeaderboardDialog(Clone)/Dialog/CloseButton");
             Click("PersonalTournamentDialog(Clone)/Dialog/CloseButton");
-            var tournament = Session.Instance.Contests.PersonalTournament.To;
-            tournament.stageId = "finished";
-            Session.Instance.Contests.UpdateState(tournament, ContestStateUpdatePeriod.AtSync);
+            // Once its stage's time is up, the next start's sync has the tournament finished.
+            long end = Session.Instance.Contests.PersonalTournament.To.stageEndTime;
+            Assert.True(Frames(() => ServerTime.Instance.GetCurrentTimeLong() > end, 60));
+            EngineHost.SendApplicationQuit();
+            Boot("entrant");
+            Click("CanvasHud(Clone)/Buttons/MapButton");
             Click("WorldMapOverlay/WorldMapTournamentOverlay(Clone)");
             Assert.NotNull(StartTests.Find("PersonalTournamentFinishedDialog(Clone)/ScrollView/Table"));
         }
