@@ -64,10 +64,21 @@ public class CanvasContextUpgrade : CanvasContextBase
 		});
 	}
 
-	/// <summary>Pays premium to finish the selected building's work in progress at once.</summary>
+	/// <summary>Pays premium to finish the selected building's work in progress at once, once its cost can be paid.</summary>
 	public void SkipClicked()
 	{
-		comms.PayToSkipBuildingWorkCommand.StartSequence(CurrentEntity != null ? CurrentEntity.Building : null);
+		EntityBuilding building = CurrentEntity != null ? CurrentEntity.Building : null;
+		if (building == null)
+		{
+			return;
+		}
+		Requirements.Act(ConfigUtils.CreateResource(ResourceType.Premium, building.GetSkipWorkCost()), delegate(RequirementActionResult result)
+		{
+			if (result.Success)
+			{
+				comms.PayToSkipBuildingWorkCommand.StartSequence(building);
+			}
+		});
 	}
 
 	/// <summary>Charges the selected building once its next charge's costs are met, then shows its next charge.</summary>

@@ -2,10 +2,16 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Session of the home village: shows the village HUD and lets the player edit the village.
+/// Session of the home village: shows the village HUD and lets the player edit the village. It keeps
+/// no battle log, so work recorded from outside the engine (a charge) stays silent.
 /// </summary>
 public class CanvasWorldSession : WorldSession
 {
+    public CanvasWorldSession()
+    {
+        CanRecordLogs = false;
+    }
+
     public override IEnumerator OnAfterWorldViewLoaded(WorldView worldView)
     {
         if (worldView.GetComponent<WorldEditorUI>() == null)

@@ -355,6 +355,50 @@ namespace Tests
         }
 
         [Fact]
+        public void InTheShippedVillageTheHudsChargeAndFinishNowArePaidForFirst()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                var profile = Session.Instance.Profile;
+                var tower = Shipped("archer-tower");
+                int gold = profile.Resources.Get(ResourceType.Gold);
+
+                // The tower's charge is paid in gold; the home village keeps no battle log, so nothing is logged as an error.
+                Touch(ScreenPoint(tower.CenterPosition));
+                var errors = new StringWriter();
+                var console = Console.Error;
+                Console.SetError(errors);
+                try
+                {
+                    StartTests.Click("CanvasHud(Clone)/Contexts/Upgrade/ChargeButton");
+                }
+                finally
+                {
+                    Console.SetError(console);
+                }
+                Assert.Equal(gold - 40, profile.Resources.Get(ResourceType.Gold));
+                Assert.DoesNotContain("#51", errors.ToString());
+
+                // Finish now is refused while the premium cannot pay for it; paid, the 20-second upgrade costs 2.
+                Upgrade(tower);
+                profile.Resources.Set(ResourceType.Premium, 0);
+                StartTests.Click("CanvasHud(Clone)/Contexts/Upgrade/SkipButton");
+                Assert.Equal("Not enough Premium", StartTests.Text("AlertToast(Clone)/MessageLabel"));
+                Assert.True(tower.Building.WorkInProgress);
+                profile.Resources.Set(ResourceType.Premium, 50);
+                StartTests.Click("CanvasHud(Clone)/Contexts/Upgrade/SkipButton");
+                Assert.False(tower.Building.WorkInProgress);
+                Assert.Equal(48, profile.Resources.Get(ResourceType.Premium));
+                Assert.Null(App.Instance.Errors.Incident);
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
+        [Fact]
         public void InTheShippedVillageTheHudsUpgradeRemovesTheRockWithAFreeBuilderAndTheSaveKeepsItGone()
         {
             try
