@@ -5,7 +5,8 @@ using com.torvinex.wolf.model;
 
 /// <summary>
 /// Player component for guardian mode: a player who reaches the honour threshold is invited and,
-/// once enrolled, stays until honour drops below the drop-out threshold.
+/// once enrolled, stays until honour drops below the drop-out threshold. Outside guardian mode
+/// honour cannot rise past the threshold.
 /// </summary>
 public class UserGuardianMode : PlayerComponent
 {
@@ -61,8 +62,8 @@ public class UserGuardianMode : PlayerComponent
     }
 
     /// <summary>
-    /// Returns the honour total guardian mode allows, dropping out of guardian mode when an enrolled
-    /// total falls below the drop-out threshold.
+    /// Returns the honour total guardian mode allows: capped at the threshold when not enrolled,
+    /// and dropping out of guardian mode when an enrolled total falls below the drop-out threshold.
     /// </summary>
     public int TryChangeHonor(int total)
     {
@@ -70,11 +71,15 @@ public class UserGuardianMode : PlayerComponent
         {
             return total;
         }
-        if (IsEnrolled && total < Settings.guardianModeDropOutHonourThreshold)
+        if (IsEnrolled)
         {
-            SetActive(false);
+            if (total < Settings.guardianModeDropOutHonourThreshold)
+            {
+                SetActive(false);
+            }
+            return total;
         }
-        return total;
+        return total > Settings.guardianModeHonourThreshold ? (int)Settings.guardianModeHonourThreshold : total;
     }
 
     /// <summary>The arena season (a points event scored in arena season points) visible now, if any.</summary>

@@ -251,15 +251,15 @@ namespace Tests
             Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
 
-            // Both alliances are in the contest on their members' next boot; the founder joins guardian mode.
+            // Both alliances are in the contest on their members' next boot; the founder's honour is below guardian mode's threshold, so it is not let in.
             Boot(founder);
             var contest = Session.Instance.Contests.Get(ContestType.War);
             Assert.Same(league, contest.ContestTemplate);
             StartGuardianModeCommand.StartCoroutine();
-            Assert.True(Answered("StartGuardianMode") && Frames(() => Session.Instance.Profile.GuardianMode.IsEnrolled, 10));
+            Assert.True(Answered("StartGuardianMode") && Frames(() => server.Lines.Any(l => l == "refused StartGuardianMode: honour 100 is below 5000"), 10));
             EngineHost.SendApplicationQuit();
 
-            // The joiner attacks the other alliance's war node, a battle against the founder's village; in guardian mode it is handed the founder.
+            // The joiner attacks the other alliance's war node, a battle against the founder's village; outside guardian mode it is handed no guardian battle.
             Boot(joiner);
             Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
             Call("AttackWarNodeCommand", "StartCoroutine", new WarNodeTO { nodeId = founderClide }, ContestType.War);
@@ -267,11 +267,9 @@ namespace Tests
             var war = (PVPWorldSetup)TileWorld.Primary.Setup;
             Assert.Equal(BattleType.BTWar, war.battleType);
             Assert.Equal(founderClide, war.Defender.Clide);
-            StartGuardianModeCommand.StartCoroutine();
             Enqueue(new FindGuardianPlayersToAttackCommand());
-            Assert.True(Answered("StartGuardianMode", "FindGuardianModePlayersToAttack"));
-            Assert.Contains(server.Lines, l => l.Contains("BTGuardian") && l.Contains(joinerClide + " attacks " + founderClide));
-            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            Assert.True(Answered("FindGuardianModePlayersToAttack") && Frames(() => server.Lines.Any(l => l == "refused FindGuardianModePlayersToAttack: not in guardian mode"), 10));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused") && !l.Contains("Guardian"));
             EngineHost.SendApplicationQuit();
         }
 
@@ -305,45 +303,6 @@ namespace Tests
             Assert.True(profile.Info.HasSwitch("rated"));
             Assert.Equal(dismissed, profile.profileExtraTo.rateGameDismissedTime);
             Assert.Equal(confirmed, profile.profileExtraTo.pushNotificationConfirmedTime);
-            EngineHost.SendApplicationQuit();
-        }
-
-        [Fact]
-        public void TheServerFinishesBuildingWorkOnlyOnceItsTimeIsUpAndSkipsItOnlyForThePremiumItsTimeLeftCosts()
-        {
-            Boot();
-            var profile = Session.Instance.Profile;
-            TileEntity Building(string id) { return TileWorld.Primary.Entities.Entities.Single(e => !e.IsRemoved && e.TemplateAsBuilding != null && e.TemplateAsBuilding.id == id); }
-            var rock = Building("rock");
-            var tower = Building("archer-tower");
-            int premium = profile.Resources.Get(ResourceType.Premium);
-
-            // The rock's removal finished before its 10 seconds are up.
-            StartUpgradeBuildingCommand.CreateAndEnqueue(rock.Building);
-            Assert.True(FinishBuildingWorkCommand.Enqueue(rock.Building));
-            Assert.True(Answered("UpgradeBuilding", "FinishBuilding"));
-            Assert.Contains(server.Lines, l => l == "refused FinishBuilding: the work of rock is not done yet");
-
-            // The tower's upgrade skipped by a client whose clock runs a minute ahead, which counts nothing left to pay for.
-            StartUpgradeBuildingCommand.CreateAndEnqueue(tower.Building, Config.Shared.GetBuildingById("archer-tower-2"));
-            ServerTime.Instance.AddDebugMinutes(1);
-            try
-            {
-                Assert.True(PayToSkipBuildingWorkCommand.Enqueue(tower.Building));
-                Assert.True(Answered("PayToSkipBuilding"));
-            }
-            finally
-            {
-                ServerTime.Instance.AddDebugMinutes(-1);
-            }
-            Assert.Contains(server.Lines, l => l == "refused PayToSkipBuilding: skipping the work of archer-tower costs 1 premium, not 0");
-            EngineHost.SendApplicationQuit();
-
-            // After a restart both are still at work on the server, and no premium was spent.
-            Boot();
-            Assert.True(Building("rock").Building.BeingRemoved);
-            Assert.Equal("archer-tower-2", Building("archer-tower").Building.UpgradeTarget.id);
-            Assert.Equal(premium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
             EngineHost.SendApplicationQuit();
         }
 

@@ -125,6 +125,21 @@ namespace Tests
     public class ProfileTests
     {
         [Fact]
+        public void OutsideGuardianModeHonourStopsAtItsThresholdAndInsideItAFallBelowTheDropOutLeavesIt()
+        {
+            var profile = Fresh.Start(new GameConfig { globals = new Globals { guardianMode = new GuardianModeConfig { guardianModeHonourThreshold = 500, guardianModeDropOutHonourThreshold = 400 } } });
+            Config.Features.guardianModeEnabled = new[] { new EnvironmentBool { value = true } };
+            profile.Resources.Set(ResourceType.Honour, 490);
+
+            Assert.Equal(10, profile.Resources.Add(ResourceType.Honour, 20));
+            profile.GuardianMode.SetActive(true);
+            Assert.Equal(20, profile.Resources.Add(ResourceType.Honour, 20));
+            profile.Resources.Spend(ResourceType.Honour, 121);
+            Assert.False(profile.GuardianMode.IsEnrolled);
+            Assert.Equal(399, profile.Resources.Get(ResourceType.Honour));
+        }
+
+        [Fact]
         public void EqualRewardsShareOneStackCountedInUnits()
         {
             var inventory = Fresh.Start().Inventory;
