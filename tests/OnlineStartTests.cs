@@ -169,7 +169,7 @@ namespace Tests
                         Assert.Equal(choice == 0 ? "" : otherName, StartTests.Text("ProfileConflictDialog(Clone)/NameLabel"));
                         Assert.Equal(choice == 0 ? "Level 0" : "Level 1", StartTests.Text("ProfileConflictDialog(Clone)/LevelLabel"));
                         var before = Session.Instance;
-                        // The restart logs in once: the stopped session is not found again (error #150).
+                        // The restart logs in once: the stopped session is not found again.
                         var errors = new StringWriter();
                         var console = Console.Error;
                         Console.SetError(errors);

@@ -5,7 +5,7 @@
 // its registration fee as its relic type's project; relic wars known for the config's relics (no war is fought here, so
 // none has a holder); contests started by a kingdom league or a challenge of another alliance, moved on by a nudge once
 // their stage is over and ended for premium; troops asked for once the alliance has a donation portal (a notice in the alliance's chat) and donated (to the asker's
-// received troops); a village layout, the leaderboard dashboard, event rewards and items, and war progress answered where
+// received troops); a village layout, the leaderboard dashboard and its items, and war progress answered where
 // what they name is known (their responses carry nothing).
 using System;
 using System.Collections.Generic;
