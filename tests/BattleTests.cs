@@ -178,7 +178,7 @@ namespace Tests
                 Assert.True(second.transform.Find("present").gameObject.activeSelf);
                 UICamera.Click(second.gameObject);
                 EngineHost.Run(5);
-                Assert.Equal("level-camp-1-b", Label("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/Name"));
+                Assert.Equal("Fort", Label("UI Root/CampaignMapOverlay/CampaignMapNodeUI(Clone)/Name"));
 
                 var director = FightSelectedLevel();
                 Assert.False(director.UserWon);

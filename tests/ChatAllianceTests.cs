@@ -41,7 +41,7 @@ namespace Tests
 
                 // The live kingdom event asks a player without a kingdom to join one; the join dialog founds one by name.
                 Click("CanvasHud(Clone)/Buttons/PointsEventButton");
-                Assert.Equal("points-event-join-kingdom", Text("PointsEventDialog(Clone)/Contents/Detail/Panel/Content"));
+                Assert.Equal("Join a kingdom to take part in this event.", Text("PointsEventDialog(Clone)/Contents/Detail/Panel/Content"));
                 Click("PointsEventDialog(Clone)/Contents/Detail/Panel/JoinKingdomButton");
                 Click("JoinAllianceDialog(Clone)/CreateButton");
                 Find("MessageEntryDialog(Clone)/Input").GetComponent<UIInput>().Type("Wolves");
