@@ -111,6 +111,11 @@ public class PlayerProfile
         {
             var alliance = Session.Instance.Alliances.PopulateFromTO(to.alliance, false);
             AllianceMembership = alliance != null ? alliance.Members.FindOrAdd(Clide, Name) : null;
+            // The sync names no role: until SyncMembershipRole tells otherwise, a new membership holds the default one.
+            if (AllianceMembership != null && AllianceMembership.Role == null)
+            {
+                AllianceMembership.Role = AllianceUtils.GetDefaultRole();
+            }
         }
         else
         {

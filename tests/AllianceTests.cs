@@ -260,6 +260,14 @@ namespace Tests
                     Assert.Equal("1", Text(item + "Count"));
                     Assert.True(GameServerProcess.Frames(() => Array.Exists(server.Lines, l => l.EndsWith("donates archer to " + ((AllianceTroopDonationRequestNotification)request).RequesterClide)), 20));
                 });
+                Play(server, root + "-b", () =>
+                {
+                    // On a later start a member may not answer the join request either; the refusal names the member's role.
+                    Chat();
+                    Assert.True(GameServerProcess.Frames(() => Label("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/Name") == joiner, 20));
+                    Click("SideBar(Clone)/Content/ScrollView/Table/ChatAllianceRequestItem(Clone)/ApproveButton");
+                    Assert.Equal("Members can not respond to join requests.", Text("title-headline-2(Clone)/Body"));
+                });
                 Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
             });
         }
