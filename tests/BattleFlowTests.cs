@@ -67,7 +67,7 @@ namespace Tests
         /// The boost selector is empty; its More button sells the boost chest, whose boost is claimed into the inventory and
         /// picked: its extra squad joins the squads bar, both squads win, and the server spends the boost and gives the streak chest.
         /// The win's Honour, stated on the intro, is the attacker's (the result and the Kingdom Honour event's score show it) and
-        /// leaves the defender, whose defence dialog tells it.
+        /// leaves the defender, whose defence dialog tells it. The win's streak is kept: after a restart the next PvP intro shows it.
         /// </summary>
         [Fact]
         public void ABoostBoughtFromTheBattleHudIsPickedAndSpentWhenTheBattleIsSavedAndTheWinMovesHonour()
@@ -132,6 +132,13 @@ namespace Tests
             Assert.Equal("-20", StartTests.Text("DefenceResultDialog(Clone)/Honour"));
             Assert.Equal(80, Session.Instance.Profile.Resources.Get(ResourceType.Honour));
             Assert.True(Frames(() => server.Lines.Any(l => l.EndsWith("Honour 80")), 20));
+
+            EngineHost.SendApplicationQuit();
+            Boot("attacker");
+            Click("CanvasHud(Clone)/Buttons/MapButton");
+            Click("WorldMapOverlay/WorldMapPVPOverlay(Clone)");
+            Assert.True(Frames(() => GameObject.Find("UI Root/BattleIntro(Clone)/StreakLabel") != null, 30));
+            Assert.Equal("Streak: 1", StartTests.Text("BattleIntro(Clone)/StreakLabel"));
         }
 
         /// <summary>

@@ -91,6 +91,8 @@ namespace Tests
             AppConfig.ASSET_BUNDLES = false;
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            // The engine's clock starts again with each game, but the 2 second window between battle searches is static.
+            typeof(Session).Assembly.GetType("comms.AttackPlayerCommand").GetField("lastSearchTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
             PlayOnlineAt(Port);
             EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());
             EngineHost.LoadScene("Main");

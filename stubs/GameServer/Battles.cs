@@ -390,8 +390,10 @@ namespace GameServerStub
             string refused = ReplayHandedOut(acc, pending, result, out director);
             if (refused != null) return refused;
             int raided = director.StolenResources.Get(ResourceType.Gold);
+            // A PvP battle moves the attacker's streak as the client's SaveBattleCommand does: up on a win, back to 0 on a loss.
+            if (pending.battle.battleType == BattleType.BTPvP) acc.player.profileExtra.battleStage = director.AttackerWon ? acc.player.profileExtra.battleStage + 1 : 0;
             Console.WriteLine("  pvp " + result.battleId + " replayed: " + director.GetDestructionDonePercent() + "% destroyed, "
-                + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided Gold " + raided);
+                + (director.AttackerWon ? "won" : "lost") + " in " + Math.Round(director.TimeSinceStart, 1) + "s, raided Gold " + raided + ", streak " + acc.player.profileExtra.battleStage);
             Program.Gain(acc.player, ResourceType.Gold, raided);
             EventPoints.Counted(acc, "gold-raided", raided, now);
             if (director.AttackerWon)
@@ -413,7 +415,7 @@ namespace GameServerStub
             return null;
         }
 
-        /// <summary>Battles fought against the player while it was away reach it with its sync, as missed notifications.</summary>
+        /// <summary>The player's battle in progress and its personal tournament reach it with its sync.</summary>
         internal static void Synced(Account acc, RespSync sync)
         {
             // A battle of the player's still unsaved with progress recorded is its active attack; its own tournament is among its contests.
@@ -425,9 +427,6 @@ namespace GameServerStub
                 Advance(tournament, Program.Now());
                 sync.contest = sync.contest.Concat(new[] { tournament }).ToArray();
             }
-            var missed = acc.pending.Where(n => n.type == NotificationType.BattleResult).ToList();
-            sync.missedNotifications = sync.missedNotifications.Concat(missed).ToArray();
-            acc.pending.RemoveAll(missed.Contains);
         }
 
         /// <summary>The defender's client applied its defences: the raided gold leaves its store, the Honour lost its total.</summary>
