@@ -6,7 +6,8 @@ using com.torvinex.wolf.model;
 
 /// <summary>
 /// One row of a leaderboard: rank, name and score of a player, alliance or alliance member. Position
-/// is the zero based row index (rank - 1). Tapping the row runs its click callback.
+/// is the zero based row index (rank - 1); an event's board passes a row's place in its reward section
+/// and the row shows the rank it carries. Tapping the row runs its click callback.
 /// </summary>
 public class LeaderboardItem : MonoBehaviour
 {
@@ -96,6 +97,7 @@ public class LeaderboardItem : MonoBehaviour
 	public void PopulateForEvent(PointsEvent leaderboardEvent, PlayerLeaderBoardItemTO data, int rowIndex, bool sticky = false, Action<LeaderboardItem> clicked = null)
 	{
 		Populate(data, rowIndex, sticky);
+		PopulateUtil.Populate(RankLabel, StringUtils.AddCommasToNumber(data.rewardPosition));
 		onClick = clicked == null ? (Action)null : () => clicked(this);
 	}
 

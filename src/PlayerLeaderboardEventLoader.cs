@@ -191,7 +191,7 @@ internal class PlayerLeaderboardEventLoader : LeaderboardEventLoader<PlayerLeade
     {
         LeaderboardItem result = table.GetPooledInstance<LeaderboardItem>(Prefab);
 
-        result.PopulateForEvent(leaderboardEvent, data, data.rewardPosition - 1);
+        result.PopulateForEvent(leaderboardEvent, data, cellIndex);
         // Table index of the row counting one header per section: with earlier sections of 3 and 4
         // rows, row 2 of section 2 gives 3 + 1 + 3 + 1 + 4 = 12.
         int modifiedIndex = cellIndex+1;

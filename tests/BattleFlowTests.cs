@@ -118,13 +118,14 @@ namespace Tests
             Click("CanvasHud(Clone)/Buttons/PointsEventButton");
             Assert.True(Frames(() => GameObject.Find("UI Root/PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel") != null, 20));
             Assert.Equal("20", StartTests.Text("PointsEventDialog(Clone)/Contents/Detail/Status/ScoreLabel"));
-            // The Rewards tab's board groups the event's players under the event's reward tiers: the attacker alone in the first, the others after.
+            // The Rewards tab's board groups the event's players under the event's reward tiers, each at its rank: the attacker alone in the first, the others after.
             Click("PointsEventDialog(Clone)/Tabs/RewardsTab");
             Transform table = null;
             Assert.True(Frames(() => (table = StartTests.Find("PointsEventDialog(Clone)/Contents/Rewards/ScrollView/Table").transform).childCount > 2, 20));
             var cells = Enumerable.Range(0, table.childCount).Select(i => table.GetChild(i)).Where(c => c.gameObject.activeSelf).OrderByDescending(c => c.localPosition.y)
-                .Select(c => c.GetComponent<LeaderboardEventSectionCell>() != null ? c.GetComponent<LeaderboardEventSectionCell>().RankLabel.text : c.GetComponent<LeaderboardItem>().ScoreLabel.text).ToList();
-            Assert.Equal(new[] { "Rank 1", "20", "Rank 2 - 3", "0" }, cells.Take(4));
+                .Select(c => c.GetComponent<LeaderboardEventSectionCell>() != null ? c.GetComponent<LeaderboardEventSectionCell>().RankLabel.text
+                    : c.GetComponent<LeaderboardItem>().RankLabel.text + " " + c.GetComponent<LeaderboardItem>().ScoreLabel.text).ToList();
+            Assert.Equal(new[] { "Rank 1", "1 20", "Rank 2 - 3", "2 0" }, cells.Take(4));
 
             EngineHost.SendApplicationQuit();
             Boot("defender");
