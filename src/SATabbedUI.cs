@@ -63,6 +63,11 @@ public class SATabbedUI : MonoBehaviour
 			return;
 		}
 		bool changed = index != ActiveTabIndex;
+		if (changed && ActiveTab != null)
+		{
+			// The tab left is clickable again (its owner may have disabled it while it was active).
+			ActiveTab.Enabled = true;
+		}
 		ActiveTabIndex = index;
 		for (int i = 0; i < Tabs.Count; i++)
 		{

@@ -23,8 +23,6 @@ namespace Tests
             try
             {
                 StartTests.StartOffline();
-                // Other tests set their own live config; a fresh install reads the baked one.
-                Config.LiveHandle.Set(Config.LiveHandle.BakedConfig);
                 var profile = Session.Instance.Profile;
                 int gold = profile.Resources.Get(ResourceType.Gold);
 

@@ -33,6 +33,7 @@ namespace Tests
             // Start from the shipped configs, whatever earlier tests set.
             Config.GameHandle.Set(Config.SharedBaked);
             Config.LangHandle.Set(Config.LangHandle.BakedConfig);
+            Config.LiveHandle.Set(Config.LiveHandle.BakedConfig);
             // The engine's clock starts again with each game, but the 2 second window between battle searches is static.
             typeof(Session).Assembly.GetType("comms.AttackPlayerCommand").GetField("lastSearchTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f);
             EngineHost.RegisterScene("Main", () => new GameObject("Main").AddComponent<global::Main>());

@@ -157,6 +157,30 @@ namespace Tests
             Assert.Subset(before, table.VisibleCells.ToHashSet());
         }
 
+        /// <summary>
+        /// The HUD's event button opens the running event's dialog (offline) on its Detail tab; each tab button clicked shows
+        /// its content, and the tab left can be chosen again.
+        /// </summary>
+        [Fact]
+        public void TheEventDialogsTabsShowTheirContentAndTheTabLeftCanBeChosenAgain()
+        {
+            try
+            {
+                StartTests.StartOffline();
+                StartTests.Click("CanvasHud(Clone)/Buttons/PointsEventButton");
+                foreach (string tab in new[] { "Detail", "Leaderboard", "Detail" })
+                {
+                    StartTests.Click("PointsEventDialog(Clone)/Tabs/" + tab + "Tab");
+                    Transform contents = StartTests.Find("PointsEventDialog(Clone)/Contents").transform;
+                    Assert.Equal(tab, Assert.Single(Enumerable.Range(0, contents.childCount).Select(i => contents.GetChild(i)), c => c.gameObject.activeSelf).name);
+                }
+            }
+            finally
+            {
+                StartTests.Stop();
+            }
+        }
+
         [Fact]
         public void AnAlertToastShowsItsMessageThenRemovesItselfWhenItsTimeIsUp()
         {
