@@ -103,9 +103,11 @@ public class WorldMapNodeView : BaseMapNodeView
         {
             case EType.DailyCampaign:
                 DailyCampaign daily = DailyCampaignUtils.GetDailyCampaignForDayIndex(dailyCampaignDayIndex);
-                if (daily != null && Requirements.Eval(daily.playRequirement))
+                int progress = DailyCampaignUtils.GetProgressForDayIndex(dailyCampaignDayIndex);
+                // A completed day (as BattleResultScreen counts it) starts no battle.
+                if (daily != null && Requirements.Eval(daily.playRequirement) && progress < DailyCampaignUtils.GetCompleteCount())
                 {
-                    DailyCampaignUtils.StartBattle(dailyCampaignDayIndex, DailyCampaignUtils.GetProgressForDayIndex(dailyCampaignDayIndex), ServerTime.Instance.GetCurrentTime());
+                    DailyCampaignUtils.StartBattle(dailyCampaignDayIndex, progress, ServerTime.Instance.GetCurrentTime());
                 }
                 break;
             case EType.Tournament:

@@ -18,7 +18,7 @@ namespace Tests
         /// a battle lost keeps the day at its node and adds up the gold raided there; one won (the village razed) moves on
         /// to the next node, clears those raids and completes the day at the configured node count. The result screen's
         /// daily campaign section shows the result and the time; the day completed, its home button opens the day's
-        /// completion dialog, whose continue button leaves.
+        /// completion dialog, whose continue button leaves; the day's node then starts no other battle.
         /// </summary>
         [Theory]
         [InlineData(0, false, 0, false)]
@@ -35,7 +35,7 @@ namespace Tests
                 BattleTests.ClickShipped("UI Root/CanvasHud(Clone)/Buttons/MapButton", 60);
                 BattleTests.ClickShipped("UI Root/WorldMapOverlay/WorldMapDailyCampaignOverlay(Clone)", 300);
                 Assert.Equal(BattleType.BTDailyCampaign, ((PVPWorldSetup)TileWorld.Primary.Setup).battleType);
-                // The view's start of the battle, outside the engine's ticks, is logged as the player's work (error #51 before).
+                // The view's start of the battle, outside the engine's ticks, is logged as the player's work.
                 Assert.StartsWith("#STAGE NotStarted", TileWorld.Primary.WorldSession.GetDebugLog());
                 if (win)
                 {
@@ -69,6 +69,9 @@ namespace Tests
                     Assert.Equal("Day complete!", BattleTests.Label("UI Root/DailyCampaignDialog(Clone)/Dialog/Title"));
                     BattleTests.ClickShipped("UI Root/DailyCampaignDialog(Clone)/ContinueButton", 60);
                     Assert.Null(UnityEngine.GameObject.Find("UI Root/DailyCampaignDialog(Clone)"));
+                    // The day complete, its node starts no other battle.
+                    BattleTests.ClickShipped("UI Root/WorldMapOverlay/WorldMapDailyCampaignOverlay(Clone)", 300);
+                    Assert.Null(UnityEngine.GameObject.Find("UI Root/BattleHud(Clone)"));
                 }
             }
             finally
