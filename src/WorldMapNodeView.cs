@@ -134,7 +134,9 @@ public class WorldMapNodeView : BaseMapNodeView
                 comms.FindPlayerToAttackPvPCommand.StartCoroutine();
                 break;
             case EType.GuardianMode:
-                comms.StartGuardianModeCommand.StartCoroutine();
+                // Guardian mode takes the player once its honour reaches the threshold (UserGuardianMode).
+                if (Session.Instance.Profile.GuardianMode.GetHonorRequiredToStart() == 0)
+                    comms.StartGuardianModeCommand.StartCoroutine();
                 break;
         }
     }
