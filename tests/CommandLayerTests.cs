@@ -161,7 +161,7 @@ namespace Tests
             RelicWarStateTO[] wars = null;
             CallN("GetAllRelicWarsStateCommand", "GetAllRelicWarsState", (Action<RelicWarStateTO[]>)(r => wars = r));
             Enqueue(new GetWarProgressCommand());
-            // The stage is not over, so a nudge leaves it; premium ends the league.
+            // The stage is not over, so a nudge leaves it; ending its two days costs more premium than the player has, so nothing is sent.
             var stage = Session.Instance.Contests.Get(ContestType.War);
             CallN("NudgeContestCommand", "CreateAndEnqueue", stage.Id, league, league.stages[0]);
             Assert.True(Answered("PayToSkipProjectDonation", "GetRelicWarState", "GetAllRelicWarsState", "GetWarProgress", "NudgeContest") && Frames(() => war != null && wars != null, 10));
@@ -169,20 +169,21 @@ namespace Tests
             Assert.Equal(new[] { relic.id }, wars.Select(w => w.relicId));
             Assert.Equal(0, alliance.Projects.States.Single(st => st.Template == wall).Donations.Single().cooldownTimestamp);
             PayToSkipContestCommand.TryAndEnqueue(league);
-            Assert.True(Answered("PayToSkipContest"));
-            Assert.Null(Session.Instance.Contests.Get(ContestType.War));
-            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
-            int shownPremium = profile.Resources.Get(ResourceType.Premium);
-            Assert.True(shownPremium < premium - 2);
+            EngineHost.Run(5);
+            Assert.Equal("Not enough Premium", GameObject.Find("UI Root/AlertToast(Clone)").GetComponent<AlertToast>().MessageLabel.text);
+            Assert.NotNull(Session.Instance.Contests.Get(ContestType.War));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused") || l.Contains("PayToSkipContest"));
+            Assert.Equal(premium - 2, profile.Resources.Get(ResourceType.Premium));
             EngineHost.SendApplicationQuit();
 
-            // After a restart the Sync gives the settings and what was paid; the war is over, so its progress is refused.
+            // After a restart the Sync gives the settings and what was paid; the war goes on, so its progress is answered.
             Boot();
             Assert.Equal("Hold the wall", Session.Instance.MyAlliance.Info.MotD);
             Assert.Equal(gold - 150, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
-            Assert.Equal(shownPremium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
+            Assert.Equal(premium - 2, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
             Enqueue(new GetWarProgressCommand());
-            Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused GetWarProgress")), 20));
+            Assert.True(Answered("GetWarProgress"));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
         }
 
