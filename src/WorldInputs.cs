@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Carries out the player's battle inputs at the tick they are stamped with (so replays repeat
-/// the battle exactly) and tells the recorders about each one. Spells are cast on the next tick.
+/// the battle exactly) and tells the recorders about each one before carrying it out. Spells are cast on the next tick.
 /// </summary>
 public class WorldInputs : TileWorldComponent
 {
@@ -55,6 +55,10 @@ public class WorldInputs : TileWorldComponent
     {
         BattleDirector director = World.BattleDirector;
         World.WorldSession.RecordLog("IN {0} {1}", input.type, input.tickNumber);
+        if (InputExecuted != null)
+        {
+            InputExecuted(input);
+        }
         switch (input.type)
         {
             case PlayerInputTO.Type.DeploySquad:
@@ -82,10 +86,6 @@ public class WorldInputs : TileWorldComponent
                     director.Retreat();
                 }
                 break;
-        }
-        if (InputExecuted != null)
-        {
-            InputExecuted(input);
         }
     }
 }

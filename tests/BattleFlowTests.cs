@@ -140,6 +140,22 @@ namespace Tests
             Click("WorldMapOverlay/WorldMapPVPOverlay(Clone)");
             Assert.True(Frames(() => GameObject.Find("UI Root/BattleIntro(Clone)/StreakLabel") != null, 30));
             Assert.Equal("Streak: 1", StartTests.Text("BattleIntro(Clone)/StreakLabel"));
+
+            // A retreat once a building falls is saved with its end: the server's replay stops where the battle did.
+            Assert.True(Frames(() => WorldView.Current != null && WorldView.Current.HudUi is BattleHud && WorldView.Current.HudUi.Visible && !RootUI.IsTouchBlockedByUI(true), 30));
+            Click("BattleHud(Clone)/ChangeTroopsButton");
+            Click("BattleSetupTroopSelector(Clone)/Troops/TroopSelectorDraggableTroop(Clone)");
+            Click("BattleSetupTroopSelector(Clone)/ConfirmButton");
+            EngineHost.Run(10);
+            BattleTests.Release(StartTests.Find("BattleHud(Clone)/SquadsBar").GetComponentInChildren<DeployTroopButton>().gameObject, new Vector3(10f, 10f, 0f));
+            director = TileWorld.Primary.BattleDirector;
+            Assert.True(Frames(() => { EngineHost.Run(5); return director.GetDestructionDonePercent() > 0; }, 60));
+            Click("BattleHud(Clone)/ExitButton");
+            Assert.True(director.UserRetreated);
+            string replayed = "replayed: " + director.GetDestructionDonePercent() + "% destroyed, lost in " + Math.Round(director.TimeSinceStart, 1) + "s";
+            Assert.True(Frames(() => server.Lines.Any(l => l.Contains(replayed)), 20), replayed);
+            EngineHost.Run(30);
+            Assert.DoesNotContain(server.Lines, l => l.StartsWith("refused"));
         }
 
         /// <summary>
