@@ -102,11 +102,11 @@ public class PlayerProfile
     {
         profileTo = to.profile ?? new ProfileTO();
         profileExtraTo = to.profileExtra ?? new ProfileExtraTO();
-        Resources.SetFrom(to.resources);
         foreach (var component in components)
         {
             component.PopulateFromTO(to);
         }
+        Resources.SetFrom(to.resources);
         if (to.alliance != null && Session.HasInstance)
         {
             var alliance = Session.Instance.Alliances.PopulateFromTO(to.alliance, false);

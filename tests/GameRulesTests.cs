@@ -134,6 +134,11 @@ namespace Tests
             Assert.Equal(10, profile.Resources.Add(ResourceType.Honour, 20));
             profile.GuardianMode.SetActive(true);
             Assert.Equal(20, profile.Resources.Add(ResourceType.Honour, 20));
+            // A restart's sync keeps an enrolled player's honour above the threshold.
+            var restarted = new UserProfile();
+            restarted.PopulateFromTO(profile.PopulateToTO(), false, false);
+            Assert.True(restarted.GuardianMode.IsEnrolled);
+            Assert.Equal(520, restarted.Resources.Get(ResourceType.Honour));
             profile.Resources.Spend(ResourceType.Honour, 121);
             Assert.False(profile.GuardianMode.IsEnrolled);
             Assert.Equal(399, profile.Resources.Get(ResourceType.Honour));

@@ -923,6 +923,12 @@ namespace GameServerStub
                 int cap = GoldStorage(player.villageLayout);
                 if (now > cap && now > old) now = Math.Max(old, cap);
             }
+            else if (type == ResourceType.Honour && !player.guardianModeActive && Config.Shared.globals.guardianMode != null
+                && Config.Shared.feature != null && ConfigUtils.Resolve(Config.Shared.feature.guardianModeEnabled, false))
+            {
+                // Outside guardian mode honour goes no higher than the threshold, as the game's UserGuardianMode allows.
+                now = Math.Min(now, (int)Config.Shared.globals.guardianMode.guardianModeHonourThreshold);
+            }
             AddResource(player, type, now - old);
         }
 
