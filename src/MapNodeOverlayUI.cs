@@ -36,13 +36,9 @@ public class MapNodeOverlayUI : MonoBehaviour
 		}
 	}
 
-	/// <summary>Fills the overlay from NodeView.</summary>
+	/// <summary>Fills the overlay from NodeView; an overlay that shows the node's state fills its own labels.</summary>
 	protected virtual void Populate()
 	{
-		if (nameLabel != null && NodeView != null)
-		{
-			nameLabel.text = NodeView.name;
-		}
 	}
 
 	private void OnClick()
