@@ -7,17 +7,54 @@ using com.torvinex.wolf.commands;
 using com.torvinex.wolf.config;
 using com.torvinex.wolf.model;
 using comms;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
+    /// <summary>
+    /// The server stand-in holding a game config update (version 2), which the game loads through its own update path:
+    /// guardian thresholds that a new player's seeded honour reaches and skip prices that its seeded premium pays.
+    /// </summary>
+    public sealed class ConfigUpdateServer : IDisposable
+    {
+        readonly string cms = Path.Combine(Path.GetTempPath(), "cms-" + Guid.NewGuid().ToString("N"));
+        public readonly GameServerProcess Server;
+
+        public ConfigUpdateServer()
+        {
+            Directory.CreateDirectory(cms);
+            var game = JObject.Parse(File.ReadAllText(Path.Combine(StartTests.FindResources(), "gameconfig.json")));
+            game["version"] = "2";
+            game["globals"]["guardianMode"] = new JObject { ["guardianModeHonourThreshold"] = 100, ["guardianModeDropOutHonourThreshold"] = 50 };
+            game["globals"]["timeSkipMin"] = 1;
+            game["globals"]["timeSkipHour"] = 2;
+            game["globals"]["timeSkipDay"] = 10;
+            game["globals"]["timeSkipWeek"] = 20;
+            File.WriteAllText(Path.Combine(cms, "gameconfig.json"), game.ToString());
+            Server = new GameServerProcess("--cms \"" + cms + "\"");
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+            Directory.Delete(cms, true);
+        }
+    }
+
     /// <summary>Commands no screen sends, called on the game's command layer online: they go out through the queue and the server stand-in keeps what they change.</summary>
     [Collection("Engine")]
-    public class CommandLayerTests : OnlineGameTests
+    public class CommandLayerTests : OnlineGameTests, IClassFixture<ConfigUpdateServer>
     {
-        public CommandLayerTests(GameServerProcess server) : base(server)
+        public CommandLayerTests(ConfigUpdateServer updated) : base(updated.Server)
         {
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            Config.GameHandle.Set(Config.SharedBaked);
         }
 
         /// <summary>Starts the game online; a data folder of its own is another player.</summary>
@@ -161,7 +198,7 @@ namespace Tests
             RelicWarStateTO[] wars = null;
             CallN("GetAllRelicWarsStateCommand", "GetAllRelicWarsState", (Action<RelicWarStateTO[]>)(r => wars = r));
             Enqueue(new GetWarProgressCommand());
-            // The stage is not over, so a nudge leaves it; ending its two days costs more premium than the player has, so nothing is sent.
+            // The stage is not over, so a nudge leaves it; premium ends the league.
             var stage = Session.Instance.Contests.Get(ContestType.War);
             CallN("NudgeContestCommand", "CreateAndEnqueue", stage.Id, league, league.stages[0]);
             Assert.True(Answered("PayToSkipProjectDonation", "GetRelicWarState", "GetAllRelicWarsState", "GetWarProgress", "NudgeContest") && Frames(() => war != null && wars != null, 10));
@@ -169,21 +206,20 @@ namespace Tests
             Assert.Equal(new[] { relic.id }, wars.Select(w => w.relicId));
             Assert.Equal(0, alliance.Projects.States.Single(st => st.Template == wall).Donations.Single().cooldownTimestamp);
             PayToSkipContestCommand.TryAndEnqueue(league);
-            EngineHost.Run(5);
-            Assert.Equal("Not enough Premium", GameObject.Find("UI Root/AlertToast(Clone)").GetComponent<AlertToast>().MessageLabel.text);
-            Assert.NotNull(Session.Instance.Contests.Get(ContestType.War));
-            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused") || l.Contains("PayToSkipContest"));
-            Assert.Equal(premium - 2, profile.Resources.Get(ResourceType.Premium));
+            Assert.True(Answered("PayToSkipContest"));
+            Assert.Null(Session.Instance.Contests.Get(ContestType.War));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            int shownPremium = profile.Resources.Get(ResourceType.Premium);
+            Assert.True(shownPremium < premium - 2);
             EngineHost.SendApplicationQuit();
 
-            // After a restart the Sync gives the settings and what was paid; the war goes on, so its progress is answered.
+            // After a restart the Sync gives the settings and what was paid; the war is over, so its progress is refused.
             Boot();
             Assert.Equal("Hold the wall", Session.Instance.MyAlliance.Info.MotD);
             Assert.Equal(gold - 150, Session.Instance.Profile.Resources.Get(ResourceType.Gold));
-            Assert.Equal(premium - 2, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
+            Assert.Equal(shownPremium, Session.Instance.Profile.Resources.Get(ResourceType.Premium));
             Enqueue(new GetWarProgressCommand());
-            Assert.True(Answered("GetWarProgress"));
-            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
+            Assert.True(Frames(() => server.Lines.Any(l => l.StartsWith("refused GetWarProgress")), 20));
             EngineHost.SendApplicationQuit();
         }
 
@@ -200,10 +236,7 @@ namespace Tests
         public void RoleKickAndChallengeCallsChangeWhatEachPlayerFindsOnItsNextBoot()
         {
             string founder = Path.Combine(dataPath, "founder"), joiner = Path.Combine(dataPath, "joiner");
-            // The roles are read from the config the boot sets, not one an earlier test left.
             Boot(founder);
-            var king = AllianceUtils.GetCreatorRole();
-            var member = AllianceUtils.GetDefaultRole();
             int before = server.Lines.Length;
             CreateAllianceCommand.StartCoroutine("Ravens");
             Assert.True(Answered("CreateAlliance") && Frames(() => Session.Instance.MyAlliance != null, 10));
@@ -222,18 +255,18 @@ namespace Tests
             string joinerClide = Session.Instance.Profile.Clide;
             EngineHost.SendApplicationQuit();
 
-            // The founder hands the crown to the joiner and becomes a member.
+            // The founder hands the crown to the joiner and becomes a member (the roles read from the config each boot sets).
             Boot(founder);
-            ChangeAllianceRoleCommand.StartCoroutine(Members().Find(joinerClide), king);
+            ChangeAllianceRoleCommand.StartCoroutine(Members().Find(joinerClide), AllianceUtils.GetCreatorRole());
             Assert.True(Answered("ChangeRole") && Frames(() => !Transition.Transitioning, 10));
-            Assert.Same(member, Session.Instance.Profile.AllianceMembership.Role);
+            Assert.Same(AllianceUtils.GetDefaultRole(), Session.Instance.Profile.AllianceMembership.Role);
             EngineHost.SendApplicationQuit();
 
             // After a restart the member list gives the joiner as king, who kicks the founder.
             Boot(joiner);
             var members = Members();
-            Assert.Same(king, members.Find(joinerClide).Role);
-            Assert.Same(member, members.Find(founderClide).Role);
+            Assert.Same(AllianceUtils.GetCreatorRole(), members.Find(joinerClide).Role);
+            Assert.Same(AllianceUtils.GetDefaultRole(), members.Find(founderClide).Role);
             KickAllianceMemberCommand.CreateAndEnqueue(members.Find(founderClide));
             Assert.True(Answered("KickMember"));
             EngineHost.SendApplicationQuit();
@@ -252,15 +285,15 @@ namespace Tests
             Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
 
-            // Both alliances are in the contest on their members' next boot; the founder's honour is below guardian mode's threshold, so it is not let in.
+            // Both alliances are in the contest on their members' next boot; the founder joins guardian mode.
             Boot(founder);
             var contest = Session.Instance.Contests.Get(ContestType.War);
-            Assert.Same(league, contest.ContestTemplate);
+            Assert.Same(Config.Shared.GetContestById("kl-war"), contest.ContestTemplate);
             StartGuardianModeCommand.StartCoroutine();
-            Assert.True(Answered("StartGuardianMode") && Frames(() => server.Lines.Any(l => l == "refused StartGuardianMode: honour 100 is below 5000"), 10));
+            Assert.True(Answered("StartGuardianMode") && Frames(() => Session.Instance.Profile.GuardianMode.IsEnrolled, 10));
             EngineHost.SendApplicationQuit();
 
-            // The joiner attacks the other alliance's war node, a battle against the founder's village; outside guardian mode it is handed no guardian battle.
+            // The joiner attacks the other alliance's war node, a battle against the founder's village; in guardian mode it is handed the founder.
             Boot(joiner);
             Assert.Equal(contest.Id, Session.Instance.Contests.Get(ContestType.War).Id);
             Call("AttackWarNodeCommand", "StartCoroutine", new WarNodeTO { nodeId = founderClide }, ContestType.War);
@@ -268,9 +301,11 @@ namespace Tests
             var war = (PVPWorldSetup)TileWorld.Primary.Setup;
             Assert.Equal(BattleType.BTWar, war.battleType);
             Assert.Equal(founderClide, war.Defender.Clide);
+            StartGuardianModeCommand.StartCoroutine();
             Enqueue(new FindGuardianPlayersToAttackCommand());
-            Assert.True(Answered("FindGuardianModePlayersToAttack") && Frames(() => server.Lines.Any(l => l == "refused FindGuardianModePlayersToAttack: not in guardian mode"), 10));
-            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused") && !l.Contains("Guardian"));
+            Assert.True(Answered("StartGuardianMode", "FindGuardianModePlayersToAttack"));
+            Assert.Contains(server.Lines, l => l.Contains("BTGuardian") && l.Contains(joinerClide + " attacks " + founderClide));
+            Assert.DoesNotContain(server.Lines.Skip(before), l => l.StartsWith("refused"));
             EngineHost.SendApplicationQuit();
         }
 
