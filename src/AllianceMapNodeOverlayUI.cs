@@ -200,9 +200,13 @@ public class AllianceMapNodeOverlayUI : MapNodeOverlayUI
             
             if (alliance != null)
             {
-                // Each call adds handlers to the current status but never takes them off an
-                // earlier one. Repeated Populate calls can therefore leave handlers on an old
-                // status, or add them twice to the same one.
+                // Handlers come off the earlier status before they are added to the current one.
+                if (this.projectStatus != null)
+                {
+                    this.projectStatus.Updated -= this.UpdateRooster;
+                    this.projectStatus.Completed -= this.UpdateRoosterForCompletedProject;
+                }
+
                 this.projectStatus = alliance.Projects.GetInProgressProjectStatus(projectNodeView.ProjectTemplate);
 
                 if (this.projectStatus != null)
@@ -408,7 +412,7 @@ public class AllianceMapNodeOverlayUI : MapNodeOverlayUI
         {
             AllianceProjectTemplate projectTemplate = nodeView.ProjectTemplate;
 
-            if (projectTemplate.relicProject)
+            if (projectTemplate.relicProject && this.alliance != null)
             {
                 // Expiry is compared against server time, so a wrong local clock does not change
                 // the result.
