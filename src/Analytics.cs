@@ -507,7 +507,7 @@ public partial class Analytics : MonoBehaviour {
 		if (dict != null && Session.HasProfile) {
 			dict[Params.MATERIAL_FIRE_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementFire).ToString();
 			dict[Params.MATERIAL_LIGHTNING_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementLightning).ToString();
-			dict[Params.MATERIAL_ICE_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementLightning).ToString();
+			dict[Params.MATERIAL_ICE_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementIce).ToString();
 			dict[Params.MATERIAL_NATURE_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementNature).ToString();
 			dict[Params.MATERIAL_DEATH_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementDeath).ToString();
 			dict[Params.MATERIAL_PURE_BALANCE] = Session.Instance.Profile.Inventory.GetTotalMaterialQuantity(TitanElementType.TitanElementWildcard).ToString(); 
