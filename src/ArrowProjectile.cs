@@ -33,7 +33,10 @@ public class ArrowProjectile : ViewComponent
 		}
 		// Snaps the view to its start position once at init, so it isn't drawn for a frame at the
 		// old pooled position.
-		Update();
+		if (Entity != null && ! Entity.IsRemoved) 
+		{
+			t.position = Entity.ViewPosition;
+		}
 		if (FadeOutAtEnd) 
 		{
 			Entity.Removed += HandleRemoved;
