@@ -65,6 +65,11 @@ public static class AutoMultiSelector
 
     static bool CanSelectWallInDirection (WorldEditor editor, int x, int y)
     {
+        if (editor.Selections.Count == 0)
+        {
+            return false;
+        }
+
         EntitySelectable sel = editor.Selections[0];
         // TilePosition is copied, assuming it is a struct, so stepping pos does not move the
         // selection itself.
