@@ -58,6 +58,7 @@ public class BarSymbol : MonoBehaviour, Symbolic
 		{
 			if (Cap != cap)
 			{
+				Cap = cap;
 				SetSecondaryValue (SecondaryValue, 0f);
 				SetTertiaryValue  (TertiaryValue,  0f);
 			}
@@ -76,6 +77,7 @@ public class BarSymbol : MonoBehaviour, Symbolic
 		{
 			if (Cap != cap)
 			{
+				Cap = cap;
 				SetValue(MainValue, 0f);
 				SetTertiaryValue (TertiaryValue, 0f);
 			}
@@ -92,6 +94,7 @@ public class BarSymbol : MonoBehaviour, Symbolic
 		{
 			if (Cap != cap)
 			{
+				Cap = cap;
 				SetValue      (MainValue,     0f);
 				SetSecondaryValue(SecondaryValue, 0f);
 			}
