@@ -307,6 +307,7 @@ public class BattleDeployer : WorldDependent
 
         World.AttackerState.ChangeTitan(titan, titanLvl, titanRarity);
 
-        Analytics.TrackEvent("pvp.titan.select", "ig_item", titan.id);
+        if (titan != null)
+            Analytics.TrackEvent("pvp.titan.select", "ig_item", titan.id);
     }
 }
