@@ -109,6 +109,7 @@ public class BattleSpellsBar : MonoBehaviour, IManaDisplay
 
 		if (attackerState != null)
 		{
+			attackerState.TitanChanged -= HandleTitanChanged;
 			attackerState.ManaGivenChanged -= HandleManaGivenChanged;
 			attackerState.ManaAdded -= HandleManaAdded;
 			attackerState.ManaRemoved -= HandleManaRemoved;
@@ -152,9 +153,9 @@ public class BattleSpellsBar : MonoBehaviour, IManaDisplay
 		var stolenSpells = World.AttackerState.stolenSpells;
 		
 		// The stolen spells replace the same number of spells at the front of the list.
-		if (stolenSpells.Count > 0)
+		if (spells != null && stolenSpells.Count > 0)
 		{
-			spells.RemoveRange(0, stolenSpells.Count);
+			spells.RemoveRange(0, math.Min(stolenSpells.Count, spells.Count));
 			spells.InsertRange(0, stolenSpells);	
 		}
 		
