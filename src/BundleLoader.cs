@@ -618,6 +618,7 @@ public sealed class BundleLoader : MonoBehaviour
         // Stops running downloads before clearing the states, so no coroutine writes into a status
         // that has been dropped.
         StopAllCoroutines();
+        loadingManifest = false;
         bundleStates.Clear();
     }
 }
