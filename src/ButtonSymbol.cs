@@ -34,7 +34,8 @@ public class ButtonSymbolMessage : MonoBehaviour
 	/// </summary>
 	public static ButtonSymbolMessage Get (GameObject go)
 	{
-		return go.GetComponent<ButtonSymbolMessage>() ?? go.AddComponent<ButtonSymbolMessage>();
+		ButtonSymbolMessage existing = go.GetComponent<ButtonSymbolMessage>();
+		return existing != null ? existing : go.AddComponent<ButtonSymbolMessage>();
 	}
 	public static ButtonSymbolMessage Get (Component c)
 	{
@@ -90,9 +91,9 @@ public class ButtonSymbol : MonoBehaviour, Symbolic
 		Label      = GetComponent<LabelSymbol>();
 		InlineIcon = GetComponent<InlineIconSymbol>();
 		
-		// With no normal sprite named, falls back to the sprite object's name, not its spriteName.
+		// With no normal sprite named, falls back to the sprite's current spriteName.
 		if (string.IsNullOrEmpty(InternalNormalSprite) && Sprite)
-			InternalNormalSprite = Sprite.name;
+			InternalNormalSprite = Sprite.spriteName;
 		
 		if (!InternalCollider)
 			InternalCollider = collider;
