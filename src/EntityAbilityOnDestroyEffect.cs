@@ -52,8 +52,8 @@ public class EntityAbilityOnDestroyEffect : EntityEffect
 	{
 		int value = current;
 		int bonusMana = 0;
-		// eff is read without a null check here, unlike in OnRemoved.
-		if (eff.bonusManaOnDestruction > 0)
+		// eff is null when the template has no on-destroy section, as in OnRemoved.
+		if (eff != null && eff.bonusManaOnDestruction > 0)
 		{
 			bonusMana = (int)eff.bonusManaOnDestruction;
 			if (eff.isNegative)
