@@ -73,8 +73,7 @@ public class EntityBuildingCharges : EntityComponent
 
 		if (data != null)
 		{
-			// The stored time is read as a Unix timestamp in seconds but written back in
-			// milliseconds; the two conversions must stay paired to round-trip.
+			// The stored time is a Unix timestamp in milliseconds, read and written back as such.
 			SetCharges(data.charges, DateUtils.UnixTimeStampToDateTime(data.chargedTime));
 		}
 		else
@@ -116,7 +115,7 @@ public class EntityBuildingCharges : EntityComponent
 			// Seconds left on the charge, negative once the expire time has passed.
 			float remaining = (float)(this.ChargeExpireTime - ServerTime.Instance.GetCurrentTime()).TotalSeconds;
 			float total = charge.durationSeconds;
-			return 1.0f - total - remaining;
+			return 1.0f - remaining / total;
 		}
 		return 0f;
 	}
@@ -152,7 +151,7 @@ public class EntityBuildingCharges : EntityComponent
 			// Offer a refresh if time is about to run out
 			if (GetChargeTimeRemaining().TotalSeconds < GetCurrentCharge().durationSeconds)
 			{
-				retVal = template.charges[Charges - 1];
+				retVal = template.charges[template.charges.Length - 1];
 			}
 		}
 		
