@@ -357,9 +357,9 @@ public sealed class EntityModelFactory : MonoBehaviour
             return;
         }
 
-        // This compares against the raw id, but entity keys carry a type-name prefix, so the match
-        // depends on what GetId returns.
-        this.Clear(kvp => kvp.Key.entityID == ConfigUtils.GetId(template));
+        // Entity keys carry a type-name prefix, so the id is built the same way as the keys.
+        string entityID = new EntityEntry(template).entityID;
+        this.Clear(kvp => kvp.Key.entityID == entityID);
     }
 
     private void Clear(Predicate<KeyValuePair<EntityEntry, PoolEntry>> predicate)
@@ -466,6 +466,7 @@ public sealed class EntityModelFactory : MonoBehaviour
         PoolEntry entry = new PoolEntry();
         entry.modelTemplate = original;
         entry.poolSize = poolSize;
+        entry.tag = tag;
         // An empty asset pool returns nothing, whereas entity pools create a new instance.
         entry.emptyPoolPolicy = Pool.EEmptyPoolPolicy.ReturnNothing;
         entry.pooledInstanceConstructor = pooledInstanceConstructor;
