@@ -113,7 +113,7 @@ public class EntityNavBuildingDefence : EntityNavigation
 		float maxRange = Abilities.GetMaxRange(ability);
 		
 		string[] preferences = PrimaryPreferences;
-		bool hasPreference = preferences.Length > 0;
+		bool hasPreference = preferences != null && preferences.Length > 0;
 		
 		TileEntity bestEntity = null;
 		float bestDistance = float.MaxValue;
