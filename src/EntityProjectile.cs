@@ -299,7 +299,8 @@ public class EntityProjectile : EntityNavigation
 		if (Config.WorldConfig.useTimeBasedProjectile) {
 			// Moves the fraction of the remaining distance set by remaining time, e.g. 0.1 of 0.5
 			// seconds left moves 20 percent.
-			float travelPercent = currDistFlat * Mathf.Clamp01(deltaTime / (travelTimeToEnd - travelTimeSoFar));
+			float remainingTime = travelTimeToEnd - travelTimeSoFar;
+			float travelPercent = currDistFlat * (remainingTime > deltaTime ? deltaTime / remainingTime : 1f);
 			newCurrPos = Vector3.ClampMagnitude(dest - currentPos, travelPercent);
 			newCurrPos = TileWorldUtils.Round(newCurrPos, 3);
 		} else {
