@@ -62,6 +62,7 @@ public class EntityStatusView : ViewComponent {
 				if(effectTemplate.overlay != null) assetToLoad = effectTemplate.overlay;
 			}
 			
+			overlaysByEffect[effectTemplate] = null;
 			if(assetToLoad != null) {
 				var model = EntityModelFactory.Instance.GetModelForAsset(assetToLoad, transform.position);
 				if (model != null) {
@@ -114,7 +115,7 @@ public class EntityStatusView : ViewComponent {
 	}
 
 	void RemoveEffectOverlay(GameObject go) {
-		VFXFadeOut.FadeOrDestroy(go);
+		if (go) VFXFadeOut.FadeOrDestroy(go);
 	}
 
 	void HandleHealthChanged(EntityStatus status) {
