@@ -43,6 +43,8 @@ public class GlobalBuildingEffects : TileWorldComponent
 				}
 			}
 
+			appliedList.Clear();
+
 			applied = false;
 		}
 
@@ -161,8 +163,7 @@ public class GlobalBuildingEffects : TileWorldComponent
 						if ( eff.targetTags.Length <= 0 || building.Entity.HasAnyTag( eff.targetTags ) )
 						{
 							var buffAppliedList = World.EffectsCaster.AddAndReturnList( cast, eff.effect ) ;
-							// The applied list only grows until Invalidate; note Invalidate does
-							// not clear it.
+							// The applied list only grows until Invalidate clears it.
 							eff.appliedList.AddRange( buffAppliedList ) ;
 						}
 					}
