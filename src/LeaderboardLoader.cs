@@ -199,10 +199,9 @@ public abstract class LeaderboardLoader<ItemType> : BaseLeaderboardLoader
         loaded = true;
         requesting = false;
         list.AddRange(queue);
-        // The end test uses the total count, not the batch size: with RequestCount 30, a first
-        // page of 30 then a second of 10 gives 40 and never ends here, only a later request that
-        // returns nothing more ends it.
-        if (list.Count < RequestCount)
+        // The end test uses the batch size, not the total count: with RequestCount 30, a first
+        // page of 30 then a second of 10 ends here, since the short page is the last one.
+        if (queue.Length < RequestCount)
             reachedEnd = true;
     }
 

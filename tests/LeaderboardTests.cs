@@ -108,6 +108,8 @@ namespace Tests
             Assert.Equal(40, rows.Length);
             Assert.Equal("40 k40 9,960", rows[39]);
             Assert.Single(loader.StickyWidget.GetComponentsInChildren<LeaderboardItem>());
+            // A page shorter than asked for is the last one, so no further page is asked for.
+            Assert.False(loader.IsLoading());
         }
 
         /// <summary>Hands a server page to the loader's response handler, as its GetLeaderboardCommand does on an answer.</summary>
