@@ -82,6 +82,7 @@ public class Main : MonoBehaviour
 				ErrorIncident incident = new ErrorIncident(12, "Something went wrong...\nPlease contact support if you continue to have this issue.", null);
 				incident.FriendlyButtonText = "Retry";
 				incident.ReleatedToAppIntegrity = true;
+				queuedError = incident;
 			}
 		}
 
