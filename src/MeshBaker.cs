@@ -34,8 +34,8 @@ public sealed partial class MeshBaker
 		// Drops renderers that are already disabled, so an earlier bake's sources are never baked
 		// a second time.
 		renderers.RemoveAll(r => r.enabled == false);
-		// Renderers come out grouped by material, and no batch goes over the vertex limit. A batch
-		// can still be empty when every renderer in a material group has no shared mesh.
+		// Renderers come out grouped by material, and no batch goes over the vertex limit. Renderers
+		// without a shared mesh are left out, so no batch is empty.
 		SkinnedMeshRenderer[][] batches = SplitIntoBatches(renderers.ToArray());
 		return Array.ConvertAll(batches, BakeToBatch);
 	}
@@ -160,7 +160,7 @@ public sealed partial class MeshBaker
 				// holding just that renderer. A single mesh that is over the limit still ends up
 				// in a batch of its own.
 				accumulatedVertexCount += sourceSmr.sharedMesh.vertexCount;
-				if (accumulatedVertexCount > VertexLimitPerBatch) {
+				if (accumulatedVertexCount > VertexLimitPerBatch && batch.Count > 0) {
 					accumulatedVertexCount = sourceSmr.sharedMesh.vertexCount;
 					batch = new List<object>();
 					listOfBatches.Add(batch);
@@ -168,6 +168,8 @@ public sealed partial class MeshBaker
 				batch.Add(sourceSmr);
 			}
 		}				
+
+		listOfBatches.RemoveAll(b => b.Count == 0);
 
 		// #3 convert general lists to SkinnedMeshRenderer[][] array
 		SkinnedMeshRenderer[][] skinnedMeshRenderers = new SkinnedMeshRenderer[listOfBatches.Count][];
