@@ -199,6 +199,11 @@ public class PointsEventDialog : BaseDialog
         {
             long timeStamp = ServerTime.Instance.GetCurrentTimeLong();
             Refresh( timeStamp );
+
+            if ( pointsEvent != null )
+            {
+                StartCoroutine( RefreshIfRequired() );
+            }
         }
     }
 
