@@ -43,9 +43,8 @@ public class PortalTroopUpgradeSlot : MonoBehaviour, Symbolic
 	{
 		if (button != null && button.collider != null)
 		{
-			// Collider visibility follows this component's enabled flag, not the argument passed
-			// in.
-			button.collider.gameObject.SetActive(this.enabled);
+			// Collider visibility follows the argument passed in.
+			button.collider.gameObject.SetActive(selectable);
 		}
 	}
 
