@@ -52,7 +52,11 @@ public class ProjectDonationNotification : NotificationBase
 	public AllianceMember GetMember()
 	{
 		Alliance alliance = Session.Instance.Profile.Alliance;
-		// Requires a profile with an alliance.
+		// Returns null when the profile has no alliance.
+		if (alliance == null)
+		{
+			return null;
+		}
 		return alliance.Members.Find(this.donation.clide);
 	}
 
