@@ -135,7 +135,7 @@ class RelicBiddingLeaderboardLoader : LeaderboardLoader<AllianceSearchTO>
 
         this.RebuildSections<AllianceSearchTO>(itemsInSections, itemsBySectionIndex);
 
-        if (list.Count < RequestCount)
+        if (queue == null || queue.Length < RequestCount)
             reachedEnd = true;
     }
     
