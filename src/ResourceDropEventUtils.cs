@@ -239,9 +239,9 @@ public static class ResourceDropEventUtils {
 
         foreach (PointsEvent evt in events) 
         {
-            // Array.Find throws on a null array, so events reaching this line need
-            // ancientAdditionalDrops set.
-            AncientCurrencyDrop drop = Array.Find(evt.ancientAdditionalDrops, x => x.titan == titan.id);
+            // Array.Find throws on a null array, so events without
+            // ancientAdditionalDrops are skipped.
+            AncientCurrencyDrop drop = evt.ancientAdditionalDrops == null ? null : Array.Find(evt.ancientAdditionalDrops, x => x.titan == titan.id);
             if (drop != null) 
             {
                 resourceEvent = evt;
