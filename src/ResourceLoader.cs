@@ -312,10 +312,11 @@ public sealed partial class ResourceLoader : MonoBehaviour
 		// caller-supplied bound rather than throwing.
 		if(match.Groups["meta"].Success)
 		{
-			float.TryParse(match.Groups["x"].Value, out bounds.min.x);
-			float.TryParse(match.Groups["y"].Value, out bounds.min.y);
-			float.TryParse(match.Groups["w"].Value, out bounds.size.x);
-			float.TryParse(match.Groups["h"].Value, out bounds.size.y);
+			float parsed;
+			if(float.TryParse(match.Groups["x"].Value, out parsed)) bounds.min.x = parsed;
+			if(float.TryParse(match.Groups["y"].Value, out parsed)) bounds.min.y = parsed;
+			if(float.TryParse(match.Groups["w"].Value, out parsed)) bounds.size.x = parsed;
+			if(float.TryParse(match.Groups["h"].Value, out parsed)) bounds.size.y = parsed;
 
 			if(match.Groups["v"].Success)
 			{
