@@ -28,7 +28,7 @@ public static class SALang
 
         // With no translator and no replacements, the fallback comes back unchanged, possibly
         // null.
-        return replacements == null ? fallback : ReplaceString(fallback, replacements);
+        return replacements == null || fallback == null ? fallback : ReplaceString(fallback, replacements);
     }
 
     public static string ReplaceString(string text, Dictionary<string, string> replacements)
