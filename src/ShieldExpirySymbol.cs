@@ -51,7 +51,9 @@ public class ShieldExpirySymbol : MonoBehaviour, Symbolic {
         }
         else if (this)
         {
-            gameObject.SetActive(visible);
+            // Hide the content but keep this object active so Update keeps running.
+            foreach (Transform child in transform) child.gameObject.SetActive(visible);
+            foreach (UIWidget widget in GetComponents<UIWidget>()) widget.enabled = visible;
         }
     }
 }

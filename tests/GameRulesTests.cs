@@ -282,8 +282,12 @@ namespace Tests
 
             EngineHost.RunFrame();
 
-            Assert.Equal(shown != null, symbol.gameObject.activeSelf);
+            Assert.Equal(shown != null, symbol.InternalTimeLbl.enabled);
             if (shown != null) Assert.Equal(shown, symbol.InternalTimeLbl.text);
+
+            profile.Records.ShieldExpiryTime = ServerTime.Now.AddMinutes(10);
+            EngineHost.RunFrame();
+            Assert.True(symbol.InternalTimeLbl.enabled);
         }
 
         [Theory]
