@@ -251,13 +251,12 @@ public class TavernCollectDialog : BaseDialog
 					return true;
 				}
 				
-				// Only friends online within friendActive count, matching the split Setup uses.
-				if (currentTime - friend.lastOnlineTime < cfg.friendActive) {
-					if (recentlyCollected) {
-						active++;
-					} else {
-						pooled++;
-					}
+				// Recently harvested friends count as active; others count only when online within
+				// friendActive, matching the split Setup uses.
+				if (recentlyCollected) {
+					active++;
+				} else if (currentTime - friend.lastOnlineTime < cfg.friendActive) {
+					pooled++;
 				}
 			}
 
