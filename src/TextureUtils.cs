@@ -3,12 +3,16 @@ using UnityEngine;
 public static class TextureUtils
 {
 	/// <summary>
-	/// The texture is renamed and given the link's wrap mode after it is built, so null returns
-	/// from the overload are not handled here.
+	/// The texture is renamed and given the link's wrap mode after it is built; null is returned
+	/// when the link has no colour image data.
 	/// </summary>
 	public static Texture2D CreateTexture2D( ResourceLink resourceLink, string name="" )
 	{
 		var tex = CreateTexture2D(resourceLink.JpegData, resourceLink.AlphaJpegData, GetJpgLodScale(resourceLink) );
+		if(tex == null)
+		{
+			return null;
+		}
 		tex.name = name;
 		tex.wrapMode = resourceLink.JpegWrapMode;
 		return tex;
