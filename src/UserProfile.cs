@@ -141,7 +141,7 @@ public class UserProfile : PlayerProfile
         if(prevMembership != null && prevMembership.Alliance != null && 
            (newMembership == null || (prevMembership.Alliance != newMembership.Alliance)))
         {
-            Logger.InfoCh("alliance", "User have changed alliance, new alliance: " + (newMembership != null ? newMembership.Alliance.Name : string.Empty));
+            Logger.InfoCh("alliance", "User have changed alliance, new alliance: " + (newMembership != null && newMembership.Alliance != null ? newMembership.Alliance.Name : string.Empty));
             DonatedTroops.ClearRequests();
             
             Session.Instance.Chat.ClearAllianceChats();
