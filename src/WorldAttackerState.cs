@@ -80,20 +80,25 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 		// left as they are.
 		if (!string.IsNullOrEmpty(replay.titanConfigId))
 		{
-			base.Setup.TitanGiven = Config.Shared.GetTitanById(replay.titanConfigId);
-			base.Setup.TitanLevel = replay.titanLevel;
-			base.Setup.TitanRarity = Config.Shared.GetRarityById(replay.titanRarityId);
+			TitanTemplate replayTitan = Config.Shared.GetTitanById(replay.titanConfigId);
+			Rarity replayRarity = Config.Shared.GetRarityById(replay.titanRarityId);
 			// A missing or unknown rarity id falls back to the titan's base rarity.
-			if (base.Setup.TitanRarity == null || string.IsNullOrEmpty(replay.titanRarityId))
+			if (replayRarity == null || string.IsNullOrEmpty(replay.titanRarityId))
 			{
-				if (base.Setup.TitanGiven != null)
+				if (replayTitan != null)
 				{
-					base.Setup.TitanRarity = base.Setup.TitanGiven.baseRarity;
+					replayRarity = replayTitan.baseRarity;
 				}
 			}
-			if (base.Setup.TitanGiven != null)
+			if (replayTitan != null)
 			{
-				ChangeTitan(base.Setup.TitanGiven, base.Setup.TitanLevel, base.Setup.TitanRarity);
+				ChangeTitan(replayTitan, replay.titanLevel, replayRarity);
+			}
+			else
+			{
+				base.Setup.TitanGiven = replayTitan;
+				base.Setup.TitanLevel = replay.titanLevel;
+				base.Setup.TitanRarity = replayRarity;
 			}
 		}
 		foreach (string boostId in replay.boostsUsed)
