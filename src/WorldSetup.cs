@@ -305,8 +305,8 @@ public abstract class WorldSetup {
 		}
 		
 		
-		// This returns the stored list itself, so event boosts added below are added to the
-		// rewards too.
+		// GetList builds a new list, so event boosts added below leave the stored rewards as
+		// they are.
 		List<Resource> resources = won ? Rewards.WinningResources.GetList() : Rewards.LosingResources.GetList();
 		
 		if (won && bonus) {
