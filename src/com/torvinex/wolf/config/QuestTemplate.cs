@@ -37,7 +37,7 @@ public class QuestTemplate : RakshaItem, DerivedRakshaItem {
     public uint[] abGroups = new uint[0];
     /// <summary>
     /// The default show switch is "tutorialfinished", not empty. Write omits it only when it is
-    /// empty, so the default value is still written.
+    /// null, so the default value and an empty value are still written.
     /// </summary>
     [DefaultValue("tutorialfinished")]
     public string showSwitch_id = "tutorialfinished";
@@ -172,7 +172,7 @@ public class QuestTemplate : RakshaItem, DerivedRakshaItem {
         if (gameCenterId != null) _output.Write(13, gameCenterId);
         // abGroups is written every time, even when empty.
         _output.Write(14, abGroups);
-        if (!string.IsNullOrEmpty(showSwitch_id)) _output.Write(15, showSwitch_id);
+        if (showSwitch_id != null) _output.Write(15, showSwitch_id);
         if (!string.IsNullOrEmpty(showRequirement_id)) _output.Write(16, showRequirement_id);
     }
 
