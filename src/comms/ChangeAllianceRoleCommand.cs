@@ -55,7 +55,7 @@ namespace comms {
 			WolfServiceResp resp = result.Response;
 			// With no changeRole section in the response, nothing further happens and the member
 			// keeps the new role.
-			if (resp.changeRole != null) {
+			if (resp != null && resp.changeRole != null) {
 				if (resp.changeRole.status == RespChangeRole.ChangeStatus.Ok) {
 					AllianceMember myMembership = UserProfile.Current.AllianceMembership;
 					// On success, if the local user held the creator role, they drop to the
