@@ -11,6 +11,7 @@ public class Poller : MonoBehaviour
 {
     private Session session;
     private IEnumerator pollingTask;
+    private bool resumePoll;
 
     void Start()
     {
@@ -71,10 +72,23 @@ public class Poller : MonoBehaviour
         }
     }
 
+    void OnEnable()
+    {
+        if (resumePoll)
+        {
+            resumePoll = false;
+            StartPoll();
+        }
+    }
+
     void OnDisable()
     {
-        // Disabling stops Unity coroutines, but pollingTask keeps its value, so StartPoll will not
-        // restart polling after this.
+        // Disabling stops Unity coroutines, so pollingTask is cleared and polling restarts on enable.
+        if (pollingTask != null)
+        {
+            pollingTask = null;
+            resumePoll = true;
+        }
         Logger.WarnCh("comms", "Polling task stoped due to OnDisable.");
     }
 
