@@ -125,10 +125,10 @@ namespace comms
 					List<string> usedTitanIds = new List<string>( nodeProgress.usedTitanIds );
 					// Each titan id is recorded on a node at most once, while attempts go up on
 					// every save.
-					if( !usedTitanIds.Contains( setup.TitanGiven.id ) ) {
+					if( setup.TitanGiven != null && !usedTitanIds.Contains( setup.TitanGiven.id ) ) {
 						usedTitanIds.Add( setup.TitanGiven.id );
 						nodeProgress.usedTitanIds = usedTitanIds.ToArray();
-					} else {
+					} else if( setup.TitanGiven != null ) {
 						Logger.InfoCh( "contests", "Titan " + setup.TitanGiven.id + " already used on node" );
 					}
 				}
