@@ -47,7 +47,7 @@ namespace comms
 				var contestState = getContest(resp);
 				var status = getStatus(resp);
 
-				if (contest != null)
+				if (contestState != null)
 				{
 					Session.Instance.Contests.UpdateState(contestState, ContestStateUpdatePeriod.Live);
 				}
