@@ -97,7 +97,7 @@ internal class PlayerLeaderboardEventLoader : LeaderboardEventLoader<PlayerLeade
         // right tier.
         PointsEventExtension.RebuildSections<PlayerLeaderBoardItemTO>(itemsInRewardSections, rewardSections, itemsByRewardSectionIndex, this.orderedEventRewards);
 
-        if (list.Count < RequestCount)
+        if (queue == null || queue.Length < RequestCount)
             reachedEnd = true;
     }
 
