@@ -165,17 +165,16 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 		if (titanGiven != null)
 		{
 			MaxMana = TitanUtils.GetMaxMana(titanGiven, base.Setup.TitanLevel);
-			int num = TitanUtils.GetStartingMana(titanGiven, base.Setup.TitanLevel);
-			List<BattleSetupBoost> allSetupBoostsUsed = GetAllSetupBoostsUsed();
-			foreach (BattleSetupBoost item in allSetupBoostsUsed)
+			int startingMana = TitanUtils.GetStartingMana(titanGiven, base.Setup.TitanLevel);
+			foreach (BattleSetupBoost boost in GetAllSetupBoostsUsed())
 			{
-				num += item.extraMana;
+				startingMana += boost.extraMana;
 			}
 			if (base.Setup.Attacker.Perks != null)
 			{
 				TitanElementType elementType = titanGiven.elementType;
 				int titanModifierValue = base.Setup.Attacker.Perks.GetTitanModifierValue(PerkModifierType.DailyElementBonusMana, elementType);
-				num += titanModifierValue;
+				startingMana += titanModifierValue;
 			}
 			if (this.ManaGivenChanged != null)
 			{
@@ -183,7 +182,7 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 			}
 			// This adds the difference from the current mana rather than setting it. ManaEarned
 			// therefore also takes the difference, and AddMana clamps the result to MaxMana.
-			AddMana(num - Mana);
+			AddMana(startingMana - Mana);
 		}
 	}
 
@@ -257,19 +256,18 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 						if (base.Setup.Attacker.Perks != null)
 						{
 							List<TroopModifierPerk> activeOffensiveSquadPerks = base.Setup.Attacker.Perks.GetActiveOffensiveSquadPerks();
-							foreach (TroopModifierPerk item2 in activeOffensiveSquadPerks)
+							foreach (TroopModifierPerk perk in activeOffensiveSquadPerks)
 							{
-								TroopModifierPerk troopModifierPerk = item2;
-								_squadsGiven.Add(new Squad(BattleSquadTO.DeployType.Perk, troopModifierPerk.banner, ++squadIndex)
+								_squadsGiven.Add(new Squad(BattleSquadTO.DeployType.Perk, perk.banner, ++squadIndex)
 								{
-									Perk = item2
+									Perk = perk
 								});
 							}
 						}
 					}
-					foreach (BaseBoost item3 in BoostsUsed)
+					foreach (BaseBoost boost in BoostsUsed)
 					{
-						BattleSetupBoost battleSetupBoost = item3 as BattleSetupBoost;
+						BattleSetupBoost battleSetupBoost = boost as BattleSetupBoost;
 						if (battleSetupBoost != null && battleSetupBoost.extraSquad != null && battleSetupBoost.extraSquadBanner != null)
 						{
 							_squadsGiven.Add(new Squad(BattleSquadTO.DeployType.Boost, battleSetupBoost.extraSquadBanner, ++squadIndex)
@@ -385,16 +383,16 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 
 	public int GetSquadSizeBoostAmount()
 	{
-		int num = 0;
-		foreach (BaseBoost item in BoostsUsed)
+		int squadSizeBoost = 0;
+		foreach (BaseBoost boost in BoostsUsed)
 		{
-			BattleSetupBoost battleSetupBoost = item as BattleSetupBoost;
+			BattleSetupBoost battleSetupBoost = boost as BattleSetupBoost;
 			if (battleSetupBoost != null && battleSetupBoost.allSquadsSizeBoost > 0)
 			{
-				num += battleSetupBoost.allSquadsSizeBoost;
+				squadSizeBoost += battleSetupBoost.allSquadsSizeBoost;
 			}
 		}
-		return num;
+		return squadSizeBoost;
 	}
 
 	public void RegisterManaAware(ManaAwareEntity component)
@@ -437,10 +435,9 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 
 	public void AbsorbMana(TileEntity giver, int totalManaAmount, List<ManaAwareEntity> shares)
 	{
-		int num = totalManaAmount;
-		if (num != 0)
+		if (totalManaAmount != 0)
 		{
-			AddMana(num, giver);
+			AddMana(totalManaAmount, giver);
 		}
 	}
 
@@ -462,8 +459,7 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 
 	public bool SpendSpell(Spell spell)
 	{
-		bool num = CanSpendSpell(spell);
-		if (num)
+		if (CanSpendSpell(spell))
 		{
 			SpellsSpent.Add(spell);
 			// This is not clamped, but CanSpendSpell keeps the mana from going below zero.
@@ -491,8 +487,8 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 	public void TryStealSpell(AbilityTemplate ability, CastData castData)
 	{
 		// A missing ability or missing steal data means 0, so nothing is stolen.
-		uint num = ((ability == null || ability.stealTowerSpell == null) ? 0u : ability.stealTowerSpell.numOfSpellsToSteal);
-		if (num <= 0)
+		uint spellsToSteal = ((ability == null || ability.stealTowerSpell == null) ? 0u : ability.stealTowerSpell.numOfSpellsToSteal);
+		if (spellsToSteal <= 0)
 		{
 			return;
 		}
@@ -504,20 +500,20 @@ public class WorldAttackerState : TileWorldComponent, ManaAwareWorldComponent, M
 			TitanTemplate titan = titanJunction.Titan;
 			int defenderTitanLevel = base.World.Setup.GetDefenderTitanLevel(titan.id);
 			base.World.WorldSession.RecordLog("SS {0}:{1} x{2}", titan.id, defenderTitanLevel, ability.stealTowerSpell.numOfSpellsToSteal);
-			int num2 = 1;
+			int stolenSpellLevel = 1;
 			if (castData.SourceSpell != null)
 			{
 				// The stolen spell level is the source spell's level plus the offset, with a
 				// minimum of 1. For example, level 3 with an offset of -5 gives 1.
-				num2 = Mathf.Max(1, castData.SourceSpell.Level + ability.stealTowerSpell.spellLevelOffest);
+				stolenSpellLevel = Mathf.Max(1, castData.SourceSpell.Level + ability.stealTowerSpell.spellLevelOffest);
 			}
 			List<Spell> spells = TitanUtils.GetSpells(titan, defenderTitanLevel, titan.baseRarity, false);
 			// The number of spells taken is limited by how many spells the titan has, taking the
 			// first ones in order.
-			for (int i = 0; i < num && i < spells.Count; i++)
+			for (int i = 0; i < spellsToSteal && i < spells.Count; i++)
 			{
 				Spell spell = spells[i];
-				spell.Level = num2;
+				spell.Level = stolenSpellLevel;
 				stolenSpells.Add(spell);
 			}
 			if (this.TitanChanged != null)
