@@ -28,20 +28,20 @@ public class WorldEntities : TileWorldComponent
 	/// </summary>
 	public override void Tick(float deltaTime)
 	{
-		int num = Entities.Count - 1;
-		while (num >= 0)
+		int index = Entities.Count - 1;
+		while (index >= 0)
 		{
-			TileEntity tileEntity = Entities[num];
+			TileEntity tileEntity = Entities[index];
 			if (tileEntity.IsRemoved)
 			{
-				Entities.RemoveAt(num);
+				Entities.RemoveAt(index);
 				tileEntity.OnRemoved();
 			}
 			else
 			{
 				tileEntity.Tick(deltaTime);
 			}
-			num--;
+			index--;
 		}
 	}
 
@@ -64,9 +64,9 @@ public class WorldEntities : TileWorldComponent
 	public void ForEachTargetableBuilding(ForEachBuildingDelegate callback)
 	{
 		// These loops go from back to front and stop as soon as the callback returns false.
-		for (int num = Entities.Count - 1; num >= 0; num--)
+		for (int index = Entities.Count - 1; index >= 0; index--)
 		{
-			EntityBuilding building = Entities[num].Building;
+			EntityBuilding building = Entities[index].Building;
 			if (building != null && building.Entity.Targetable && !callback(building))
 			{
 				break;
@@ -76,9 +76,9 @@ public class WorldEntities : TileWorldComponent
 
 	public void ForEachBuilding(ForEachBuildingDelegate callback)
 	{
-		for (int num = Entities.Count - 1; num >= 0; num--)
+		for (int index = Entities.Count - 1; index >= 0; index--)
 		{
-			EntityBuilding building = Entities[num].Building;
+			EntityBuilding building = Entities[index].Building;
 			if (building != null && !callback(building))
 			{
 				break;
@@ -98,10 +98,10 @@ public class WorldEntities : TileWorldComponent
 
 	public void ForEachEntity(ForEachEntityDelegate callback)
 	{
-		for (int num = Entities.Count - 1; num >= 0; num--)
+		for (int index = Entities.Count - 1; index >= 0; index--)
 		{
-			TileEntity arg = Entities[num];
-			if (arg.Targetable && !callback(arg))
+			TileEntity entity = Entities[index];
+			if (entity.Targetable && !callback(entity))
 			{
 				break;
 			}
