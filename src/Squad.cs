@@ -357,13 +357,13 @@ public class Squad {
 		
 		for (int i = 0; i < troopIds.Count; i++) {
 			var troopId = troopIds[i];
-			int num = troopList[troopId];
+			int count = troopList[troopId];
 			
 			TroopTemplate troop = Config.Shared.GetTroopById (troopId);
 			// Titan troops report the squad's titan level rather than the template's level.
 			int troopLevel = DeployType == BattleSquadTO.DeployType.TitanTroop ? TitanTroopLevel : troop.level;
 			
-			troopStrs[i] = num + "x " + Lang.Tran (troop.name) + " (" + Lang.Tran ("level-n", "Level", troopLevel.ToString ()) + ")";
+			troopStrs[i] = count + "x " + Lang.Tran (troop.name) + " (" + Lang.Tran ("level-n", "Level", troopLevel.ToString ()) + ")";
 		}
 		
 		return string.Join ("\n", troopStrs);

@@ -532,17 +532,17 @@ public class WorldEditor : TileWorldComponent {
     }
 
     public int GetNumberOfChanges() {
-        var num = 0;
+        var changes = 0;
         if (EditMode) {
             foreach (var selectable in MovingItems) {
                 // Counts items whose center differs from where they started; items moved and put
                 // back count as unchanged.
                 if (selectable.Position.Center != originalPositions[selectable.Entity]) {
-                    num++;
+                    changes++;
                 }
             }
         }
-        return num;
+        return changes;
     }
 
     private void ResetStates() {
