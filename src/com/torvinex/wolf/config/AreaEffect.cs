@@ -58,11 +58,11 @@ namespace com.torvinex.wolf.config
                 {
                     // Targets come as one packed uint array. Each value is cast to the enum
                     // without a range check, so unknown values survive as raw numbers.
-                    uint[] numArray = _input.ReadUints();
-                    this.targets = new AbilityTargets[numArray.Length];
+                    uint[] values = _input.ReadUints();
+                    this.targets = new AbilityTargets[values.Length];
                     for (int i = this.targets.Length - 1; i >= 0; i--)
                     {
-                        this.targets[i] = (AbilityTargets) ((int) numArray[i]);
+                        this.targets[i] = (AbilityTargets) ((int) values[i]);
                     }
                     return;
                 }

@@ -34,11 +34,11 @@ namespace com.torvinex.wolf.config
                 // array.
                 case 2:
                 {
-                    uint[] numArray = _input.ReadUints();
-                    this.targets = new AbilityTargets[numArray.Length];
+                    uint[] values = _input.ReadUints();
+                    this.targets = new AbilityTargets[values.Length];
                     for (int i = this.targets.Length - 1; i >= 0; i--)
                     {
-                        this.targets[i] = (AbilityTargets) ((int) numArray[i]);
+                        this.targets[i] = (AbilityTargets) ((int) values[i]);
                     }
                     return;
                 }
