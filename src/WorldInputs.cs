@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Carries out the player's battle inputs at the tick they are stamped with (so replays repeat
-/// the battle exactly) and tells the recorders about each one before carrying it out. Spells are cast on the next tick.
+/// the battle exactly) and tells the recorders about each one before carrying it out. Spells are
+/// cast on the next tick.
 /// </summary>
 public class WorldInputs : TileWorldComponent
 {
