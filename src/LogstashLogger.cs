@@ -10,7 +10,7 @@ using io = System.IO;
 
 /// <summary>
 /// Sends JSON log events one at a time over a TCP stream; each is a single UTF-8 line. The newest
-/// event is also kept on disk until a send completes.
+/// event is also kept on disk until it has been sent.
 /// </summary>
 public class LogstashLogger : Loggable
 {
@@ -161,39 +161,52 @@ public class LogstashLogger : Loggable
 	}
 
 	private void TrySend() {
-		try {
-			if (!locked) {
-				if (queuedMessages.Count > 0) {
-					EnsureInited();
-					locked = true;
-					// The queue lock is not taken here.
-					var messageBytes = queuedMessages.Dequeue();
-					Logger.Log("Dispatching "+messageBytes.Length+" bytes to logstash");
-					// OnLogSent runs when the write finishes and sends the next queued item, so
-					// the queue drains in order.
-					stream.BeginWrite(messageBytes, 0, messageBytes.Length, OnLogSent, null);
-				} else {
-					// An empty queue closes the socket; the next send reconnects.
-					CloseConnection();
+		lock( queuedMessages ) {
+			try {
+				if (!locked) {
+					if (queuedMessages.Count > 0) {
+						EnsureInited();
+						locked = true;
+						// The message stays queued until OnLogSent sees its write complete.
+						var messageBytes = queuedMessages.Peek();
+						Logger.Log("Dispatching "+messageBytes.Length+" bytes to logstash");
+						// OnLogSent runs when the write finishes and sends the next queued item, so
+						// the queue drains in order.
+						stream.BeginWrite(messageBytes, 0, messageBytes.Length, OnLogSent, null);
+					} else {
+						// An empty queue closes the socket; the next send reconnects.
+						CloseConnection();
+					}
 				}
+			} catch(Exception e) {
+				// A refused connect or failed write never reaches OnLogSent, so the lock is released
+				// here and the next report tries again, starting with the same message.
+				locked = false;
+				UnityEngine.Debug.LogWarning("Failed to send Logstash event: "+e);
 			}
-		} catch(Exception e) {
-			// A refused connect or failed write never reaches OnLogSent, so the lock is released
-			// here and the next report tries again.
-			locked = false;
-			UnityEngine.Debug.LogWarning("Failed to send Logstash event: "+e);
 		}
 	}
 
 	private void OnLogSent(IAsyncResult ar) {
 		Logger.Log("Log sent. completed="+ar.IsCompleted);
-		var filename = GetCrashLogFilename();
-		if (io.File.Exists(filename)) {
-			// The file is removed after any completed write, even if it held a different, later
-			// message.
-			io.File.Delete(filename);   // Sent, so remove forever
+		lock( queuedMessages ) {
+			try {
+				stream.EndWrite(ar);
+			} catch(Exception e) {
+				// A failed write keeps its message queued and the file on disk; the next report
+				// tries again.
+				locked = false;
+				UnityEngine.Debug.LogWarning("Failed to send Logstash event: "+e);
+				return;
+			}
+			queuedMessages.Dequeue();
+			var filename = GetCrashLogFilename();
+			// The file holds the newest event, so it is removed only once the queue is empty.
+			if (queuedMessages.Count == 0 && io.File.Exists(filename)) {
+				io.File.Delete(filename);   // Sent, so remove forever
+			}
+			locked = false;
 		}
-		locked = false;
 		TrySend();
 	}
 

@@ -39,6 +39,10 @@ namespace Tests
                     Assert.True(GameServerProcess.WaitFor(() => endpoint.Lines.Any(l => l.StartsWith("Log endpoint stand-in listening")), 30));
                     logger.ReportLog("report after the endpoint", null);
                     Assert.True(GameServerProcess.WaitFor(() => endpoint.Lines.Any(l => l.StartsWith("log event: report after the endpoint")), 10));
+                    // The refused report stayed queued and went out ahead of the later one.
+                    var lines = endpoint.Lines.ToList();
+                    int before = lines.FindIndex(l => l.StartsWith("log event: report before the endpoint"));
+                    Assert.InRange(before, 0, lines.FindIndex(l => l.StartsWith("log event: report after the endpoint")) - 1);
                 }
             }
             finally
