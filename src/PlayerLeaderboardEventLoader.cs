@@ -83,10 +83,9 @@ internal class PlayerLeaderboardEventLoader : LeaderboardEventLoader<PlayerLeade
 
         // Rows go both into the flat list, for paging counts, and into reward sections, for
         // display.
-        list.AddRange(queue);
-
         if (queue != null)
         {
+            list.AddRange(queue);
             for (int i = 0; i < queue.Length; i++)
             {
                 AddItem(queue[i]);

@@ -112,6 +112,21 @@ namespace Tests
             Assert.False(loader.IsLoading());
         }
 
+        [Fact]
+        public void AnEventBoardPageWithoutRowsEndsTheBoard()
+        {
+            var loader = Loader<PlayerLeaderBoardItemTO>("Rewards");
+            Frames(2);
+            Assert.True(loader.IsLoading());
+
+            // The server answers an empty page with a null item array.
+            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = new LeaderboardDataTO { items = null } } };
+            loader.GetType().GetMethod("OnResponse", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loader, new object[] { resp });
+            Frames(1);
+            Assert.False(loader.IsLoading());
+            Assert.Empty(Shown(loader));
+        }
+
         /// <summary>Hands a server page to the loader's response handler, as its GetLeaderboardCommand does on an answer.</summary>
         static void Answer(LeaderboardLoader<AllianceSearchTO> loader, AllianceSearchTO[] items, AllianceSearchTO mine)
         {
