@@ -131,14 +131,14 @@ public class EntityAbilities : EntityComponent
         // Cancelling before the list is cleared releases the busy lock and pops the animation of
         // the old cast.
         CancelCurrent();
+        // The old primary state is found before the list is cleared, so the new state takes over
+        // its cooldown and recovery.
+        var primaryState = FindAbilityState(PrimaryAbility);
         AbilityStates.Clear();
         var newState = AddAbilityState(ability);
         
         PrimaryAbility = ability;
 
-        // By now the list holds only the new state, so this lookup finds newState itself and the
-        // copy keeps its own values.
-        var primaryState = FindAbilityState(PrimaryAbility);
         if(primaryState != null)
         {
             newState.cooldownLeft = primaryState.cooldownLeft;
