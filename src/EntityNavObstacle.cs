@@ -25,8 +25,7 @@ public class EntityNavObstacle : EntityComponent
             {
                 if(distance <= BroadcastRange && entity.Navigation != null)
                 {
-                    // The neighbour passes itself as the argument, not the destroyed obstacle.
-                    entity.Navigation.NearbyObstacleDestroyed(entity, distance);
+                    entity.Navigation.NearbyObstacleDestroyed(Entity, distance);
                 }
                 return true;
             }, false
