@@ -39,7 +39,8 @@ public class BackgroundUIBlur : MonoBehaviour
 
 	public void BlurIn( Texture render )
 	{
-		// Runs before EnsureInit, so on first use uiTexture is still null here.
+		EnsureInit();
+
 		if(render != renderSource)
 		{
 			CleanSourceTexture();
@@ -47,8 +48,6 @@ public class BackgroundUIBlur : MonoBehaviour
 			renderSource = render;
 			uiTexture.mainTexture = render;
 		}
-
-		EnsureInit();
 
 		gameObject.SetActive(true);
 		
