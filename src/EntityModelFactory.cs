@@ -526,7 +526,7 @@ public sealed class EntityModelFactory : MonoBehaviour
 
     public Model GetModelForAsset(UnityAsset asset, Vector3? position = null)
     {
-        if (!this.AssertIsReady())
+        if (asset == null || !this.AssertIsReady())
         {
             return null;
         }
@@ -541,7 +541,6 @@ public sealed class EntityModelFactory : MonoBehaviour
         }
         else
         {
-            // A null asset registers nothing, so the lookup below throws KeyNotFoundException.
             this.RegisterModelTemplate(asset, 1);
             // no point doing a fixup right now since our buildings/troops are already loaded
             model = this.modelFactory.GetModel(this.entitiesToModelTemplates[key].modelTemplate, position);
