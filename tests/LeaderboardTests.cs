@@ -120,9 +120,7 @@ namespace Tests
             Assert.True(loader.IsLoading());
 
             // The server answers an empty page with a null item array.
-            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = new LeaderboardDataTO { items = null } } };
-            loader.GetType().GetMethod("OnResponse", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loader, new object[] { resp });
-            Frames(1);
+            Answer(loader, new LeaderboardDataTO { items = null });
             Assert.False(loader.IsLoading());
             Assert.Empty(Shown(loader));
         }
@@ -130,7 +128,12 @@ namespace Tests
         /// <summary>Hands a server page to the loader's response handler, as its GetLeaderboardCommand does on an answer.</summary>
         static void Answer(LeaderboardLoader<AllianceSearchTO> loader, AllianceSearchTO[] items, AllianceSearchTO mine)
         {
-            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = new LeaderboardDataTO { allianceItems = items, myAllianceItem = mine } } };
+            Answer(loader, new LeaderboardDataTO { allianceItems = items, myAllianceItem = mine });
+        }
+
+        static void Answer(BaseLeaderboardLoader loader, LeaderboardDataTO page)
+        {
+            var resp = new WolfServiceResp { leaderboard = new RespLeaderboard { leaderboard = page } };
             loader.GetType().GetMethod("OnResponse", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(loader, new object[] { resp });
             Frames(1);
         }
